@@ -1,0 +1,11 @@
+namespace Telrovik.BusinessLogicLayer.Base
+{
+    /// <summary>
+    /// Typed variant of IProvidesFault; T needs a public parameterless constructor.
+    /// </summary>
+    public interface IProvidesFault<T> : IProvidesFault
+        where T : class, new()
+    {
+        T GetFault();
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
+
+namespace Telrovik.BusinessLogicLayer.Buchungen.Import
+{
+    public interface IImportManager
+    {
+        void ClearImportList();
+        void Delete(IEnumerable<int> ids);
+        /// <summary>
+        /// When showErrorsOnly is true, only bookings with errors are listed.
+        /// </summary>
+        ImportbuchungListDto GetList(bool showErrorsOnly);
+        /// <summary>
+        /// Asynchronous; callers should await it before reading the list again.
+        /// </summary>
+        Task WriteImportAsync();
+        bool AreAllImportbuchungenValid { get; }
+        bool IsImportActive { get; }
+    }
+}

@@ -1,0 +1,161 @@
+using System;
+using System.Linq;
+using System.Linq.Expressions;
+using AutoMapper.QueryableExtensions;
+using LinqKit;
+using Telrovik.BusinessLogicLayer.Extensions;
+using Telrovik.BusinessLogicLayer.Permissions;
+using Telrovik.BusinessObjects.Controlling;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
+using Telrovik.BusinessObjects.Staff;
+using Telrovik.BusinessObjects.Homepage;
+using System.ComponentModel.DataAnnotations;
+using Telrovik.BusinessObjects.JobRecord;
+using Telrovik.BusinessLogicLayer.Helpers;
+using Telrovik.BusinessObjects.Business;
+using Telrovik.DataModels;
+using Telrovik.DataModels.Controlling.Kapazitäten.ViewModels;
+using Telrovik.DataModels.Staff;
+using Telrovik.DataModels.Controlling.Kapazitäten;
+using Telrovik.DataModels.Staff.ViewModels;
+using Telrovik.DataModels.UserManagement.ViewModels;
+using Telrovik.Shared;
+using Telrovik.Utils;
+
+namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
+{
+    public partial class PersonalkapazitätManager : Manager<PersonalkapazitätManager>
+    {
+        [RequiredFunction(new uint[] { 523 })]
+        public ControllingValueCollection GetSums(BusinessBaseControllingGroupType groupType,
+            BasisDto basis, Serialize.Linq.Nodes.ExpressionNode filter = null, int? monthFrom = null,
+            int? monthUntil = null, bool includeKategorieVerteilung = false)
+        {
+            // The function check runs before any query is built, so a caller without the
+            // allocation function gets no partial work.
+            AssertUmlagenFunctionSatisfied(includeKategorieVerteilung);
+
+            var (query, querySchichten, startDate, endDate, totalMonths) =
+                GetBaseQuery(basis, filter, monthFrom, monthUntil);
+
+            // Shares are stored as fractions and cast to decimal before dividing so the database
+            // does not use integer division. For example, 1/3 gives 0.333… instead of 0.
+            var data = query.Select(e => new KapazitätData
+            {
+                Anteil = (decimal) e.Anteil.Numerator / e.Anteil.Denominator,
+                Teilzeit = e.Kostenstellenverteilung.Teilzeitblock.Teilzeit,
+                Verteilung = e.Kostenstellenverteilung.Teilzeitblock.Kategorie.Verteilung,
+                KostenstellenAnteil = (decimal) e.Kostenstellenverteilung.Anteil.Numerator / e.Kostenstellenverteilung.Anteil.Denominator,
+                KostenstelleId = e.Kostenstellenverteilung.KostenstelleId,
+                KostenträgerId = e.KostenträgerId,
+                ProjektId = e.ProjektId,
+                Beginn = e.Kostenstellenverteilung.Teilzeitblock.Beginn,
+                Ende = e.Kostenstellenverteilung.Teilzeitblock.Person.Zeiträume
+                    .Where(t => t.BasisType == e.Kostenstellenverteilung.Teilzeitblock.BasisType && t.Beginn > e.Kostenstellenverteilung.Teilzeitblock.Beginn
+                        && !e.Kostenstellenverteilung.Teilzeitblock.Person.Zeiträume.Any(z => z.BasisType == t.BasisType && z.Beginn < t.Beginn && z.Beginn > e.Kostenstellenverteilung.Teilzeitblock.Beginn))
+                    .Select(e2 => (DateTime?) e2.Beginn).FirstOrDefault(),
+                Quartal = e.Kostenstellenverteilung.Quartal
+            });
+
+            // Shift rows carry the part of a cost centre share that is left over after the cost
+            // unit and project splits. For example, splits of 0.3 and 0.2 leave 0.5 here. With no
+            // splits DefaultIfEmpty yields 0, so the whole share counts. Cost unit and project are
+            // null, so these rows only add to cost centre grouping.
+            var dataShifts = querySchichten.Select(e => new KapazitätData
+            {
+                Anteil = 1 - e.Verteilungen.Select(v => (decimal) v.Anteil.Numerator / v.Anteil.Denominator).DefaultIfEmpty(0m).Sum(),
+                Teilzeit = e.Teilzeitblock.Teilzeit,
+                Verteilung = e.Teilzeitblock.Kategorie.Verteilung,
+                KostenstellenAnteil = (decimal) e.Anteil.Numerator / e.Anteil.Denominator,
+                KostenstelleId = e.KostenstelleId,
+                KostenträgerId = null,
+                ProjektId = null,
+                Beginn = e.Teilzeitblock.Beginn,
+                Ende = e.Teilzeitblock.Person.Zeiträume
+                    .Where(t => t.BasisType == e.Teilzeitblock.BasisType && t.Beginn > e.Teilzeitblock.Beginn
+                        && !e.Teilzeitblock.Person.Zeiträume.Any(z => z.BasisType == t.BasisType && z.Beginn < t.Beginn && z.Beginn > e.Teilzeitblock.Beginn))
+                    .Select(e2 => (DateTime?) e2.Beginn).FirstOrDefault(),
+                Quartal = e.Quartal
+            });
+
+            // Beginn, Ende and Quartal are part of the key so that each time slice keeps its own
+            // dates. GetFactor needs those dates later, when the period weighting is applied.
+            Expression<Func<KapazitätData, GroupKey>> selectKey;
+            switch (groupType)
+            {
+                case BusinessBaseControllingGroupType.CostCenter:
+                    selectKey = e => new GroupKey { ObjectId = e.KostenstelleId, Beginn = e.Beginn, Ende = e.Ende, Quartal = e.Quartal };
+                    break;
+                case BusinessBaseControllingGroupType.CostUnit:
+                    selectKey = e => new GroupKey { ObjectId = e.KostenträgerId, Beginn = e.Beginn, Ende = e.Ende, Quartal = e.Quartal };
+                    break;
+                case BusinessBaseControllingGroupType.Project:
+                    selectKey = e => new GroupKey { ObjectId = e.ProjektId, Beginn = e.Beginn, Ende = e.Ende, Quartal = e.Quartal };
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(groupType), "Eine Gruppierung der Kapazitäten ist nur nach Kostenstelle, Kostenträger oder Projekt möglich.");
+            }
+
+            Expression<Func<IGrouping<GroupKey, KapazitätData>, Group>> selectData;
+            if (includeKategorieVerteilung)
+            {
+                // The category distribution factor is applied only when requested.
+                // AssertUmlagenFunctionSatisfied checks for that case before anything else runs.
+                selectData = e => new Group
+                {
+                    ObjectId = e.Key.ObjectId,
+                    Beginn = e.Key.Beginn,
+                    Ende = e.Key.Ende,
+                    Quartal = e.Key.Quartal,
+                    Value = e.Sum(v => (v.Anteil * v.KostenstellenAnteil) * v.Teilzeit * v.Verteilung)
+                };
+            }
+            else
+            {
+                selectData = e => new Group
+                {
+                    ObjectId = e.Key.ObjectId,
+                    Beginn = e.Key.Beginn,
+                    Ende = e.Key.Ende,
+                    Quartal = e.Key.Quartal,
+                    Value = e.Sum(v => (v.Anteil * v.KostenstellenAnteil) * v.Teilzeit)
+                };
+            }
+
+            // Grouping runs in two stages because the period factor comes from GetFactor, which
+            // cannot be translated to SQL. The database groups by object and time slice, then
+            // AsEnumerable moves the rest into memory. There each slice is scaled by its overlap
+            // with the period and summed per object.
+            var cvs = data.Concat(dataShifts).GroupBy(selectKey).Select(selectData).AsEnumerable()
+                .GroupBy(e => e.ObjectId, e => e.Value * e.GetFactor(startDate, endDate, totalMonths))
+                .Select(e => new ControllingColumnValue
+                    {AGroupId = e.Key, Value = e.Sum(g => g)}).ToArray();
+
+            // Rows with a null group id are dropped here, so no business objects are looked up for
+            // them. Their values still stay in Values.
+            var ids = cvs.Where(e => e.AGroupId.HasValue).Select(e => e.AGroupId.Value).ToArray();
+
+            var tableData = new ControllingValueCollection();
+            // This switch must cover the same group types as the key switch above. Otherwise the
+            // ids would be looked up as the wrong kind of object.
+            switch (groupType)
+            {
+                case BusinessBaseControllingGroupType.CostCenter:
+                    tableData.AGroupObjects = businessBaseObjectManager.GetKostenstellesWithParentsIncluding(ids).ToArray();
+                    break;
+                case BusinessBaseControllingGroupType.CostUnit:
+                    tableData.AGroupObjects = businessBaseObjectManager.GetKostenträgersWithParentsIncluding(ids).ToArray();
+                    break;
+                case BusinessBaseControllingGroupType.Project:
+                    tableData.AGroupObjects = businessBaseObjectManager.GetProjektsWithParentsIncluding(ids).ToArray();
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(groupType));
+            }
+
+            tableData.Values = cvs;
+
+            return tableData;
+        }
+    }
+}

@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
+using Telrovik.BusinessLogicLayer.Mapper;
+using Telrovik.BusinessLogicLayer.Buchungen;
+using Telrovik.BusinessLogicLayer.Base;
+using Telrovik.BusinessObjects.Business.Kostenart;
+using Telrovik.BusinessObjects.Business.Kostenstelle;
+using Telrovik.BusinessObjects.Business.Kostenträger;
+using Telrovik.BusinessObjects.Business.Projekt;
+using Telrovik.BusinessObjects.Common;
+using Telrovik.BusinessObjects.Controlling.Umlagen;
+using Telrovik.DataModels;
+using Telrovik.DataModels.Base;
+using Telrovik.DataModels.Business;
+using Telrovik.DataModels.Controlling;
+using Telrovik.DataModels.Controlling.Finanzcontrolling;
+using Telrovik.DataModels.Controlling.Umlage;
+using Telrovik.Repository;
+using Telrovik.DataModels.Extensions;
+using Telrovik.Shared;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
+using System.Threading;
+
+namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
+{
+    public partial class UmlagenManager : ObjectManager<UmlagenManager>
+    {
+        private void WriteUmlagenbuchungen<T>(BasisDto basis, BasisDto kapazitätenBasis, int? month, int? kapazitätMonthFrom = null, int? kapazitätMonthUntil = null, IProgress<double> progress = null, CancellationToken? token = null)
+            where T : Buchung, new()
+        {
+            // Collects every allocation kind into one sequence, groups it by Order and sorts
+            // ascending, so each group is calculated and saved before the next begins.
+            var umlageTypes = GetUmlagen<KStKStUmlage, KStKStUmlageDto>().ToArray()
+                .OfType<Umlage>()
+                .Concat(GetUmlagen<VariableKStKStUmlage, VariableKStKStUmlageDto>().ToArray())
+                .Concat(GetUmlagen<KStKTrUmlage, KStKTrUmlageDto>().ToArray())
+                .Concat(GetUmlagen<KTrKTrUmlage, KTrKTrUmlageDto>().ToArray())
+                .Concat(GetUmlagen<ProjektProjektUmlage, ProjektProjektUmlageDto>().ToArray())
+                .Concat(GetUmlagen<ProjektKStUmlage, ProjektKStUmlageDto>().ToArray())
+                .Concat(GetUmlagen<Gehaltsumlage, GehaltsumlageDto>().ToArray())
+                .GroupBy(u => u.Order)
+                .OrderBy(g => g.Key);
+
+            var result = new List<T>();
+            var progressOuter = 0;
+            // progressMax counts Order groups, not single allocations, so progress moves once per
+            // order.
+            var progressMax = umlageTypes.Count();
+
+            if (progress != null)
+            {
+                progress.Report(0.0);
+            }
+
+            var ignoredKSts = new List<int>();
+            var buchungRepository = buchungRepositoryProvider.GetPermissiveRepository<T>();
+
+            var ktrKtrUmlages = umlagenRepositoryProvider.GetDataRepository<KTrKTrUmlage>().AllWithoutPermissions();
+            var projektProjektUmlages = umlagenRepositoryProvider.GetDataRepository<ProjektProjektUmlage>().AllWithoutPermissions();
+
+            // A quarter basis overrides any month range passed in. Example: Quartal 2 gives months
+            // 4 to 6, and Quartal 4 gives months 10 to 12.
+            if (kapazitätenBasis is QuartalBasisDto quartalBasis)
+            {
+                kapazitätMonthFrom = (quartalBasis.Quartal - 1) * 3 + 1;
+                kapazitätMonthUntil = quartalBasis.Quartal * 3;
+            }
+
+            foreach (var order in umlageTypes)
+            {
+                // Source cost centres of every KSt-to-KSt allocation reached so far are collected
+                // across orders, so the list only grows as orders advance.
+                ignoredKSts.AddRange(order.OfType<AbstractKStKStUmlage>().Select(u => u.Quelle.Id));
+
+                foreach (var umlage in order)
+                {
+                    switch (umlage)
+                    {
+                        case KStKStUmlage k:
+                            ApplyKStUmlage(UmlageCalculator<T>.GetBuchungen, k);
+                            break;
+                        case KStKTrUmlage k:
+                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(u, buchungen, ktrKtrUmlages, s), k);
+                            break;
+                        case KTrKTrUmlage k:
+                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(u, buchungen, ktrKtrUmlages, s), k);
+                            break;
+                        case VariableKStKStUmlage v:
+                            ApplyKStUmlage(UmlageCalculator<T>.GetBuchungen, v);
+                            break;
+                        case ProjektProjektUmlage k:
+                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(k, buchungen, projektProjektUmlages, s), k);
+                            break;
+                        case ProjektKStUmlage k:
+                            ApplyUmlage(UmlageCalculator<T>.GetBuchungen, k);
+                            break;
+                        case Gehaltsumlage k:
+                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(k, buchungen, UmlageCalculator<T>.GetBuchungen, basis, kapazitätenBasis, kapazitätMonthFrom, kapazitätMonthUntil, month,
+                                ((IDataRepository<Gehaltsumlage>)umlagenRepositoryProvider.GetDataRepository<Gehaltsumlage>()).GetzRepository().GetData<Kapazität>().Where(x => x.BasisType == kapazitätenBasis.Type && x.BasisYear == kapazitätenBasis.Year),
+                                repository => repository.GetzRepository().GetData<Stelle>().ActiveInYear<Stelle, StelleHistory>(kapazitätenBasis.Year),
+                                repository => repository.GetzRepository().GetData<Kapazitätsplanung>().Where(x => x.BasisType == kapazitätenBasis.Type && x.BasisYear == kapazitätenBasis.Year)), k);
+                            break;
+                    }
+
+                    // Cancellation is checked after each allocation, so a cancel stops before the
+                    // current order's postings are saved and drops them.
+                    token?.ThrowIfCancellationRequested();
+                }
+
+                // Every actual posting of this order gets the current time as its posting date
+                // just before it is saved.
+                foreach (var istbuchung in result.OfType<Istbuchung>())
+                {
+                    istbuchung.Buchungsdatum = DateTime.Now;
+                }
+
+                // Writes the postings of this order in chunks of 1000 before the next order runs,
+                // so later orders can build on postings already saved. Example: 2500 postings give
+                // i = 0, 1 and 2, saving 1000, 1000 and 500; with no postings the loop body never
+                // runs.
+                for (var i = 0; result.Count > i * 1000; i++)
+                {
+                    var buchungen = result.Skip(i * 1000).Take(1000);
+                    buchungRepository.SaveAndDetach(buchungen);
+                }
+
+                if (progress != null)
+                {
+                    // Reports the share of finished orders between 0 and 1. Example: after 2 of 4
+                    // orders it reports 0.5.
+                    progress.Report(++progressOuter / (double)progressMax);
+                }
+
+                // Clears the list after saving so the next order starts with an empty result and
+                // nothing is written twice.
+                result.Clear();
+            }
+        }
+
+        private TDto GetTargets<TUmlage, TDto>(out TUmlage dbUmlage, ref GetTargetsVariables a) 
+            where TUmlage : Umlage, new()
+            where TDto : UmlageDto, new()
+        {
+            // Id 0 marks a new allocation. A new editor DTO needs a Basis, and no entity is
+            // loaded, so dbUmlage comes back as default.
+            if (a.umlage.Id == 0)
+            {
+                if (a.umlage.Basis is null)
+                {
+                    throw new ArgumentNullException("umlage", "Für eine neue Umlage muss die Basis angegeben werden.");
+                }
+
+                var result = new TDto
+                {
+                    Basis = a.umlage.Basis,
+                    IsWritable = true
+                };
+
+                if (result is KStKTrUmlageDto kstKtr)
+                {
+                    // A new KSt-to-KTr DTO starts with an empty cost type array instead of null.
+                    kstKtr.Kostenarten = new KostenartListDto[] { };
+                }
+
+                dbUmlage = default;
+                return result;
+            }
+
+            var emailDetailRepository = umlagenRepositoryProvider.GetDataRepository<TUmlage>();
+            var entityQuery = emailDetailRepository.AllNoTracking().WithId(a.umlage.Id).IncludeReferences<TUmlage, TDto>();
+            // SingleOrDefault throws if more than one row has the same Id, and returns null if
+            // there is none, which is handled below.
+            dbUmlage = entityQuery.SingleOrDefault();
+
+            if (dbUmlage is null)
+            {
+                throw new EntityNotFoundException(typeof(Umlage), a.umlage.Id);
+            }
+
+            var dto = this.Mapper.Map<TDto>(dbUmlage);
+            // Whether the entity can be written is decided by the repository for the loaded
+            // entity, not taken from the mapped DTO.
+            dto.IsWritable = emailDetailRepository.IsWritable(dbUmlage);
+
+            return dto;
+        }
+
+        private void SetVariableKStKStTargets<T>(ref GetTargetsVariables a, ref GetTargetsUmlagenVariables b)
+            where T : Buchung, new()
+        {
+            // Sums the allocated amounts for each cost centre Id for the basis year, then turns
+            // them into normalised editor targets.
+            SetEditorTargets(
+                UmlageCalculator.GetTargets<T>(b.variableKStKStUmlage, buchungRepositoryProvider.GetPermissiveRepository<T>().All().ForYear(b.variableKStKStUmlage.BasisYear), GetPreviousTargetIds(b.variableKStKStUmlage))
+                    .GroupBy(k => k.KstId)
+                    .ToDictionary(g => g.Key, g => g.Sum(x => x.Umlage)),
+                a.allKostenstelles, ref a);
+        }
+
+        private void SetKostenartenVorStufe3(ref GetTargetsVariables a)
+        {
+            // Only cost types whose balance sheet item group is 3 are offered.
+            a.editorDto.Kostenarts = businessBaseObjectManager.GetKostenartList(k => (int)k.Bilanzposition.Gruppe == 3, true);
+        }
+
+        private void SetKostenarten(ref GetTargetsVariables a)
+        {
+            a.editorDto.Kostenarts = businessBaseObjectManager.GetKostenartList(null, true).ToArray();
+        }
+
+        private void SetKostenartenBases(ref GetTargetsVariables a)
+        {
+            a.editorDto.KostenartBases = businessBaseObjectManager.GetKostenartBaseList(true).ToArray();
+        }
+
+        private void SetKostenstellen(ref GetTargetsVariables a)
+        {
+            a.editorDto.Kostenstelles = businessBaseObjectManager.GetKostenstelleList(null, true).ToArray();
+        }
+
+        private void SetKostenträger(ref GetTargetsVariables a)
+        {
+            a.editorDto.Kostenträgers = businessBaseObjectManager.GetKostenträgerList(null, true).ToArray();
+        }
+
+        private void SetKostenstellenBases(ref GetTargetsVariables a)
+        {
+            a.editorDto.KostenstelleBases = businessBaseObjectManager.GetKostenstelleBaseList(true).ToArray();
+        }
+
+        private void SetKostenträgerBases(ref GetTargetsVariables a)
+        {
+            a.editorDto.KostenträgerBases = businessBaseObjectManager.GetKostenträgerBaseList(true).ToArray();
+        }
+
+        private void SetProjekte(ref GetTargetsVariables a)
+        {
+            a.editorDto.Projekts = businessBaseObjectManager.GetProjektList(null, true).ToArray();
+        }
+
+        private void SetProjektBases(ref GetTargetsVariables a)
+        {
+            a.editorDto.ProjektBases = businessBaseObjectManager.GetProjektBaseList(true).ToArray();
+        }
+
+        private void SetVerteilungsschlüssel(bool kostenträger, ref GetTargetsVariables a)
+        {
+            var basis = a.editorDto.Dto.Basis;
+            var type = basis.Type;
+            // The basis year is cast to short to match the BasisYear column used in the filters
+            // below.
+            var year = (short)basis.Year;
+
+            // The kostenträger flag decides whether cost object keys or cost centre keys are
+            // loaded. Both lists are filtered to the same basis type and year.
+            if (kostenträger)
+            {
+                a.editorDto.Verteilungsschlüssels = kostenträgerschlüsselRepository.All()
+                    .Where(v => v.BasisType == type && v.BasisYear == year)
+                    .ToList<VerteilungsschlüsselListDto>()
+                    .ToArray();
+            }
+            else
+            {
+                a.editorDto.Verteilungsschlüssels = kostenstellenschlüsselRepository.All()
+                    .Where(v => v.BasisType == type && v.BasisYear == year)
+                    .ToList<VerteilungsschlüsselListDto>()
+                    .ToArray();
+            }
+        }
+
+        /// <summary>
+        /// An empty targets dictionary and a zero total both give an empty target array.
+        /// </summary>
+        private void SetEditorTargets<TDto>(IDictionary<int, decimal> targets, IQueryable<TDto> objects, ref GetTargetsVariables a) where TDto : BusinessBaseObjectListDto
+        {
+            if (targets.Any())
+            {
+                var sum = targets.Sum(t => t.Value);
+
+                // A zero total would make the division below fail, so an empty target list is set
+                // instead.
+                if (sum == 0)
+                {
+                    a.editorDto.Dto.Targets = new UmlageTarget[] { };
+                    return;
+                }
+
+                // Scales each share by the total so the percentages add up to 1. Example: 30 and
+                // 10 become 0.75 and 0.25.
+                targets = targets.ToDictionary(t => t.Key, t => t.Value / sum);
+                // Every target key must be the Id of an entry in objects, or the indexer below
+                // throws KeyNotFoundException.
+                var dict = objects.ToDictionary(o => o.Id);
+
+                a.editorDto.Dto.Targets = targets.Select(t => new UmlageTarget { Percentage = t.Value, Target = dict[t.Key] }).ToArray();
+            }
+            else
+            {
+                a.editorDto.Dto.Targets = new UmlageTarget[] { };
+            }
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("DataAccessLayer")]
+[assembly: InternalsVisibleTo("WebAPIServer")]
+[assembly: InternalsVisibleTo("BusinessLogicLayer.UnitTests")]

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Data.Entity.Core.Objects;
+using System.Linq;
+using Telrovik.DataModels.Staff;
+
+namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
+{
+    [HandledRelationship(typeof(Group), nameof(Group.Parents))]
+    internal class GroupGroupsRelationshipEventHandler : IRelationshipEventHandler, IHandlesAfterSaveChanges
+    {
+        private readonly DbContext context;
+        private readonly ICollection<(int, int)> addRelations = new List<(int, int)>();
+        private readonly ICollection<(int, int)> removeRelations = new List<(int, int)>();
+
+        public GroupGroupsRelationshipEventHandler(DbContext context)
+        {
+            this.context = context;
+        }
+
+        public void OnDelete(ObjectStateEntry entry, int? sourceId, Lazy<object> sourceObj, int? targetId, Lazy<object> targetObj)
+        {
+            var source = (Group)sourceObj.Value;
+            var target = (Group)targetObj.Value;
+            // The source lost a parent, so its ancestors change; the target lost a child, so its
+            // descendants change.
+            ApplyParents(source);
+            ApplyChildren(target);
+            if (targetId != null && sourceId != null)
+            {
+                removeRelations.Add((sourceId.Value, targetId.Value));
+                // Pairs already queued with this target as source are copied onto the source as
+                // well, so a removal that earlier came from the target is also recorded against
+                // the source.
+                foreach (var deletedAuxIds in removeRelations.Where(e => e.Item1 == targetId.Value).Select(e => e.Item2).ToArray())
+                {
+                    removeRelations.Add((sourceId.Value, deletedAuxIds));
+                }
+            }
+        }
+
+        public void OnSave(ObjectStateEntry entry, int? sourceId, Lazy<object> sourceObj, int? targetId, Lazy<object> targetObj)
+        {
+            // Only newly added links are queued; other states are ignored.
+            if (entry.State == EntityState.Added)
+            {
+                var source = (Group)sourceObj.Value;
+                ApplyParents(source);
+                if (targetId != null && sourceId != null)
+                {
+                    addRelations.Add((sourceId.Value, targetId.Value));
+                }
+            }
+        }
+
+        private static void ApplyParents(Group entity)
+        {
+            if (entity.AllParents == null)
+            {
+                entity.AllParents = new List<Group>();
+            }
+            // Cleared before refilling so the set is rebuilt from scratch rather than merged with
+            // stale ancestors.
+            entity.AllParents.Clear();
+            foreach (var parents in GetParents(entity))
+            {
+                entity.AllParents.Add(parents);
+            }
+
+            // Recomputes downward: every descendant inherits this group's ancestors, so their
+            // AllParents are rebuilt after this one.
+            foreach (var child in entity.Children ?? new Group[0])
+            {
+                ApplyParents(child);
+            }
+        }
+
+        private static IEnumerable<Group> GetParents(Group entity)
+        {
+            if (entity.Parents == null)
+            {
+                yield break;
+            }
+
+            foreach (var parent in entity.Parents)
+            {
+                yield return parent;
+                // Walks the ancestors of every direct parent, not just the current one, on each
+                // pass of the outer loop, so with two parents each ancestor set is yielded twice;
+                // duplicates are also possible through shared ancestors. A cycle in Parents
+                // recurses without end.
+                foreach (var ancestor in (entity.Parents ?? new Group[0]).SelectMany(GetParents))
+                {
+                    yield return ancestor;
+                }
+            }
+        }
+
+        private static void ApplyChildren(Group entity)
+        {
+            if (entity.AllChildren == null)
+            {
+                entity.AllChildren = new List<Group>();
+            }
+            entity.AllChildren.Clear();
+            foreach (var children in GetChildren(entity))
+            {
+                entity.AllChildren.Add(children);
+            }
+
+            // Recomputes upward: when a child's descendant set changes, every ancestor's
+            // AllChildren must be rebuilt too.
+            foreach (var parent in entity.Parents ?? new Group[0])
+            {
+                ApplyChildren(parent);
+            }
+        }
+
+        private static IEnumerable<Group> GetChildren(Group entity)
+        {
+            if (entity.Children == null)
+            {
+                yield break;
+            }
+
+            foreach (var child in entity.Children)
+            {
+                yield return child;
+                foreach (var decendant in (entity.Children ?? new Group[0]).SelectMany(GetChildren))
+                {
+                    yield return decendant;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,163 @@
+namespace Telrovik.DataAccessLayer.Migrations
+{
+    using System;
+    using System.Data.Entity.Migrations;
+    
+    [System.CodeDom.Compiler.GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public partial class ep_prod_UtilityAccounts_SDBill : DbMigration
+    {
+        public override void Up()
+        {
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SERV_INFO_EVT_ID", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "DST_CD", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "PREM_ID", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "STR_NO", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "STR_DIR_PFX", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "STREET", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "STR_SFX", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "STR_DIR_SFX", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "ADDRNAMELINE1", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "ADDRNAMELINE2", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "ADDRNAMELINE3", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "ADDRNAMELINE4", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CMAA_NM", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CD", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "LATITUDE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "LONGITUDE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "LOCATION_STATUS", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "ACCT_INFO_EVT_ID", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "MR_CYC", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "PREMISE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "PREM_DESCR", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SA_DESCR", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SA_SPCL_CYC", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "RSDNTL_FLG", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "RECURRING_AGREEMENT", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CD_DESCR", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SA_ID", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "ACCOUNT", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "A_START_DT", c => c.DateTime());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "A_STOP_DT", c => c.DateTime());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SS_START_DT", c => c.DateTime());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SS_STOP_DT", c => c.DateTime());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CD_CUR_CELG_DTTM", c => c.DateTime());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CD_FINAL_CLOSE_DT", c => c.DateTime());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "LOCATION", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "NYPA_RATE_PER_KWH", c => c.Double());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "TransmissionRate", c => c.Double());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "TransmissionCongestionRate", c => c.Double());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CMAA_TRANS_UNBUNDLE_DESC", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CMAA_CHILD_MASTER_FLG", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CMAA_ACCOUNT_TYPE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "COGENERATION_TRANSFER_1", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "COGENERATION_VALUE_1", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CEMA_MKT_RATE_CLASS", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "LOAD_PROFILE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SERVICE_VOLTAGE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "TOT_MISC_CHRG_AMT", c => c.Double());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "TOT_CUST_SVC_CHRG_AMT", c => c.Double());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "TOT_DEMIND_SVC_CHRG_AMT", c => c.Double());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "ADD_TRAN_WHEEL_BILL_TYPE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "ADD_TRAN_WHEEL_BILL_TYPE_VALUE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SHADING", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CNT_AUTO_BILL_TYPE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "ICAP_SUPPLIER", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "PowerM_update_status", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "PowerM_update_error", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "MCE_ELECTRIC", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "HIER_TYPE_CD", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CUST_SVC_CLASS_CHARGE_TYPE_CD", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CUST_SVC_CLASS_CHARGE_TYPE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CSS_ChargeStatus_update_status", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CSS_ChargeStatus_update_error", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "Default_Usage_Calculation_Type", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "Calculation_Method_update_status", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "Calculation_Method_update_error", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CD_SQ_TYPE_CD_SEC_UPDATED", c => c.DateTime());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CD_SQ_TYPE_CD_SEC_UPDATED_BY", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "CEAM_GRID_SERVE_VOLT", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "OK_TO_PAY_FLAG", c => c.Int());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "OK_TO_PAY_STATUS", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "RETAIL_SUPPLIER_STATUS", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SPPLIER_REASON_CODE", c => c.String());
+            AddColumn("dbo.ep_prod_UtilityAccounts", "SPPLIER_REASON_DESCR4", c => c.String());
+        }
+        
+        public override void Down()
+        {
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SPPLIER_REASON_DESCR4");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SPPLIER_REASON_CODE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "RETAIL_SUPPLIER_STATUS");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "OK_TO_PAY_STATUS");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "OK_TO_PAY_FLAG");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CEAM_GRID_SERVE_VOLT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CD_SQ_TYPE_CD_SEC_UPDATED_BY");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CD_SQ_TYPE_CD_SEC_UPDATED");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "Calculation_Method_update_error");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "Calculation_Method_update_status");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "Default_Usage_Calculation_Type");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CSS_ChargeStatus_update_error");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CSS_ChargeStatus_update_status");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CUST_SVC_CLASS_CHARGE_TYPE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CUST_SVC_CLASS_CHARGE_TYPE_CD");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "HIER_TYPE_CD");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "MCE_ELECTRIC");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "PowerM_update_error");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "PowerM_update_status");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "ICAP_SUPPLIER");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CNT_AUTO_BILL_TYPE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SHADING");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "ADD_TRAN_WHEEL_BILL_TYPE_VALUE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "ADD_TRAN_WHEEL_BILL_TYPE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "TOT_DEMIND_SVC_CHRG_AMT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "TOT_CUST_SVC_CHRG_AMT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "TOT_MISC_CHRG_AMT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SERVICE_VOLTAGE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "LOAD_PROFILE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CEMA_MKT_RATE_CLASS");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "COGENERATION_VALUE_1");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "COGENERATION_TRANSFER_1");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CMAA_ACCOUNT_TYPE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CMAA_CHILD_MASTER_FLG");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CMAA_TRANS_UNBUNDLE_DESC");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "TransmissionCongestionRate");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "TransmissionRate");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "NYPA_RATE_PER_KWH");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "LOCATION");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CD_FINAL_CLOSE_DT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CD_CUR_CELG_DTTM");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SS_STOP_DT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SS_START_DT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "A_STOP_DT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "A_START_DT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "ACCOUNT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SA_ID");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CD_DESCR");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "RECURRING_AGREEMENT");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "RSDNTL_FLG");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SA_SPCL_CYC");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SA_DESCR");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "PREM_DESCR");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "PREMISE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "MR_CYC");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "ACCT_INFO_EVT_ID");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "LOCATION_STATUS");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "LONGITUDE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "LATITUDE");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CD");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "CMAA_NM");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "ADDRNAMELINE4");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "ADDRNAMELINE3");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "ADDRNAMELINE2");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "ADDRNAMELINE1");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "STR_DIR_SFX");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "STR_SFX");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "STREET");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "STR_DIR_PFX");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "STR_NO");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "PREM_ID");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "DST_CD");
+            DropColumn("dbo.ep_prod_UtilityAccounts", "SERV_INFO_EVT_ID");
+        }
+    }
+}

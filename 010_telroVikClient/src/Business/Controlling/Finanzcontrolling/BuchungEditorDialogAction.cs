@@ -1,0 +1,9 @@
+namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
+{
+    public enum BuchungEditorDialogAction
+    {
+        Duplicate,
+        Replace,
+        Storno
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
+{
+    internal interface IProvidesDefaultHeader
+    {
+        string DefaultHeader { get; }
+    }
+}

@@ -1,0 +1,20 @@
+using Telrovik.Client.Presentation.Windows;
+
+namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
+{
+    /// <summary>
+    /// Interaction logic for PlanstandSetterDialog.xaml
+    /// </summary>
+    [HelpPage("Planstand", null)] 
+    public partial class PlanstandSetterDialog : DialogWindow
+    {
+        /// <summary>
+        /// View for the plan snapshot dialog; its logic lives in PlanstandSetter.
+        /// </summary>
+        public PlanstandSetterDialog()
+        {
+            InitializeComponent();
+        }
+        
+    }
+}

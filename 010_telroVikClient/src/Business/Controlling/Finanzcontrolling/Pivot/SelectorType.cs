@@ -1,0 +1,11 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot
+{
+    internal enum SelectorType
+    {
+        Row,
+        Column
+    }
+}

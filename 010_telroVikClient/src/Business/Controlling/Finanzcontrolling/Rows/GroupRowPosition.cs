@@ -1,0 +1,8 @@
+namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows
+{
+    internal enum GroupRowPosition
+    {
+        Header,
+        Footer
+    }
+}

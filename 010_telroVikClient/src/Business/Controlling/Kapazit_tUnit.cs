@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Telrovik.Client.Business.Controlling
+{
+    public enum KapazitätUnit
+    {
+        Vollzeitäquivalent,
+        Arbeitswert,
+        Stunde,
+    }
+}

@@ -1,0 +1,9 @@
+using Telrovik.BusinessObjects.Business.PersonComponents.Person;
+
+namespace Telrovik.Client.Business.Controlling.Kapazitäten
+{
+    internal interface IColorIndexed
+    {
+        int ColorIndex { get; set; }
+    }
+}

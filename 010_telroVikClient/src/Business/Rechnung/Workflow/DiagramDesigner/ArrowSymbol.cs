@@ -1,0 +1,9 @@
+namespace Telrovik.Client.Business.Rechnung.Workflow.DiagramDesigner
+{
+    public enum ArrowSymbol
+    {
+        None,
+        Arrow,
+        Diamond
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telrovik.Client.Business.Rechnung.Workflow.DiagramDesigner
+{
+    public interface ISelectable
+    {
+        bool IsSelected { get; set; }
+    }
+}

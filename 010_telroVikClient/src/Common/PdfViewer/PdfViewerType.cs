@@ -1,0 +1,9 @@
+namespace Telrovik.Client.Common.PdfViewer
+{
+    internal enum PdfViewerType
+    {
+        Acrobat,
+        WebView2,
+        External
+    }
+}

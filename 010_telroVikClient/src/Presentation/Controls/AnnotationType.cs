@@ -1,0 +1,8 @@
+namespace Telrovik.Client.Presentation.Controls
+{
+    internal enum AnnotationType
+    {
+        Info,
+        Warning,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Telrovik.Client.Presentation.Controls
+{
+    internal enum EntityIconShape
+    {
+        Circle,
+        Folder,
+        Exclude,
+        Include
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telrovik.Client.Presentation.Controls
+{
+    internal interface IDataGridLayoutStore
+    {
+        DataGridLayoutInfo DataGridLayoutInfo { get; set; }
+    }
+}

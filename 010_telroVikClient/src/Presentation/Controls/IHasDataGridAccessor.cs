@@ -1,0 +1,7 @@
+namespace Telrovik.Client.Presentation.Controls
+{
+    public interface IHasDataGridAccessor
+    {
+        IDataGridAccessor DataGridAccessor { get; set; }
+    }
+}

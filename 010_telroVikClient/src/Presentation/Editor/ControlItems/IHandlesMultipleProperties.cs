@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Telrovik.Client.Presentation.Editor.ControlItems
+{
+    internal interface IHandlesMultipleProperties
+    {
+        IEnumerable<PropertyInfo> HandledProperties { get; }
+    }
+}

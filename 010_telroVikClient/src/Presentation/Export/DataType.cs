@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Telrovik.Client.Presentation.Export
+{
+    public enum DataType
+    {
+        None,
+        Text,
+        Number,
+        Percentage,
+        Currency
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telrovik.Client.Presentation
+{
+    internal interface IReceivesVisibility
+    {
+        bool IsVisible { get; set; }
+    }
+}

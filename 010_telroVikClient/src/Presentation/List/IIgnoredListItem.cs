@@ -1,0 +1,7 @@
+namespace Telrovik.Client.Presentation.List
+{
+    public interface IIgnoredListItem
+    {
+        bool IsIgnored { get; set; }
+    }
+}

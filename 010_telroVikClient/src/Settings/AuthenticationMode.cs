@@ -1,0 +1,10 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Telrovik.Client.Settings
+{
+    internal enum AuthenticationMode
+    {
+        WindowsAuthentication,
+        UserAuthentication
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telrovik.Client.ToolWindows.TreeMenu
+{
+    internal interface IProvidesTreeMenuItemVisibility
+    {
+        bool IsVisible { get; }
+    }
+}
