@@ -45,16 +45,14 @@ namespace weldavik.telroVikInterop
             // docDataType value.
             switch (dataType)
             {
-                case DataType.Char:
+                case DataType.Character:
                     return "C";
-                case DataType.Decimal:
+                case DataType.Date:
                     return "D";
-                case DataType.Int:
+                case DataType.Money:
                     return "M";
-                case DataType.Long:
+                case DataType.Numeric:
                     return "N";
-                case DataType.Unknown:
-                    return null;
                 default:
                     return null;
             }
@@ -102,7 +100,7 @@ namespace weldavik.telroVikInterop
                 loginData.AppendLine(string.Format("[doctype:{0}]", documentType.Short));
                 loginData.AppendLine(string.Format("doctypelong={0}", documentType.Long));
                 loginData.AppendLine(string.Format("doctypeshort={0}", documentType.Short));
-                loginData.AppendLine(string.Format("doctypetype={0}", documentType.Type == DocumentTypeType.Electronic ? "d" : "a"));
+                loginData.AppendLine(string.Format("doctypetype={0}", documentType.Type == DocumentTypeType.Document ? "d" : "a"));
                 loginData.AppendLine(string.Format("doctypejukebox={0}", documentType.Jukebox ? "1" : "0"));
                 foreach (var attribute in documentType.Attributes)
                 {

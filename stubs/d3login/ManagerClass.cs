@@ -208,5 +208,13 @@ namespace d3login {
         [DispId(209)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern bool GetSubUserItemW([MarshalAs(UnmanagedType.BStr)] out string username, [MarshalAs(UnmanagedType.BStr)] out string profile, [MarshalAs(UnmanagedType.BStr)] out string amount, [MarshalAs(UnmanagedType.BStr)] out string alt_user, [MarshalAs(UnmanagedType.BStr)] out string flags, [MarshalAs(UnmanagedType.BStr)] out string postbox_access);
+
+        // Stand-in members of the Manager coclass interface (see Manager.cs).
+        public virtual extern string hostname { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        public virtual extern int port { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        public virtual extern string user { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        public virtual extern string Server { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        public virtual extern string language { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        public virtual extern string this[string key] { [MethodImpl(MethodImplOptions.InternalCall)] get; }
     }
 }

@@ -1,0 +1,15 @@
+using System;
+
+namespace Telrovik.DataModels.Permission
+{
+    /// <summary>
+    /// Access a person entry of an access list grants; Deny excludes the person even when a group grants access.
+    /// </summary>
+    [Flags]
+    public enum PermissionAccess
+    {
+        Read = 0,
+        Write = 1,
+        Deny = 2
+    }
+}

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace Telrovik.BusinessObjects.Archive
+{
+    [DataContract]
+    public class ArchiveDocumentNotFoundFault
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Telrovik.BusinessObjects.Common
+{
+    /// <summary>
+    /// Base of the DTOs of full entities: adds whether the current user may change the object and
+    /// an ordering by display text.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public abstract class Dto : MinimalDto, IComparable
+    {
+        private bool isWritable;
+
+        [DataMember]
+        public bool IsWritable
+        {
+            get => isWritable;
+            set
+            {
+                if (isWritable == value)
+                    return;
+                isWritable = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public virtual int CompareTo(object obj)
+        {
+            return string.Compare(ToString(), obj?.ToString(), StringComparison.CurrentCulture);
+        }
+    }
+}

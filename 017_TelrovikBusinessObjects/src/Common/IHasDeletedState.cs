@@ -1,0 +1,7 @@
+namespace Telrovik.BusinessObjects.Common
+{
+    public interface IHasDeletedState
+    {
+        bool IsDeleted { get; set; }
+    }
+}

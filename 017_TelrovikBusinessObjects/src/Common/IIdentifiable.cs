@@ -1,0 +1,7 @@
+namespace Telrovik.BusinessObjects.Common
+{
+    public interface IIdentifiable
+    {
+        int Id { get; }
+    }
+}

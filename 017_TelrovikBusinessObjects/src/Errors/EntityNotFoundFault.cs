@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace Telrovik.BusinessObjects.Errors
+{
+    [DataContract]
+    public class EntityNotFoundFault
+    {
+    }
+}

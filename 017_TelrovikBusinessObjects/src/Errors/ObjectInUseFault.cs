@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace Telrovik.BusinessObjects.Errors
+{
+    [DataContract]
+    public class ObjectInUseFault
+    {
+        [DataMember]
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for Crystal Reports (CrystalDecisions.Shared): the request handed to a cached report.
+namespace CrystalDecisions.Shared
+{
+	public class RequestContext
+	{
+	}
+}
