@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Data.Entity;
 using System.Linq;
@@ -48,13 +49,14 @@ namespace Telrovik.DataAccessLayer
                 container.SatisfyImportsOnce(configuration);
             }
 
-            foreach (var type in configuration.EntityTypes.Concat(configuration.MinimalTypes).Distinct())
-            {
-                modelBuilder.RegisterEntityType(type);
-            }
+            // Configurations first: registering a type before its configuration is added fails.
             foreach (var assembly in ModelAssemblies)
             {
                 modelBuilder.Configurations.AddFromAssembly(assembly);
+            }
+            foreach (var type in configuration.EntityTypes.Concat(configuration.MinimalTypes).Distinct())
+            {
+                modelBuilder.RegisterEntityType(type);
             }
 
             modelBuilder.Conventions.Add(new DataTypeDatePropertyAttributeConvention());

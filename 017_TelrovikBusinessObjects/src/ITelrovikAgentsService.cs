@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
+using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Errors;
 using Telrovik.BusinessObjects.Import;
 using Telrovik.BusinessObjects.Rechnung;

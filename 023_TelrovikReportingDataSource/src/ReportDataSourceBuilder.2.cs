@@ -8,6 +8,7 @@ using System.Linq.Expressions;
 using Telrovik.ReportingDataSource.Helpers;
 using Telrovik.Repository;
 using Telrovik.Utils;
+using Telrovik.Utils.AnonymousTypes;
 using System.Data.SqlClient;
 
 namespace Telrovik.ReportingDataSource
@@ -161,6 +162,19 @@ namespace Telrovik.ReportingDataSource
 
 			return BuildQuery(reader, reader.TablesMetadata[tableName].BaseType, tableName, parameters,
 					repositoryProvider, reportItems);
+		}
+
+		/// <summary>
+		/// Runs the table's SQL query with the report parameters as SQL parameters of the same
+		/// names. Each row becomes an object with one property per column of the table.
+		/// </summary>
+		private static IQueryable BuildSqlQuery(DataSourceReader reader, string tableName, IDictionary<string, object> parameters)
+		{
+			var metadata = reader.TablesMetadata[tableName];
+			var rowType = AnonymousTypeUtils.CreateType(metadata.Columns.Where(c => c.Type != null).ToPropertyDefinitions(c => c.Name, c => c.Type), withDefaultConstructor: true);
+			var sqlParameters = (parameters ?? new Dictionary<string, object>()).Select(p => (object)new SqlParameter(p.Key, p.Value ?? DBNull.Value)).ToArray();
+			var rows = (IEnumerable)AssemblyUtils.GetGenericMethod(() => RepositoryHelper.ExecuteSql<object>(null), rowType).Invoke(null, new object[] { metadata.SqlQuery, sqlParameters });
+			return rows.AsQueryable();
 		}
 
 		/// <summary>

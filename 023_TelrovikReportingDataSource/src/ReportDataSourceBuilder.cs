@@ -1,4 +1,3 @@
-using Telrovik.DataAccessLayer.Entities;
 using Telrovik.DataModels.Base;
 using Telrovik.Repository;
 using Telrovik.ReportingDataSource.Helpers;
@@ -43,6 +42,12 @@ namespace Telrovik.ReportingDataSource
         private static readonly MethodInfo asDbQueryMethod;
 
         private readonly IDictionary<Type, Type> anonymousTypes;
+
+        static ReportDataSourceBuilder()
+        {
+            decompileMethod = AssemblyUtils.GetGenericMethod(() => ((IQueryable<object>)null).Decompile());
+            asDbQueryMethod = AssemblyUtils.GetGenericMethod(() => ((IQueryable<object>)null).AsDbQuery());
+        }
 
         private IEnumerable<string> GroupPropertyPaths => tableMetadata.GroupFields;
 

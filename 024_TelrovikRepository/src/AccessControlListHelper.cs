@@ -5,7 +5,6 @@ namespace Telrovik.Repository
     using DataAccessLayer;
     using DataModels;
     using DataModels.Base;
-    using DataModels.Export;
     using DataModels.Permission;
     using DataModels.Staff;
     using System;

@@ -178,7 +178,7 @@ namespace Telrovik.Repository
                     task.StatusList.Add(new TaskStatusListItem
                     {
                         ChangedAt = DateTime.Now,
-                        Status = TaskStatus.Offen,
+                        Status = TaskStatus.offen,
                         PersonId = PersonProvider.CurrentPerson.Id
                     });
                 }

@@ -21,7 +21,7 @@ using System.Linq.Expressions;
 
 namespace Telrovik.Repository
 {
-	[EventEntityHandler]
+	[EventEntityHandler(0)]
 	public class PermissiveRepository<T> : PermissiveRepository where T : Minimal
 	{
 		// --- Konstruktoren ---

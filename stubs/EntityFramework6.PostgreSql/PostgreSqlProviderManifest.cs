@@ -1,6 +1,7 @@
 // Stand-in for an Entity Framework 6 provider for PostgreSQL (in place of SQL Server's EntityFramework.SqlServer):
 // the provider manifest, mapping EDM types to PostgreSQL store types and back.
 using System;
+using System.Data.Entity.Core;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.IO;
@@ -59,7 +60,11 @@ namespace EntityFramework6.PostgreSql
         <Precision Minimum=""0"" Maximum=""6"" DefaultValue=""6"" Constant=""false"" />
       </FacetDescriptions>
     </Type>
-    <Type Name=""date"" PrimitiveTypeKind=""DateTime"" />
+    <Type Name=""date"" PrimitiveTypeKind=""DateTime"">
+      <FacetDescriptions>
+        <Precision Minimum=""0"" Maximum=""0"" DefaultValue=""0"" Constant=""true"" />
+      </FacetDescriptions>
+    </Type>
     <Type Name=""timestamptz"" PrimitiveTypeKind=""DateTimeOffset"">
       <FacetDescriptions>
         <Precision Minimum=""0"" Maximum=""6"" DefaultValue=""6"" Constant=""false"" />

@@ -29,6 +29,12 @@ namespace Telrovik.Archives.Common
 
         public abstract void Freeze(ArchiveData data, String comment);
 
-        public abstract IEnumerable<ImportRechnung> GetRechnungen(DateTime since);
+        public virtual IEnumerable<ImportRechnung> GetRechnungen(DateTime since) => throw new NotSupportedException();
+
+        public virtual object Serialize(ArchiveData data) => throw new NotSupportedException();
+
+        public virtual bool TryGetArchiveData(Rechnung rechnung, out ArchiveData data) => throw new NotSupportedException();
+
+        public virtual ArchiveRechnungConfigurationData GetRechnungConfiguration() => throw new NotSupportedException();
     }
 }

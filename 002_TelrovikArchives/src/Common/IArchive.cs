@@ -32,6 +32,8 @@ namespace Telrovik.Archives.Common
 
         ArchiveData Deserialize(object value);
 
+        object Serialize(ArchiveData data);
+
         /// <summary>
         /// Archives the record described by data so it can no longer change, storing the comment
         /// with it.

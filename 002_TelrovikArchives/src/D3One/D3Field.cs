@@ -28,7 +28,5 @@ namespace Telrovik.Archives.D3One
         public D3DataType DataType { get; set; }
 
         public int MaxLength { get; set; }
-
-        public override string ToString() => DisplayName ?? Id;
     }
 }

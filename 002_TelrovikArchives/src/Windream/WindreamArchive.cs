@@ -12,7 +12,6 @@ using WMOBRWSLib;
 using System.Runtime.InteropServices;
 using WMOTOOLLib;
 using System.Reflection;
-using Telrovik.Archives.Attributes;
 using System.Security.Principal;
 using Microsoft.CSharp.RuntimeBinder;
 using Telrovik.BusinessObjects.Archive;
@@ -21,16 +20,8 @@ using Telrovik.Utils;
 using Telrovik.Archives.Common;
 using Telrovik.Archives.Store;
 using System.Net.Mime;
-using Telrovik.DataModels.Generics;
-using Telrovik.Utils.Data.ETL;
-using Telrovik.Utils.Data.Mapper;
-using Telrovik.Utils.Data.Sanitizers;
 using Telrovik.DataModels.Rechnung;
-using Telrovik.DataModels.Buchhaltung;
-using Telrovik.Utils.Pagination;
-using Telrovik.DataModels.Controlling.Planungscontrolling;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels.PSP;
 using Newtonsoft.Json.Linq;
 
 namespace Telrovik.Archives.Windream
@@ -56,7 +47,7 @@ namespace Telrovik.Archives.Windream
             documentStore,
             GetWMConnect(configuration.ServerName ?? browser.GetCurrentServer(), configuration.Identity != null),
             configuration.Identity == null ? Type.GetTypeFromProgID("Windream.WMSession", configuration.ServerName ?? browser.GetCurrentServer(), true) : null, // Alle USER werden so agieren als wären Sie der angegebene User
-            Type.GetTypeFromProgID("WMOTool.WMFileIO"),
+            typeof(WMFileIOClass),
             !string.IsNullOrEmpty(configuration.RemotePath) ? configuration.RemotePath : GetRemotePath(browser, configuration.ServerName)
         )
         { }
@@ -203,7 +194,7 @@ namespace Telrovik.Archives.Windream
                         Rechnung rechnung;
                         try
                         {
-                            rechnung = (mapMethod)(data);
+                            rechnung = mapMethod(data);
                             rechnung.ArchiveData = new WindreamArchiveDataStruct
                             {
                                 FileName = Path.GetFileName(item.aName),
@@ -404,7 +395,7 @@ namespace Telrovik.Archives.Windream
             }
             catch (Exception e)
             {
-                var innerException = ExceptionUtils.GetMostInnerException(e);
+                var innerException = e.GetMostInnerException();
                 var message = innerException.Message;
                 // The innermost message is appended only if it differs, so a single-level
                 // exception does not repeat its text.
@@ -452,6 +443,17 @@ namespace Telrovik.Archives.Windream
             }
 
             return CreateDocument(data.FileName, data.Path);
+        }
+
+        /// <summary>
+        /// Archive data of an agent's invoice becomes the struct that Deserialize reads back.
+        /// </summary>
+        public override object Serialize(ArchiveData data)
+        {
+            if (!(data is WindreamArchiveData windreamData))
+                throw new NotSupportedException();
+
+            return new WindreamArchiveDataStruct { FileName = windreamData.FileName, Path = windreamData.Path };
         }
 
         public override void Freeze(ArchiveData data, string comment)

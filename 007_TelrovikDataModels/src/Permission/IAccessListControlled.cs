@@ -5,6 +5,8 @@ namespace Telrovik.DataModels.Permission
     /// </summary>
     public interface IAccessListControlled
     {
+        int Id { get; }
+
         int? AccessControlListId { get; set; }
 
         AccessControlList AccessControlList { get; set; }

@@ -21,7 +21,7 @@ namespace Telrovik.DataModels.Rechnung
             // still counts as a value. Other operators are not checked here.
             switch (Operator)
             {
-                case ConditionOperator.Operator_trifft_zu:
+                case ConditionOperator.IsTrue:
                     if (Value != null)
                     {
                         yield return new ValidationResult("Wenn die Bedingung \"trifft zu\" gesetzt ist, darf kein Wert angegeben werden.",
@@ -29,7 +29,7 @@ namespace Telrovik.DataModels.Rechnung
                     }
                     break;
 
-                case ConditionOperator.Operator_trifft_nicht_zu:
+                case ConditionOperator.IsFalse:
                     if (Value != null)
                     {
                         yield return new ValidationResult("Wenn die Bedingung \"trifft nicht zu\" gesetzt ist, darf kein Wert angegeben werden.",
@@ -37,7 +37,7 @@ namespace Telrovik.DataModels.Rechnung
                     }
                     break;
 
-                case ConditionOperator.Operator_ist_leer:
+                case ConditionOperator.Empty:
                     if (Value != null)
                     {
                         yield return new ValidationResult("Wenn die Bedingung \"ist leer\" gesetzt ist, darf kein Wert angegeben werden.",
@@ -45,7 +45,7 @@ namespace Telrovik.DataModels.Rechnung
                     }
                     break;
 
-                case ConditionOperator.Operator_ist_nicht_leer:
+                case ConditionOperator.NotEmpty:
                     if (Value != null)
                     {
                         yield return new ValidationResult("Wenn die Bedingung \"ist nicht leer\" gesetzt ist, darf kein Wert angegeben werden.",

@@ -208,6 +208,8 @@ namespace Telrovik.DataModels.Staff
 
         public string Arbeitgeber { get; set; }
 
+        public DateTime? BefristetBis { get; set; }
+
         public virtual ICollection<PersonFunctionAllocation> FunctionAllocations { get; set; }
 
         public IEnumerable<FunctionAllocation> ActualFunctionAllocations

@@ -3,7 +3,7 @@ using Telrovik.BusinessObjects.Common;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 
-namespace Telrovik.BusinessObjects.Business
+namespace Telrovik.BusinessObjects.Rechnung
 {
   [EntityDisplay("Steuerschlüssel", "Steuerschlüssel", Gender.Male)]
   public class SteuerschlüsselDto : MinimalDto, IValidatableObject

@@ -35,7 +35,7 @@ namespace Telrovik.BusinessObjects.Business {
         /// only when that module is licensed. The stored value is kept either way.
         /// </summary>
         [Display(Order = 2, Name ="In Rechnung")]
-        [RequiredModule(LicenseModule.IngenieurBueroZaldadex)]
+        [RequiredModule(LicenseModule.Rechnung)]
         public bool InRechnung {
             get => this.inRechnung;
             set {
@@ -50,7 +50,7 @@ namespace Telrovik.BusinessObjects.Business {
         }
 
         [Display(Order = 3, Name = "In Aufteilung")]
-        [RequiredModule(LicenseModule.IngenieurBueroZaldadex)]
+        [RequiredModule(LicenseModule.Rechnung)]
         public bool InAufteilung {
             get => this.inAufteilung;
             set {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 
 namespace Telrovik.BusinessObjects.Common
@@ -24,6 +26,18 @@ namespace Telrovik.BusinessObjects.Common
                 isWritable = value;
                 OnPropertyChanged();
             }
+        }
+
+        /// <summary>
+        /// The errors found by the last Validate, on the client or the server.
+        /// </summary>
+        [DataMember]
+        public List<ValidationError> ValidationErrors { get; set; } = new List<ValidationError>();
+
+        public bool Validate()
+        {
+            ValidationErrors = GetValidationErrors().ToList();
+            return ValidationErrors.Count == 0;
         }
 
         public virtual int CompareTo(object obj)

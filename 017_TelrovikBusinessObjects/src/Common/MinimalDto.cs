@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
@@ -34,6 +37,16 @@ namespace Telrovik.BusinessObjects.Common
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Checks the data annotations and IValidatableObject rules of the object.
+        /// </summary>
+        public IEnumerable<ValidationError> GetValidationErrors()
+        {
+            var results = new List<ValidationResult>();
+            Validator.TryValidateObject(this, new ValidationContext(this), results, true);
+            return results.SelectMany(r => r.MemberNames.DefaultIfEmpty(string.Empty), (r, m) => new ValidationError(m, r.ErrorMessage)).ToList();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using Telrovik.DataModels.Business;
+using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Rechnung;
 using Telrovik.Finance.TransferObjects;
 using Telrovik.Utils;

@@ -19,7 +19,7 @@ namespace Telrovik.ReportingDataSource.Helpers
 			return (Expression<Func<T, bool>>)ReplaceParameters(GetBooleanExpression<T>(node), parameters);
 		}
 
-		public static Expression ReplaceParameters(Expression expression, IDictionary<string, object> parameters)
+		public static Expression ReplaceParameters(this Expression expression, IDictionary<string, object> parameters)
 		{
 			// With no "@rp" parameters, the expression is returned unchanged and the dictionary is
 			// never read.
@@ -29,6 +29,16 @@ namespace Telrovik.ReportingDataSource.Helpers
 				expression = new ReportParameterReplacerVisitor(paramObject).Visit(expression);
 			}
 			return expression;
+		}
+
+		/// <summary>
+		/// The filter written for a base type of <typeparamref name="T"/>, applied to <typeparamref name="T"/>.
+		/// </summary>
+		private static Expression<Func<T, bool>> GetBooleanExpression<T>(Serialize.Linq.Nodes.ExpressionNode node)
+		{
+			var lambda = (LambdaExpression)node.ToExpression();
+			var parameter = Expression.Parameter(typeof(T), lambda.Parameters.Single().Name);
+			return Expression.Lambda<Func<T, bool>>(new Telrovik.Utils.Linq.ParameterReplacerVisitor(lambda.Parameters.Single(), parameter).Visit(lambda.Body), parameter);
 		}
 
 		private static object GetParameterInstance(Expression expression, IDictionary<string, object> parameters)

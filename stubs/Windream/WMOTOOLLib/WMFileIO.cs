@@ -20,7 +20,16 @@ namespace WMOTOOLLib
         public string aPassword { get; set; }
     }
 
-    public class WMFileIO
+    public interface WMFileIO
+    {
+        IWMStream aWMStream { get; set; }
+
+        string bstrOriginalFileName { get; set; }
+
+        void ImportOriginal(bool deleteOriginal);
+    }
+
+    public class WMFileIOClass : WMFileIO
     {
         public IWMStream aWMStream { get; set; }
 

@@ -5,7 +5,6 @@ using System.Data.Entity.Core.Objects;
 using System.Linq;
 using Telrovik.DataModels;
 using Telrovik.DataModels.Permission;
-using Z.EntityFramework.Extensions;
 
 namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList {
   [HandledEntity(typeof(AccessListPerson))]
@@ -25,7 +24,7 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList {
       // Deleting a person entry only changes effective access if it carried a deny or denied
       // extended rights; plain grants never removed rows from the table.
       if(accessListPerson != null
-      && (accessListPerson.Permission == PermissionAccess.DENY || accessListPerson.DeniedExtendedPermissions != 0)) {
+      && (accessListPerson.Permission == PermissionAccess.Deny || accessListPerson.DeniedExtendedPermissions != 0)) {
         AddACL(accessListPerson);
         return;
       }
@@ -43,13 +42,13 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList {
           ExtendedPermission originalExtPermission = (ExtendedPermission) entry.OriginalValues["DeniedExtendedPermissions"];
           // Only a change into or out of DENY, or in denied extended rights, alters the table;
           // other permission changes on a person entry are ignored.
-          if(originalPermission == PermissionAccess.DENY && accessListPerson.Permission != PermissionAccess.DENY
-          || originalPermission != PermissionAccess.DENY && accessListPerson.Permission == PermissionAccess.DENY
+          if(originalPermission == PermissionAccess.Deny && accessListPerson.Permission != PermissionAccess.Deny
+          || originalPermission != PermissionAccess.Deny && accessListPerson.Permission == PermissionAccess.Deny
           || originalExtPermission != accessListPerson.DeniedExtendedPermissions) {
             AddACL(accessListPerson);
           }
         } else if(entry.State == EntityState.Added
-              && (accessListPerson.Permission == PermissionAccess.DENY || accessListPerson.DeniedExtendedPermissions != 0)) {
+              && (accessListPerson.Permission == PermissionAccess.Deny || accessListPerson.DeniedExtendedPermissions != 0)) {
           AddACL(accessListPerson);
         }
         return;
@@ -146,9 +145,9 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList {
               g.ReflectedGroupId,
               ExtendedPermissions = p != null ? g.ExtendedPermissions & ~p.DeniedExtendedPermissions : g.ExtendedPermissions,
               g.CanWrite,
-              Permission = p != null ? p.Permission : PermissionAccess.UNDEFINED
+              Permission = p != null ? p.Permission : PermissionAccess.Read
             })
-          .Where(e => e.Permission != PermissionAccess.DENY)
+          .Where(e => e.Permission != PermissionAccess.Deny)
           .InsertFromQuery(e => new AccessListIntermediate() {
             AccessListGroupId = e.AccessListGroupId,
             AccessControlListId = e.AccessControlListId,

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using System.Linq;
+using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
 
 namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
@@ -52,6 +53,85 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
                     addRelations.Add((sourceId.Value, targetId.Value));
                 }
             }
+        }
+
+        /// <summary>
+        /// The moved groups and all groups below them now inherit other group entries, so their
+        /// intermediates are built anew from the saved structure.
+        /// </summary>
+        public int OnAfterSaveChanges()
+        {
+            GroupStructureChangedProvider.OnGroupStructureChanged();
+
+            var movedGroupIds = addRelations.Concat(removeRelations).Select(r => r.Item1).Distinct().ToArray();
+            var groupIds = context.Set<Group>()
+                .Where(g => movedGroupIds.Contains(g.Id))
+                .SelectMany(g => g.AllChildren.Select(c => c.Id))
+                .ToArray()
+                .Concat(movedGroupIds)
+                .Distinct()
+                .ToArray();
+            if (groupIds.Length == 0)
+            {
+                return 0;
+            }
+
+            var affected = context.Set<AccessListIntermediate>()
+                .Where(i => groupIds.Contains(i.ReflectedGroupId))
+                .DeleteFromQuery(o => o.BatchSize = 1000000);
+
+            var aclPersons = context.Set<AccessListPerson>();
+            var groupQuery =
+                context.Set<AccessListGroup>()
+                    .SelectMany(g => g.Principal.Persons.Select(p => new
+                    {
+                        AccessListGroupId = g.Id,
+                        g.AccessControlListId,
+                        GroupId = g.PrincipalId,
+                        PersonId = p.Id,
+                        ReflectedGroupId = g.PrincipalId,
+                        g.ExtendedPermissions,
+                        g.CanWrite
+                    }))
+                    .Concat(context.Set<AccessListGroup>()
+                        .SelectMany(g => g.Principal.AllChildren.SelectMany(c => c.Persons.Select(p => new
+                        {
+                            AccessListGroupId = g.Id,
+                            g.AccessControlListId,
+                            GroupId = g.PrincipalId,
+                            PersonId = p.Id,
+                            ReflectedGroupId = c.Id,
+                            g.ExtendedPermissions,
+                            g.CanWrite
+                        }))))
+                    .Where(e => groupIds.Contains(e.ReflectedGroupId));
+
+            // A person's own entry on the list overrides the group, as in PersonGroupsRelationshipEventHandler.
+            affected += groupQuery
+                .SelectMany(g => aclPersons.Where(p => p.AccessControlListId == g.AccessControlListId && p.PrincipalId == g.PersonId).DefaultIfEmpty(), (g, p) => new
+                {
+                    g.AccessListGroupId,
+                    g.AccessControlListId,
+                    g.GroupId,
+                    g.PersonId,
+                    g.ReflectedGroupId,
+                    ExtendedPermissions = g.ExtendedPermissions & (p != null ? ~p.DeniedExtendedPermissions : g.ExtendedPermissions),
+                    g.CanWrite,
+                    Permission = p != null ? p.Permission : PermissionAccess.Read
+                })
+                .Where(e => e.Permission != PermissionAccess.Deny)
+                .InsertFromQuery(e => new AccessListIntermediate
+                {
+                    AccessListGroupId = e.AccessListGroupId,
+                    AccessControlListId = e.AccessControlListId,
+                    GroupId = e.GroupId,
+                    PersonId = e.PersonId,
+                    ReflectedGroupId = e.ReflectedGroupId,
+                    ExtendedPermissions = e.ExtendedPermissions,
+                    CanWrite = e.CanWrite,
+                });
+
+            return affected;
         }
 
         private static void ApplyParents(Group entity)

@@ -8,7 +8,6 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
     using Telrovik.DataModels.Base;
     using Telrovik.DataModels.Permission;
     using Telrovik.DataModels.Staff;
-    using Z.EntityFramework.Extensions;
 
     [HandledRelationship(typeof(Person), "Groups")]
     internal class PersonGroupsRelationshipEventHandler : IRelationshipEventHandler, IHandlesAfterSaveChanges
@@ -121,7 +120,7 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
                     g.CanWrite,
 
                     // the idea is to allow personal access lists to overwrite groups permissions in the query above
-                    Permission = p != null ? p.Permission : PermissionAccess.Inherited
+                    Permission = p != null ? p.Permission : PermissionAccess.Read
                 })
                 .Where(e => e.Permission != PermissionAccess.Deny)
                     .InsertFromQuery(e => new AccessListIntermediate

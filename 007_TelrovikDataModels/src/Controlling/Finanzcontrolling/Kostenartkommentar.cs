@@ -2,7 +2,7 @@ using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
-using Telrovik.Shared.Functions.ControllingFunctions;
+using static Telrovik.Shared.FunctionConstants.ControllingFunctions;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

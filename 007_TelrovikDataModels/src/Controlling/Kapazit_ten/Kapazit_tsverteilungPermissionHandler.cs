@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using Telrovik.DataModels.Auth;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Permission;

@@ -132,7 +132,7 @@ namespace Telrovik.DataModels.Controlling.Kapazitäten
             }
             // Anteile are Fractions where 1 means 100%. For example, 1/2 + 2/3 exceeds 1 and is
             // rejected. A total of exactly 1 passes.
-            if (Verteilungen != null && Verteilungen.Sum(v => v.Anteil) > 1)
+            if (Verteilungen != null && Verteilungen.Sum(v => v.Anteil) > 1m)
             {
                 yield return new ValidationResult($"Es sind mehr als 100% auf die Kostenstelle {Kostenstelle} verteilt.", new[] { "Verteilungen" });
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using Telrovik.DataModels.Auth;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Permission;

@@ -1,4 +1,3 @@
-using Telrovik.BusinessObjects.Business.Kontengruppe;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzposition;
 using Telrovik.BusinessObjects.Controlling.Bilanz.Finanzposition;
@@ -18,7 +17,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
     /// </summary>
     [MetadataType(typeof(KostenartPreviewDto))]
     [Serializable]
-    public class KostenartDto : KostenartBaseDto, IValidatableObject
+    public class KostenartDto : KostenartBaseDto, IValidatableObject, IBusinessBaseBebuchbarDto
     {
         #region specific properties
 
@@ -103,7 +102,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
         private IEnumerable<ArtikelListDto> aktiveArtikel;
         [Display(GroupName = DisplayGroups.Artikel, Name = "Artikel", Order = 0)]
         [ReadOnly(true)]
-        [RequiredModule(LicenseModule.Control)]
+        [RequiredModule(LicenseModule.Controlling)]
         public IEnumerable<ArtikelListDto> AktiveArtikel
         {
             get => aktiveArtikel;
@@ -135,7 +134,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
 
         private SteuerschlüsselDto steuerschlüssel;
         [Display(Order = 4, GroupName = DisplayGroups.Stammdaten)]
-        [RequiredModule(LicenseModule.Finance)]
+        [RequiredModule(LicenseModule.Rechnung)]
         public SteuerschlüsselDto Steuerschlüssel
         {
             get => steuerschlüssel;
@@ -150,7 +149,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
         }
 
         private bool artikelplanung;
-        [RequiredModule(LicenseModule.Control)]
+        [RequiredModule(LicenseModule.Controlling)]
         public bool Artikelplanung
         {
             get => artikelplanung;
@@ -211,7 +210,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
         }
 
         private bool zentralePlanung;
-        [RequiredModule(LicenseModule.Control)]
+        [RequiredModule(LicenseModule.Controlling)]
         public bool ZentralePlanung
         {
             get => zentralePlanung;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Telrovik.BusinessObjects.Business.Kontengruppe;
 using Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzposition;
 
 namespace Telrovik.BusinessObjects.Business.Kostenart

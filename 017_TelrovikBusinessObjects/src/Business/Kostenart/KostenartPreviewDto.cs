@@ -14,7 +14,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
     /// </summary>
     [MetadataType(typeof(KostenartListDto))]
     [Serializable]
-    public class KostenartPreviewDto : KostenartPreviewBaseDto, ISearchableKostenart
+    public class KostenartPreviewDto : KostenartPreviewBaseDto, ISearchableKostenart, IBusinessBaseBebuchbarDto
     {
         #region specific properties
 
@@ -25,7 +25,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
         /// </summary>
         private bool artikelplanung;
         [Display(GroupName = DisplayGroups.Steuerung, Name = "Planung über Artikel", Order = 9)]
-        [RequiredModule(LicenseModule.Control)]
+        [RequiredModule(LicenseModule.Controlling)]
         public bool Artikelplanung
         {
             get => artikelplanung;
@@ -87,7 +87,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
 
         private bool zentralePlanung;
         [Display(GroupName = DisplayGroups.Steuerung, Name = "Zentrale Planung", Order = 10)]
-        [RequiredModule(LicenseModule.Control)]
+        [RequiredModule(LicenseModule.Controlling)]
         public bool ZentralePlanung
         {
             get => zentralePlanung;
@@ -135,7 +135,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
 
         private bool rechnungseingang;
         [Display(GroupName = DisplayGroups.Steuerung, Order = 7)]
-        [RequiredModule(LicenseModule.Finance, false)]
+        [RequiredModule(LicenseModule.Rechnung, false)]
         public bool Rechnungseingang
         {
             get => rechnungseingang;
@@ -209,7 +209,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
         }
 
         private SteuerschlüsselDto steuerschlüssel;
-        [RequiredModule(LicenseModule.Finance)]
+        [RequiredModule(LicenseModule.Rechnung)]
         [Display(Order = 3, GroupName = DisplayGroups.Steuerung)]
         public SteuerschlüsselDto Steuerschlüssel
         {

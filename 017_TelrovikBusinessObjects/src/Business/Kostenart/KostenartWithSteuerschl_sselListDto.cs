@@ -1,3 +1,4 @@
+using Telrovik.BusinessObjects.Rechnung;
 using System.ComponentModel.DataAnnotations;
 
 namespace Telrovik.BusinessObjects.Business.Kostenart

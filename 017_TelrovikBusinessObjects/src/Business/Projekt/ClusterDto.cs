@@ -14,7 +14,7 @@ namespace Telrovik.BusinessObjects.Business.Projekt {
     /// </summary>
     [Serializable]
     [MetadataType(typeof(ClusterDtoMetadata))]
-    public class ClusterDto : ProjektBaseDto {
+    public class ClusterDto : ProjektBaseDto, IBusinessBaseSummeDto {
     }
 
 
@@ -64,7 +64,7 @@ namespace Telrovik.BusinessObjects.Business.Projekt {
     /// </summary>
     [Serializable]
     [EntityDisplay("Cluster", "Cluster", Gender.Male, IconColorHex = "#042c77")]
-    public class ClusterListDto : ProjektListBaseDto {
+    public class ClusterListDto : ProjektListBaseDto, IBusinessBaseSummeDto {
     }
 
 

@@ -4,7 +4,6 @@ namespace Telrovik.BusinessObjects.Business.Projekt {
     using System.ComponentModel.DataAnnotations;
     using System.Runtime.Serialization;
     using Common;
-    using Enums;
     using JetBrains.Annotations;
 
     /// <summary>

@@ -51,6 +51,69 @@ namespace Telrovik.Utils
             return type.GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == baseType);
         }
 
+        /// <summary>
+        /// Whether <paramref name="type"/> is, derives from or implements <typeparamref name="T"/>.
+        /// </summary>
+        public static bool Implements<T>(this Type type)
+        {
+            return type.Implements(typeof(T));
+        }
+
+        /// <summary>
+        /// Types of the loaded assemblies that derive from or implement <typeparamref name="T"/>,
+        /// abstract ones included.
+        /// </summary>
+        public static IEnumerable<Type> GetLoadedTypesDerived<T>()
+        {
+            return GetTypesDerived(typeof(T), true);
+        }
+
+        /// <summary>
+        /// Whether <paramref name="type"/> derives from or implements a construction of the open
+        /// generic <paramref name="genericType"/>.
+        /// </summary>
+        public static bool ImplementsGenericType(this Type type, Type genericType)
+        {
+            return type.Implements(genericType);
+        }
+
+        /// <summary>
+        /// Number of inheritance steps from <paramref name="type"/> down to <paramref name="baseType"/>;
+        /// -1 if it does not derive from it.
+        /// </summary>
+        public static int GetDistance(Type type, Type baseType)
+        {
+            var distance = 0;
+            for (var t = type; t != null; t = t.BaseType, distance++)
+                if (t == baseType)
+                    return distance;
+            return -1;
+        }
+
+        /// <summary>
+        /// The generic definition of the method called in <paramref name="expression"/>.
+        /// </summary>
+        public static MethodInfo GetGenericMethod(this System.Linq.Expressions.Expression<Action> expression)
+        {
+            return ((System.Linq.Expressions.MethodCallExpression)expression.Body).Method.GetGenericMethodDefinition();
+        }
+
+        /// <summary>
+        /// The method called in <paramref name="expression"/>, closed over <paramref name="typeArguments"/>.
+        /// </summary>
+        public static MethodInfo GetGenericMethod(this System.Linq.Expressions.Expression<Action> expression, params Type[] typeArguments)
+        {
+            return expression.GetGenericMethod().MakeGenericMethod(typeArguments);
+        }
+
+        /// <summary>
+        /// The type of the property at the dotted <paramref name="path"/>, e.g. "Periode.Year".
+        /// </summary>
+        public static Type GetPropertyType(this Type type, string path)
+        {
+            return path.Split('.').Aggregate(type, (t, name) => t.GetProperty(name).PropertyType);
+        }
+
         private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
         {
             try

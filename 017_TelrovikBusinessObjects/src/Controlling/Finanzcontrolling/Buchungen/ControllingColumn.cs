@@ -127,6 +127,10 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
   {
 
   }
+}
+
+namespace Telrovik.BusinessObjects.Controlling
+{
 
   public class ControllingColumnValue
   {

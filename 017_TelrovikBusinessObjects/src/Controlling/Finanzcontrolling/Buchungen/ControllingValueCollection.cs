@@ -2,7 +2,7 @@ using Telrovik.BusinessObjects.Business;
 
 using System.Collections.Generic;
 
-namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
+namespace Telrovik.BusinessObjects.Controlling
 {
   /// <summary>
   /// Values are matched to AGroupObjects and BGroupObjects through their group ids; IsFrozenData

@@ -1,7 +1,5 @@
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Artikel;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Gegenstand;
-using Telrovik.BusinessObjects.StammDaten;
 using System;
 using System.ComponentModel.DataAnnotations;
 

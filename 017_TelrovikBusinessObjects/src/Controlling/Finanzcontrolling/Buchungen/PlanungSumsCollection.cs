@@ -4,7 +4,6 @@ using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
-using Telrovik.BusinessObjects.Case;
 using Telrovik.BusinessObjects.Common;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-namespace Telrovik.BusinessObjects.Common
+namespace Telrovik.BusinessObjects.Business
 {
     /// <summary>
     /// Marks the filter entry that stands for all objects of a kind.

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Telrovik.DataModels.Base;
+using Telrovik.DataModels.Historization;
+using Telrovik.DataModels.Interfaces;
+using Telrovik.DataModels.Staff;
+
+namespace Telrovik.DataModels.Business
+{
+    /// <summary>
+    /// Base object of controlling (Kostenart, Kostenstelle, Kostenträger, Projekt and their groups).
+    /// </summary>
+    public abstract class BusinessBaseObject : EntityBase, INotDeletable, IKeepsHistory
+    {
+        [Required, MaxLength(50)]
+        public string Nummer { get; set; }
+
+        [Required]
+        public string Name { get; set; }
+
+        public string Kurzbezeichnung { get; set; }
+
+        public string Beschreibung { get; set; }
+
+        public DateTime? DeletedAt { get; set; }
+
+        public int? DeletedById { get; set; }
+
+        public virtual Person DeletedBy { get; set; }
+
+        public int? EntityHistoryId { get; set; }
+
+        public virtual EntityHistory EntityHistory { get; set; }
+
+        public override string ToString()
+        {
+            return Nummer + " " + Name;
+        }
+    }
+
+    /// <summary>
+    /// Base object in a hierarchy of sums (<typeparamref name="TSum"/>) over bookable objects.
+    /// AllParents and AllChildren hold the transitive closure of the hierarchy.
+    /// </summary>
+    public abstract class BusinessBaseObject<TBase, TSum> : BusinessBaseObject, IParent<TSum>
+        where TBase : BusinessBaseObject<TBase, TSum>
+        where TSum : TBase
+    {
+        public int? ParentId { get; set; }
+
+        public virtual TSum Parent { get; set; }
+
+        public virtual ICollection<TSum> AllParents { get; set; }
+
+        public virtual ICollection<TBase> AllChildren { get; set; }
+
+        /// <summary>
+        /// Depth in the hierarchy, 0 for an object without parent.
+        /// </summary>
+        public int Ebene { get; set; }
+    }
+
+    /// <summary>
+    /// A sum (group) of base objects.
+    /// </summary>
+    public interface IBusinessBaseSumme
+    {
+        IEnumerable<BusinessBaseObject> Children { get; }
+    }
+
+    /// <summary>
+    /// A base object that bookings can refer to.
+    /// </summary>
+    public interface IBusinessBaseBebuchbar
+    {
+    }
+}

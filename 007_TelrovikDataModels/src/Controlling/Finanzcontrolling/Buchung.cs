@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Telrovik.DataModels.Base;
+using Telrovik.DataModels.Business;
+using Telrovik.DataModels.Controlling.Common;
+
+namespace Telrovik.DataModels.Controlling.Finanzcontrolling
+{
+    /// <summary>
+    /// Amount booked on a Kostenart and Kostenstelle, optionally on a Kostenträger and a Projekt,
+    /// for the month Periode.
+    /// </summary>
+    public abstract class Buchung : EntityBase, IHasPeriode, IHasKostenart, IHasKostenstelle, IHasKostenträger, IHasProjekt, IHasTags, Attachment.IHasAttachments
+    {
+        /// <summary>First day of the booked month.</summary>
+        [DataType(DataType.Date)]
+        public DateTime Periode { get; set; }
+
+        public virtual decimal Betrag { get; set; }
+
+        public string Text { get; set; }
+
+        [Index("IX_GrundobjektId_Combined", 1)]
+        public int KostenartId { get; set; }
+
+        public virtual Kostenart Kostenart { get; set; }
+
+        [Index("IX_GrundobjektId_Combined", 2)]
+        public int KostenstelleId { get; set; }
+
+        public virtual Kostenstelle Kostenstelle { get; set; }
+
+        [Index("IX_GrundobjektId_Combined", 3)]
+        public int? KostenträgerId { get; set; }
+
+        public virtual Kostenträger Kostenträger { get; set; }
+
+        [Index("IX_GrundobjektId_Combined", 4)]
+        public int? ProjektId { get; set; }
+
+        public virtual Projekt Projekt { get; set; }
+
+        public virtual HashSet<Tag> Tags { get; set; }
+
+        /// <summary>
+        /// How the booking counts in the Finanzrechnung: null or 0 normally, 1 not at all, 2 with
+        /// debit and credit swapped.
+        /// </summary>
+        public byte? NBFinanz { get; set; }
+
+        /// <summary>The booking this one cancels.</summary>
+        public int? StorniertId { get; set; }
+
+        /// <summary>Attachments of the booking.</summary>
+        public int? AttachedId { get; set; }
+
+        public virtual Attachment.AttachmentList Attached { get; set; }
+    }
+
+    /// <summary>
+    /// Booking from accounting (actual figures).
+    /// </summary>
+    [Permission.PermissionHandler(typeof(IstbuchungPermissionHandler))]
+    public class Istbuchung : Buchung
+    {
+        [DataType(DataType.Date)]
+        public DateTime Buchungsdatum { get; set; }
+
+        /// <summary>Identifies the import the booking came with.</summary>
+        public Guid? JournalnummerGuid { get; set; }
+
+        public int? RechnungId { get; set; }
+
+        public virtual Rechnung.Rechnung Rechnung { get; set; }
+
+        public int? VerteilungsartId { get; set; }
+
+        public virtual IBL.Verteilungsart Verteilungsart { get; set; }
+
+        public virtual Istbuchung Storniert { get; set; }
+
+        public string Belegnummer { get; set; }
+
+        [DataType(DataType.Date)]
+        public DateTime? Belegdatum { get; set; }
+
+        /// <summary>Where the booking came from, e.g. the import or "IBL".</summary>
+        public string Quelle { get; set; }
+    }
+
+    /// <summary>
+    /// Booking of planned figures; IsEntireYear spreads the amount over the whole year.
+    /// </summary>
+    public abstract class Planungsbuchung : Buchung
+    {
+        public bool IsEntireYear { get; set; }
+
+        /// <summary>The planning state the booking was frozen with, null while current.</summary>
+        public int? PlanstandId { get; set; }
+
+        public virtual Planstand Planstand { get; set; }
+
+        /// <summary>The current booking this frozen copy was taken from.</summary>
+        public int? OriginalBuchungId { get; set; }
+    }
+
+    [Permission.PermissionHandler(typeof(PlanbuchungPermissionHandler))]
+    public class Planbuchung : Planungsbuchung
+    {
+    }
+
+    [Permission.PermissionHandler(typeof(ForecastbuchungPermissionHandler))]
+    public class Forecastbuchung : Planungsbuchung
+    {
+    }
+
+    /// <summary>
+    /// Month of a booking or of an aggregate of bookings.
+    /// </summary>
+    public interface IHasPeriode
+    {
+        DateTime Periode { get; }
+    }
+
+    /// <summary>
+    /// Planned booking of a quantity of an Artikel at a unit price.
+    /// </summary>
+    public interface IArtikelbuchung
+    {
+        int Menge { get; set; }
+
+        decimal Einzelpreis { get; set; }
+
+        Artikel Artikel { get; set; }
+
+        int ArtikelId { get; set; }
+
+        Kostenstelle Kostenstelle { get; set; }
+    }
+
+    public class Artikelplanbuchung : Planbuchung, IArtikelbuchung
+    {
+        public int Menge { get; set; }
+
+        public decimal Einzelpreis { get; set; }
+
+        public virtual Artikel Artikel { get; set; }
+
+        public int ArtikelId { get; set; }
+
+        /// <summary>
+        /// Amount is always quantity times unit price; assigned values are discarded.
+        /// </summary>
+        public override decimal Betrag
+        {
+            get
+            {
+                return Menge * Einzelpreis;
+            }
+
+            set
+            { }
+        }
+
+        public Artikelplanbuchung Storniert { get; set; }
+    }
+
+    /// <summary>
+    /// Frozen state of the planning at Datum for a basis and year.
+    /// </summary>
+    public class Planstand : EntityBase
+    {
+        [Index("Uniq_Planstand", 1, IsUnique = true)]
+        public BasisType BasisType { get; set; }
+
+        [Index("Uniq_Planstand", 2, IsUnique = true)]
+        public short BasisYear { get; set; }
+
+        [Index("Uniq_Planstand", 3, IsUnique = true)]
+        public DateTime Datum { get; set; }
+
+        public string Name { get; set; }
+
+        public virtual ICollection<Planungsbuchung> Buchungen { get; set; }
+
+        [NotMapped]
+        public bool IsForecast => BasisType == BasisType.Forecast;
+    }
+
+    /// <summary>
+    /// Yearly increase (as a factor) applied to the plan of a Kostenart.
+    /// </summary>
+    public class Steigerung : EntityBase, IHasKostenart
+    {
+        public int KostenartId { get; set; }
+
+        public virtual Kostenart Kostenart { get; set; }
+
+        public short Wirtschaftsjahr { get; set; }
+
+        public decimal Wert { get; set; }
+    }
+}

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace Telrovik.BusinessObjects.Archive
+{
+    /// <summary>
+    /// Where the document of an invoice or booking lies in the archive.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public abstract class ArchiveData
+    {
+    }
+
+    /// <summary>
+    /// A document the server hands out by token (see GetDocument).
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class DocumentArchiveData : ArchiveData
+    {
+        [DataMember]
+        public string FileName { get; set; }
+        [DataMember]
+        public Guid Token { get; set; }
+    }
+
+    /// <summary>
+    /// A document the client opens by path or URL.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class PathArchiveData : ArchiveData
+    {
+        [DataMember]
+        public string Path { get; set; }
+        [DataMember]
+        public bool OpenInternal { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class D3ArchiveData : ArchiveData
+    {
+        [DataMember]
+        public IEnumerable<string> DocumentIds { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class D3OneArchiveData : ArchiveData
+    {
+        [DataMember]
+        public string DocumentId { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class WindreamArchiveData : ArchiveData
+    {
+        [DataMember]
+        public string FileName { get; set; }
+        [DataMember]
+        public string Path { get; set; }
+    }
+
+    /// <summary>
+    /// What an invoice agent needs to know of the archive to collect invoices.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public abstract class ArchiveRechnungConfigurationData
+    {
+    }
+
+    [Serializable]
+    [DataContract]
+    public class D3RechnungConfigurationData : ArchiveRechnungConfigurationData
+    {
+        [DataMember]
+        public Dictionary<string, int> PropertyDictionary { get; set; }
+        [DataMember]
+        public string DocTypeShort { get; set; }
+        [DataMember]
+        public Dictionary<int, string> Filters { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class WindreamRechnungConfigurationData : ArchiveRechnungConfigurationData
+    {
+        [DataMember]
+        public int RechnungDocumentTypeId { get; set; }
+        [DataMember]
+        public Dictionary<string, string> PropertyMapping { get; set; }
+        [DataMember]
+        public Dictionary<string, object> FixedValues { get; set; }
+    }
+}

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Runtime.Serialization;
+using Telrovik.BusinessObjects.Attributes;
+using Telrovik.BusinessObjects.Common;
+using Telrovik.BusinessObjects.Staff;
+
+namespace Telrovik.BusinessObjects.Attachments
+{
+    /// <summary>
+    /// A task attached to an object, with the person responsible and its status history.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    [EntityDisplay("Aufgabe", "Aufgaben", Gender.Female)]
+    public class TaskDto : Dto
+    {
+        [DataMember]
+        [Required]
+        [DataType(DataType.MultilineText)]
+        [Display(Order = 1)]
+        public string Beschreibung { get; set; }
+        [DataMember]
+        [Required]
+        [Display(Order = 2)]
+        public PersonListDto Verantwortlicher { get; set; }
+        [DataMember]
+        [DataType(DataType.Date)]
+        [Display(Order = 3)]
+        public DateTime? Fälligkeitsdatum { get; set; }
+        [DataMember]
+        public int CreatedById { get; set; }
+        [DataMember]
+        public IEnumerable<TaskStatusListItemDto> StatusList { get; set; }
+        public TaskStatusListItemDto LatestStatus => StatusList?.OrderByDescending(s => s.ChangedAt).FirstOrDefault();
+        public override string ToString() => Beschreibung;
+    }
+
+    /// <summary>
+    /// A task in a task list with the object it is attached to.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class TaskListItemDto
+    {
+        [DataMember]
+        public TaskDto Task { get; set; }
+        [DataMember]
+        public Dto Object { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class TaskEditorDto
+    {
+        [DataMember]
+        public TaskDto Task { get; set; }
+        [DataMember]
+        public Dto AttachedObject { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class TaskStatusListItemDto
+    {
+        [DataMember]
+        public TaskStatus Status { get; set; }
+        [DataMember]
+        public DateTime ChangedAt { get; set; }
+        [DataMember]
+        public PersonListDto ChangedBy { get; set; }
+        [DataMember]
+        public string Kommentar { get; set; }
+    }
+
+    [DataContract]
+    public enum TaskStatus
+    {
+        [EnumMember]
+        Neu,
+        [EnumMember]
+        InBearbeitung,
+        [EnumMember]
+        Erledigt,
+        [EnumMember]
+        Abgebrochen,
+    }
+
+    /// <summary>
+    /// A file attached to an object.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class FileDto : MinimalDto
+    {
+        [DataMember]
+        public string Name { get; set; }
+        [DataMember]
+        public long Size { get; set; }
+        [DataMember]
+        public DateTime? CreatedAt { get; set; }
+        [DataMember]
+        public PersonListDto CreatedBy { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class AttachedFileInfo
+    {
+        [DataMember]
+        public int Id { get; set; }
+        [DataMember]
+        public string FileName { get; set; }
+        [DataMember]
+        public long Length { get; set; }
+    }
+
+    /// <summary>
+    /// Asks for the content of an attached file.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class AttachmentDownloadRequest
+    {
+        [DataMember]
+        public int FileId { get; set; }
+        [DataMember]
+        public Dto EntityDto { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class AttachmentRemoteFileInfo
+    {
+        [DataMember]
+        public string FileName { get; set; }
+        [DataMember]
+        public string Description { get; set; }
+        [DataMember]
+        public long Length { get; set; }
+        [DataMember]
+        public Dto EntityDto { get; set; }
+        [IgnoreDataMember]
+        public System.IO.Stream FileByteStream { get; set; }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+using Telrovik.Shared;
+
+namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
+{
+    /// <summary>
+    /// A rule applied to imported bookings: when all conditions hold, the actions are carried out.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class ImportRule
+    {
+        [DataMember]
+        public string Name { get; set; }
+        [DataMember]
+        public ObservableCollection<ImportRuleCondition> Conditions { get; set; }
+        [DataMember]
+        public ObservableCollection<ImportRuleAction> Actions { get; set; }
+        public override string ToString() => Name;
+    }
+
+    /// <summary>
+    /// Compares a property of the imported booking with a value or a list of values.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class ImportRuleCondition
+    {
+        [DataMember]
+        public string PropertyName { get; set; }
+        [DataMember]
+        public ConditionOperator Operator { get; set; }
+        [DataMember]
+        public object Value { get; set; }
+        [DataMember]
+        public List<object> ValueList { get; set; }
+    }
+
+    /// <summary>
+    /// Sets a property of the imported booking to Value, or ignores the booking.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class ImportRuleAction
+    {
+        [DataMember]
+        public ImportActionType ActionType { get; set; }
+        [DataMember]
+        public string PropertyName { get; set; }
+        [DataMember]
+        public object Value { get; set; }
+    }
+
+    [DataContract]
+    public enum ImportActionType
+    {
+        [EnumMember]
+        SetPropertyValue,
+        [EnumMember]
+        IgnoreBuchung,
+        [EnumMember]
+        AddTag,
+    }
+}

@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace Telrovik.BusinessObjects.Reporting
+{
+    /// <summary>
+    /// A report that can be created from a list or an editor, with its parameters.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class ReportDto
+    {
+        [DataMember]
+        public string Name { get; set; }
+        [DataMember]
+        public string Title { get; set; }
+        [DataMember]
+        public string Description { get; set; }
+        [DataMember]
+        public List<ReportParameterDto> Parameters { get; set; }
+        public override string ToString() => Title ?? Name;
+    }
+
+    [Serializable]
+    [DataContract]
+    public abstract class ReportParameterDto
+    {
+        [DataMember]
+        public string Name { get; set; }
+        [DataMember]
+        public string Caption { get; set; }
+        [DataMember]
+        public object Object { get; set; }
+        [DataMember]
+        public bool IsSetDynamically { get; set; }
+        [DataMember]
+        public bool IsOptional { get; set; }
+        [DataMember]
+        public List<ReportParameterValueDto> Values { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class ReportBoolParameterDto : ReportParameterDto
+    {
+        [DataMember]
+        public bool Value { get; set; }
+        [DataMember]
+        public bool DefaultValue { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class ReportIntegerParameterDto : ReportParameterDto
+    {
+        [DataMember]
+        public int Value { get; set; }
+        [DataMember]
+        public int DefaultValue { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class ReportStringParameterDto : ReportParameterDto
+    {
+        [DataMember]
+        public string Value { get; set; }
+        [DataMember]
+        public string DefaultValue { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class ReportDateParameterDto : ReportParameterDto
+    {
+        [DataMember]
+        public DateTime Value { get; set; }
+        [DataMember]
+        public DateTime DefaultValue { get; set; }
+    }
+
+    /// <summary>
+    /// One offered value of a report parameter with its caption.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public abstract class ReportParameterValueDto
+    {
+        [DataMember]
+        public string Description { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class ReportParameterBoolValueDto : ReportParameterValueDto
+    {
+        [DataMember]
+        public bool Value { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class ReportParameterIntegerValueDto : ReportParameterValueDto
+    {
+        [DataMember]
+        public int Value { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class ReportParameterStringValueDto : ReportParameterValueDto
+    {
+        [DataMember]
+        public string Value { get; set; }
+    }
+
+    [Serializable]
+    [DataContract]
+    public class ReportParameterDateValueDto : ReportParameterValueDto
+    {
+        [DataMember]
+        public DateTime Value { get; set; }
+    }
+
+    /// <summary>
+    /// Formats a report can be exported to.
+    /// </summary>
+    [DataContract]
+    public enum ReportExportFormatType
+    {
+        [EnumMember]
+        PortableDocFormat,
+        [EnumMember]
+        Excel,
+        [EnumMember]
+        WordForWindows,
+        [EnumMember]
+        RichText,
+    }
+}
