@@ -27,7 +27,6 @@ using Telrovik.BusinessObjects.Permissions;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.BusinessObjects.Rechnung.Eskalation;
 using Telrovik.BusinessObjects.Rechnung.WorkflowDefinition;
-using Telrovik.BusinessObjects.Reporting;
 using Telrovik.BusinessObjects.Staff;
 
 namespace Telrovik.BusinessObjects

@@ -363,6 +363,23 @@ namespace Telrovik.ReportingDataSource
             return Select<TBase>(GroupBy(query));
         }
 
+        /// <summary>
+        /// Groups by the group fields. A dotted path is read from the flattened "A_B" property when
+        /// the row type has one; the key properties are named that way too.
+        /// </summary>
+        private IQueryable GroupBy<TBase>(IQueryable<TBase> query)
+        {
+            var param = Expression.Parameter(typeof(TBase));
+            var keys = GroupPropertyPaths.Select(path => (Name: path.Replace('.', '_'),
+                Expression: typeof(TBase).GetProperty(path.Replace('.', '_')) != null ? param.Property(path.Replace('.', '_')) : ExpressionUtils.PropertyPath(param, path))).ToArray();
+            var keyType = AnonymousTypeUtils.CreateType(keys.ToPropertyDefinitions(k => k.Name, k => k.Expression.Type),
+                baseType: typeof(TBase).Implements<UnionType>() ? typeof(UnionType) : typeof(object));
+            var keySelector = Expression.Lambda(Expression.New(keyType.GetConstructors().Single(), keys.Select(k => k.Expression), keyType.GetProperties()), param);
+
+            return (IQueryable)AssemblyUtils.GetGenericMethod(() => Queryable.GroupBy((IQueryable<object>)null, (Expression<Func<object, object>>)null), typeof(TBase), keyType)
+                .Invoke(null, [query, keySelector]);
+        }
+
         private IQueryable Select<TItem>(IQueryable query)
         {
             var type = query.ElementType.GenericTypeArguments[0];

@@ -35,8 +35,10 @@ namespace Telrovik.BusinessObjects.Rechnung.WorkflowDefinition
         public string Name { get; set; }
         [DataMember]
         public int ColorValue { get; set; }
+        [IgnoreDataMember]
+        public System.Drawing.Color Color { get => System.Drawing.Color.FromArgb(ColorValue); set => ColorValue = value.ToArgb(); }
         [DataMember]
-        public Telrovik.BusinessObjects.Rechnung.AufteilungScope Scope { get; set; }
+        public Telrovik.BusinessObjects.Rechnung.AufteilungScope AufteilungScope { get; set; }
         [DataMember]
         public IEnumerable<PersonListDto> Persons { get; set; }
         [DataMember]
