@@ -18,7 +18,6 @@ using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.BusinessObjects.Controlling.IBL;
 using Telrovik.BusinessObjects.Controlling.Kapazitäten;
 using Telrovik.BusinessObjects.Editor;
-using Telrovik.BusinessObjects.Errors;
 using Telrovik.BusinessObjects.Import;
 using Telrovik.BusinessObjects.Permissions;
 using Telrovik.BusinessObjects.Rechnung;

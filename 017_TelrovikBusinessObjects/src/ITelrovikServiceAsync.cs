@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Serialize.Linq.Nodes;
 using Telrovik.BusinessObjects.Archive;
 using Telrovik.BusinessObjects.Attachments;
-using Telrovik.BusinessObjects.Authentication;
 using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
@@ -14,19 +13,17 @@ using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling;
-using Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzposition;
-using Telrovik.BusinessObjects.Controlling.Bilanz.Finanzposition;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.BusinessObjects.Controlling.IBL;
 using Telrovik.BusinessObjects.Controlling.Kapazitäten;
 using Telrovik.BusinessObjects.Editor;
-using Telrovik.BusinessObjects.Errors;
 using Telrovik.BusinessObjects.Import;
 using Telrovik.BusinessObjects.Permissions;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.BusinessObjects.Rechnung.Eskalation;
 using Telrovik.BusinessObjects.Rechnung.WorkflowDefinition;
+using Telrovik.BusinessObjects.Reporting;
 using Telrovik.BusinessObjects.Staff;
 
 namespace Telrovik.BusinessObjects

@@ -19,7 +19,7 @@ namespace EntityFramework6.PostgreSql
 
         public static PostgreSqlProviderServices Instance { get; } = new PostgreSqlProviderServices();
 
-        private static readonly PostgreSqlProviderManifest Manifest = new PostgreSqlProviderManifest();
+        private static readonly Lazy<PostgreSqlProviderManifest> Manifest = new Lazy<PostgreSqlProviderManifest>(() => new PostgreSqlProviderManifest());
 
         private PostgreSqlProviderServices()
         {
@@ -54,7 +54,7 @@ namespace EntityFramework6.PostgreSql
 
         protected override string GetDbProviderManifestToken(DbConnection connection) => PostgreSqlProviderManifest.Token;
 
-        protected override DbProviderManifest GetDbProviderManifest(string manifestToken) => Manifest;
+        protected override DbProviderManifest GetDbProviderManifest(string manifestToken) => Manifest.Value;
 
         protected override void SetDbParameterValue(DbParameter parameter, TypeUsage parameterType, object value)
         {

@@ -52,7 +52,7 @@ namespace Telrovik.DataModels.Business
 
         public virtual TSum Parent { get; set; }
 
-        public virtual ICollection<TSum> AllParents { get; set; }
+        public virtual ICollection<TBase> AllParents { get; set; }
 
         public virtual ICollection<TBase> AllChildren { get; set; }
 

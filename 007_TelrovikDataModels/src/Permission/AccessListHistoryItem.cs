@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Staff;
 
@@ -7,6 +8,7 @@ namespace Telrovik.DataModels.Permission
     /// <summary>
     /// The effective access of one person to one access list from <see cref="Time"/> on.
     /// </summary>
+    [Export(typeof(Minimal))]
     public class AccessListHistoryItem : Minimal
     {
         public int AccessControlListId { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Staff;
 
@@ -7,6 +8,7 @@ namespace Telrovik.DataModels.Rechnung
     /// <summary>
     /// Records from Date on that a person may (or, with IsRemoved, no longer may) check a Prüfung.
     /// </summary>
+    [Export(typeof(Minimal))]
     public class PrüfungPersonHistoryItem : Minimal
     {
         public int PrüfungId { get; set; }

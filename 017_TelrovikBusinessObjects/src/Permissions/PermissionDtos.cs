@@ -31,7 +31,9 @@ namespace Telrovik.BusinessObjects.Permissions
         [DataMember]
         public int PrincipalId { get; set; }
         [DataMember]
-        public List<ExtendedPermission> ExtendedPermissions { get; set; }
+        public ExtendedPermission ExtendedPermissions { get; set; }
+        [DataMember]
+        public ExtendedPermission DeniedExtendedPermissions { get; set; }
     }
 
     [Serializable]
@@ -63,14 +65,18 @@ namespace Telrovik.BusinessObjects.Permissions
     }
 
     /// <summary>
-    /// A permission beyond plain access, named by its type (Vollzugriff, ErweiterterZugriff).
+    /// Permissions beyond plain access.
     /// </summary>
-    [Serializable]
     [DataContract]
-    public class ExtendedPermission : MinimalDto
+    [Flags]
+    public enum ExtendedPermission
     {
-        [DataMember]
-        public string Type { get; set; }
+        [EnumMember]
+        None = 0,
+        [EnumMember]
+        Vollzugriff = 1,
+        [EnumMember]
+        ErweiterterZugriff = 2,
     }
 
     /// <summary>
@@ -81,7 +87,15 @@ namespace Telrovik.BusinessObjects.Permissions
     public class PermissionedObjectsDto
     {
         [DataMember]
-        public IEnumerable<ObjectWithHistorizedPermissions> Objects { get; set; }
+        public Telrovik.BusinessObjects.Business.Kostenart.KostenartListDto[] Kostenarten { get; set; }
+        [DataMember]
+        public Telrovik.BusinessObjects.Business.Kostenstelle.KostenstelleListDto[] Kostenstellen { get; set; }
+        [DataMember]
+        public Telrovik.BusinessObjects.Business.Kostenträger.KostenträgerListDto[] Kostenträger { get; set; }
+        [DataMember]
+        public Telrovik.BusinessObjects.Business.Projekt.ProjektListDto[] Projekte { get; set; }
+        [DataMember]
+        public IEnumerable<ObjectWithHistorizedPermissions> StaffPermissions { get; set; }
     }
 
     [Serializable]
@@ -89,8 +103,8 @@ namespace Telrovik.BusinessObjects.Permissions
     public class ObjectWithHistorizedPermissions
     {
         [DataMember]
-        public BusinessBaseObjectListDto Object { get; set; }
+        public BusinessBaseObjectListDto PermissionedObject { get; set; }
         [DataMember]
-        public IEnumerable<StaffPermissionDto> Permissions { get; set; }
+        public IEnumerable<StaffPermissionDto> HistorizedPermissions { get; set; }
     }
 }

@@ -1,23 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Permissions;
 
 namespace Telrovik.BusinessObjects.Staff
 {
     /// <summary>
-    /// A permission of a principal on an object over a period; open ends are null.
+    /// A permission of a principal on a business base object, and how it came about.
     /// </summary>
     [Serializable]
     [DataContract]
     public class StaffPermissionDto
     {
         [DataMember]
+        public BusinessBaseObjectListDto PermissionedObject { get; set; }
+        [DataMember]
+        public string PermissionedBy { get; set; }
+        [DataMember]
         public DateTime? From { get; set; }
         [DataMember]
         public DateTime? Until { get; set; }
-        [DataMember]
-        public List<ExtendedPermission> ExtendedPermissions { get; set; }
     }
 
     [Serializable]
@@ -26,6 +29,16 @@ namespace Telrovik.BusinessObjects.Staff
     {
         [DataMember]
         public PersonListDto Person { get; set; }
+        [DataMember]
+        public PermissionAccess AccessType { get; set; }
+        [DataMember]
+        public ACLPermissionType ACLPermissionType { get; set; }
+        [DataMember]
+        public ExtendedPermission ExtendedPermissions { get; set; }
+        [DataMember]
+        public ExtendedPermission DeniedExtendedPermissions { get; set; }
+        [DataMember]
+        public bool ResponsiblePermissionType { get; set; }
     }
 
     [Serializable]
@@ -34,5 +47,48 @@ namespace Telrovik.BusinessObjects.Staff
     {
         [DataMember]
         public GroupListDto Group { get; set; }
+        [DataMember]
+        public GroupPermissionAccess PermissionAccess { get; set; }
+        [DataMember]
+        public GroupACLPermissionType ACLPermissionType { get; set; }
+    }
+
+    [DataContract]
+    public enum PermissionAccess
+    {
+        [EnumMember]
+        Lesen,
+        [EnumMember]
+        Schreiben,
+    }
+
+    [DataContract]
+    public enum GroupPermissionAccess
+    {
+        [EnumMember]
+        Lesen,
+        [EnumMember]
+        Schreiben,
+    }
+
+    /// <summary>
+    /// Whether a permission was given to the person directly, through a group or by responsibility.
+    /// </summary>
+    [DataContract]
+    public enum ACLPermissionType
+    {
+        [EnumMember]
+        Personal,
+        [EnumMember]
+        Group,
+        [EnumMember]
+        Responsible,
+    }
+
+    [DataContract]
+    public enum GroupACLPermissionType
+    {
+        [EnumMember]
+        Group,
     }
 }
