@@ -6,6 +6,7 @@ using Serialize.Linq.Nodes;
 using Telrovik.BusinessObjects.Archive;
 using Telrovik.BusinessObjects.Attachments;
 using Telrovik.BusinessObjects.Business;
+using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
@@ -466,6 +467,9 @@ namespace Telrovik.BusinessObjects
 
         [OperationContract, FaultContract(typeof(ValidationFault)), FaultContract(typeof(ObjectInUseFault)), FaultContract(typeof(EntityNotFoundFault))]
         void AufteilungWeitergeben(int aufteilungId, int? kostenstelleId, int? personId, string kommentar, DateTime modifiedAt);
+
+        [OperationContract]
+        (IEnumerable<KostenstelleListDto> Kostenstellen, IEnumerable<PersonWithAbteilungListDto> Persons) GetWeitergabeTargets();
 
         [OperationContract]
         NotificationConfiguration GetNotificationConfiguration();

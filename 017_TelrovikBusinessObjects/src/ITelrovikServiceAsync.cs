@@ -469,6 +469,9 @@ namespace Telrovik.BusinessObjects
         Task AufteilungWeitergebenAsync(int aufteilungId, int? kostenstelleId, int? personId, string kommentar, DateTime modifiedAt);
 
         [OperationContract]
+        Task<(IEnumerable<KostenstelleListDto> Kostenstellen, IEnumerable<PersonWithAbteilungListDto> Persons)> GetWeitergabeTargetsAsync();
+
+        [OperationContract]
         Task<NotificationConfiguration> GetNotificationConfigurationAsync();
 
         [OperationContract]

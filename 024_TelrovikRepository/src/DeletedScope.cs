@@ -21,5 +21,9 @@ namespace Telrovik.Repository
         /// Hidden objects will be loaded, regardless of security informations.
         /// </summary>
         Include,
+
+        All = Include,
+        AllRecords = Include,
+        NotDeleted = Exclude,
     }
 }

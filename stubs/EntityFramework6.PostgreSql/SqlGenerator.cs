@@ -51,7 +51,6 @@ namespace EntityFramework6.PostgreSql
         {
             public string From;
             public Val Row;
-            public string Table;
             public readonly List<string> Where = new List<string>();
             public string GroupBy;
             public string OrderBy;
@@ -61,7 +60,7 @@ namespace EntityFramework6.PostgreSql
             public bool Distinct;
             public bool IsGrouped;
 
-            public bool IsPlain => GroupBy == null && !IsGrouped && OrderBy == null && Limit == null && Offset == null && !Distinct;
+            public bool IsPlain => !IsGrouped && OrderBy == null && Limit == null && Offset == null && !Distinct;
         }
 
         #endregion
@@ -173,26 +172,25 @@ namespace EntityFramework6.PostgreSql
                     return ScanSelect(scan, "Extent");
                 case DbFilterExpression filter:
                 {
-                    var s = InputSelect(filter.Input, x => x.IsPlain || (x.GroupBy == null && !x.IsGrouped && x.Limit == null && x.Offset == null && !x.Distinct));
+                    var s = InputSelect(filter.Input, CanExtend);
                     s.Where.Add(Scalar(filter.Predicate));
                     return s;
                 }
                 case DbProjectExpression project:
                 {
-                    var s = InputSelect(project.Input, x => !x.Distinct && x.GroupBy == null && !x.IsGrouped);
+                    var s = InputSelect(project.Input, x => !x.Distinct && !x.IsGrouped);
                     s.Row = Eval(project.Projection);
-                    s.Table = null;
                     return s;
                 }
                 case DbSortExpression sort:
                 {
-                    var s = InputSelect(sort.Input, x => x.GroupBy == null && !x.IsGrouped && x.Limit == null && x.Offset == null && !x.Distinct);
+                    var s = InputSelect(sort.Input, CanExtend);
                     s.OrderBy = OrderBy(sort.SortOrder);
                     return s;
                 }
                 case DbSkipExpression skip:
                 {
-                    var s = InputSelect(skip.Input, x => x.GroupBy == null && !x.IsGrouped && x.Limit == null && x.Offset == null && !x.Distinct);
+                    var s = InputSelect(skip.Input, CanExtend);
                     s.OrderBy = OrderBy(skip.SortOrder);
                     s.Offset = Scalar(skip.Count);
                     return s;
@@ -204,7 +202,6 @@ namespace EntityFramework6.PostgreSql
                         s = Wrap(s, "Limit");
                     s.Limit = Scalar(limit.Limit);
                     s.WithTies = limit.WithTies;
-                    s.Table = null;
                     return s;
                 }
                 case DbDistinctExpression distinct:
@@ -213,7 +210,6 @@ namespace EntityFramework6.PostgreSql
                     if (!s.IsPlain)
                         s = Wrap(s, "Distinct");
                     s.Distinct = true;
-                    s.Table = null;
                     return s;
                 }
                 case DbGroupByExpression groupBy:
@@ -272,6 +268,9 @@ namespace EntityFramework6.PostgreSql
             }
         }
 
+        /// <summary>A WHERE or ORDER BY can still be added to a select that neither groups nor cuts its rows.</summary>
+        private static bool CanExtend(Select s) => !s.IsGrouped && s.Limit == null && s.Offset == null && !s.Distinct;
+
         /// <summary>
         /// Binds an input: its select is extended in place when canMerge allows, else wrapped as a subquery.
         /// </summary>
@@ -293,8 +292,7 @@ namespace EntityFramework6.PostgreSql
             var row = new RecordVal();
             foreach (var member in scan.Target.ElementType.Members)
                 row.Fields.Add(new KeyValuePair<string, Val>(member.Name, new ScalarVal(Quote(alias) + "." + Quote(member.Name))));
-            var table = TableName(scan.Target);
-            return new Select { From = table + " AS " + Quote(alias), Row = row, Table = table };
+            return new Select { From = TableName(scan.Target) + " AS " + Quote(alias), Row = row };
         }
 
         private string FromItem(DbExpressionBinding binding) => FromItem(binding, false);
@@ -337,7 +335,6 @@ namespace EntityFramework6.PostgreSql
             foreach (var aggregate in groupBy.Aggregates)
                 row.Fields.Add(new KeyValuePair<string, Val>(rowType.Properties[i++].Name, new ScalarVal(Aggregate((DbFunctionAggregate)aggregate))));
             s.Row = row;
-            s.Table = null;
             s.IsGrouped = true;
             if (keys.Count > 0)
                 s.GroupBy = string.Join(", ", keys);

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System.ComponentModel.Composition;
 using System.Data;
 using System.IO;
 using System.Security.Principal;
 using CrystalDecisions.Shared;
 using Telrovik.Reporting;
-using Telrovik.Shared;
+using System.Threading;
 using Telrovik.Utils;
 using Xunit;
 
@@ -41,6 +40,8 @@ namespace Telrovik.Tests
 			// SleepDelay keeps the helper running past CreateReport's first one-second wait, so the session check runs too.
 			var parameters = new Dictionary<string, object> { ["Jahr"] = 2024, ["Bemerkung"] = "mit \"Zitat\"", ["SleepDelay"] = 1500 };
 
+			// The session check asks the user of the thread's principal, as the service host sets it.
+			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("test"), new string[0]);
 			try
 			{
 				using (ReportOutput output = Telrovik.Reporting.ReportCreator.CreateReport("Rechnung.Umsatz", ExportFormatType.PortableDocFormat, (4711, "Controlling"), parameters, dataSet))
@@ -65,22 +66,5 @@ namespace Telrovik.Tests
 				Directory.Delete(reports, true);
 			}
 		}
-	}
-
-	/// <summary>
-	/// The user context that ReportCreator.CreateReport asks, while the helper runs, whether the session is still active.
-	/// </summary>
-	[Export(typeof(IUserContextProvider))]
-	public class ActiveUserContextProvider : IUserContextProvider
-	{
-		public IIdentity Identity => new GenericIdentity("test");
-		public string CurrentUserName => "test";
-		public string RealUserName => "test";
-		public bool IsRedirected => false;
-		public bool IsActive => true;
-		public void AddRedirection(string from, string to) { }
-		public void AddRedirection(string to) { }
-		public bool RemoveRedirection(string from) => false;
-		public bool RemoveRedirection() => false;
 	}
 }

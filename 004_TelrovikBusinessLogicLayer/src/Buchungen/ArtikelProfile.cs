@@ -6,10 +6,7 @@ using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Artikel;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels.ValueTypes;
 using Telrovik.Repository;
-using Telrovik.Shared.Assembling;
-using Telrovik.Utils.Extensions;
 
 namespace Telrovik.BusinessLogicLayer.Buchungen
 {

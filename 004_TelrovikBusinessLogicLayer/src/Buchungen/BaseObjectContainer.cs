@@ -1,9 +1,6 @@
 using Telrovik.DataModels;
 using Telrovik.DataModels.Business;
-using Telrovik.DataModels.Configuration;
 using Telrovik.DataModels.Controlling.Bilanz;
-using Telrovik.DataModels.Controlling.Bilanz.ViewModels;
-using Telrovik.DataModels.GeneralLedger.ViewModels;
 using Telrovik.DataModels.Interfaces;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;

@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Controlling.Common;
-using Telrovik.DataModels.Organization;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;

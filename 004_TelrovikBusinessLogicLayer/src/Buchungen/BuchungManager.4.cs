@@ -12,35 +12,21 @@ using Telrovik.BusinessLogicLayer.License;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.BusinessLogicLayer.Buchungen.Overview;
 using Telrovik.BusinessLogicLayer.Base;
-using Telrovik.BusinessLogicLayer.MasterData;
 using Telrovik.BusinessLogicLayer.Permissions;
-using Telrovik.BusinessLogicLayer.Resources;
 using Telrovik.BusinessObjects.Business;
-using Telrovik.BusinessObjects.Business.BusinessBaseObjects;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Controlling;
 using Telrovik.BusinessObjects.Controlling.Bilanz;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
-using Telrovik.BusinessObjects.Business.Kostentraeger;
 using Telrovik.BusinessObjects.Business.Projekt;
-using Telrovik.BusinessObjects.Filters;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.DataModels.Base;
-using Telrovik.DataModels.Business.BusinessBaseObjects;
 using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels.Controlling.FinanzcontrollingProzent;
-using Telrovik.DataModels.Controlling.Finanzkontrolle;
-using Telrovik.DataModels.Projekt;
 using Telrovik.Shared;
-using Utils.Extension;
-using AktuelleVorausplanung = Telrovik.DataModels.Controlling.AktuelleVorausplanung;
-using Anlagenbuchung = Telrovik.BusinessObjects.Controlling.Anlagenbuchung;
 using BasisType = Telrovik.DataModels.Controlling.BasisType;
 using Buchung = Telrovik.DataModels.Controlling.Finanzcontrolling.Buchung;
-using BuchungType = Telrovik.DataModels.Controlling.Finanzcontrolling.BuchungType;
-using BuchungView = Telrovik.DataModels.Controlling.Finanzcontrolling.BuchungView;
 
 namespace Telrovik.BusinessLogicLayer.Buchungen
 {

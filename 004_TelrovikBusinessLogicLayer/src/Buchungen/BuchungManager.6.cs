@@ -1,4 +1,3 @@
-extern alias Report;
 
 using System;
 using System.Linq;
@@ -16,13 +15,11 @@ using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels.Extensions;
+using Telrovik.DataModels;
 using Telrovik.Repository;
 using Telrovik.Shared;
-using Telrovik.Utils.Extensions;
 using Telrovik.Utils.Settings;
 
-using Finance = Telrovik.Finance.Finance;
 
 namespace Telrovik.BusinessLogicLayer.Buchungen
 {

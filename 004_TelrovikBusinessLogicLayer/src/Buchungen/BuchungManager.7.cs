@@ -1,10 +1,8 @@
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.License;
-using Telrovik.BusinessObjects.Auth;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.BusinessObjects.Reporting;
-using Telrovik.DataModels.Auth;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.Shared;
 using Serialize.Linq.Nodes;

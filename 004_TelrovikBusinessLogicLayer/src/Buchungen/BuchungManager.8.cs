@@ -1,26 +1,18 @@
 #region using
 
 using Telrovik.BusinessLogicLayer.Base;
-using Telrovik.BusinessLogicLayer.BillingEventSystem;
 using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
-using Telrovik.BusinessObjects.Archives.Registratur;
 using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling;
-using Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzen;
 using Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzposition;
-using Telrovik.BusinessObjects.Controlling.Bilanz.Blaetter;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Artikelbuchungen;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-using Telrovik.BusinessObjects.Controlling.Security.Permissions;
 using Telrovik.DataAccessLayer.Helpers;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels.Controlling.Strukturen;
-using Telrovik.DataObjects;
 using Telrovik.Repository;
 using Telrovik.Utils;
 using Telrovik.Utils.Linq;

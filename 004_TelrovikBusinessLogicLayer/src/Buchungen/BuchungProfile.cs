@@ -6,13 +6,9 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
     using AutoMapper;
     using Telrovik.BusinessLogicLayer.Controlling.IBL;
     using Telrovik.BusinessLogicLayer.Mapper;
-    using Telrovik.BusinessLogicLayer.Reporting.Sap;
     using Telrovik.Utils.Settings;
-    using TelrovikBusinessObjects.IBL;
-    using BusinessLogicLayer.Provider;
     using DataModels;
     using DataModels.Business;
-    using DataModels.Common;
     using DataModels.Controlling;
     using DataModels.Controlling.Finanzcontrolling;
     using Telrovik.BusinessLogicLayer.Buchungen.Providers;
@@ -23,16 +19,14 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
     using Telrovik.DataModels.Controlling.IBL;
     using Repository;
     using Shared;
-    using Shared.Functions;
+    using static Telrovik.Shared.Functions;
     using BusinessObjects.Business.Kostenart;
     using BusinessObjects.Business.Kostenstelle;
-    using BusinessObjects.Business.Kostentraeger;
     using BusinessObjects.Business.Projekt;
     using BusinessObjects.Controlling.Finanzcontrolling;
     using BusinessObjects.Controlling.Finanzcontrolling.Artikel;
     using BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
     using BusinessObjects.Controlling.IBL;
-    using Library.Utils;
     using Attachments;
     using BusinessObjects.Attachments;
     

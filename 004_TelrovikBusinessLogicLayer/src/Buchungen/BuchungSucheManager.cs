@@ -11,7 +11,6 @@ using AutoMapper.Extensions.ExpressionMapping;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
 using Telrovik.BusinessLogicLayer.Mapper;
-using Telrovik.BusinessLogicLayer.Sucheinstellungen;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.DataAccessLayer;
@@ -24,9 +23,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
 {
     using BusinessObjects.Controlling.Finanzcontrolling.Artikel;
     using BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-    using BusinessObjects.Controlling.Finanzcontrolling.Suche;
     using DataModels.Controlling.Finanzcontrolling;
-    using DataModels.Controlling.Sucheinstellungen;
     using Telrovik.DataAccessLayer.Helpers;
     using Telrovik.Shared;
     using Telrovik.Utils;

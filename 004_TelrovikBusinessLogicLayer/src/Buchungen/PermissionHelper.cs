@@ -1,29 +1,17 @@
 using System;
 using System.Linq.Expressions;
 
-using Telrovik.Data.Entity;
 using Telrovik.DataModels;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels.Shared;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
 using Telrovik.Reporting;
-using Telrovik.Reporting.DataSources;
-using Telrovik.BusinessObjects.Shared;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-using Telrovik.BusinessObjects.Reporting.Konten;
 using Telrovik.BusinessObjects.Reporting;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Business;
-using Telrovik.BusinessObjects.ModelFiles;
-using Telrovik.BusinessObjects.ModelFiles.Controlling;
-using Telrovik.BusinessObjects.ModelFiles.Staff;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.BusinessObjects;
-using Telrovik.BusinessObjects.History;
-using Telrovik.BusinessObjects.Persons;
-using Telrovik.BusinessObjects.Staff.Bestellung;
-using Telrovik.BusinessObjects.Staff.Urlaub;
 using Telrovik.Utils;
 using Telrovik.Utils.Settings;
 

@@ -1,9 +1,6 @@
-using Telrovik.Data.Entity.EntityFramework;
 using Telrovik.DataModels;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.Repository;
-using Telrovik.Repository.SQL;
-using Telrovik.Repository.SQL.Mapping;
 using Telrovik.BusinessObjects.Staff;
 
 namespace Telrovik.BusinessLogicLayer.Buchungen

@@ -1,9 +1,7 @@
 using AutoMapper;
 using Telrovik.BusinessLogicLayer.Mapper;
-using Telrovik.BusinessObjects.BaseDatas;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Editor;
-using Telrovik.DataModels.BaseDatas;
 using Telrovik.DataModels.Editor;
 
 namespace Telrovik.BusinessLogicLayer.Editor

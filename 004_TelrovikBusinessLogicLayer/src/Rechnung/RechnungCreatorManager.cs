@@ -2,7 +2,6 @@ using Telrovik.BusinessLogicLayer.Archive;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.Bridges;
 using Telrovik.BusinessLogicLayer.License;
-using Telrovik.BusinessObjects.Base;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.DataModels.Rechnung;
 using Telrovik.Repository;

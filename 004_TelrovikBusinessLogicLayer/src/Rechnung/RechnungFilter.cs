@@ -5,25 +5,17 @@ using System.Threading;
 
 using AutoMapper;
 
-using Telrovik.BusinessLogicLayer.Controlling.AnnualProgram;
-using Telrovik.BusinessLogicLayer.EF;
 using Telrovik.BusinessLogicLayer.Helpers;
-using Telrovik.BusinessLogicLayer.Specification;
 using Telrovik.BusinessObjects.Archive;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.DataAccessLayer;
 using Telrovik.DataModels.Base;
-using Telrovik.DataModels.BusinessPartner;
-using Telrovik.DataModels.Controlling.AnnualProgram;
 using Telrovik.DataModels.Controlling.Common;
-using Telrovik.DataModels.Controlling.Kontierungselement;
 using Telrovik.DataModels.Rechnung;
 using Telrovik.DataModels.Staff;
-using Telrovik.FinanceLogic.CostCenters.Auditing.ExtensionMethods;
 using Telrovik.Shared;
-using Telrovik.Shared.Extensions;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using Telrovik.Utils;
 
 using DelegateDecompiler;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using System.Threading.Tasks;
-using Telrovik.Archives;
 using Telrovik.BusinessLogicLayer.Archive;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.Bridges;
@@ -114,11 +113,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             throw new ArgumentOutOfRangeException(nameof(scope));
         }
 
-        [RequiredFunction(Shared.Functions.Rechnungseingang)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void RevertPrüfungsergebnis(int prüfungsergebnisId, DateTime rechnungModifiedAt, string comment)
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
-            new RequiredFunctionAttribute(Shared.Functions.Rechnungseingang).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             if (string.IsNullOrWhiteSpace(comment))
                 throw new ArgumentException("Es muss eine Bemerkung angegeben werden.", nameof(comment));
@@ -274,11 +273,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             }
         }
 
-        [RequiredFunction(Shared.Functions.Rechnungseingang)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void Reject(int rechnungId, string comment)
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
-            new RequiredFunctionAttribute(Shared.Functions.Rechnungseingang).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             if (string.IsNullOrWhiteSpace(comment))
                 throw new ArgumentException("Für die Abweisung einer Rechnung ist ein Kommentar erforderlich.", nameof(comment));
@@ -334,11 +333,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             }
         }
 
-        [RequiredFunction(Shared.Functions.Rechnungseingang)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void RestartRechnung(int rechnungId, string comment)
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
-            new RequiredFunctionAttribute(Shared.Functions.Rechnungseingang).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             var rechnungInfo = GetInfo(rechnungId);
             // The wrong-audit state is allowed through here, because only failed invoices can be
@@ -366,20 +365,20 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             transaction.Commit();
         }
 
-        [RequiredFunction(Shared.Functions.Rechnungseingang)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public IEnumerable<KreditorDto> FindKreditors(IEnumerable<string> searchTerms, KreditorDtoSearchField searchFields)
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
-            new RequiredFunctionAttribute(Shared.Functions.Rechnungseingang).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             return fiBuManager.FinanceSystem.FindKreditors(searchTerms, (KreditorSearchField)searchFields).MapTo<KreditorDto>();
         }
 
-        [RequiredFunction(Shared.Functions.Rechnungseingang)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void SetKreditor(int rechnungId, DateTime rechnungModifiedAt, int identNr)
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
-            new RequiredFunctionAttribute(Shared.Functions.Rechnungseingang).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             var rechnung = rechnungRepository.All().WithId(rechnungId).SingleOrDefault()
                 ?? throw new EntityNotFoundException(typeof(Rechnung), rechnungId);
@@ -470,11 +469,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 throw new OperationPartiallyCompletedException("Es konnte keine Bankverbindung für den Kreditor ermittelt werden, daher wurde die vorherige Bankverbindung beibehalten.");
         }
 
-        [RequiredFunction(Shared.Functions.Rechnungseingang)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public (IEnumerable<KostenstelleListDto> kostenstelle, IEnumerable<PersonWithAbteilungListDto> person) GetWeitergabeTargets()
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
-            new RequiredFunctionAttribute(Shared.Functions.Rechnungseingang).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             // Departments are listed without permission filtering, so an invoice can be handed to
             // any department that is not blocked for booking.

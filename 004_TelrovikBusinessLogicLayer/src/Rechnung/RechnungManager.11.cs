@@ -6,27 +6,16 @@ using System.Security;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.Bridges;
 using Telrovik.BusinessLogicLayer.Utils;
-using Telrovik.BusinessObjects.MatchingCode;
 using Telrovik.BusinessObjects.Reporting;
 using Telrovik.BusinessObjects.Rechnung;
-using Telrovik.DataAccessLayer.Linq;
-using Telrovik.DataModels.MatchingCode;
-using Telrovik.DataModels.Reporting;
 using Telrovik.DataModels.Rechnung;
 using Telrovik.Finance.Common;
-using Telrovik.Finance.Common.ErechnungImport;
 using Telrovik.Repository;
 using Telrovik.Shared;
-using Telrovik.Shared.Tasks;
 using Telrovik.Utils;
-using Telrovik.Utils.Functional;
-using Telrovik.Utils.Text;
 using LinqKit;
 using CheckpointDto = Telrovik.BusinessObjects.Rechnung.CheckpointDto;
 using Rechnung = Telrovik.DataModels.Rechnung.Rechnung;
-using Telrovik.BusinessObjects.Report;
-using Telrovik.DataModels.Report;
-using Telrovik.BusinessObjects.Filter;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {

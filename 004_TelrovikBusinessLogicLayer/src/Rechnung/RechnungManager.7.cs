@@ -6,21 +6,16 @@ using System.Transactions;
 
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.BusinessObjects.Finance;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
-using Telrovik.DataModels.Common;
 using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Rechnung;
-using Telrovik.DataModels.Report;
-using Telrovik.DataModels.Shared;
 using Telrovik.DataModels.Staff;
-using Telrovik.DataModels.Warehouse;
 using Telrovik.Repository;
-using Telrovik.Shared.Functions.RechnungseingangFunctions;
+using static Telrovik.Shared.Functions.RechnungseingangFunctions;
 
 using LinqKit;
 

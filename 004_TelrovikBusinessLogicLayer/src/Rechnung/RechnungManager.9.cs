@@ -2,11 +2,8 @@ using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.Bridges;
-using Telrovik.BusinessLogicLayer.Contact;
 using Telrovik.BusinessLogicLayer.Controlling;
-using Telrovik.BusinessLogicLayer.Event;
 using Telrovik.BusinessLogicLayer.License;
-using Telrovik.BusinessLogicLayer.Organization;
 using Telrovik.BusinessLogicLayer.Permissions;
 using Telrovik.BusinessLogicLayer.Rechnung.Exceptions;
 using Telrovik.BusinessObjects.Business;
@@ -14,17 +11,12 @@ using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.DataModels;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
-using Telrovik.DataModels.Contact;
 using Telrovik.DataModels.Controlling.Common;
-using Telrovik.DataModels.Finance;
-using Telrovik.DataModels.Organization;
 using Telrovik.DataModels.Rechnung;
-using Telrovik.Events;
 using Telrovik.Finance;
 using Telrovik.Repository;
 using Telrovik.Shared;
-using Telrovik.Shared.Events;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using Telrovik.Utils;
 using System;
 using System.Collections.Generic;
@@ -140,11 +132,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         /// <param name="rechnungId">Die Id der Rechnung.</param>
         /// <param name="comment">Der Grund, warum die Rechnung zurückgestellt wird.</param>
         /// <param name="deferDate">Das Datum, bis zu dem die Rechnung zurückgestellt wird.</param>
-        [RequiredFunction(RechnungseingangFunctions.Bearbeiten)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void DeferRechnung(int rechnungId, string comment, DateTime? deferDate = null)
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.TELROVIK_RECHNUNG));
-            new RequiredFunctionAttribute(RechnungseingangFunctions.Bearbeiten).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             if (string.IsNullOrWhiteSpace(comment))
                 throw new ArgumentNullException(nameof(comment), "Beim Zurückstellen einer Rechnung ist ein Kommentar erforderlich.");
@@ -183,11 +175,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         /// Hebt die Rückstellung einer Rechnung auf.
         /// </summary>
         /// <param name="rechnungId">Die Id der Rechnung.</param>
-        [RequiredFunction(RechnungseingangFunctions.Bearbeiten)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void RevertDeferRechnung(int rechnungId)
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.TELROVIK_RECHNUNG));
-            new RequiredFunctionAttribute(RechnungseingangFunctions.Bearbeiten).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             GetInfo(rechnungId).Expect.DeferRevertable().Assert();
             var rechnung = rechnungRepository.Get(rechnungId) ?? throw new EntityNotFoundException(typeof(DataModels.Rechnung.Rechnung), rechnungId);
@@ -216,11 +208,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         /// <param name="expectedModifiedAt">Der Zeitstempel der letzten Änderung der Rechnung zum Zeitpunkt, zu dem die Prüfungsinformationen abgerufen wurden.</param>
         /// <param name="result">Das Ergebnis der Prüfung.</param>
         /// <param name="comment">Eine optionale Begründung.</param>
-        [RequiredFunction(RechnungseingangFunctions.Bearbeiten)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void CreatePrüfungsergebnis(int prüfungId, int rechnungId, int? aufteilungId, DateTime expectedModifiedAt, BusinessObjects.Rechnung.PrüfungsergebnisResult result, string comment)
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.TELROVIK_RECHNUNG));
-            new RequiredFunctionAttribute(RechnungseingangFunctions.Bearbeiten).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             var dbResult = (DataModels.Rechnung.PrüfungsergebnisResult)result;
             // A Falsch result must explain itself. The comment stays optional for Richtig.

@@ -18,7 +18,7 @@ using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Rechnung;
 using Telrovik.DataModels.Staff;
 using Telrovik.Shared;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using Telrovik.BusinessObjects.Common;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
@@ -138,7 +138,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             return Mapper.Map<TDto>(entity);
         }
 
-        [RequiredFunction(RechnungseingangFunctions.WorkflowBearbeiten)]
+        [RequiredFunction(FunctionConstants.RechnungseingangFunctions.WorkflowBearbeiten)]
         public void SaveWorkflowDefinition(WorkflowDto workflowDto)
         {
             // A definition may only take effect in the future, which keeps workflows already in

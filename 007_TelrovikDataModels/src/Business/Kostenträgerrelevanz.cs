@@ -9,6 +9,7 @@ namespace Telrovik.DataModels.Business
         Optional = 1,
         Erforderlich = 2,
         Auswahl_nicht_erlaubt = 3,
-        GeplanteKonkretisierung = 4
+        GeplanteKonkretisierung = 4,
+        Mandatory = Erforderlich
     }
 }

@@ -12,6 +12,9 @@ namespace Telrovik.DataModels.Rechnung
         /// Neustart includes the Aufhebung bit, so a HasFlag(Aufhebung) test is also true for
         /// Neustart.
         /// </summary>
-        Neustart = 0x08|0x04
+        Neustart = 0x08|0x04,
+        PassedWithRemark = 0x10|0x02,
+        Pending = 0x20,
+        Automatisch = 0x40
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Linq.Expressions;
 
 using Telrovik.BusinessObjects.Controlling;
-using Telrovik.DataModels.Controlling.Bilanz.BilanzpositionBase;
+using static Telrovik.DataModels.Controlling.Bilanz.BilanzpositionBase;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.Utils.Linq;
 

@@ -9,7 +9,6 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Providers
     using Telrovik.Utils;
     using Telrovik.Utils.Settings;
 
-    using Serialize.Linq.Exceptions;
 
     using System;
     using System.Collections;

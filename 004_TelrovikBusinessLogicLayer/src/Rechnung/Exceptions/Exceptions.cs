@@ -7,7 +7,6 @@ using Telrovik.Repository;
 using Telrovik.DataModels.Permission;
 using System.Linq;
 using Telrovik.DataModels.Rechnung;
-using Telrovik.Shared.Utils;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung.Exceptions
 {

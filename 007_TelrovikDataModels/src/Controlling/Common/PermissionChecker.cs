@@ -88,25 +88,25 @@ namespace Telrovik.DataModels.Controlling.Common
                 || (entity is IHasProjekt hasProjekt && hasProjekt.Projekt != null && IsDeniedAndNotResponsible(hasProjekt.Projekt, person));
         }
 
-        public static bool IsAllowed(Kostenart kostenart, Person person, bool checkDenied = false)
+        public static bool IsAllowed(this Kostenart kostenart, Person person, bool checkDenied = false)
             => IsAllowed(kostenart?.AccessControlList, person, checkDenied);
 
-        public static bool IsAllowed(Kostenstelle kostenstelle, Person person, bool checkDenied = false)
+        public static bool IsAllowed(this Kostenstelle kostenstelle, Person person, bool checkDenied = false)
             => kostenstelle != null && IsAllowedOrResponsible(kostenstelle, person, checkDenied);
 
-        public static bool IsAllowed(Kostenträger kostenträger, Person person, bool checkDenied = false)
+        public static bool IsAllowed(this Kostenträger kostenträger, Person person, bool checkDenied = false)
             => kostenträger != null && IsAllowedOrResponsible(kostenträger, person, checkDenied);
 
-        public static bool IsAllowed(Projekt projekt, Person person, bool checkDenied = false)
+        public static bool IsAllowed(this Projekt projekt, Person person, bool checkDenied = false)
             => projekt != null && IsAllowedOrResponsible(projekt, person, checkDenied);
 
-        public static bool IsDenied(Kostenart kostenart, Person person) => IsDenied(kostenart?.AccessControlList, person);
+        public static bool IsDenied(this Kostenart kostenart, Person person) => IsDenied(kostenart?.AccessControlList, person);
 
-        public static bool IsDenied(Kostenstelle kostenstelle, Person person) => IsDenied(kostenstelle?.AccessControlList, person);
+        public static bool IsDenied(this Kostenstelle kostenstelle, Person person) => IsDenied(kostenstelle?.AccessControlList, person);
 
-        public static bool IsDenied(Kostenträger kostenträger, Person person) => IsDenied(kostenträger?.AccessControlList, person);
+        public static bool IsDenied(this Kostenträger kostenträger, Person person) => IsDenied(kostenträger?.AccessControlList, person);
 
-        public static bool IsDenied(Projekt projekt, Person person) => IsDenied(projekt?.AccessControlList, person);
+        public static bool IsDenied(this Projekt projekt, Person person) => IsDenied(projekt?.AccessControlList, person);
 
         public static bool IsWritable(Kostenstelle kostenstelle, Person person) => IsWritableObject(kostenstelle, person);
 

@@ -45,10 +45,13 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
         public virtual HashSet<Tag> Tags { get; set; }
 
         /// <summary>
-        /// How the booking counts in the Finanzrechnung: null or 0 normally, 1 not at all, 2 with
-        /// debit and credit swapped.
+        /// How the booking counts in the Finanzrechnung: Positiv normally, Neutral not at all,
+        /// Negativ with debit and credit swapped.
         /// </summary>
-        public byte? NBFinanz { get; set; }
+        public NBFinanz NBFinanz { get; set; }
+
+        /// <summary>Where the booking came from, e.g. the import, an Umlage or "IBL".</summary>
+        public string Quelle { get; set; }
 
         /// <summary>The booking this one cancels.</summary>
         public int? StorniertId { get; set; }
@@ -63,7 +66,7 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
     /// Booking from accounting (actual figures).
     /// </summary>
     [Permission.PermissionHandler(typeof(IstbuchungPermissionHandler))]
-    public class Istbuchung : Buchung
+    public class Istbuchung : Buchung, IStornobuchung
     {
         [DataType(DataType.Date)]
         public DateTime Buchungsdatum { get; set; }
@@ -86,8 +89,19 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
         [DataType(DataType.Date)]
         public DateTime? Belegdatum { get; set; }
 
-        /// <summary>Where the booking came from, e.g. the import or "IBL".</summary>
-        public string Quelle { get; set; }
+        [DataType(DataType.Date)]
+        public DateTime? InvoiceDate { get; set; }
+
+        /// <summary>Number of the import journal the booking came with.</summary>
+        public long? Journalnummer { get; set; }
+
+        public string Beschreibung { get; set; }
+
+        Buchung IStornobuchung.Storniert
+        {
+            get => Storniert;
+            set => Storniert = (Istbuchung)value;
+        }
     }
 
     /// <summary>
@@ -104,16 +118,83 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
 
         /// <summary>The current booking this frozen copy was taken from.</summary>
         public int? OriginalBuchungId { get; set; }
+
+        /// <summary>
+        /// New booking of type T with the values of the given one (amount, text, period, base
+        /// objects, financing and, for article bookings, article, quantity and unit price).
+        /// </summary>
+        public static T CreateFrom<T>(Planungsbuchung buchung) where T : Planungsbuchung, new()
+        {
+            var result = new T
+            {
+                Periode = buchung.Periode,
+                Betrag = buchung.Betrag,
+                Text = buchung.Text,
+                KostenartId = buchung.KostenartId,
+                KostenstelleId = buchung.KostenstelleId,
+                KostenträgerId = buchung.KostenträgerId,
+                ProjektId = buchung.ProjektId,
+                NBFinanz = buchung.NBFinanz,
+                Quelle = buchung.Quelle,
+                IsEntireYear = buchung.IsEntireYear,
+                Tags = buchung.Tags != null ? new HashSet<Tag>(buchung.Tags) : null
+            };
+            if (buchung is IArtikelbuchung quelle && result is IArtikelbuchung ziel)
+            {
+                ziel.ArtikelId = quelle.ArtikelId;
+                ziel.Einzelpreis = quelle.Einzelpreis;
+                ziel.Menge = quelle.Menge;
+            }
+
+            return result;
+        }
     }
 
     [Permission.PermissionHandler(typeof(PlanbuchungPermissionHandler))]
-    public class Planbuchung : Planungsbuchung
+    public class Planbuchung : Planungsbuchung, IStornobuchung
     {
+        public virtual Planbuchung Storniert { get; set; }
+
+        Buchung IStornobuchung.Storniert
+        {
+            get => Storniert;
+            set => Storniert = (Planbuchung)value;
+        }
     }
 
     [Permission.PermissionHandler(typeof(ForecastbuchungPermissionHandler))]
-    public class Forecastbuchung : Planungsbuchung
+    public class Forecastbuchung : Planungsbuchung, IStornobuchung
     {
+        public virtual Forecastbuchung Storniert { get; set; }
+
+        Buchung IStornobuchung.Storniert
+        {
+            get => Storniert;
+            set => Storniert = (Forecastbuchung)value;
+        }
+    }
+
+    /// <summary>
+    /// Booking that can cancel (stornieren) another booking of its kind.
+    /// </summary>
+    public interface IStornobuchung
+    {
+        int? StorniertId { get; set; }
+
+        Buchung Storniert { get; set; }
+    }
+
+    /// <summary>
+    /// Whether and with which sign a booking counts in the Finanzrechnung. NONE only marks lines
+    /// that are not split by it.
+    /// </summary>
+    public enum NBFinanz : byte
+    {
+        Positiv = 0,
+        Neutral = 1,
+        Negativ = 2,
+        Ignorieren = 3,
+        NONE = 4
     }
 
     /// <summary>
@@ -136,6 +217,12 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
         Artikel Artikel { get; set; }
 
         int ArtikelId { get; set; }
+
+        int KostenartId { get; set; }
+
+        Kostenart Kostenart { get; set; }
+
+        int KostenstelleId { get; set; }
 
         Kostenstelle Kostenstelle { get; set; }
     }
@@ -164,7 +251,7 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
             { }
         }
 
-        public Artikelplanbuchung Storniert { get; set; }
+        public new Artikelplanbuchung Storniert { get; set; }
     }
 
     /// <summary>

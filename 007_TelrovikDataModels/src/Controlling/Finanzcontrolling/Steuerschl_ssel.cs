@@ -48,6 +48,8 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
         None,
         Netto,
         Brutto,
-        NettoVSt
+        NettoVSt,
+        Umsatzsteuer,
+        Ausgangssteuer
     }
 }

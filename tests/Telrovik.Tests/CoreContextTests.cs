@@ -1,0 +1,56 @@
+using System.Data.Entity.Infrastructure;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Principal;
+using System.Threading;
+using System.Xml;
+using Telrovik.DataAccessLayer;
+using Telrovik.DataModels.Business;
+using Telrovik.DataModels.Staff;
+using Telrovik.Repository;
+using Xunit;
+
+namespace Telrovik.Tests
+{
+	public class CoreContextTests
+	{
+		[Fact]
+		public void Model_BuildsWithoutDatabase()
+		{
+			var edmx = new StringWriter();
+
+			using (var context = new CoreContext())
+			using (var writer = XmlWriter.Create(edmx))
+			{
+				EdmxWriter.WriteEdmx(context, writer);
+			}
+
+			Assert.Contains("EntityType Name=\"Rechnung\"", edmx.ToString());
+			Assert.Contains("EntityType Name=\"Istbuchung\"", edmx.ToString());
+		}
+
+		/// <summary>
+		/// Needs the PostgreSQL server of App.config (.ci/run starts it).
+		/// </summary>
+		[Fact]
+		public void Repository_SavesAndQueriesOnFreshSchema()
+		{
+			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("admin"), new string[0]);
+			using (var context = new CoreContext()) { context.Database.Delete(); }
+			CoreContext.EnableAutomaticMigrations();
+			using (var context = new CoreContext()) { context.Database.Initialize(true); }
+
+			var admin = new Person { Vorname = "Ada", Nachname = "Admin", PN = "1" };
+			admin.LoginInformations = new List<LoginInformation> { new LoginInformation { Username = "admin", Person = admin } };
+			new PermissiveRepository<Person> { WriteChangeData = false }.Save(admin);
+
+			var repository = new PermissiveRepository<Tag>();
+			repository.Save(new Tag { Name = "Büro", Scope = TagScope.Rechnung }, new Tag { Name = "Bau", Scope = TagScope.Buchung }, new Tag { Name = "Reise", Scope = TagScope.Rechnung });
+
+			var names = repository.All().Where(t => t.Name.StartsWith("B")).OrderBy(t => t.Name).Select(t => new { t.Name, t.Scope }).ToList();
+			Assert.Equal(new[] { "Bau", "Büro" }, names.Select(n => n.Name));
+			Assert.Equal(TagScope.Buchung, names[0].Scope);
+		}
+	}
+}
