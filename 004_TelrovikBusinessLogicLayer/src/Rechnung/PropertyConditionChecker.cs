@@ -59,20 +59,20 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                     return IsLessThan(propertyValue, _propertyConditionValue);
                 case ConditionOperator.LessOrEqual:
                     return IsLessOrEqual(propertyValue, _propertyConditionValue);
-                case ConditionOperator.True:
+                case ConditionOperator.IsTrue:
                     return IsTrue(propertyValue);
-                case ConditionOperator.False:
+                case ConditionOperator.IsFalse:
                     return IsFalse(propertyValue);
                 // The string operators always get the unconverted condition text.
-                case ConditionOperator.Begins:
+                case ConditionOperator.StartsWith:
                     return StartsWith(propertyValue, _propertyConditionStringValue);
-                case ConditionOperator.Ends:
+                case ConditionOperator.EndsWith:
                     return EndsWith(propertyValue, _propertyConditionStringValue);
                 case ConditionOperator.Contains:
                     return Contains(propertyValue, _propertyConditionStringValue);
                 case ConditionOperator.NotContains:
                     return NotContains(propertyValue, _propertyConditionStringValue);
-                case ConditionOperator.IsIn:
+                case ConditionOperator.In:
                     return IsIn(propertyValue, _propertyConditionStringValue);
                 case ConditionOperator.NotIn:
                     return IsNotIn(propertyValue, _propertyConditionStringValue);
@@ -93,9 +93,9 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             {
                 case ConditionOperator.Contains:
                 case ConditionOperator.NotContains:
-                case ConditionOperator.Begins:
-                case ConditionOperator.Ends:
-                case ConditionOperator.IsIn:
+                case ConditionOperator.StartsWith:
+                case ConditionOperator.EndsWith:
+                case ConditionOperator.In:
                 case ConditionOperator.NotIn:
                     return false;
                 default:

@@ -17,7 +17,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
     /// <summary>
     /// Every public entry point repeats the license check, including the property getters.
     /// </summary>
-    [RequiredModule(LicenseModule.Reporting)]
+    [RequiredModule(LicenseModule.Rechnung)]
     public class RechnungCreatorManager : ObjectManager<RechnungCreatorManager>
     {
         private readonly PermissiveRepository<DataModels.Rechnung.Rechnung> permissiveRechnungRepository;
@@ -28,7 +28,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 
         public RechnungCreatorManager(PermissiveRepository<DataModels.Rechnung.Rechnung> permissiveRechnungRepository, ArchiveManager archiveManager, FiBuManager fiBuManager)
         {
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Reporting));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
             this.permissiveRechnungRepository = permissiveRechnungRepository;
             this.archiveManager = archiveManager;
             this.zahlungsdatenFinder = new ZahlungsdatenFinder(fiBuManager, permissiveRechnungRepository);
@@ -38,19 +38,19 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 
         public RechnungCreatorManager(PermissiveRepository<DataModels.Rechnung.Rechnung> permissiveRechnungRepository, ArchiveManager archiveManager, FiBuManager fiBuManager, Exception exception) : this(permissiveRechnungRepository, archiveManager, fiBuManager)
         {
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Reporting));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
             this.LatestException = exception;
         }
 
         public Exception? LatestException
         {
-            get { LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Reporting)); return latestException; }
+            get { LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung)); return latestException; }
             private set => this.latestException = value;
         }
         
         public BusinessObjects.Archive.ArchiveData? LastArchiveData
         {
-            get { LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Reporting)); return lastArchiveData; }
+            get { LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung)); return lastArchiveData; }
             private set => this.lastArchiveData = value;
         }
 
@@ -60,7 +60,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         /// </summary>
         public int CreateRechnung(RechnungDto rechnungDto)
         {
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Reporting));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
             DataModels.Rechnung.Rechnung rechnung;
             try
             {

@@ -11,7 +11,7 @@ using Telrovik.DataModels;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {
-    [RequiredModule(LicenseModule.Finance)]
+    [RequiredModule(LicenseModule.Rechnung)]
     public partial class RechnungManager : ObjectManager<RechnungManager>, IDisposable
     {
         /// <summary>

@@ -135,7 +135,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void DeferRechnung(int rechnungId, string comment, DateTime? deferDate = null)
         {
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.TELROVIK_RECHNUNG));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
             new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             if (string.IsNullOrWhiteSpace(comment))
@@ -178,7 +178,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void RevertDeferRechnung(int rechnungId)
         {
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.TELROVIK_RECHNUNG));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
             new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             GetInfo(rechnungId).Expect.DeferRevertable().Assert();
@@ -211,7 +211,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public void CreatePrüfungsergebnis(int prüfungId, int rechnungId, int? aufteilungId, DateTime expectedModifiedAt, BusinessObjects.Rechnung.PrüfungsergebnisResult result, string comment)
         {
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.TELROVIK_RECHNUNG));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
             new RequiredFunctionAttribute(FunctionConstants.Rechnungseingang).OnMethodEntry();
 
             var dbResult = (DataModels.Rechnung.PrüfungsergebnisResult)result;

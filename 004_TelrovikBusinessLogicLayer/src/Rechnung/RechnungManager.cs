@@ -16,7 +16,7 @@ using Filter = Telrovik.BusinessLogicLayer.Filters.Filter;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {
-	[RequiredModule(LicenseModule.Billing)]
+	[RequiredModule(LicenseModule.Rechnung)]
 	public partial class RechnungManager : ObjectManager<RechnungManager>, IDisposable
 	{
 		private readonly DataRepository<DataModels.Rechnung.Rechnung>          rechnungRepository;
@@ -65,7 +65,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 			// only calling its methods, requires the Billing module; this runs before any field is
 			// assigned.
 			var requiredModuleAttribute=
-				new RequiredModuleAttribute(LicenseModule.Billing);
+				new RequiredModuleAttribute(LicenseModule.Rechnung);
 			License.LicenseManager.OnMethodEntry(requiredModuleAttribute);
 
 			this.rechnungRepository      = rechnungRepository;

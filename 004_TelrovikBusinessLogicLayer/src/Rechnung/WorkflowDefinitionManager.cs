@@ -23,7 +23,7 @@ using Telrovik.BusinessObjects.Common;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {
-    [RequiredModule(LicenseModule.Rechnungseingangsworkflow)]
+    [RequiredModule(LicenseModule.Rechnung)]
     public class WorkflowDefinitionManager : ObjectManager<WorkflowDefinitionManager>
     {
         private readonly PermissiveRepository<WorkflowDefinition> workflowDefinitionRepository;
@@ -78,7 +78,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                     if (entityType != null && entityType != typeof(Skontogrenze) && entityType.IsSubclassOf(typeof(Minimal)))
                     {
                         condition.Property = propertyName;
-                        if (condition.Operator == ConditionOperator.IsElementOf || condition.Operator == ConditionOperator.IsNotElementOf)
+                        if (condition.Operator == ConditionOperator.In || condition.Operator == ConditionOperator.NotIn)
                         {
                             var values = (IEnumerable)condition.Values;
                             if (values != null)

@@ -45,7 +45,7 @@ namespace Telrovik.DataModels.Business
     /// AllParents and AllChildren hold the transitive closure of the hierarchy.
     /// </summary>
     public abstract class BusinessBaseObject<TBase, TSum> : BusinessBaseObject, IParent<TSum>
-        where TBase : BusinessBaseObject<TBase, TSum>
+        where TBase : BusinessBaseObject
         where TSum : TBase
     {
         public int? ParentId { get; set; }

@@ -33,6 +33,9 @@ namespace Telrovik.DataModels.Business
 
         public bool Planungssperre { get; set; }
 
+        /// <summary>A remark starting with "[intern]" marks an internal Kostenträger.</summary>
+        public string Bemerkung { get; set; }
+
         /// <summary>
         /// The Kostenstelle (Abteilung) the Kostenträger belongs to.
         /// </summary>

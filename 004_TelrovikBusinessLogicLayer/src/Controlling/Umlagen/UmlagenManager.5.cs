@@ -57,6 +57,23 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             var ignoredKSts = new List<int>();
             var buchungRepository = buchungRepositoryProvider.GetPermissiveRepository<T>();
 
+            IQueryable<TUmlage> GetUmlagen<TUmlage, TUmlageDto>() where TUmlage : Umlage, new() =>
+                umlagenRepositoryProvider.GetDataRepository<TUmlage>().AllNoTracking()
+                    .Where(u => u.DeletedAt == null && u.BasisType == (BasisType)basis.Type && u.BasisYear == basis.Year)
+                    .IncludeReferences<TUmlage, TUmlageDto>();
+
+            // Bookings on balance items of group UmlageKSt or UmlageKTr are left out, so
+            // allocation bookings never feed into the next allocation.
+            IQueryable<T> BuchungenQuery() =>
+                buchungRepository.AllNoTracking().Where(b => b.Kostenart.Bilanzposition.Gruppe != BilanzpositionBase.BilanzGruppe.UmlageKSt &&
+                                                             b.Kostenart.Bilanzposition.Gruppe != BilanzpositionBase.BilanzGruppe.UmlageKTr);
+
+            void ApplyUmlage<TUmlage>(Func<TUmlage, IQueryable<T>, int?, IEnumerable<T>> func, TUmlage u) where TUmlage : Umlage =>
+                result.AddRange(func(u, BuchungenQuery(), month));
+
+            void ApplyKStUmlage<TUmlage>(Func<TUmlage, IQueryable<T>, IEnumerable<int>, int?, IEnumerable<T>> func, TUmlage u) where TUmlage : AbstractKStKStUmlage =>
+                result.AddRange(func(u, BuchungenQuery(), ignoredKSts, month));
+
             var ktrKtrUmlages = umlagenRepositoryProvider.GetDataRepository<KTrKTrUmlage>().AllWithoutPermissions();
             var projektProjektUmlages = umlagenRepositoryProvider.GetDataRepository<ProjektProjektUmlage>().AllWithoutPermissions();
 
@@ -82,25 +99,22 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                             ApplyKStUmlage(UmlageCalculator<T>.GetBuchungen, k);
                             break;
                         case KStKTrUmlage k:
-                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(u, buchungen, ktrKtrUmlages, s), k);
+                            ApplyUmlage((u, buchungen, s) => u.Verteilungsschlüssel is null ? UmlageCalculator<T>.GetBuchungen(u, buchungen, personalkapazitätManager.KostenstellenKapazitäten, s, (BasisType)kapazitätenBasis.Type, (short)kapazitätenBasis.Year, kapazitätMonthFrom, kapazitätMonthUntil) : UmlageCalculator<T>.GetBuchungen(u, buchungen, s), k);
                             break;
                         case KTrKTrUmlage k:
-                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(u, buchungen, ktrKtrUmlages, s), k);
+                            ApplyUmlage((u, buchungen, s) => u.Verteilungsschlüssel is null ? UmlageCalculator<T>.GetBuchungen(u, ktrKtrUmlages, buchungen, personalkapazitätManager.KostenstellenKapazitäten, s, (BasisType)kapazitätenBasis.Type, (short)kapazitätenBasis.Year, kapazitätMonthFrom, kapazitätMonthUntil) : UmlageCalculator<T>.GetBuchungen(u, buchungen, s), k);
                             break;
                         case VariableKStKStUmlage v:
                             ApplyKStUmlage(UmlageCalculator<T>.GetBuchungen, v);
                             break;
                         case ProjektProjektUmlage k:
-                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(k, buchungen, projektProjektUmlages, s), k);
+                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(u, projektProjektUmlages, buchungen, personalkapazitätManager.KostenstellenKapazitäten, s, (BasisType)kapazitätenBasis.Type, (short)kapazitätenBasis.Year, kapazitätMonthFrom, kapazitätMonthUntil), k);
                             break;
                         case ProjektKStUmlage k:
                             ApplyUmlage(UmlageCalculator<T>.GetBuchungen, k);
                             break;
                         case Gehaltsumlage k:
-                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(k, buchungen, UmlageCalculator<T>.GetBuchungen, basis, kapazitätenBasis, kapazitätMonthFrom, kapazitätMonthUntil, month,
-                                ((IDataRepository<Gehaltsumlage>)umlagenRepositoryProvider.GetDataRepository<Gehaltsumlage>()).GetzRepository().GetData<Kapazität>().Where(x => x.BasisType == kapazitätenBasis.Type && x.BasisYear == kapazitätenBasis.Year),
-                                repository => repository.GetzRepository().GetData<Stelle>().ActiveInYear<Stelle, StelleHistory>(kapazitätenBasis.Year),
-                                repository => repository.GetzRepository().GetData<Kapazitätsplanung>().Where(x => x.BasisType == kapazitätenBasis.Type && x.BasisYear == kapazitätenBasis.Year)), k);
+                            ApplyUmlage((u, buchungen, s) => UmlageCalculator<T>.GetBuchungen(u, buchungen, personalkapazitätManager.KostenstellenKapazitäten, s, (BasisType)kapazitätenBasis.Type, (short)kapazitätenBasis.Year, kapazitätMonthFrom, kapazitätMonthUntil), k);
                             break;
                     }
 

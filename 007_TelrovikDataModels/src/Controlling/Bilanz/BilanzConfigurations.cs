@@ -8,6 +8,7 @@ namespace Telrovik.DataModels.Controlling.Bilanz
         {
             HasOptional(e => e.Parent).WithMany(e => e.Children).HasForeignKey(e => e.ParentId);
             HasMany(e => e.AllParents).WithMany(e => e.AllChildren);
+            HasMany(e => e.Kommentare).WithRequired(k => k.BilanzpositionBase).HasForeignKey(k => k.BilanzpositionId);
         }
     }
 

@@ -1,35 +1,25 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
-using Telrovik.DataModels.Base;
-using Telrovik.DataModels.Historization;
-using Telrovik.DataModels.Interfaces;
-using Telrovik.DataModels.Staff;
+using Telrovik.DataModels.Business;
 
 namespace Telrovik.DataModels.Controlling.Bilanz
 {
     /// <summary>
     /// Line of the balance sheet or income statement; a Bilanzpositionsebene sums its children.
     /// </summary>
-    public abstract class BilanzpositionBase : EntityBase, INotDeletable, IKeepsHistory, IParent<Bilanzpositionsebene>
+    public abstract class BilanzpositionBase : BusinessBaseObject<BilanzpositionBase, Bilanzpositionsebene>
     {
         public enum Bilanzgruppe
         {
             Aktiva,
             Passiva,
+            GuV,
+            Umlage,
             Aufwand,
             Ertrag,
             Neutral
         }
-
-        [Required]
-        public string Nummer { get; set; }
-
-        [Required]
-        public string Name { get; set; }
-
-        public string Kurzbezeichnung { get; set; }
 
         public Bilanzgruppe Gruppe { get; set; }
 
@@ -40,36 +30,23 @@ namespace Telrovik.DataModels.Controlling.Bilanz
 
         public bool HasFooterSum { get; set; }
 
-        public int? ParentId { get; set; }
-
-        public virtual Bilanzpositionsebene Parent { get; set; }
-
-        public virtual ICollection<BilanzpositionBase> AllParents { get; set; }
-
-        public virtual ICollection<BilanzpositionBase> AllChildren { get; set; }
-
-        public DateTime? DeletedAt { get; set; }
-
-        public int? DeletedById { get; set; }
-
-        public virtual Person DeletedBy { get; set; }
-
-        public int? EntityHistoryId { get; set; }
-
-        public virtual EntityHistory EntityHistory { get; set; }
-
-        public override string ToString()
-        {
-            return Nummer + " " + Name;
-        }
+        public virtual ICollection<Bilanzkommentar> Kommentare { get; set; }
     }
 
-    public class Bilanzposition : BilanzpositionBase
+    public class Bilanzposition : BilanzpositionBase, IBusinessBaseBebuchbar
     {
+        /// <summary>The Kostenarten that book on this position.</summary>
+        [InverseProperty(nameof(Kostenart.Bilanzposition))]
+        public virtual ICollection<Kostenart> Kostenartzuordnungen { get; set; }
+
+        [NotMapped]
+        public IEnumerable<Kostenart> AktiveKostenartzuordnungen => Kostenartzuordnungen?.Where(k => k.DeletedAt == null) ?? Enumerable.Empty<Kostenart>();
     }
 
-    public class Bilanzpositionsebene : BilanzpositionBase
+    public class Bilanzpositionsebene : BilanzpositionBase, IBusinessBaseSumme
     {
         public virtual ICollection<BilanzpositionBase> Children { get; set; }
+
+        IEnumerable<BusinessBaseObject> IBusinessBaseSumme.Children => Children ?? Enumerable.Empty<BilanzpositionBase>();
     }
 }

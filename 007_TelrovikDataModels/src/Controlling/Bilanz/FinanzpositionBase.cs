@@ -1,12 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
-using Telrovik.DataModels.Historization;
-using Telrovik.DataModels.Interfaces;
-using Telrovik.DataModels.Staff;
 
 namespace Telrovik.DataModels.Controlling.Bilanz
 {
@@ -23,7 +19,7 @@ namespace Telrovik.DataModels.Controlling.Bilanz
     /// <summary>
     /// Line of the cash flow statement (Finanzrechnung); a Finanzpositionsebene sums its children.
     /// </summary>
-    public abstract class FinanzpositionBase : EntityBase, INotDeletable, IKeepsHistory, IParent<Finanzpositionsebene>
+    public abstract class FinanzpositionBase : BusinessBaseObject<FinanzpositionBase, Finanzpositionsebene>
     {
         /// <summary>
         /// Positions the system computes itself rather than from Kostenart assignments.
@@ -37,14 +33,6 @@ namespace Telrovik.DataModels.Controlling.Bilanz
             Finanzmittelbestandsendperiode
         }
 
-        [Required]
-        public string Nummer { get; set; }
-
-        [Required]
-        public string Name { get; set; }
-
-        public string Kurzbezeichnung { get; set; }
-
         public string Präfix { get; set; }
 
         public bool AnzeigenFinanzrechnung { get; set; }
@@ -54,39 +42,18 @@ namespace Telrovik.DataModels.Controlling.Bilanz
         public bool HasFooterSum { get; set; }
 
         public Type SystemType { get; set; }
-
-        public int? ParentId { get; set; }
-
-        public virtual Finanzpositionsebene Parent { get; set; }
-
-        public virtual ICollection<FinanzpositionBase> AllParents { get; set; }
-
-        public virtual ICollection<FinanzpositionBase> AllChildren { get; set; }
-
-        public DateTime? DeletedAt { get; set; }
-
-        public int? DeletedById { get; set; }
-
-        public virtual Person DeletedBy { get; set; }
-
-        public int? EntityHistoryId { get; set; }
-
-        public virtual EntityHistory EntityHistory { get; set; }
-
-        public override string ToString()
-        {
-            return Nummer + " " + Name;
-        }
     }
 
-    public class Finanzposition : FinanzpositionBase
+    public class Finanzposition : FinanzpositionBase, IBusinessBaseBebuchbar
     {
         public virtual ICollection<Finanzpositionszuordnung> Kostenartzuordnungen { get; set; }
     }
 
-    public class Finanzpositionsebene : FinanzpositionBase
+    public class Finanzpositionsebene : FinanzpositionBase, IBusinessBaseSumme
     {
         public virtual ICollection<FinanzpositionBase> Children { get; set; }
+
+        IEnumerable<BusinessBaseObject> IBusinessBaseSumme.Children => Children ?? Enumerable.Empty<FinanzpositionBase>();
     }
 
     /// <summary>
@@ -112,5 +79,8 @@ namespace Telrovik.DataModels.Controlling.Bilanz
         public virtual Kostenart Kostenart { get; set; }
 
         public ZuordnungInhalt Inhalt { get; set; }
+
+        /// <summary>The amounts count with the opposite sign on the position.</summary>
+        public bool Vorzeichenumkehr { get; set; }
     }
 }

@@ -134,5 +134,11 @@ namespace Telrovik.DataModels.Controlling.Umlage
         public int ProduktiveKostenartId { get; set; }
 
         public virtual Kostenart ProduktiveKostenart { get; set; }
+
+        public virtual ICollection<Kostenstelle> AusgeschlosseneKostenstellen { get; set; }
+
+        public virtual ICollection<Kostenträger> AusgeschlosseneKostenträger { get; set; }
+
+        public virtual ICollection<Projekt> AusgeschlosseneProjekte { get; set; }
     }
 }
