@@ -61,5 +61,25 @@ namespace Telrovik.Agents.Utils
 
             return cf;
         }
+
+        /// <summary>
+        /// Calls the service on a fresh channel, closed on success and aborted on any failure.
+        /// </summary>
+        public static TResult Call<TResult>(this ChannelFactory<ITelrovikAgentsService> channelFactory, Func<ITelrovikAgentsService, TResult> call)
+        {
+            var channel = channelFactory.CreateChannel();
+            var communicationObject = channel as IChannel;
+            try
+            {
+                var result = call(channel);
+                communicationObject?.Close();
+                return result;
+            }
+            catch
+            {
+                communicationObject?.Abort();
+                throw;
+            }
+        }
     }
 }

@@ -54,6 +54,19 @@ namespace Telrovik.Agents.Utils
         }
 
 
+        /// <summary>
+        /// The clear text of a protected setting; an unset setting gives an empty string.
+        /// </summary>
+        public static String GetProtectedSetting(ApplicationSettingsBase settings, DataProtectionScope protectionScope, String key)
+        {
+            Byte[] encryptedData = settings[key] as Byte[];
+            if (encryptedData == null || encryptedData.Length == 0)
+                return String.Empty;
+
+            return Encoding.UTF8.GetString(ProtectedData.Unprotect(encryptedData, settings[EntropyKey] as Byte[], protectionScope));
+        }
+
+
         public void SetNewProtectedSetting(String key, String data)
         {
             SetNewProtectedSetting(key, Encoding.UTF8.GetBytes(data));

@@ -85,8 +85,8 @@ namespace Telrovik.Agents.D3RechnungAgent
 			{
 				string paymentMethodString = value as string;
 				if (paymentMethodString != null && paymentMethodString.ToLower().StartsWith("j"))
-					return PaymentMethod.Direct;
-				return PaymentMethod.Undefined;
+					return PaymentMethod.ExternalProvider;
+				return PaymentMethod.Unbestimmt;
 			}
 			if (value is DBNull)
 			{

@@ -54,7 +54,11 @@ namespace Telrovik.DataInitializer
             {
                 // Ignores the name or string EF passes in and always connects to the target stored
                 // through SetSQLConnectionString.
-                return new System.Data.SqlClient.SqlConnection(sqlConnectionString);
+                // The ADO.NET provider comes from the application setting ProviderName, SQL Server
+                // where none is set.
+                var connection = System.Data.Common.DbProviderFactories.GetFactory(System.Configuration.ConfigurationManager.AppSettings["ProviderName"] ?? "System.Data.SqlClient").CreateConnection();
+                connection.ConnectionString = sqlConnectionString;
+                return connection;
             }
         }
     }

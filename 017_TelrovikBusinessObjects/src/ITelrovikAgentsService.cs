@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
+using Telrovik.BusinessObjects.Archive;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Errors;
 using Telrovik.BusinessObjects.Import;
@@ -13,6 +14,7 @@ namespace Telrovik.BusinessObjects
     /// transfer).
     /// </summary>
     [ServiceContract]
+    [ServiceKnownType(nameof(ServiceKnownTypes.GetKnownTypes), typeof(ServiceKnownTypes))]
     public interface ITelrovikAgentsService
     {
         [OperationContract]
@@ -47,5 +49,17 @@ namespace Telrovik.BusinessObjects
 
         [OperationContract, FaultContract(typeof(EntityAlreadyExistsFault)), FaultContract(typeof(OperationPartiallyCompletedFault))]
         int CreateRechnung(RechnungDto rechnungDto);
+
+        [OperationContract]
+        ArchiveRechnungConfigurationData GetArchiveRechnungConfiguration();
+
+        [OperationContract]
+        IEnumerable<RechnungWithNotificationReceivers> GetEskalierteRechnungenWithNotificationReceivers();
+
+        [OperationContract]
+        IEnumerable<RechnungEvents> GetImmediateNotificationEvents(DateTime since);
+
+        [OperationContract]
+        IEnumerable<RechnungEvents> GetDailyNotificationEvents(DateTime since);
     }
 }

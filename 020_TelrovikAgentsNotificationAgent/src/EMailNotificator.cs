@@ -135,7 +135,7 @@ internal class EMailNotificator : IDisposable
         // Grouping relies on the receiver type's equality. Receivers without an address are
         // dropped after grouping, so they get no mail and cause no send attempt.
         var receiverEMailGroups = rechnungWithNotificationReceivers
-            .SelectMany(e => e.People.Select(p => new { Receiver = p, Rechnung = e.Rechnung }))
+            .SelectMany(e => e.NotificationReceivers.Select(p => new { Receiver = p, Rechnung = e.Rechnung }))
             .GroupBy(e => e.Receiver, e => e.Rechnung)
             .Where(e => !string.IsNullOrEmpty(e.Key.EMail));
 
@@ -220,18 +220,18 @@ internal class EMailNotificator : IDisposable
                     AlternateView plainText, html;
                     string subject;
                     switch (@event.Event) {
-                        case NotificationEvents.ResponsibleFor:
+                        case NotificationEvents.Responsibility:
                             // An AufteilungId of 0 means the event concerns the whole invoice.
                             subject = $"Verantwortung für {(@event.AufteilungId is not 0 ? "Aufteilung" : "Rechnung")} erhalten";
                             html = CreateImmediateNotificationEMail<ResponsibilityHtmlTemplate>(HtmlContentType);
                             plainText = CreateImmediateNotificationEMail<ResponsibilityPlainTextTemplate>(PlainTextContentType);
                             break;
-                        case NotificationEvents.Rückstellung:
+                        case NotificationEvents.Defer:
                             subject = "Rechnung zurückgestellt";
                             html = CreateImmediateNotificationEMail<DeferHtmlTemplate>(HtmlContentType);
                             plainText = CreateImmediateNotificationEMail<DeferPlainTextTemplate>(PlainTextContentType);
                             break;
-                        case NotificationEvents.RevertRückstellung:
+                        case NotificationEvents.RevertDefer:
                             subject = "Rückstellung der Rechnung aufgehoben";
                             html = CreateImmediateNotificationEMail<RevertDeferHtmlTemplate>(HtmlContentType);
                             plainText = CreateImmediateNotificationEMail<RevertDeferPlainTextTemplate>(PlainTextContentType);
@@ -241,7 +241,7 @@ internal class EMailNotificator : IDisposable
                             html = CreateImmediateNotificationEMail<RevertPrüfungsergebnisHtmlTemplate>(HtmlContentType);
                             plainText = CreateImmediateNotificationEMail<RevertPrüfungsergebnisPlainTextTemplate>(PlainTextContentType);
                             break;
-                        case NotificationEvents.Falschprüfung:
+                        case NotificationEvents.Falsch:
                             subject = (@event.AufteilungId > 0 ? "Aufteilung" : "Rechnung") + " falsch geprüft";
                             html = CreateImmediateNotificationEMail<FalschprüfungHtmlTemplate>(HtmlContentType);
                             plainText = CreateImmediateNotificationEMail<FalschprüfungPlainTextTemplate>(PlainTextContentType);
@@ -251,7 +251,7 @@ internal class EMailNotificator : IDisposable
                             html = CreateImmediateNotificationEMail<RestartHtmlTemplate>(HtmlContentType);
                             plainText = CreateImmediateNotificationEMail<RestartPlainTextTemplate>(PlainTextContentType);
                             break; 
-                        case NotificationEvents.Abgewiesen:
+                        case NotificationEvents.Rejected:
                             subject = "Rechnung abgewiesen";
                             html = CreateImmediateNotificationEMail<RejectedHtmlTemplate>(HtmlContentType);
                             plainText = CreateImmediateNotificationEMail<RejectedPlainTextTemplate>(PlainTextContentType);

@@ -23,7 +23,6 @@ namespace Telrovik.Repository
         Include,
 
         All = Include,
-        AllRecords = Include,
         NotDeleted = Exclude,
     }
 }

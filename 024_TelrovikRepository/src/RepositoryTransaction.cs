@@ -5,11 +5,12 @@ namespace Telrovik.Repository
     using System;
     using System.Collections.Generic;
     using System.Data.Entity;
+    using System.Linq;
 
     /// <summary>
     /// Gathers repositories sharing one context and saves them together once.
     /// </summary>
-    public class RepositoryTransaction
+    public class RepositoryTransaction : IDisposable
     {
         private readonly IList<PermissiveRepository> repositories = new List<PermissiveRepository>();
         private readonly bool writeChangeData;
@@ -70,6 +71,20 @@ namespace Telrovik.Repository
                 this.Context.SaveChanges();
             }
             commited = true;
+        }
+
+        /// <summary>
+        /// Without a Commit the changes gathered in the shared context are discarded.
+        /// </summary>
+        public virtual void Dispose()
+        {
+            if (!commited)
+            {
+                foreach (var entry in this.Context.ChangeTracker.Entries().Where(e => e.State != EntityState.Unchanged).ToList())
+                {
+                    entry.State = EntityState.Detached;
+                }
+            }
         }
 
         private void CheckIfDone()

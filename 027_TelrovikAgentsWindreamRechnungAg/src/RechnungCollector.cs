@@ -183,10 +183,10 @@ namespace Telrovik.Agents.WindreamRechnungAgent
 					else if (p.Property.Name == nameof(RechnungDto.Zahlungsart)
 					  && propertyType == typeof(PaymentMethod))
 					{
-						// Only a bool source is accepted: true maps to Lastschrift, false to QR.
+						// Only a bool source is accepted: true maps to ExternalProvider, false to Reimbursement.
 						if (p.SourceType != typeof(bool))
 							throw new ArgumentException("Bool wird als Quelltyp erwartet.", "SourceType");
-						expression = Expression.Condition(Convert(expression, p.SourceType), Expression.Constant(PaymentMethod.Lastschrift), Expression.Constant(PaymentMethod.QR));
+						expression = Expression.Condition(Convert(expression, p.SourceType), Expression.Constant(PaymentMethod.ExternalProvider), Expression.Constant(PaymentMethod.Reimbursement));
 					}
 					else if (p.Property.Name == nameof(RechnungDto.IsNetto) && p.SourceType == typeof(string))
 					{

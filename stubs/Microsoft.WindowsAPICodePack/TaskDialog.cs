@@ -20,6 +20,17 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 
         public IntPtr OwnerWindowHandle { get; set; }
 
+        public TaskDialogStandardIcon Icon { get; set; }
+
+        public TaskDialogStandardButtons StandardButtons { get; set; }
+
+        public System.Collections.ObjectModel.Collection<TaskDialogControl> Controls { get; } = new System.Collections.ObjectModel.Collection<TaskDialogControl>();
+
+        /// <summary>
+        /// Closes a shown dialog; Show returns at once here, so there is none to close.
+        /// </summary>
+        public void Close(TaskDialogResult closingResult) { }
+
         public TaskDialogResult Show()
         {
             Console.WriteLine(string.Join(Environment.NewLine, Caption, InstructionText, Text));

@@ -17,15 +17,15 @@ namespace Telrovik.BusinessLogicLayer.Attachments
             // counterpart, and DeletedScope.Any lets it resolve references to deleted persons too.
             CreateMap<Task, TaskDto>()
                 .ReverseMap()
-                .HasReference((Task m) => m.Verantwortlicher, (TaskDto v) => v.Verantwortlicher, true, DeletedScope.Any);
+                .HasReference((Task m) => m.Verantwortlicher, (TaskDto v) => v.Verantwortlicher, true, DeletedScope.All);
 
             CreateMap<TaskStatusListItem, TaskStatusListItemDto>()
                 .ReverseMap()
-                .HasReference((TaskStatusListItem m) => m.Person, (TaskStatusListItemDto v) => v.Person, true, DeletedScope.Any);
+                .HasReference((TaskStatusListItem m) => m.Person, (TaskStatusListItemDto v) => v.Person, true, DeletedScope.All);
 
             CreateMap<File, FileDto>()
                 .ReverseMap()
-                .HasReference((File m) => m.UploadedBy, (FileDto v) => v.UploadedBy, true, DeletedScope.Any);
+                .HasReference((File m) => m.UploadedBy, (FileDto v) => v.UploadedBy, true, DeletedScope.All);
 
             // The enum conversion is a plain cast on the underlying number, so both TaskStatus
             // enums must keep matching numeric values or statuses map to the wrong member.

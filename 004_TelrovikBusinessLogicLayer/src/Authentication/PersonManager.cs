@@ -4,19 +4,17 @@ using System.Linq;
 using System.Security;
 using System.Web.Security;
 using Telrovik.BusinessLogicLayer.Permissions;
+using RequiredFunctionAttribute = Telrovik.BusinessLogicLayer.Permissions.RequiredFunctionAttribute;
 using Telrovik.DataModels.Permission;
 using Telrovik.Repository;
-using Telrovik.Resources.Validation;
 using Telrovik.Shared;
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Staff;
-using Telrovik.BusinessLogicLayer.Files;
 using Telrovik.BusinessLogicLayer.Base;
-using Telrovik.BusinessLogicLayer.Validators;
 using Telrovik.BusinessLogicLayer.Mapper;
-using Telrovik.DataModels.Extensions;
+using Telrovik.DataModels;
 using Telrovik.DataModels.Staff;
 
 namespace Telrovik.BusinessLogicLayer.Authentication
@@ -80,7 +78,7 @@ namespace Telrovik.BusinessLogicLayer.Authentication
 			CheckRealUserIsAllowed();
 			// Deleted persons are loaded too, so a deleted target gets its own message instead of
 			// a not-found error.
-			var toPerson = permissivePersonRepository.Get(to.Id, DeletedScope.IncludeDeleted);
+			var toPerson = permissivePersonRepository.Get(to.Id, DeletedScope.Include);
 			if (toPerson == null)
 			{
 				throw new EntityNotFoundException(typeof(PersonListDto), to.Id);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.BusinessObjects.Business;
 using Telrovik.DataModels.Business;
-using Telrovik.DataModels.Common;
 
 namespace Telrovik.BusinessLogicLayer.Base
 {

@@ -1,5 +1,4 @@
 using System;
-using Telrovik.BusinessObjects.Repository;
 using Telrovik.BusinessObjects.Staff;
 
 namespace Telrovik.BusinessLogicLayer.Base

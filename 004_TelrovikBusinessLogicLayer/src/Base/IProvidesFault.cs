@@ -1,5 +1,9 @@
 namespace Telrovik.BusinessLogicLayer.Base
 {
+    public interface IProvidesFault
+    {
+    }
+
     /// <summary>
     /// Typed variant of IProvidesFault; T needs a public parameterless constructor.
     /// </summary>

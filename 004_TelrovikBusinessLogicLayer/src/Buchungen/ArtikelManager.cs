@@ -1,4 +1,3 @@
-using AutoMapper.Collection;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
 using Telrovik.BusinessLogicLayer.Helpers;
@@ -12,7 +11,6 @@ using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Artikel;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.Repository;
-using DelegateDecompiler.EntityFramework;
 using Serialize.Linq.Nodes;
 using LinqKit;
 using Telrovik.BusinessLogicLayer.License;
@@ -25,7 +23,7 @@ using AutoMapper.Extensions.ExpressionMapping;
 
 namespace Telrovik.BusinessLogicLayer.Buchungen
 {
-    [RequiredModuleAttribute(LicenseModule.Finanzcontrolling)]
+    [RequiredModuleAttribute(LicenseModule.Controlling)]
     public class ArtikelManager : ObjectManager<ArtikelManager>
     {
         private readonly DataRepository<Artikel> artikelRepository;
@@ -56,7 +54,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 BebuchbareKostenträger = businessBaseObjectManager.GetKostenträgerList().ToArray(),
             };
 
-            return list.With(items);
+            return list.With<ArtikelstammListDto, ArtikelDto, Artikel>(items);
         }
 
         [RequiredFunction(514)]
@@ -74,7 +72,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             // The filter arrives written against ArtikelDto and is mapped onto the Artikel entity
             // so it can run in the database query.
             var filter = this.Mapper.MapExpression<Expression<Func<Artikel, bool>>>(expression.ToBooleanExpression<ArtikelDto>());
-            filter = AllParentsVisitor.Visit(filter);
+            filter = BusinessBaseObjects.AllParentsVisitor.Visit(filter);
             return items.Where(filter).ToList<ArtikelListDto>().ToArray();
         }
 
@@ -86,7 +84,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             if (artikelRepository.All().Any(a => a.Nummer == dto.Nummer && a.Id != dto.Id))
                 throw new DtoValidationException(nameof(dto.Nummer), $"Die Nummer \"{dto.Nummer}\" ist bereits vergeben.");
 
-            return this.SaveEntity(dto, artikelRepository, validationFunc: ValidateArtikel).Id;
+            return this.SaveEntity(dto, artikelRepository, additionalChecks: ValidateArtikel).Id;
         }
 
         /// <summary>

@@ -76,7 +76,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                             }
                         },
                         BilanzpositionId = o.BilanzpositionId,
-                        Bilanzposition = new Bilanzposition { Id = o.BilanzpositionId, Nummer = o.BilanzpositionNummer, Gruppe = o.BilanzpositionGruppe, Soll = o.BilanzpositionSoll },
+                        Bilanzposition = new Bilanzposition { Id = o.BilanzpositionId ?? 0, Nummer = o.BilanzpositionNummer, Gruppe = o.BilanzpositionGruppe, Soll = o.BilanzpositionSoll },
                         AlternativeBilanzpositionId = o.AlternativeBilanzpositionId,
                         AlternativeBilanzposition = o.AlternativeBilanzpositionId == null
                             ? null

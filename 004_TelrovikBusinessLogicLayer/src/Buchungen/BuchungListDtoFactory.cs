@@ -34,12 +34,12 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             {
                 // Referenced bookings skip the permission checks and keep the IsWritable and
                 // IsDeletable values the mapper gave them.
-                if (dto.Flags.HasFlag(BuchungFlags.Referenced) == false)
+                if (dto.Flags.HasFlag(BuchungFlags.Plandeckung) == false)
                 {
                     dto.IsWritable = writableFunc(dict[dto.Id]);
                     // The repeated Referenced test is always true here, so only deletableFunc
                     // decides.
-                    dto.IsDeletable = !dto.Flags.HasFlag(BuchungFlags.Referenced) && deletableFunc(dict[dto.Id]);
+                    dto.IsDeletable = !dto.Flags.HasFlag(BuchungFlags.Plandeckung) && deletableFunc(dict[dto.Id]);
                 }
             });
             var listDto = new PlanungsbuchungListDto<TDto>

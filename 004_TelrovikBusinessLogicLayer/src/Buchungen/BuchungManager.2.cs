@@ -16,7 +16,6 @@ using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Bilanz;
 using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels;
 using Telrovik.Repository;
 using Telrovik.Repository.Events;
 using Telrovik.Shared;
@@ -74,11 +73,11 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             }
             // Cost unit relevance either requires a cost unit or forbids one. Any other relevance
             // value allows both.
-            if (entity.Kostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.Pflicht && entity.Kostenträger is null)
+            if (entity.Kostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.Erforderlich && entity.Kostenträger is null)
             {
                 yield return new ValidationError(nameof(Buchung.Kostenträger), "Es wurde kein Kostenträger angegeben, obwohl die Kostenträgerrelevanz der gewählten Kostenart vorgibt, dass ein Kostenträger angegeben werden muss.");
             }
-            else if (entity.Kostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.UnzulässigZurPlanung && entity.Kostenträger is not null)
+            else if (entity.Kostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.Auswahl_nicht_erlaubt && entity.Kostenträger is not null)
             {
                 yield return new ValidationError(nameof(Buchung.Kostenträger),
                     "Es wurde ein Kostenträger angegeben, obwohl die Kostenträgerrelevanz der gewählten Kostenart vorgibt, dass kein Kostenträger angegeben werden darf.");
@@ -145,18 +144,18 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 // Reduces the assignments to their distinct content kinds.
                 var zuordnungen = entity.Kostenart.Finanzpositionszuordnungen.GroupBy(z => z.Inhalt).Select(g => g.Key).ToArray();
                 // A neutral assignment on the cost type allows either sign.
-                if (zuordnungen.Length > 0 && !zuordnungen.Contains(Finanzpositionszuordnung.ZuordnungInhalt.Neutral))
+                if (zuordnungen.Length > 0 && !zuordnungen.Contains(Finanzpositionszuordnung.ZuordnungInhalt.Saldo))
                 {
                     // NBFinanz Negativ inverts the sign rule. With Positiv, +100 needs an Ausgabe
                     // assignment and -100 needs Einnahme. With Negativ, -100 needs Ausgabe and
                     // +100 needs Einnahme.
                     if ((entity.NBFinanz == NBFinanz.Negativ ? entity.Betrag < 0 : entity.Betrag > 0)
-                        && !zuordnungen.Contains(Finanzpositionszuordnung.ZuordnungInhalt.Ausgabe))
+                        && !zuordnungen.Contains(Finanzpositionszuordnung.ZuordnungInhalt.Haben))
                         yield return new ValidationError(nameof(Buchung.Betrag), "Der Kostenart ist für die Haben-Seite keine Finanzposition zugeordnet." +
                             " Ordnen Sie die Kostenart einer Finanzposition auf Haben-Seite zu, ändern Sie das Vorzeichen des Betrags" +
                             " oder berücksichtigen Sie die Buchung umgekehrt in der Finanzrechnung (auf Soll-Seite).");
                     else if ((entity.NBFinanz == NBFinanz.Negativ ? entity.Betrag > 0 : entity.Betrag < 0)
-                        && !zuordnungen.Contains(Finanzpositionszuordnung.ZuordnungInhalt.Einnahme))
+                        && !zuordnungen.Contains(Finanzpositionszuordnung.ZuordnungInhalt.Soll))
                         yield return new ValidationError(nameof(Buchung.Betrag), "Der Kostenart ist für die Soll-Seite keine Finanzposition zugeordnet." +
                             " Ordnen Sie die Kostenart einer Finanzposition auf Soll-Seite zu, ändern Sie das Vorzeichen des Betrags" +
                             " oder berücksichtigen Sie die Buchung umgekehrt in der Finanzrechnung (auf Haben-Seite).");
@@ -293,6 +292,23 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             result.Text = $"Storno {result.Text}";
             ((IStornobuchung)result).Storniert = buchung;
             return result;
+        }
+
+        /// <summary>
+        /// Saves the reversal built by GetStorno; it carries the negated amount and the swapped
+        /// finance side, and the reference to the reversed booking.
+        /// </summary>
+        private static void CreateSignedStorno<T>(PermissiveRepository<T> repository, T storno) where T : Planungsbuchung
+        {
+            repository.Save(storno);
+        }
+
+        /// <summary>
+        /// Full access of the current person to the cost type, read from the cached access lists.
+        /// </summary>
+        private bool HasKostenartVollzugriff(int kostenartId)
+        {
+            return BaseObjectContainer.Kostenarts.TryGetValue(kostenartId, out var kostenart) && kostenart.HasVollzugriff(dataRepository.CurrentPerson);
         }
 
         /// <summary>

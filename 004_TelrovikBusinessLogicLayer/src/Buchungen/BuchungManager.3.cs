@@ -34,7 +34,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
     }
 
     public static (int? kostenartId, int? kostenstelleId, int? kostenträgerId, int? projektId) GetBaseObjectIds(KostenartListBaseDto kostenart, KostenstelleListBaseDto kostenstelle, KostenträgerListBaseDto kostenträger, ProjektListBaseDto projekt) {
-      return (GetObjectId(kostenart), GetObjectId(kostenstelle), GetObjectId(kostenträger), GetObjectId(projekt));
+      return (ToId(kostenart), ToId(kostenstelle), ToId(kostenträger), ToId(projekt));
     }
 
     /// <summary>
@@ -70,7 +70,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
       IQueryable<ObjectCount> counts;
       IQueryable<BusinessBaseObjectListDto> objects;
       switch (groupType) {
-        case BusinessBaseControllingGroupType.GroupByKostenart:
+        case BusinessBaseControllingGroupType.Kostenart:
           counts = buchungen.GroupBy(e => e.KostenartId).Select(g => new ObjectCount {
             ObjectId = g.Key,
             Count = g.Count()
@@ -79,14 +79,14 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
           // the permissive booking repository instead.
           objects = kostenartRepository.AllWithoutPermissions().ToList<KostenartListDto>();
           break;
-        case BusinessBaseControllingGroupType.GroupByKostenstelle:
+        case BusinessBaseControllingGroupType.Kostenstelle:
           counts = buchungen.GroupBy(e => e.KostenstelleId).Select(g => new ObjectCount {
             ObjectId = g.Key,
             Count = g.Count()
           });
           objects = kostenstelleRepository.AllWithoutPermissions().ToList<KostenstelleListDto>();
           break;
-        case BusinessBaseControllingGroupType.GroupByKostenträger:
+        case BusinessBaseControllingGroupType.Kostenträger:
           // Bookings without a cost unit are dropped here because a null key would not match any
           // object in the join below.
           counts = buchungen.Where(e => e.KostenträgerId.HasValue).GroupBy(e => e.KostenträgerId.Value).Select(g => new ObjectCount {
@@ -95,7 +95,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
           });
           objects = kostenträgerRepository.AllWithoutPermissions().ToList<KostenträgerListDto>();
           break;
-        case BusinessBaseControllingGroupType.GroupByProjekt:
+        case BusinessBaseControllingGroupType.Projekt:
           // Bookings without a project are excluded for the same reason as cost units.
           counts = buchungen.Where(e => e.ProjektId.HasValue).GroupBy(e => e.ProjektId.Value).Select(g => new ObjectCount {
             ObjectId = g.Key,
@@ -123,7 +123,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
       if (!fixedPositions.TryGetValue(FinanzpositionBase.Type.Jahresergebnis, out var jahresergebnisPositionID)) {
         throw new NotSupportedException("Die System-Finanzposition für das Jahresergebnis existiert nicht, daher können keine Summen " +
           $"gruppiert nach Finanzposition angezeigt werden.");
-      } else if (!fixedPositions.TryGetValue(FinanzpositionBase.Type.Anfangsbestand, out var anfangsbestandPositionID)) {
+      } else if (!fixedPositions.TryGetValue(FinanzpositionBase.Type.Finanzmittelbestandanfangperiode, out var anfangsbestandPositionID)) {
         throw new NotSupportedException($"Die System-Finanzposition für den Anfangsbestand existiert nicht, daher können keine Summen " +
           $"gruppiert nach Finanzposition angezeigt werden.");
       } else {

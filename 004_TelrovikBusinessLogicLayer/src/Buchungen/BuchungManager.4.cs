@@ -19,6 +19,7 @@ using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Controlling;
 using Telrovik.BusinessObjects.Controlling.Bilanz;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.DataModels.Base;
@@ -88,7 +89,8 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             {
                 switch (groupType)
                 {
-                    case BusinessBaseControllingGroupType.Default:
+                    case BusinessBaseControllingGroupType.None:
+                    case BusinessBaseControllingGroupType.Gesamtsumme:
                         return null;
                     case BusinessBaseControllingGroupType.Kostenart:
                         return b => b.KostenartId;
@@ -104,20 +106,20 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             }
             // A balance grouping as the A group ignores the B group completely and always groups
             // by cost type.
-            if (aGroupType == BusinessBaseControllingGroupType.Bilanz)
+            if (aGroupType == BusinessBaseControllingGroupType.Bilanzposition)
             {
                 return new BilanzOverview(monthFrom, monthUntil, b => b.KostenartId);
             }
             var aExpression = GetExpression(aGroupType);
             // A Default B group means a single-level overview, so null is passed as the second
             // expression.
-            if (bGroupType == BusinessBaseControllingGroupType.Default)
+            if (bGroupType == BusinessBaseControllingGroupType.None || bGroupType == BusinessBaseControllingGroupType.Gesamtsumme)
             {
                 return new DefaultOverview(monthFrom, monthUntil, aExpression, null);
             }
             // A balance B group keeps the A grouping and hands it to the balance overview. Any
             // other B group goes through GetExpression and becomes a second grouping key.
-            if (bGroupType == BusinessBaseControllingGroupType.Bilanz)
+            if (bGroupType == BusinessBaseControllingGroupType.Bilanzposition)
             {
                 return new BilanzOverview(monthFrom, monthUntil, aExpression);
             }
@@ -142,13 +144,14 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                     return businessBaseObjectManager.GetKostenträgersWithParentsIncluding(requiredIds);
                 case BusinessBaseControllingGroupType.Projekt:
                     return businessBaseObjectManager.GetProjektsWithParentsIncluding(requiredIds);
-                case BusinessBaseControllingGroupType.Bilanz:
+                case BusinessBaseControllingGroupType.Bilanzposition:
                     return bilanzManager.GetBilanzpositionsIncluding(requiredIds);
                 case BusinessBaseControllingGroupType.Finanzposition:
                     return bilanzManager.GetFinanzpositionsWithParents(requiredIds);
                 // Default grouping has no master data, so an empty list is returned instead of an
                 // exception.
-                case BusinessBaseControllingGroupType.Default:
+                case BusinessBaseControllingGroupType.None:
+                case BusinessBaseControllingGroupType.Gesamtsumme:
                     return Enumerable.Empty<BusinessBaseObjectListDto>();
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -183,7 +186,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             // Bases with the same year but different types share one entry. For example, Basis
             // 2023 and another type for 2023 both map to the key (Basis, 2023).
             return steigerungen.GroupBy(e => new BasisDto
-                { Type = BasisDto.BasisType.Basis, Year = e.Wirtschaftsjahr },
+                { Type = BasisDto.BasisType.Plan, Year = e.Wirtschaftsjahr },
                 e => new ControllingColumnValue
                 {
                     AGroupId = e.KostenartId,

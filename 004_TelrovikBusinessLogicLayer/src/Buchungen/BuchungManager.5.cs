@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using AutoMapper;
@@ -9,6 +10,7 @@ using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
 using Telrovik.BusinessLogicLayer.Buchungen.Overview;
 using Telrovik.BusinessLogicLayer.License;
 using Telrovik.BusinessLogicLayer.Permissions;
+using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
@@ -38,7 +40,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         [RequiredFunction(514u)]
         public ControllingValueCollection GetSums(BasisDto basis,
             BusinessBaseControllingGroupType aGroupType,
-            BusinessBaseControllingGroupType bGroupType = BusinessBaseControllingGroupType.NONE,
+            BusinessBaseControllingGroupType bGroupType = BusinessBaseControllingGroupType.None,
             int fromMonth = 1,
             int untilMonth = 12,
             ExpressionNode filterExpression = null)
@@ -52,15 +54,15 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             //Validate parameters
             if (basis == null)
                 throw new ArgumentNullException(nameof(basis));
-            if (aGroupType == BusinessBaseControllingGroupType.NONE)
+            if (aGroupType == BusinessBaseControllingGroupType.None)
                 throw new ArgumentNullException(nameof(aGroupType), "Es wurde kein Gruppierungstyp angegeben.");
             // Finanzposition is only valid with Kostenart on the other axis, in either direction.
             // Example: (FINANZPOSITION, NONE) and (GESAMTSUMME, FINANZPOSITION) both throw.
-            if (aGroupType == BusinessBaseControllingGroupType.FINANZPOSITION && bGroupType != BusinessBaseControllingGroupType.KOSTENART ||
-                aGroupType != BusinessBaseControllingGroupType.KOSTENART && bGroupType == BusinessBaseControllingGroupType.FINANZPOSITION)
-                throw new ArgumentException("Eine Gruppierung nach Finanzposition ist nur zusammen mit der Kostenart möglich.", aGroupType == BusinessBaseControllingGroupType.FINANZPOSITION ? nameof(bGroupType) : nameof(aGroupType));
+            if (aGroupType == BusinessBaseControllingGroupType.Finanzposition && bGroupType != BusinessBaseControllingGroupType.Kostenart ||
+                aGroupType != BusinessBaseControllingGroupType.Kostenart && bGroupType == BusinessBaseControllingGroupType.Finanzposition)
+                throw new ArgumentException("Eine Gruppierung nach Finanzposition ist nur zusammen mit der Kostenart möglich.", aGroupType == BusinessBaseControllingGroupType.Finanzposition ? nameof(bGroupType) : nameof(aGroupType));
             // Two NONE values are allowed here, because NONE in A was already rejected above.
-            if (bGroupType != BusinessBaseControllingGroupType.NONE && aGroupType == bGroupType)
+            if (bGroupType != BusinessBaseControllingGroupType.None && aGroupType == bGroupType)
                 throw new ArgumentException("Die beiden Gruppierungstypen dürfen nicht gleich sein.");
             AssertMonthValid(fromMonth, nameof(fromMonth));
             AssertMonthValid(untilMonth, nameof(untilMonth));
@@ -70,13 +72,13 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             bool switched = false;
             
             //If FIRST Group is "Gesamtsumme: X", then just reverse it to "X: Gesamtsumme"
-            if (aGroupType == BusinessBaseControllingGroupType.GESAMTSUMME)
+            if (aGroupType == BusinessBaseControllingGroupType.Gesamtsumme)
             {
                 // The Gesamtsumme axis moves to B so the overview can treat it as a plain total.
                 // The flag makes the result ids and group objects swap back before returning.
                 switched = true;
                 aGroupType = bGroupType;
-                bGroupType = BusinessBaseControllingGroupType.GESAMTSUMME;
+                bGroupType = BusinessBaseControllingGroupType.Gesamtsumme;
             }
 
             DateTime minDate = new DateTime(basis.Year, fromMonth, 1);
@@ -90,7 +92,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             bool isFrozenData = false;
             switch (basis.Type)
             {
-                case BasisDto.BasisType.Planung:
+                case BasisDto.BasisType.Plan:
                     {
                         // The frozen flag is read from the repository cache state and is passed
                         // through unchanged in the result.
@@ -117,19 +119,19 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             }
 
             //If Finanzposition is used, then Kostenart must also be present etc.
-            if (aGroupType == BusinessBaseControllingGroupType.FINANZPOSITION || bGroupType == BusinessBaseControllingGroupType.FINANZPOSITION)
+            if (aGroupType == BusinessBaseControllingGroupType.Finanzposition || bGroupType == BusinessBaseControllingGroupType.Finanzposition)
             {
                 // Overwrites any earlier switch. The checks above only allow Finanzposition
                 // together with Kostenart, so a Gesamtsumme switch cannot reach this branch. With
                 // Finanzposition in A, the ids are swapped back afterwards in the same way.
-                switched = aGroupType == BusinessBaseControllingGroupType.FINANZPOSITION;
+                switched = aGroupType == BusinessBaseControllingGroupType.Finanzposition;
 
                 // Loads last year's bookings, because the Finanzposition overview compares against
                 // the previous year's data. Planung is compared with forecasts, and every other
                 // basis with actuals.
                 BuchungCacheContainer threeLayerContainer = CacheContainer(true, BaseObjectContainer, item => item.Periode.Year == basis.Year - 1); //-1 because we need to query data of last year 
                 IQueryable<Buchung> diffQuery;
-                if (basis.Type == BasisDto.BasisType.Planung)
+                if (basis.Type == BasisDto.BasisType.Plan)
                     diffQuery = threeLayerContainer.AllForecastbuchungen(null);
                 else
                     diffQuery = threeLayerContainer.AllIstbuchungen(null);
@@ -144,7 +146,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             ControllingColumnValue[] list;
             switch (basis.Type)
             {
-                case BasisDto.BasisType.Planung:
+                case BasisDto.BasisType.Plan:
                     // The cast succeeds because the first switch created the query for the same
                     // basis type.
                     list = overview.GetSums((IQueryable<Planbuchung>)query).ToArray();
@@ -179,6 +181,22 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 Values = list,
                 IsFrozenData = isFrozenData
             };
+
+            // The cache holds the amounts per base objects and month only; a filter on other fields
+            // is answered by the database.
+            IQueryable<Buchung> FilterBuchungenFor<TEntity, TDto>(BuchungRepository<TEntity> repository) where TEntity : Buchung, new() where TDto : BuchungDto
+            {
+                var where = filterExpression == null ? null : GetDbExpression<TEntity, TDto>(filterExpression);
+                var source = where == null || CachePropertyVisitor.HasCachePropertiesOnly(where)
+                    ? repository.SumCachedWithAutoGenerated(null, BaseObjectContainer, aGroupType == BusinessBaseControllingGroupType.Finanzposition || bGroupType == BusinessBaseControllingGroupType.Finanzposition)
+                    : repository.AllWithAutoGenerated();
+                return FilterBuchungen(source, minDate, maxDate, where);
+            }
+
+            IEnumerable<BusinessBaseObjectListDto> MapGroup(BusinessBaseControllingGroupType type, Func<ControllingColumnValue, int?> groupId)
+            {
+                return GetBaseObjects(type, list.Select(groupId).Where(id => id.HasValue).Select(id => id.Value).Distinct().ToArray());
+            }
         }
 
         private Expression<Func<TEntity, bool>> GetDbExpression<TEntity, TDto>(ExpressionNode expression) where TEntity : Buchung where TDto : BuchungDto

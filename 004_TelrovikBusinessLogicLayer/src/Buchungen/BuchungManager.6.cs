@@ -160,7 +160,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                   SettingsProvider<Settings>.Default.SystemYear + 1)
                );
             case BasisDto.BasisType.Forecast:
-            case BasisDto.BasisType.Actual:
+            case BasisDto.BasisType.Ist:
                if (target.Year >= SettingsProvider<Settings>.Default.SystemYear)
                {
                   break;
@@ -190,7 +190,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             case BasisDto.BasisType.Forecast:
                this.TransferAnfangsbestände<Istbuchung, Forecastbuchung>(target, anfangsbestandKStId);
                return;
-            case BasisDto.BasisType.Actual:
+            case BasisDto.BasisType.Ist:
                this.TransferAnfangsbestände<Istbuchung, Istbuchung>(target, anfangsbestandKStId);
                return;
             // The check switch has no default, so an unknown type passes the year check, runs the

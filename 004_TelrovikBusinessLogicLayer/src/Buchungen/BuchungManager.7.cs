@@ -50,7 +50,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         {
             // Checked before any query, so callers without the financial-planning module get no
             // results.
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.S_FINANZPLANUNGEN));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Controlling));
 
             var buchungVms = new ListDto<BuchungDto>(GetMatchingBuchungen(expression, count, excludeDeletedItems, stornoScopeInside).ToList());
             // The available reports are attached for the Buchung base type regardless of which

@@ -9,6 +9,7 @@ using Telrovik.Repository;
 using System.Linq;
 using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Controlling.Bilanz;
+using Telrovik.DataModels.Controlling.Finanzcontrolling;
 
 namespace Telrovik.BusinessLogicLayer.Buchungen
 {

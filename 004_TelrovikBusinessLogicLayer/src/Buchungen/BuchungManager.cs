@@ -143,7 +143,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         {
             // Flagged entries are rejected before any transaction is opened, so nothing is written
             // for them.
-            if (dto.Flags.HasFlag(BuchungFlags.AutomatischErzeugt))
+            if (dto.Flags.HasFlag(BuchungFlags.Jahresergebnis))
             {
                 throw new InvalidOperationException("Eine automatisch erzeugte Buchung kann nicht gespeichert werden.");
             }
@@ -218,8 +218,8 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             {
                 return SaveEntity<PlanbuchungDto, Planbuchung>(plan,
                     (PermissiveRepository<Planbuchung>)repository,
-                    saveCheckFunc: SaveBuchung_Check<Planbuchung>,
-                    checkForArtikelbuchung: CheckForArtikelbuchung);
+                    additionalChecks: SaveBuchung_Check<Planbuchung>,
+                    beforeMap: CheckForArtikelbuchung);
             }
         }
 
@@ -245,8 +245,8 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             {
                 return SaveEntity<ForecastbuchungDto, Forecastbuchung>(forecast,
                     (PermissiveRepository<Forecastbuchung>)repository,
-                    saveCheckFunc: SaveBuchung_Check<Forecastbuchung>,
-                    checkForArtikelbuchung: CheckForArtikelbuchung);
+                    additionalChecks: SaveBuchung_Check<Forecastbuchung>,
+                    beforeMap: CheckForArtikelbuchung);
             }
         }
 

@@ -22,6 +22,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
     using static Telrovik.Shared.Functions;
     using BusinessObjects.Business.Kostenart;
     using BusinessObjects.Business.Kostenstelle;
+    using BusinessObjects.Business.Kostenträger;
     using BusinessObjects.Business.Projekt;
     using BusinessObjects.Controlling.Finanzcontrolling;
     using BusinessObjects.Controlling.Finanzcontrolling.Artikel;
@@ -52,7 +53,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 .ForMember(m => m.Tags, o => o.MapFrom(this.GetTags));
 
             this.CreateMap<PlanungsbuchungDto, Planungsbuchung>()
-                .HasReference<PlanungsbuchungDto, Planungsbuchung, ControllingKostenartListDto, Kostenart>(m => m.Kostenart, v => v.Kostenart, true)
+                .HasReference<PlanungsbuchungDto, Planungsbuchung, KostenartListDto, Kostenart>(m => m.Kostenart, v => v.Kostenart, true)
                 .HasMinimalReference<PlanungsbuchungDto, Planungsbuchung, KostenstelleListDto, Kostenstelle>(m => m.Kostenstelle, v => v.Kostenstelle, true)
                 .HasMinimalReference<PlanungsbuchungDto, Planungsbuchung, KostenträgerListDto, Kostenträger>(m => m.Kostenträger, v => v.Kostenträger)
                 .HasMinimalReference<PlanungsbuchungDto, Planungsbuchung, ProjektListDto, Projekt>(m => m.Projekt, v => v.Projekt)
@@ -117,7 +118,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                                 GetReference<Kostenart>(
                                     ((BuchungDto)v).Kostenart,
                                     true,
-                                    DeletedScope.Default,
+                                    DeletedScope.Exclude,
                                     typeof(IstbuchungDto).GetProperty("Kostenart")));
                             o.Condition(
                                 _ => SettingsProvider<Settings>.Default.AllowImportbuchungFullEdit);
@@ -185,7 +186,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 .HasReference<ArtikelplanbuchungDto, Artikelplanbuchung, ArtikelListDto, Artikel>(
                     m => m.Artikel,
                     v => v.Artikel,
-                    onlyActive: true)
+                    deletedScope: DeletedScope.Exclude)
                 .HasMinimalReference<ArtikelplanbuchungDto, Artikelplanbuchung, KostenträgerListDto, Kostenträger>(m => m.Kostenträger, v => v.Kostenträger)
                 .HasMinimalReference<ArtikelplanbuchungDto, Artikelplanbuchung, ProjektListDto, Projekt>(m => m.Projekt, v => v.Projekt)
                 .ForMember(m => m.Kostenart, v =>
@@ -221,7 +222,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 .HasReference<ArtikelforecastbuchungDto, Artikelforecastbuchung, ArtikelListDto, Artikel>(
                     m => m.Artikel,
                     v => v.Artikel,
-                    onlyActive: true)
+                    deletedScope: DeletedScope.Exclude)
                 .HasMinimalReference<ArtikelforecastbuchungDto, Artikelforecastbuchung, KostenträgerListDto, Kostenträger>(m => m.Kostenträger, v => v.Kostenträger)
                 .HasMinimalReference<ArtikelforecastbuchungDto, Artikelforecastbuchung, ProjektListDto, Projekt>(m => m.Projekt, v => v.Projekt)
                 .ForMember(m => m.Kostenart, v =>
@@ -263,7 +264,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
 
             this.CreateMap<Steigerung, SteigerungDto>().ReverseMap()
                 .HasReference<SteigerungDto, Steigerung, KostenartListDto, Kostenart>(
-                    m => m.Kostenart, v => v.Kostenart, onlyActive: true);
+                    m => m.Kostenart, v => v.Kostenart, deletedScope: DeletedScope.Exclude);
             
             // Transfer objects are read-only views, so IsWritable is always false. The article
             // checks are null for bookings that are not article bookings.
@@ -273,9 +274,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 .ForMember(m => m.ArtikelDoesNotMatchKArtKSt, o => o.MapFrom(b => b is Artikelplanbuchung ? ((b as Artikelplanbuchung).Artikel.Kostenart != b.Kostenart || (b as Artikelplanbuchung).Artikel.Kostenstelle != b.Kostenstelle) : (bool?)null))
                 .ForMember(m => m.IsWritable, o => o.MapFrom(_ => false))
                 .ForMember(m => m.ProjektProjektbeginn, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektbeginn : null))
-                .ForMember(m => m.ProjektProjektende, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektende : null))
-                .ForMember(m => m.AttachedFiles, o => o.Ignore())
-                .ForMember(m => m.AttachedTasks, o => o.Ignore());
+                .ForMember(m => m.ProjektProjektende, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektende : null));
 
             this.CreateMap<TransferPlanbuchung, PlanbuchungDto>();
 
@@ -285,9 +284,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 .ForMember(m => m.ArtikelDoesNotMatchKArtKSt, o => o.MapFrom(b => b is Artikelforecastbuchung ? ((b as Artikelforecastbuchung).Artikel.Kostenart != b.Kostenart || (b as Artikelforecastbuchung).Artikel.Kostenstelle != b.Kostenstelle) : (bool?)null))
                 .ForMember(m => m.IsWritable, o => o.MapFrom(_ => false))
                 .ForMember(m => m.ProjektProjektbeginn, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektbeginn : null))
-                .ForMember(m => m.ProjektProjektende, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektende : null))
-                .ForMember(m => m.AttachedFiles, o => o.Ignore())
-                .ForMember(m => m.AttachedTasks, o => o.Ignore());
+                .ForMember(m => m.ProjektProjektende, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektende : null));
 
             this.CreateMap<TransferForecastbuchung, ForecastbuchungDto>();
 

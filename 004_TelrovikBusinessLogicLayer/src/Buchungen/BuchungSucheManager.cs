@@ -58,7 +58,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         {
             // Cost types marked for central planning are listed only for people who have the
             // central planning function.
-            var currentPersonHasZentralePlanungFunction = planbuchungRepository.CurrentPerson.SatisfiesFunction(Function.RechteOrganisationZentralePlanung);
+            var currentPersonHasZentralePlanungFunction = planbuchungRepository.CurrentPerson.SatisfiesFunction(Functions.ControllingFunctions.ZentralePlanung);
             var buchungen = this.GetMatchingBuchungen(expression, count, excludeDeletedItems);
             return new BuchungSucheListDto()
             {
@@ -67,7 +67,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 Kostenstellen = Manager<BusinessBaseObjectManager>.Instance.GetKostenstelleList().ToArray(),
                 Kostenträger = Manager<BusinessBaseObjectManager>.Instance.GetKostenträgerList().ToArray(),
                 Projekte = Manager<BusinessBaseObjectManager>.Instance.GetProjektList().ToArray(),
-                Artikel = ArtikelManager.Instance.GetArtikelList().ToArray(),
+                Artikel = ArtikelManager.Instance.GetArtikel().ToArray(),
                 AllowImportbuchungFullEdit = Telrovik.Utils.Settings.SettingsProvider<DataModels.Controlling.Settings>.Default.AllowImportbuchungFullEdit
             };
         }

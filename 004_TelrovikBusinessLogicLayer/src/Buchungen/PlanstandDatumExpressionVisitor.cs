@@ -17,7 +17,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
     {
         private static readonly PropertyInfo planstandDatumMember = typeof(PlanungsbuchungDto).GetProperty(nameof(PlanungsbuchungDto.PlanstandDatum));
         private static readonly PropertyInfo planstandMember = typeof(Planungsbuchung).GetProperty(nameof(Planungsbuchung.Planstand));
-        private static readonly PropertyInfo dateTimeHasValue = typeof(DateTime?).GetProperty(nameof(DateTime?.HasValue));
+        private static readonly PropertyInfo dateTimeHasValue = typeof(DateTime?).GetProperty(nameof(Nullable<DateTime>.HasValue));
 
         private static readonly ConstantExpression nullPlanstand = Expression.Constant(null, typeof(Planstand));
         private static readonly Expression placeholder = Expression.Variable(typeof(DateTime?), PlaceholderName);

@@ -7,6 +7,7 @@ using Telrovik.BusinessLogicLayer.Permissions;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.DataModels.Rechnung;
+using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.Repository;
 using Telrovik.Shared;
 using System;
@@ -16,7 +17,7 @@ using System.Linq;
 namespace Telrovik.BusinessLogicLayer.Buchungen
 {
 
-    [RequiredModule(LicenseModule.Create)]
+    [RequiredModule(LicenseModule.Rechnung)]
     public class SteuerschlüsselManager : ObjectManager<SteuerschlüsselManager>
     {
         private readonly PermissiveRepository<Steuerschlüssel> permissiveSteuerschlüsselRepository;
@@ -24,7 +25,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
 
         public SteuerschlüsselManager(PermissiveRepository<Steuerschlüssel> permissiveSteuerschlüsselRepository, RepositoryTransactionFactory repositoryTransactionFactory)
         {
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Create));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
             this.permissiveSteuerschlüsselRepository = permissiveSteuerschlüsselRepository;
             this.repositoryTransactionFactory = repositoryTransactionFactory;
         }
@@ -33,7 +34,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         {
             get
             {
-                LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Create));
+                LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
                 // Soft-deleted keys are filtered out here; GetAllSteuerschlüssels returns them as
                 // well.
                 return permissiveSteuerschlüsselRepository.All().Where(s => !s.IsDeleted).ToList<SteuerschlüsselDto>();
@@ -43,7 +44,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         [RequiredFunction(new uint[] { 3u })]
         public IQueryable<SteuerschlüsselDto> GetAllSteuerschlüssels()
         {
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Create));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
             new RequiredFunctionAttribute(new uint[] { 3u }).OnMethodEntry();
             return permissiveSteuerschlüsselRepository.All().ToList<SteuerschlüsselDto>();
         }
@@ -52,7 +53,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         [RequiredFunction(new uint[] { 3u })]
         public void SaveSteuerschlüssels(IEnumerable<SteuerschlüsselDto> steuerschlüssels)
         {
-            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Create));
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
             new RequiredFunctionAttribute(new uint[] { 3u }).OnMethodEntry();
             using (var repositoryTransaction = repositoryTransactionFactory.CreateRepositoryTransaction())
             {

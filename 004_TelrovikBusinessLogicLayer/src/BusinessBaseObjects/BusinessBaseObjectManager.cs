@@ -18,7 +18,7 @@ using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Bilanz;
 using Telrovik.DataModels.Controlling.Common;
-using Telrovik.DataModels.Extensions;
+using Telrovik.DataModels;
 using Telrovik.DataModels.Interfaces;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
@@ -150,7 +150,7 @@ public class BusinessBaseObjectManager(
         return dto;
     }
 
-    [RequiredFunction(Functions.StammdatenBearbeiten)]
+    [RequiredFunction(3u)]
     public KostenartEditorDto GetNewKostenart(KontengruppeListDto parent, bool isConcrete)
     {
         var entity = isConcrete
@@ -257,7 +257,7 @@ public class BusinessBaseObjectManager(
         return kostenstelleCache.GetWithParents(ids);
     }
 
-    public IQueryable<Kostenstelle> GetKostenstelles(bool ignorePermissions = false, DeletedScope deletedScope = DeletedScope.Normal)
+    public IQueryable<Kostenstelle> GetKostenstelles(bool ignorePermissions = false, DeletedScope deletedScope = DeletedScope.Exclude)
     {
         var repository = ignorePermissions ? permissiveKostenstelleRepository : kostenstelleRepository;
         return repository.AllOfType<Kostenstelle>(deletedScope);
@@ -289,7 +289,7 @@ public class BusinessBaseObjectManager(
         return kostenstelleCache.GetAllActiveIncluding(ids);
     }
 
-    [RequiredFunction(Functions.StammdatenBearbeiten)]
+    [RequiredFunction(3u)]
     public KostenstelleEditorDto GetNewKostenstelle(GeschäftsbereichListDto parent, bool isConcrete)
     {
         var entity = isConcrete
@@ -379,7 +379,7 @@ public class BusinessBaseObjectManager(
         return kostenträgerCache.GetWithParents(ids);
     }
 
-    internal IQueryable<Kostenträger> GetKostenträgers(bool ignorePermissions = false, DeletedScope deletedScope = DeletedScope.Normal)
+    internal IQueryable<Kostenträger> GetKostenträgers(bool ignorePermissions = false, DeletedScope deletedScope = DeletedScope.Exclude)
     {
         var repository = ignorePermissions ? permissiveKostenträgerRepository : kostenträgerRepository;
         return repository.AllOfType<Kostenträger>(deletedScope);
@@ -432,7 +432,7 @@ public class BusinessBaseObjectManager(
         return dto;
     }
 
-    [RequiredFunction(Functions.StammdatenBearbeiten)]
+    [RequiredFunction(3u)]
     public KostenträgerEditorDto GetNewKostenträger(GeschäftsfeldListDto parent, bool isConcrete)
     {
         var entity = isConcrete
@@ -498,7 +498,7 @@ public class BusinessBaseObjectManager(
             .ToArray();
     }
 
-    internal IQueryable<Projekt> GetProjekts(bool ignorePermissions = false, DeletedScope deletedScope = DeletedScope.Normal)
+    internal IQueryable<Projekt> GetProjekts(bool ignorePermissions = false, DeletedScope deletedScope = DeletedScope.Exclude)
     {
         var repository = ignorePermissions ? permissiveProjektRepository : projektRepository;
         return repository.AllOfType<Projekt>(deletedScope);
@@ -544,7 +544,7 @@ public class BusinessBaseObjectManager(
         return dto;
     }
 
-    [RequiredFunction(Functions.StammdatenBearbeiten)]
+    [RequiredFunction(3u)]
     public ProjektEditorDto GetNewProjekt(ClusterListDto parent, bool isConcrete)
     {
         var entity = isConcrete
@@ -631,7 +631,7 @@ public class BusinessBaseObjectManager(
 
     private static ListDto<TBaseDto> GetListDto<TBaseEntity, TBaseDto, TSumEntity, TSumDto, TConcreteEntity, TConcreteDto>(
         PermissiveRepository<TBaseEntity> repository, bool showDeletedItems)
-        where TBaseEntity : BusinessBaseObject<TBaseEntity, TSumEntity>, INotDeletable
+        where TBaseEntity : BusinessBaseObject<TBaseEntity, TSumEntity>, Telrovik.DataModels.Interfaces.INotDeletable
         where TBaseDto : BusinessBaseObjectListDto
         where TSumEntity : TBaseEntity
         where TSumDto : TBaseDto
@@ -668,13 +668,13 @@ public class BusinessBaseObjectManager(
         // catch clashes with deleted entries and entries the user cannot see. Entity types outside
         // the four families skip the check.
         if (entity is KostenartBase
-            ? CheckExistenceOfNumbers(permissiveKostenartRepository.All(DeletedScope.Unrestricted), out var existing)
+            ? CheckExistenceOfNumbers(permissiveKostenartRepository.All(DeletedScope.Include), out var existing)
             : entity is KostenstelleBase
-            ? CheckExistenceOfNumbers(permissiveKostenstelleRepository.All(DeletedScope.Unrestricted), out existing)
+            ? CheckExistenceOfNumbers(permissiveKostenstelleRepository.All(DeletedScope.Include), out existing)
             : entity is KostenträgerBase
-            ? CheckExistenceOfNumbers(permissiveKostenträgerRepository.All(DeletedScope.Unrestricted), out existing)
+            ? CheckExistenceOfNumbers(permissiveKostenträgerRepository.All(DeletedScope.Include), out existing)
             : entity is ProjektBase
-            ? CheckExistenceOfNumbers(permissiveProjektRepository.All(DeletedScope.Unrestricted), out existing)
+            ? CheckExistenceOfNumbers(permissiveProjektRepository.All(DeletedScope.Include), out existing)
             : false)
         {
             yield return new ValidationError(nameof(entity.Nummer), $"Die Nummer {existing.Item1} ist bereits an {existing.Item2} vergeben.");
@@ -738,7 +738,7 @@ public class BusinessBaseObjectManager(
         var repository = repositoryProvider.GetPermissiveRepository<T>();
         // The entity is loaded with DeletedScope.Unrestricted, so deleted entries can also be
         // moved. The new parent, by contrast, is looked up in the default scope.
-        var entity = repository.Get(id, DeletedScope.Unrestricted) ?? throw new EntityNotFoundException(typeof(T), id);
+        var entity = repository.Get(id, DeletedScope.Include) ?? throw new EntityNotFoundException(typeof(T), id);
         // A null parentId is allowed and moves the entity to the top level. A parent id that does
         // not exist throws before anything is saved.
         if (parentId.HasValue && !repositoryProvider.GetPermissiveRepository<TParent>().All().WithId(parentId).Any())
@@ -747,7 +747,7 @@ public class BusinessBaseObjectManager(
         repository.Save(entity);
     }
 
-    [RequiredFunction(Functions.StammdatenBearbeiten)]
+    [RequiredFunction(3u)]
     public void ChangeParentId<T>(T dto) where T : Dto
     {
         // Only DTOs that carry a ParentId can be re-parented. Any other DTO is rejected before any

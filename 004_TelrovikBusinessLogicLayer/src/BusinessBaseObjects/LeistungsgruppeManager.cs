@@ -17,7 +17,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
     /// Both save and delete need function 3 on top of the Buchen licence module; listing needs only
     /// the module.
     /// </summary>
-    [RequiredModule(LicenseModule.Buchen)]
+    [RequiredModule(LicenseModule.Controlling)]
     public class LeistungsgruppeManager : ObjectManager<LeistungsgruppeManager>
     {
         private readonly DataRepository<Leistungsgruppe> leistungsgruppeRepository;

@@ -3,7 +3,6 @@ using AutoMapper.QueryableExtensions;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.BusinessLogicLayer.Permissions;
-using Telrovik.BusinessLogicLayer.QueryNavigationProperty;
 using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.DataModels.Business;

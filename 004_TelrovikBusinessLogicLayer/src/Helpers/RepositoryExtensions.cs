@@ -14,9 +14,9 @@ namespace Telrovik.BusinessLogicLayer.Helpers
             where TRepo : EntityBase, INotDeletable
         {
             if (showDeleted)
-                return repository.All(DeletedScope.WithDeleted);
+                return repository.All(DeletedScope.Include);
             else
-                return repository.All(DeletedScope.ExcludeDeleted);
+                return repository.All(DeletedScope.Exclude);
         }
 
         /// <summary>
@@ -27,9 +27,9 @@ namespace Telrovik.BusinessLogicLayer.Helpers
             where TRepo : EntityBase, INotDeletable
         {
             if (showDeleted)
-                return repository.AllOfType<TSub>(DeletedScope.WithDeleted);
+                return repository.AllOfType<TSub>(DeletedScope.Include);
             else
-                return repository.AllOfType<TSub>(DeletedScope.ExcludeDeleted);
+                return repository.AllOfType<TSub>(DeletedScope.Exclude);
         }
 
         /// <summary>
@@ -41,9 +41,9 @@ namespace Telrovik.BusinessLogicLayer.Helpers
             where TRepo : EntityBase, INotDeletable
         {
             if (showDeleted)
-                return repository.AllNoTracking(DeletedScope.WithDeleted);
+                return repository.AllNoTracking(DeletedScope.Include);
             else
-                return repository.AllNoTracking(DeletedScope.ExcludeDeleted);
+                return repository.AllNoTracking(DeletedScope.Exclude);
         }
     }
 }

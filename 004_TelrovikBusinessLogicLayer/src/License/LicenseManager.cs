@@ -80,8 +80,8 @@ namespace Telrovik.BusinessLogicLayer.License
             // thrown.
             if (!File.Exists(licensePath) || new FileInfo(licensePath).Length == 0)
             {
-                licensedModules = LicenseModule.Undefined;
-                limitedLicensedModules = LicenseModule.Undefined;
+                licensedModules = LicenseModule.None;
+                limitedLicensedModules = LicenseModule.None;
                 licensedUntil = DateTime.MinValue;
                 return;
             }

@@ -9,7 +9,7 @@ using AutoMapper;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.DataModels.Base;
-using Telrovik.DataModels.Extensions;
+using Telrovik.DataModels;
 using Telrovik.Repository;
 using JetBrains.Annotations;
 

@@ -41,10 +41,10 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 Id = e.Id,
                 HasExtendedPermission = e.AccessControlList.Persons.Any(p => p.PrincipalId == currentPersonId &&
                                                                              p.ExtendedPermissions.HasFlag(
-                                                                                 (Enum) ExtendedPermission.Write)) ||
+                                                                                 (Enum) ExtendedPermission.Vollzugriff)) ||
                                         e.AccessControlList.Groups.Any(g => g.Intermediates.Select(i => i.Id).Contains(kostenartRepository.CurrentPerson.Id) &&
                                                                             g.ExtendedPermissions.HasFlag(
-                                                                                (Enum) ExtendedPermission.Write))
+                                                                                (Enum) ExtendedPermission.Vollzugriff))
             });
             var kostenstelleQuery = kostenstelleRepository.All().Select(e => new
             {
@@ -54,10 +54,10 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                                         (e.StellvertreterId.HasValue && e.StellvertreterId == currentPersonId) ||
                                         e.AccessControlList.Persons.Any(p => p.PrincipalId == currentPersonId &&
                                                                              p.ExtendedPermissions.HasFlag(
-                                                                                 (Enum) ExtendedPermission.Full)) ||
+                                                                                 (Enum) ExtendedPermission.ErweiterterZugriff)) ||
                                         e.AccessControlList.Groups.Any(g => g.Intermediates.Select(i => i.Id).Contains(currentPersonId) &&
                                                                             g.ExtendedPermissions.HasFlag(
-                                                                                (Enum) ExtendedPermission.Full))
+                                                                                (Enum) ExtendedPermission.ErweiterterZugriff))
             });
             var kostenträgerQuery = kostenträgerRepository.All().Select(e => new
             {
@@ -67,10 +67,10 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                                         (e.StellvertreterId.HasValue && e.StellvertreterId == currentPersonId) ||
                                         e.AccessControlList.Persons.Any(p => p.PrincipalId == currentPersonId &&
                                                                              p.ExtendedPermissions.HasFlag(
-                                                                                 (Enum) ExtendedPermission.Full)) ||
+                                                                                 (Enum) ExtendedPermission.ErweiterterZugriff)) ||
                                         e.AccessControlList.Groups.Any(g => g.Intermediates.Select(i => i.Id).Contains(currentPersonId) &&
                                                                             g.ExtendedPermissions.HasFlag(
-                                                                                (Enum) ExtendedPermission.Full))
+                                                                                (Enum) ExtendedPermission.ErweiterterZugriff))
             });
             var projektQuery = projektRepository.All().Select(e => new
             {
@@ -80,10 +80,10 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                                         (e.StellvertreterId.HasValue && e.StellvertreterId == currentPersonId) ||
                                         e.AccessControlList.Persons.Any(p => p.PrincipalId == currentPersonId &&
                                                                              p.ExtendedPermissions.HasFlag(
-                                                                                 (Enum) ExtendedPermission.Full)) ||
+                                                                                 (Enum) ExtendedPermission.ErweiterterZugriff)) ||
                                         e.AccessControlList.Groups.Any(g => g.Intermediates.Select(i => i.Id).Contains(currentPersonId) &&
                                                                             g.ExtendedPermissions.HasFlag(
-                                                                                (Enum) ExtendedPermission.Full))
+                                                                                (Enum) ExtendedPermission.ErweiterterZugriff))
             });
 
             // The four projections must keep the same member names, types and order so they can be

@@ -225,7 +225,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
           yield return new ValueChangedItem
           {
             Date = objAsRechnung.RückstellungFrist.Value,
-            Property = nameof(ExpandedRechnungDetailDto.RückstellungInfo),
+            Property = nameof(RechnungDto.RückstellungInfo),
             OldValue = ResolveValue(
               memberGroups["RückstellungFrist"],
               memberGroups

@@ -48,9 +48,9 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             kostenträgers = createSource<Kostenträger, KostenträgerListDto>();
             projekts = createSource<Projekt, ProjektListDto>();
             people = createSource<DataModels.Staff.Person, PersonListDto>();
-            steuerschlüssel = createSource<DataModels.Rechnung.Steuerschlüssel, SteuerschlüsselDto>();
+            steuerschlüssel = createSource<DataModels.Controlling.Finanzcontrolling.Steuerschlüssel, SteuerschlüsselDto>();
             tags = new Lazy<IDictionary<int, string>>(
-                () => repositoryProvider.GetPermissiveRepository<Tag>().All(DeletedScope.ExcludeDeleted).ToDictionary(t => t.Id, t => t.Name));
+                () => repositoryProvider.GetPermissiveRepository<Tag>().All(DeletedScope.Exclude).ToDictionary(t => t.Id, t => t.Name));
 
             // Local factory shared by all DTO-backed sources: entities are mapped to their list
             // DTO and keyed by Id, so a duplicate Id would make ToDictionary throw on first
@@ -60,7 +60,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 where TDto : BusinessObjects.Common.MinimalDto
             {
                 return new Lazy<IDictionary<int, TDto>>(
-                    () => repositoryProvider.GetPermissiveRepository<TEntity>().All(DeletedScope.ExcludeDeleted).ToList<TDto>().ToDictionary(o => o.Id));
+                    () => repositoryProvider.GetPermissiveRepository<TEntity>().All(DeletedScope.Exclude).ToList<TDto>().ToDictionary(o => o.Id));
             }
         }
 

@@ -11,7 +11,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         /// Entfernt Bindestriche und Leerzeichen aus einer IBAN.
         /// </summary>
         /// <param name="iban">IBAN, die bereinigt werden soll.</param>
-        public static string CleanupIban(string iban)
+        public static string CleanupIban(this string iban)
         {
             // Throws on null; no other characters are removed and the case is kept.
             return iban.Replace(" ", "").Replace("-", "");
@@ -26,7 +26,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         /// In einer IBAN muss das erste und zweite Zeichen ein Ländercode und das dritte und das vierte Zeichen eine Prüfsumme sein.
         /// Die Länge und die Struktur hängt anschließend von dem Ländercode ab, vgl. auch http://de.wikipedia.org/wiki/Internationale_Bankkontonummer.
         /// </remarks>
-        public static bool CheckIban(string iban)
+        public static bool CheckIban(this string iban)
         {
             // At least five characters are required so that the four leading characters can be
             // moved and something remains after them.

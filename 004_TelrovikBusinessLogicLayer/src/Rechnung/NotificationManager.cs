@@ -46,7 +46,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             return new NotificationConfiguration()
             {
                 ImmediateNotifications = (NotificationEvents)(byte)~(int)person.NotificationImmediateExcluded,
-                DailyNotifications = person.NotificationDailySummary
+                DailyNotifications = (NotificationEvents)person.NotificationDailySummary
             };
         }
 
@@ -58,7 +58,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // stay the exact inverse of the read in GetNotificationConfiguration or settings flip
             // on each save.
             person.NotificationImmediateExcluded = (DataModels.Rechnung.NotificationEvents)(byte)~(int)immediateNotifications;
-            person.NotificationDailySummary = dailyNotifications;
+            person.NotificationDailySummary = (DataModels.Rechnung.NotificationEvents)dailyNotifications;
             personRepository.Save(person);
         }
 
@@ -339,7 +339,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                         // would use.
                         if (eskalationManager.eskalationCache.Value.OfType<PrüfungseskalationDto>().Any())
                         {
-                            var ergebnis = ergebnisRepository.All().ForRechnung(rechnung.Dto.Id).OrderByDescending(e => e.Date).FirstOrDefault(e => e.Result == PrüfungsergebnisResult.Aufheben);
+                            var ergebnis = ergebnisRepository.All().ForRechnung(rechnung.Dto.Id).OrderByDescending(e => e.Date).FirstOrDefault(e => e.Result == PrüfungsergebnisResult.Neustart);
                             if (ergebnis != null)
                             {
                                 referenceDate = ergebnis.Date;
@@ -348,7 +348,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                     }
                     else
                     {
-                        var ergebnis = currentErgebnisse.OrderByDescending(e => e.Date).FirstOrDefault(e => e.Result == PrüfungsergebnisResult.Erledigt);
+                        var ergebnis = currentErgebnisse.OrderByDescending(e => e.Date).FirstOrDefault(e => e.Result == PrüfungsergebnisResult.Richtig);
                         if (ergebnis != null)
                         {
                             referenceDate = ergebnis.Date;

@@ -8,6 +8,7 @@ using Telrovik.Repository;
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {
     using Rechnung = Telrovik.DataModels.Rechnung.Rechnung;
+    using PrüfungsergebnisResult = Telrovik.DataModels.Rechnung.PrüfungsergebnisResult;
 
     static class RechnungExtensions
     {

@@ -19,6 +19,7 @@ using static Telrovik.Shared.Functions;
 using Telrovik.Utils;
 
 using DelegateDecompiler;
+using AufteilungScope = Telrovik.DataModels.Rechnung.AufteilungScope;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {
@@ -301,10 +302,10 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                                                         a => !a.Aufteilung.IsDeleted && a.Aufteilung.Verantwortlicher != null && a.Aufteilung.Verantwortlicher.Id == currentPersonId)
                                                        || (r.PrüfungInfo != null && r.PrüfungInfo.IsCurrentPersonInPrüfung && !r.PrüfungInfo.RequireObjectPermissions)
                                                        || r.PastPrüfungenInfo.Any(p => p.IsCurrentPersonInPrüfung && !p.RequireObjectPermissions)))
-                                               || (r.PrüfungInfo != null && r.PrüfungInfo.IsCurrentPersonInPrüfung && r.PrüfungInfo.Scope != AufteilungScope.Head && r.Aufteilungen.Any(a => !a.Aufteilung.IsDeleted && (!r.PrüfungInfo.CanAufteilungsverantwortlicherAudit || a.IsPermissioned)))
-                                               || r.PastPrüfungenInfo.Any(p => p.IsCurrentPersonInPrüfung && p.Scope != AufteilungScope.Head) && r.Aufteilungen.Any(a => !a.Aufteilung.IsDeleted && a.IsPermissioned)
-                                               || (r.PrüfungInfo != null && r.PrüfungInfo.IsCurrentPersonInPrüfung && r.PrüfungInfo.Scope == AufteilungScope.Head) && r.Aufteilungen.Any(a => !a.Aufteilung.IsDeleted && !a.IsPermissioned)
-                                               || r.PastPrüfungenInfo.Any(p => p.IsCurrentPersonInPrüfung && p.Scope == AufteilungScope.Head) && r.Aufteilungen.Any(a => !a.Aufteilung.IsDeleted && !a.IsPermissioned));
+                                               || (r.PrüfungInfo != null && r.PrüfungInfo.IsCurrentPersonInPrüfung && r.PrüfungInfo.Scope != AufteilungScope.None && r.Aufteilungen.Any(a => !a.Aufteilung.IsDeleted && (!r.PrüfungInfo.CanAufteilungsverantwortlicherAudit || a.IsPermissioned)))
+                                               || r.PastPrüfungenInfo.Any(p => p.IsCurrentPersonInPrüfung && p.Scope != AufteilungScope.None) && r.Aufteilungen.Any(a => !a.Aufteilung.IsDeleted && a.IsPermissioned)
+                                               || (r.PrüfungInfo != null && r.PrüfungInfo.IsCurrentPersonInPrüfung && r.PrüfungInfo.Scope == AufteilungScope.None) && r.Aufteilungen.Any(a => !a.Aufteilung.IsDeleted && !a.IsPermissioned)
+                                               || r.PastPrüfungenInfo.Any(p => p.IsCurrentPersonInPrüfung && p.Scope == AufteilungScope.None) && r.Aufteilungen.Any(a => !a.Aufteilung.IsDeleted && !a.IsPermissioned));
             }
 
             // Sorting goes by a property of the invoice DTO chosen by name at runtime. Only

@@ -10,6 +10,8 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
     using Telrovik.BusinessLogicLayer.Base;
     using Telrovik.BusinessLogicLayer.Rechnung.Exceptions;
     using Telrovik.DataModels.Rechnung;
+    using Telrovik.DataModels;
+    using Telrovik.DataModels.Controlling.Common;
     using Telrovik.Repository;
     using Telrovik.Shared;
     using Prüfung = DataModels.Rechnung.Prüfung;
@@ -95,6 +97,48 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 RückstellungInfo = rechnungDto.RückstellungInfo,
                 VerantwortlicherId = rechnungDto.Verantwortlicher?.Id,
                 AbteilungHasVollzugriff = hasFullAccessToKSt,
+            };
+        }
+
+        /// <summary>
+        /// Reads the invoice and its current results from the database; with an aufteilungId the
+        /// info is about that split.
+        /// </summary>
+        public RechnungInfo(IQueryable<DataModels.Rechnung.Rechnung> rechnungen, WorkflowDefinitionCache cache,
+            PermissiveRepository<Prüfungsergebnis> ergebnisRepository, int rechnungId, int? aufteilungId)
+        {
+            this.cache = cache;
+            this.aufteilungId = aufteilungId;
+
+            var rechnung = rechnungen.WithId(rechnungId).SingleOrDefault()
+                ?? throw new EntityNotFoundException(typeof(DataModels.Rechnung.Rechnung), rechnungId);
+            var rechnungDto = Mapper.MapperFactory.Instance.GetMapper().Map<RechnungPreviewDto>(rechnung);
+
+            var ergebnisse = ergebnisRepository.GetCurrentErgebnisse(rechnungId).ToArray()
+                .Select(e => new RechnungInfoData.ErgebnisInfo
+                {
+                    Id = e.Id,
+                    AufteilungId = (e as Aufteilungsprüfungsergebnis)?.AufteilungId,
+                    CheckedById = e.CheckedById,
+                    Prüfung = cache.GetPrüfung(e is Rechnungsprüfungsergebnis r ? r.RechnungsprüfungId : ((Aufteilungsprüfungsergebnis)e).AufteilungsprüfungId),
+                    Result = e.Result,
+                })
+                .ToArray();
+
+            this.data = new RechnungInfoData
+            {
+                AnFiBuÜbermittelt = rechnung.AnFiBuÜbermittelt,
+                ModifiedAt = rechnung.ModifiedAt,
+                ModifiedBy = rechnungDto.ModifiedBy,
+                Ergebnisse = ergebnisse,
+                IsRestarted = ergebnisRepository.All().ForRechnung(rechnungId).Any(e => e.Result == PrüfungsergebnisResult.Neustart),
+                Prüfung = rechnung.PrüfungId == null ? null : cache.GetPrüfung(rechnung.PrüfungId.Value),
+                RejectedAt = rechnung.RejectedAt,
+                RejectedBy = rechnungDto.RejectedInfo?.Person,
+                RückstellungInfo = rechnungDto.RückstellungInfo,
+                VerantwortlicherId = rechnung.VerantwortlicherId,
+                AufteilungVerantwortlicherId = aufteilungId == null ? null : rechnung.Aufteilungen.Single(a => a.Id == aufteilungId).VerantwortlicherId,
+                AbteilungHasVollzugriff = rechnung.Abteilung?.HasVollzugriffOrResponsible(PersonProvider.CurrentPerson) == true,
             };
         }
 

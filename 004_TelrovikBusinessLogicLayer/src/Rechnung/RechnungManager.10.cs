@@ -28,6 +28,8 @@ using Telrovik.Shared;
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {
     using Rechnung = Telrovik.DataModels.Rechnung.Rechnung;
+    using AufteilungScope = Telrovik.DataModels.Rechnung.AufteilungScope;
+    using PrüfungsergebnisResult = Telrovik.DataModels.Rechnung.PrüfungsergebnisResult;
 
     public partial class RechnungManager : ObjectManager<RechnungManager>, IDisposable
     {
@@ -102,7 +104,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             var currentPerson = PersonProvider.CurrentPerson;
             switch (scope)
             {
-                case AufteilungScope.Any:
+                case AufteilungScope.Single:
                     return RechnungPermissionHandler.IsAnyAufteilungPermissioned(aufteilungen, currentPerson);
 
                 case AufteilungScope.All:
@@ -222,50 +224,48 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         }
 
         /// <summary>
-        /// Revocation is recorded by saving a clone marked with newResult that references the
-        /// original through PrüfungsergebnisId. Results of any other type are skipped without
-        /// error.
+        /// Revocation is recorded by saving a newer result marked with newResult for the same
+        /// split or invoice and audit step. Results of any other type are skipped without error.
         /// </summary>
         private void CreateNewPrüfungsergebnisForExistings(IEnumerable<Prüfungsergebnis> prüfungsergebnisse, DateTime now, string comment,
-                                                           RepositoryTransaction transaction, PrüfungsergebnisResult newResult = PrüfungsergebnisResult.Aufgehoben)
+                                                           RepositoryTransaction transaction, PrüfungsergebnisResult newResult = PrüfungsergebnisResult.Aufhebung)
         {
             foreach (var prüfungsergebnis in prüfungsergebnisse)
             {
                 if (prüfungsergebnis is Aufteilungsprüfungsergebnis aufteilungsprüfungsergebnis)
                 {
-                    void CreateNewAufteilungsergebnis<TEntity>(TEntity ergebnis) where TEntity : Aufteilungsprüfungsergebnis, ICloneable<TEntity>
+                    void CreateNewAufteilungsergebnis<TEntity>(TEntity ergebnis) where TEntity : Aufteilungsprüfungsergebnis, new()
                     {
-                        var newErgebnis = ergebnis.Clone();
-                        // Follow-up and due dates are cleared so the revocation entry does not
-                        // create reminders of its own.
+                        // The new result takes the split and audit step of the original.
+                        var newErgebnis = new TEntity
+                        {
+                            AufteilungId = ergebnis.AufteilungId,
+                            AufteilungRechnungId = ergebnis.AufteilungRechnungId,
+                            AufteilungsprüfungId = ergebnis.AufteilungsprüfungId,
+                            CheckedById = PersonProvider.CurrentPerson.Id,
+                        };
                         newErgebnis.Date = now;
-                        newErgebnis.PrüfungsergebnisId = ergebnis.Id;
-                        newErgebnis.Wiedervorlage = null;
-                        newErgebnis.Fälligkeit = null;
-                        newErgebnis.UserComment = comment;
+                        newErgebnis.Comment = comment;
                         newErgebnis.Result = newResult;
-                        // Every property except Id is copied again from the original. This comes
-                        // after the assignments above, so whether it overrides them depends on
-                        // ClonePropertiesFrom.
-                        newErgebnis.ClonePropertiesFrom(ergebnis, LegacyUtilities.IdentiferName<EntityBase>(e => e.Id));
-                        transaction.GetDataRepository<TEntity>().Save(newErgebnis);
+                        transaction.GetPermissiveRepository<TEntity>().Save(newErgebnis);
                     }
 
                     CreateNewAufteilungsergebnis(aufteilungsprüfungsergebnis);
                 }
                 else if (prüfungsergebnis is Rechnungsprüfungsergebnis rechnungsprüfungsergebnis)
                 {
-                    void CreateNewRechnungsergebnis<TEntity>(TEntity ergebnis) where TEntity : Rechnungsprüfungsergebnis, ICloneable<TEntity>
+                    void CreateNewRechnungsergebnis<TEntity>(TEntity ergebnis) where TEntity : Rechnungsprüfungsergebnis, new()
                     {
-                        var newErgebnis = ergebnis.Clone();
+                        var newErgebnis = new TEntity
+                        {
+                            RechnungId = ergebnis.RechnungId,
+                            RechnungsprüfungId = ergebnis.RechnungsprüfungId,
+                            CheckedById = PersonProvider.CurrentPerson.Id,
+                        };
                         newErgebnis.Date = now;
-                        newErgebnis.PrüfungsergebnisId = ergebnis.Id;
-                        newErgebnis.Wiedervorlage = null;
-                        newErgebnis.Fälligkeit = null;
-                        newErgebnis.UserComment = comment;
+                        newErgebnis.Comment = comment;
                         newErgebnis.Result = newResult;
-                        newErgebnis.ClonePropertiesFrom(ergebnis, LegacyUtilities.IdentiferName<EntityBase>(e => e.Id));
-                        transaction.GetDataRepository<TEntity>().Save(newErgebnis);
+                        transaction.GetPermissiveRepository<TEntity>().Save(newErgebnis);
                     }
 
                     CreateNewRechnungsergebnis(rechnungsprüfungsergebnis);
@@ -357,7 +357,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             DateTime now = DateTime.Now;
             // Every current result is closed with the restart result. Clearing PrüfungId
             // afterwards sends the invoice back to the start of the workflow.
-            CreateNewPrüfungsergebnisForExistings(ergebnisRepository.GetCurrentErgebnisse(rechnungId).ToArray(), now, comment, transaction, PrüfungsergebnisResult.ZurückgestattetAbgewiesenFalschGezeichnet);
+            CreateNewPrüfungsergebnisForExistings(ergebnisRepository.GetCurrentErgebnisse(rechnungId).ToArray(), now, comment, transaction, PrüfungsergebnisResult.Neustart);
 
             rechnung.PrüfungId = null;
 
@@ -434,7 +434,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 
                 if (TryGetLastZahlungsfristen(identNr, out var zahlungsfristen) || !rechnung.WorkflowStart.HasValue)
                 {
-                    rechnung.Zahlungsfrist = zahlungsfristen.NettoTage;
+                    rechnung.Zahlungsfrist = zahlungsfristen.Zahlungsfrist;
                     // Null discount tiers clear the existing list rather than replacing it. Null
                     // is tolerated when the invoice has no list yet.
                     if (zahlungsfristen.Skontogrenzen == null)

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Security;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.Bridges;
-using Telrovik.BusinessLogicLayer.Utils;
 using Telrovik.BusinessObjects.Reporting;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.DataModels.Rechnung;
@@ -14,8 +13,8 @@ using Telrovik.Repository;
 using Telrovik.Shared;
 using Telrovik.Utils;
 using LinqKit;
-using CheckpointDto = Telrovik.BusinessObjects.Rechnung.CheckpointDto;
 using Rechnung = Telrovik.DataModels.Rechnung.Rechnung;
+using PrüfungsergebnisResult = Telrovik.DataModels.Rechnung.PrüfungsergebnisResult;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {
@@ -150,16 +149,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         public void CreateOrUpdatePrüfungsergebnis<T>(T prüfungsergebnis, PrüfungsergebnisResult newResult, string comment = null)
             where T : Prüfungsergebnis, new()
         {
-            // Saving the result, the event and the booking date share one transaction, so a throw
-            // before Complete leaves none of them stored.
-            using var transaction = Repository.AcquireTransaction();
+            // The result is saved in its own transaction, so a throw before Commit leaves nothing
+            // stored.
+            using var transaction = repositoryTransactionFactory.CreateRepositoryTransaction();
 
-            // One timestamp serves both the result date and VerbuchtAt so the two always agree.
             var now = DateTime.Now;
-
-            // Loaded before the new result is built so the booking date can be set later in the
-            // same transaction.
-            var rechnung = GetRechnungBy(prüfungsergebnis.Id, transaction: transaction);
 
             // creates new Prüfungsergebnis instead of changing the current one as to not overwrite "historic" results 
             var neuesErgebnis = new T
@@ -213,14 +207,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 default: throw new ArgumentOutOfRangeException();
             }
 
-            // Only a booked result stamps the invoice; other results leave VerbuchtAt as it was.
-            if (newResult == PrüfungsergebnisResult.Verbucht)
-            {
-                rechnung.VerbuchtAt = now;
-                rechnung.OverwriteSave();
-            }
-
-            transaction.Complete();
+            transaction.Commit();
         }
 
         /// <summary>
@@ -230,10 +217,10 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         {
             switch (result)
             {
-                case PrüfungsergebnisResult.Zurückgestellt:
+                case PrüfungsergebnisResult.Aufhebung:
                     notificationManager.AddEventRevertPrüfungsergebnis(rechnungId, PersonProvider.CurrentPerson.Id, newErgebnis, originalErgebnis);
                 break;
-                case PrüfungsergebnisResult.WiedervorlageNeu:
+                case PrüfungsergebnisResult.Neustart:
                     notificationManager.AddEventRestart(rechnungId, PersonProvider.CurrentPerson.Id, newErgebnis, originalErgebnis);
                 break;
             }

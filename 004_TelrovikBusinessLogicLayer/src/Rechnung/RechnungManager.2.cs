@@ -25,7 +25,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 yield return new RechnungWithNotificationReceivers
                 {
                     Rechnung = rechnung,
-                    NotificationReceivers = GetNotificationReceiversForRechnung(rechnung.Id, rechnung.StandortId)
+                    NotificationReceivers = GetNotificationReceiversForRechnung(rechnung)
                 };
             }
         }

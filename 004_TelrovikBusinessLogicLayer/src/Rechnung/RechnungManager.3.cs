@@ -24,66 +24,66 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // Each list below stays an unexecuted query that is composed into the main query, so
             // no permission data is loaded separately.
             var kostenartPermissions = kostenartRepository
-                .AllWithoutPermissions(DeletedScope.IncludeDeleted)
+                .AllWithoutPermissions(DeletedScope.Include)
                 .SelectMany(k => k.AccessControlList.Persons.Select(p => new {
                     Id = k.Id,
                     PersonId = p.PrincipalId,
-                    HasFullAccess = (p.ExtendedPermissions & ExtendedPermission.HasConfigurePermission) == ExtendedPermission.HasConfigurePermission,
-                    IsDenied = p.Permission == PermissionEnum.NOREGULARACCESS
+                    HasFullAccess = (p.ExtendedPermissions & ExtendedPermission.Vollzugriff) == ExtendedPermission.Vollzugriff,
+                    IsDenied = p.Permission == PermissionAccess.Deny
                 })).Concat(kostenartRepository
-                .AllWithoutPermissions(DeletedScope.IncludeDeleted)
+                .AllWithoutPermissions(DeletedScope.Include)
                 .SelectMany(k => k.AccessControlList.Groups.SelectMany(g => g.Intermediates.Select(i => new {
                     Id = k.Id,
                     PersonId = i.PersonId,
-                    HasFullAccess = (g.ExtendedPermissions & ExtendedPermission.HasConfigurePermission) == ExtendedPermission.HasConfigurePermission,
+                    HasFullAccess = (g.ExtendedPermissions & ExtendedPermission.Vollzugriff) == ExtendedPermission.Vollzugriff,
                     IsDenied = false
                 }))));
 
             var kostenstellePermissions = kostenstelleRepository
-                .AllWithoutPermissions(DeletedScope.IncludeDeleted)
+                .AllWithoutPermissions(DeletedScope.Include)
                 .SelectMany(k => k.AccessControlList.Persons.Select(p => new {
                     Id = k.Id,
                     PersonId = p.PrincipalId,
-                    HasFullAccess = (p.ExtendedPermissions & ExtendedPermission.HasFullAccessPermission) == ExtendedPermission.HasFullAccessPermission,
-                    IsDenied = p.Permission == PermissionEnum.NOREGULARACCESS
+                    HasFullAccess = (p.ExtendedPermissions & ExtendedPermission.ErweiterterZugriff) == ExtendedPermission.ErweiterterZugriff,
+                    IsDenied = p.Permission == PermissionAccess.Deny
                 })).Concat(kostenstelleRepository
-                .AllWithoutPermissions(DeletedScope.IncludeDeleted)
+                .AllWithoutPermissions(DeletedScope.Include)
                 .SelectMany(k => k.AccessControlList.Groups.SelectMany(g => g.Intermediates.Select(i => new {
                     Id = k.Id,
                     PersonId = i.PersonId,
-                    HasFullAccess = (g.ExtendedPermissions & ExtendedPermission.HasFullAccessPermission) == ExtendedPermission.HasFullAccessPermission,
+                    HasFullAccess = (g.ExtendedPermissions & ExtendedPermission.ErweiterterZugriff) == ExtendedPermission.ErweiterterZugriff,
                     IsDenied = false
                 }))));
 
             var kostenträgerPermissions = kostenträgerRepository
-                .AllWithoutPermissions(DeletedScope.IncludeDeleted)
+                .AllWithoutPermissions(DeletedScope.Include)
                 .SelectMany(k => k.AccessControlList.Persons.Select(p => new {
                     Id = k.Id,
                     PersonId = p.PrincipalId,
-                    HasFullAccess = (p.ExtendedPermissions & ExtendedPermission.HasFullAccessPermission) == ExtendedPermission.HasFullAccessPermission,
-                    IsDenied = p.Permission == PermissionEnum.NOREGULARACCESS
+                    HasFullAccess = (p.ExtendedPermissions & ExtendedPermission.ErweiterterZugriff) == ExtendedPermission.ErweiterterZugriff,
+                    IsDenied = p.Permission == PermissionAccess.Deny
                 })).Concat(kostenträgerRepository
-                .AllWithoutPermissions(DeletedScope.IncludeDeleted)
+                .AllWithoutPermissions(DeletedScope.Include)
                 .SelectMany(k => k.AccessControlList.Groups.SelectMany(g => g.Intermediates.Select(i => new {
                     Id = k.Id,
                     PersonId = i.PersonId,
-                    HasFullAccess = (g.ExtendedPermissions & ExtendedPermission.HasFullAccessPermission) == ExtendedPermission.HasFullAccessPermission,
+                    HasFullAccess = (g.ExtendedPermissions & ExtendedPermission.ErweiterterZugriff) == ExtendedPermission.ErweiterterZugriff,
                     IsDenied = false
                 }))));
 
             var projektPermissions = projektRepository
-                .AllWithoutPermissions(DeletedScope.IncludeDeleted)
+                .AllWithoutPermissions(DeletedScope.Include)
                 .SelectMany(k => k.AccessControlList.Persons.Select(p => new {
                     Id = k.Id,
                     PersonId = p.PrincipalId,
-                    HasFullAccess = (p.ExtendedPermissions & ExtendedPermission.HasFullAccessPermission) == ExtendedPermission.HasFullAccessPermission,
-                    IsDenied = p.Permission == PermissionEnum.NOREGULARACCESS
+                    HasFullAccess = (p.ExtendedPermissions & ExtendedPermission.ErweiterterZugriff) == ExtendedPermission.ErweiterterZugriff,
+                    IsDenied = p.Permission == PermissionAccess.Deny
                 })).Concat(projektRepository
-                .AllWithoutPermissions(DeletedScope.IncludeDeleted)
+                .AllWithoutPermissions(DeletedScope.Include)
                 .SelectMany(k => k.AccessControlList.Groups.SelectMany(g => g.Intermediates.Select(i => new {
                     Id = k.Id,
                     PersonId = i.PersonId,
-                    HasFullAccess = (g.ExtendedPermissions & ExtendedPermission.HasFullAccessPermission) == ExtendedPermission.HasFullAccessPermission,
+                    HasFullAccess = (g.ExtendedPermissions & ExtendedPermission.ErweiterterZugriff) == ExtendedPermission.ErweiterterZugriff,
                     IsDenied = false
                 }))));
 

@@ -26,7 +26,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         {
             // Deleted invoices are still found here, so a deleted invoice does not raise
             // EntityNotFoundException.
-            var rechnung = rechnungRepository.All(DeletedScope.Deferred)
+            var rechnung = rechnungRepository.All(DeletedScope.Include)
                 .Include(r => r.Aufteilungen.Select(a => a.Ergebnisse))
                 .Include(r => r.Ergebnisse)
                 .WithId(rechnungId)

@@ -11,10 +11,10 @@ using Telrovik.DataModels.Rechnung;
 using Telrovik.DataModels.Staff;
 using Telrovik.Shared;
 using Person = Telrovik.DataModels.Staff.Person;
-using Abteilung = Telrovik.DataModels.Staff.Abteilung;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
+using Telrovik.DataModels;
 using Telrovik.Utils;
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
@@ -66,8 +66,8 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // Null means "not applicable": the result is null unless this is a direct debit with
             // an IBAN and the IdentNr has transmitted invoices. Otherwise it is true only if one
             // of them used the same IBAN.
-            doc.WasBankverbindungAlreadyUsed = rechnungDto.Zahlungsart == PaymentMethod.DirectDebit && !string.IsNullOrEmpty(rechnungDto.IBAN) && (bankverbindungExists?.Any() ?? false) ? (bankverbindungExists?.Any(e => e.GetValueOrDefault())) : default(bool?);
-            doc.SetMetadata(typeof(Telrovik.DataModels.Rechnung.Rechnung));
+            doc.WasBankverbindungAlreadyUsed = rechnungDto.Zahlungsart == PaymentMethod.Reimbursement && !string.IsNullOrEmpty(rechnungDto.IBAN) && (bankverbindungExists?.Any() ?? false) ? (bankverbindungExists?.Any(e => e.GetValueOrDefault())) : default(bool?);
+            doc.SetMetadata<RechnungEditorDto, RechnungDto>(typeof(Telrovik.DataModels.Rechnung.Rechnung));
 
             // Results with no split belong to the invoice itself. The others are attached to their
             // split further down.
@@ -79,7 +79,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // Any Restart result, including one that is no longer current, makes the invoice
             // read-only for RechnungInfo and later lets an invoice with no Prüfung show the
             // Restart step.
-            var isReadonly = ergebnisRepository.All().ForRechnung(id).Any(e => e.Result == DataModels.Rechnung.PrüfungsergebnisResult.Restart);
+            var isReadonly = ergebnisRepository.All().ForRechnung(id).Any(e => e.Result == DataModels.Rechnung.PrüfungsergebnisResult.Neustart);
 
             var rechnungInfo = (new RechnungInfo(rechnungDto, workflowDefinitionCache, rechnungIntermediate.HasFullAccessToAbteilung, isReadonly));
 
@@ -88,8 +88,8 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 // The scope test uses XOR: with scope Gesamt, auditing is allowed only when no
                 // split is unpermissioned; otherwise only when at least one split is permissioned.
                 // skipChecks bypasses both this test and RequireObjectPermissions.
-                rechnungDto.CanAudit = IsCurrentPersonInPrüfung(person.Id, currentPrüfung.Id, rechnungDto.Verantwortlicher?.Id, rechnungIntermediate.HasFullAccessToAbteilung, null, out bool skipChecks) && (skipChecks || (!currentPrüfung.RequireObjectPermissions || (rechnungIntermediate.PrüfungInfo.Scope == DataModels.Rechnung.AufteilungScope.Gesamt ^
-                    rechnungIntermediate.Aufteilungen.Any(a => rechnungIntermediate.PrüfungInfo.Scope == DataModels.Rechnung.AufteilungScope.Gesamt ? !a.IsPermissioned : a.IsPermissioned)))) && (!currentPrüfung.ExcludePreviousAuditors || !userAlreadyAudited);
+                rechnungDto.CanAudit = IsCurrentPersonInPrüfung(person.Id, currentPrüfung.Id, rechnungDto.Verantwortlicher?.Id, rechnungIntermediate.HasFullAccessToAbteilung, null, out bool skipChecks) && (skipChecks || (!currentPrüfung.RequireObjectPermissions || (rechnungIntermediate.PrüfungInfo.Scope == DataModels.Rechnung.AufteilungScope.All ^
+                    rechnungIntermediate.Aufteilungen.Any(a => rechnungIntermediate.PrüfungInfo.Scope == DataModels.Rechnung.AufteilungScope.All ? !a.IsPermissioned : a.IsPermissioned)))) && (!currentPrüfung.ExcludePreviousAuditors || !userAlreadyAudited);
             }
 
             rechnungDto.IsAnyPrüfungOfRechnungFalse = rechnungInfo.Failed;

@@ -39,11 +39,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             IQueryable<Kostenträger> kostenträger = kostenträgerRepository.All();
             IQueryable<Projekt> projekts = projektRepository.All();
 
-            Person currentPerson = PersonProvider.CurrentPerson;
+            DataModels.Staff.Person currentPerson = PersonProvider.CurrentPerson;
             // If the current person can read at least one invoice cost type, directly or through a
             // group, the cost centre, cost object and project lists are loaded without permission
             // filtering; this check runs on the already filtered cost types.
-            if (kostenarts.Any(k => (k.AccessControlList.Persons.Any(p => p.PrincipalId == currentPerson.Id && p.ExtendedPermissions.HasFlag(ExtendedPermission.Read))) || (k.AccessControlList.Groups.Any(g => g.Intermediates.Select(i => i.Id).Contains(this.kostenartRepository.CurrentPerson.Id) && g.ExtendedPermissions.HasFlag(ExtendedPermission.Read))))) {
+            if (kostenarts.Any(k => (k.AccessControlList.Persons.Any(p => p.PrincipalId == currentPerson.Id && p.ExtendedPermissions.HasFlag(ExtendedPermission.Vollzugriff))) || (k.AccessControlList.Groups.Any(g => g.Intermediates.Select(i => i.Id).Contains(this.kostenartRepository.CurrentPerson.Id) && g.ExtendedPermissions.HasFlag(ExtendedPermission.Vollzugriff))))) {
                 kostenstellen = kostenstelleRepository.AllWithoutPermissions();
                 kostenträger = kostenträgerRepository.AllWithoutPermissions();
                 projekts = projektRepository.AllWithoutPermissions();
@@ -64,7 +64,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             editorDto.Projekte = projekts.Where(k => !k.Abgeschlossen).ToList<ProjektWithPeriodListDto>().ToArray();
         }
 
-        [RequiredFunction(new uint[] { 13u })]
+        [Permissions.RequiredFunction(new uint[] { 13u })]
         public IEnumerable<KontoDto> GetKontoSuggestionList(int? identNr)
         {
             var result = new List<KontoDto>();

@@ -35,9 +35,9 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 		[RequiredFunction(new uint[] { 13 })]
 		public int SaveRechnung(RechnungDto dto)
 		{
-			var rechnung = rechnungRepository.All(Repository.DeletedScope.IgnoreDeleted)
-				.IncludeReferences()
-				.IncludeCollectionReferences(r => r.Aufteilungen)
+			var rechnung = rechnungRepository.All(Repository.DeletedScope.Exclude)
+				.IncludeReferences<DataModels.Rechnung.Rechnung, RechnungDto>()
+				.IncludeCollectionReferences<DataModels.Rechnung.Rechnung, DataModels.Rechnung.Aufteilung, AufteilungDto>(r => r.Aufteilungen)
 				.WithId(dto.Id)
 				.SingleOrDefault() ?? throw new EntityNotFoundException(typeof(DataModels.Rechnung.Rechnung), dto.Id);
 			CheckCanSaveRechnung(rechnung);

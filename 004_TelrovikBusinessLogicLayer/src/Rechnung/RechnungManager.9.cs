@@ -84,7 +84,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 
                 // A tax key must match the invoice's amount type: net invoices reject gross-tax
                 // keys and gross invoices reject net-tax keys. A split without a tax key passes.
-                if (aufteilung.Steuerschlüssel?.Typ == (rechnung.IsNetto ? SteuerschlüsselTyp.Bruttosteuer : SteuerschlüsselTyp.Nettosteuer)) falscheSteuerschlüssel.Add(aufteilungName);
+                if (aufteilung.Steuerschlüssel?.Typ == (rechnung.IsNetto ? DataModels.Controlling.Finanzcontrolling.Steuertyp.Brutto : DataModels.Controlling.Finanzcontrolling.Steuertyp.Netto)) falscheSteuerschlüssel.Add(aufteilungName);
 
                 i++;
             }
@@ -268,9 +268,9 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             {
                 switch (prüfung.AufteilungScope)
                 {
-                    case DataModels.Rechnung.AufteilungScope.AraAufteilungen:
+                    case DataModels.Rechnung.AufteilungScope.Single:
                         throw new TelrovikSecurityException("Die Rechnung enthält keine Aufteilung, für die Sie berechtigt sind.", rechnung);
-                    case DataModels.Rechnung.AufteilungScope.AllAufteilungen:
+                    case DataModels.Rechnung.AufteilungScope.All:
                         throw new TelrovikSecurityException("Sie sind nicht für alle Aufteilungen der Rechnung berechtigt.", rechnung);
                     default:
                         break;

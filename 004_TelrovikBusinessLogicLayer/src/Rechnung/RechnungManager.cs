@@ -12,7 +12,6 @@ using System;
 using System.Threading.Tasks;
 using System.Transactions;
 using System.Web;
-using Filter = Telrovik.BusinessLogicLayer.Filters.Filter;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {

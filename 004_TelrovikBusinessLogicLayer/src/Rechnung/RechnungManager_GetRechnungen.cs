@@ -10,7 +10,6 @@ using Telrovik.BusinessLogicLayer.Helpers;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.BusinessLogicLayer.Permissions;
 using Telrovik.BusinessLogicLayer.Rechnung.Exceptions;
-using Telrovik.BusinessLogicLayer.Utils;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.BusinessObjects.Reporting;
@@ -185,7 +184,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                     predicates.Add(r => r.RejectedAt == null && r.Ergebnisse.Cast<Prüfungsergebnis>()
                         .Concat(r.CurrentAufteilungen.SelectMany(a => a.Ergebnisse))
                         .OrderByDescending(erg => erg.Date)
-                        .FirstOrDefault().Result == PrüfungsergebnisResult.Passed);
+                        .FirstOrDefault().Result == PrüfungsergebnisResult.Richtig);
                 }
 
                 //intern
@@ -286,14 +285,59 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 .Join(rechnungTransfersCreationDates, r => r.Id, e => e.Key, (r, e) => e)
                 .ToDictionary(e => e.Key, e => e.Max(x => x.Date));
 
-            var rech2 = rech.Select(e => new RechnungPreviewDto()
+            // Each preview gets its current results, its audit rights and its escalation, decided
+            // as in GetRechnung.
+            var rech2 = rech.Select(e =>
             {
-                HasFullAccessToAbteilung = e.HasFullAccessToAbteilung,
-                PrüfungInfo = e.PrüfungInfo,
-                Rechnung = e.Rechnung,
-                Zahlungsfrist = e.Zahlungsfrist,
-                SkontogrenzenTage = e.SkontogrenzenTage,
-                WorkflowStart = e.WorkflowStart
+                var rechnung = e.Rechnung;
+                rechnung.HasFullAccessToAbteilung = e.HasFullAccessToAbteilung;
+
+                var ergebnisse = rechnungErgebnisse.Where(r => r.Key == rechnung.Id).SelectMany(r => r.Value).ToArray();
+                foreach (var ergebnis in ergebnisse)
+                {
+                    ergebnis.Dto.Person = people.TryGetValue(ergebnis.CheckedById, out var person) ? person : null;
+                    ergebnis.Dto.Prüfung = Mapper.Map<PrüfungInfo>(workflowDefinitionCache.GetPrüfung(ergebnis.PrüfungId));
+                }
+                rechnung.Prüfungsergebnisse = ergebnisse.Where(r => r.AufteilungId == null).Select(r => r.Dto).ToArray();
+                foreach (var aufteilung in e.Aufteilungen)
+                    aufteilung.Aufteilung.Prüfungsergebnisse = ergebnisse.Where(r => r.AufteilungId == aufteilung.Aufteilung.Id).Select(r => r.Dto).ToArray();
+                rechnung.IsAnyPrüfungOfRechnungFalse = ergebnisse.Any(r => r.Dto.Result == Telrovik.BusinessObjects.Rechnung.PrüfungsergebnisResult.Falsch);
+
+                if (rechnung.RejectedInfo == null && e.PrüfungInfo != null)
+                {
+                    var prüfung = workflowDefinitionCache.GetPrüfung(e.PrüfungInfo.Id);
+                    var userAlreadyAudited = ergebnisse.Any(r => r.CheckedById == currentPersonId);
+                    if (prüfung is Rechnungsprüfung)
+                    {
+                        rechnung.CanAudit = IsCurrentPersonInPrüfung(currentPersonId, prüfung.Id, rechnung.Verantwortlicher?.Id, e.HasFullAccessToAbteilung, null, out bool skipChecks)
+                            && (skipChecks || !prüfung.RequireObjectPermissions || (e.PrüfungInfo.Scope == DataModels.Rechnung.AufteilungScope.All ^
+                                e.Aufteilungen.Any(a => e.PrüfungInfo.Scope == DataModels.Rechnung.AufteilungScope.All ? !a.IsPermissioned : a.IsPermissioned)))
+                            && (!prüfung.ExcludePreviousAuditors || !userAlreadyAudited);
+                    }
+                    else
+                    {
+                        foreach (var aufteilung in e.Aufteilungen.Where(a => !a.Aufteilung.IsDeleted))
+                            aufteilung.Aufteilung.CanAudit = IsCurrentPersonInPrüfung(currentPersonId, prüfung.Id, rechnung.Verantwortlicher?.Id, e.HasFullAccessToAbteilung, aufteilung.Aufteilung.Verantwortlicher?.Id, out bool skipChecks)
+                                && (skipChecks || !prüfung.RequireObjectPermissions || aufteilung.IsPermissioned)
+                                && (!prüfung.ExcludePreviousAuditors || !userAlreadyAudited);
+                    }
+                }
+
+                var isRestarted = rechnung.Prüfung == null && !rechnung.AnFiBuÜbermittelt && rechnung.RejectedInfo == null && restartedRechnungen.ContainsKey(rechnung.Id);
+                if (isRestarted)
+                    rechnung.Prüfung = PrüfungInfo.Restart;
+
+                if (rechnung.GetCanHasEskalation())
+                {
+                    var lastUpdate = isRestarted
+                        ? restartedRechnungen[rechnung.Id]
+                        : rechnung.IsAnyPrüfungOfRechnungFalse
+                            ? ergebnisse.Max(r => (DateTime?)r.Dto.Date)
+                            : ergebnisse.Where(r => r.PrüfungId != rechnung.Prüfung?.Id).Max(r => (DateTime?)r.Dto.Date) ?? e.WorkflowStart;
+                    rechnung.Eskalation = eskalationManager.GetCurrentEskalation(rechnung.CreatedAt.Value, lastUpdate ?? rechnung.CreatedAt.Value, e.Zahlungsfrist, e.SkontogrenzenTage?.ToArray());
+                }
+
+                return (RechnungPreviewDto)rechnung;
             });
 
             // These filters run in memory on the projected DTOs because Eskalation and CanAudit

@@ -24,7 +24,6 @@ using Telrovik.DataModels.Rechnung.Eskalation;
 using Telrovik.DataModels.Staff;
 using Telrovik.Finance.Common;
 using Telrovik.Repository;
-using SkontoDto = Telrovik.BusinessObjects.Rechnung.SkontoDto;
 using KreditorDto = Telrovik.BusinessObjects.Rechnung.KreditorDto;
 using SkontogrenzeDto = Telrovik.BusinessObjects.Rechnung.SkontogrenzeDto;
 

@@ -21,7 +21,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             this.cache = cache;
         }
 
-        public Rechnungslauf GetRechnungslaufDataSource(RechnungDto dto, IEnumerable<AufteilungDto> aufteilungen, IEnumerable<AufteilungDto> deletedAufteilungen, IEnumerable<KeyValuePair<int, HistoryItem>> historyItems)
+        public Rechnungslauf GetRechnungslaufDataSource(RechnungDto dto, IEnumerable<AufteilungDto> aufteilungen, IEnumerable<AufteilungDto> deletedAufteilungen, IEnumerable<KeyValuePair<int, HistoryItemDto>> historyItems)
         {
             var xsd = new Rechnungslauf();
 
@@ -35,7 +35,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 dto.Rechnungsdatum,
                 dto.Rechnungsnummer,
                 dto.Sequenznummer,
-                IsSepa = dto.Zahlungsart == PaymentMethod.Sepa,
+                IsSepa = dto.Zahlungsart == PaymentMethod.Reimbursement,
                 dto.IBAN,
                 dto.BIC,
                 Währung = CurrencyInfo.GetCurrency(dto.Währung)?.ToString(),
@@ -219,11 +219,11 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                     e.Text,
                     e.Indent,
                 });
-            FillTable("", weitergabenAndValueChanges);
+            FillTable("Änderungen", weitergabenAndValueChanges);
 
             var pruefungen = ergebnisRepository.AllOfType<Rechnungsprüfungsergebnis>()
                 .Include(e => e.CheckedBy)
-                .Where(e => e.RechnungId == dto.Id && e.Result != PrüfungsResult.Ersetzt)
+                .Where(e => e.RechnungId == dto.Id && e.Result != DataModels.Rechnung.PrüfungsergebnisResult.Neustart)
                 .ToArray()
                 .Select(e => new
                 {
@@ -239,7 +239,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 
             var subPruefungen = ergebnisRepository.AllOfType<Aufteilungsprüfungsergebnis>()
                 .Include(e => e.CheckedBy)
-                .Where(e => e.AufteilungRechnungId == dto.Id && e.Result != PrüfungsResult.Ersetzt)
+                .Where(e => e.AufteilungRechnungId == dto.Id && e.Result != DataModels.Rechnung.PrüfungsergebnisResult.Neustart)
                 .ToArray()
                 .Select(e => new
                 {
@@ -256,10 +256,10 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             var pruefungenMitAufteilungen = pruefungen.Concat(subPruefungen);
 
             foreach (var neustart in ergebnisRepository.AllOfType<Rechnungsprüfungsergebnis>()
-                .Where(e => e.RechnungId == dto.Id && e.Result == PrüfungsResult.Ersetzt)
+                .Where(e => e.RechnungId == dto.Id && e.Result == DataModels.Rechnung.PrüfungsergebnisResult.Neustart)
                 .AsQueryable<Prüfungsergebnis>()
                 .Concat(ergebnisRepository.AllOfType<Aufteilungsprüfungsergebnis>()
-                    .Where(e => e.AufteilungRechnungId == dto.Id && e.Result == PrüfungsResult.Ersetzt))
+                    .Where(e => e.AufteilungRechnungId == dto.Id && e.Result == DataModels.Rechnung.PrüfungsergebnisResult.Neustart))
                 .Include(e => e.CheckedBy)
                 .GroupBy(e => e.Date)
                 .Select(g => g.FirstOrDefault())
@@ -389,7 +389,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             }
             
 
-            FillTable("", pruefungenMitAufteilungen);
+            FillTable("Prüfungen", pruefungenMitAufteilungen);
 
             FillTable("Aufteilungen", aufteilungen.Concat(deletedAufteilungen)
                 .ToArray()

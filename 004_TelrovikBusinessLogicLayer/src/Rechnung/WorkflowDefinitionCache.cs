@@ -94,7 +94,7 @@ internal class WorkflowDefinitionCache : IDisposable
                                 IsAufteilung = p is Aufteilungsprüfung, AufteilungScope =
                                     p is Rechnungsprüfung
                                         ? (p as Rechnungsprüfung).AufteilungScope
-                                        : AufteilungScope.Kostenstelle, p.Id, p.Name, p.Color,
+                                        : AufteilungScope.Single, p.Id, p.Name, p.Color,
                                 CanAufteilungsverantwortlicherAudit =
                                     p is Aufteilungsprüfung && (p as Aufteilungsprüfung).CanAufteilungsverantwortlicherAudit,
                                 p.CanRechnungsverantwortlicherAudit, p.CanKostenstelleAudit,

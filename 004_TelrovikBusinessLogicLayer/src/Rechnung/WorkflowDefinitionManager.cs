@@ -121,24 +121,24 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         {
             // Loads every non-deleted row of the type and filters in memory, so this costs one
             // full table read per condition value.
-            return repositoryProvider.GetPermissiveRepository<T>().All(DeletedScope.Without).ToList<TDto>().SingleOrDefault(e => e.Id == id);
+            return repositoryProvider.GetPermissiveRepository<T>().All(DeletedScope.Exclude).ToList<TDto>().SingleOrDefault(e => e.Id == id);
         }
 
         private IEnumerable<TDto> GetMinimalEntities<T, TDto>(int[] ids)
             where T : Minimal
             where TDto : MinimalDto
         {
-            return repositoryProvider.GetPermissiveRepository<T>().All(DeletedScope.Without).ToList<TDto>().Where(e => ids.Contains(e.Id));
+            return repositoryProvider.GetPermissiveRepository<T>().All(DeletedScope.Exclude).ToList<TDto>().Where(e => ids.Contains(e.Id));
         }
 
         private TDto GetNonMinimalEntity<T, TDto>(int id)
             where T : Minimal
         {
-            var entity = repositoryProvider.GetPermissiveRepository<T>().All(DeletedScope.Without).WithId(id).SingleOrDefault();
+            var entity = repositoryProvider.GetPermissiveRepository<T>().All(DeletedScope.Exclude).WithId(id).SingleOrDefault();
             return Mapper.Map<TDto>(entity);
         }
 
-        [RequiredFunction(FunctionConstants.RechnungseingangFunctions.WorkflowBearbeiten)]
+        [Permissions.RequiredFunction(FunctionConstants.RechnungseingangFunctions.WorkflowBearbeiten)]
         public void SaveWorkflowDefinition(WorkflowDto workflowDto)
         {
             // A definition may only take effect in the future, which keeps workflows already in

@@ -181,7 +181,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                         return false;
                     case AufteilungScope.None when result:
                         return false;
-                    case AufteilungScope.Some:
+                    case AufteilungScope.Single:
                         {
                             if (result)
                             {

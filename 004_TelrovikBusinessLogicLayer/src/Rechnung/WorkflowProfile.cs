@@ -11,7 +11,6 @@ using Telrovik.DataModels.Rechnung;
 using Telrovik.DataModels.Staff;
 using Telrovik.Shared;
 using Telrovik.Utils;
-using static Telrovik.BusinessLogicLayer.Mapper.MapperExtensions;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {
@@ -21,7 +20,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
     {
       // On the way back the id is ignored, so an incoming transfer object never overwrites the
       // stored record's key.
-      HasMinimalReference<WorkflowDto, WorkflowDefinition, PersonListDto, Person>(CreateMap<WorkflowDefinition, WorkflowDto>()
+      MappingExpressionExtensions.HasMinimalReference<WorkflowDto, WorkflowDefinition, PersonListDto, Person>(CreateMap<WorkflowDefinition, WorkflowDto>()
         .ForMember(m => m.Beziehungen, o => o.MapFrom(v => v.Beziehungen))
       .ReverseMap()
         .ForMember(m => m.Id, o => o.Ignore())
@@ -49,7 +48,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
       .ReverseMap()
         .ForMember(m => m.Id, o => o.Ignore())
       ;
-      HasMinimalReference<AuditConditionDto, AuditCondition, PersonListDto, Person>(CreateMap<AuditCondition, AuditConditionDto>()
+      MappingExpressionExtensions.HasMinimalReference<AuditConditionDto, AuditCondition, PersonListDto, Person>(CreateMap<AuditCondition, AuditConditionDto>()
         .IncludeBase<Condition, ConditionDto>()
         .ForMember(m => m.PrüfungId, o => o.MapFrom(v => v.Prüfung.Id))
       .ReverseMap()

@@ -88,9 +88,9 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         {
             if (identNr != null && fiBuManager.FinanceSystem.TryGetInternalPaymentSetting(identNr.Value, out var isAutomaticBooked))
             {
-                return isAutomaticBooked ? PaymentMethod.Bezahlt : PaymentMethod.Zahlungsauskunft;
+                return isAutomaticBooked ? PaymentMethod.Reimbursement : PaymentMethod.ExternalProvider;
             }
-            return PaymentMethod.Bezahlt;
+            return PaymentMethod.Reimbursement;
         }
         public bool TryGetLastZahlungsfristen(int identNr, out (byte? Zahlungsfrist, KeyValuePair<decimal, byte>[] Skontogrenzen) zahlungsfristen)
         {

@@ -1,6 +1,5 @@
 using AutoMapper;
 using AutoMapper.EquivalencyExpression;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
 using Telrovik.BusinessObjects.Permissions;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
@@ -9,7 +8,7 @@ using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Staff;
 using Telrovik.Utils.Settings;
 using Telrovik.Repository;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using Telrovik.DataModels.Business;
 using System;
 using System.Linq;

@@ -44,7 +44,7 @@ namespace Telrovik.DataModels.Business
     /// Base object in a hierarchy of sums (<typeparamref name="TSum"/>) over bookable objects.
     /// AllParents and AllChildren hold the transitive closure of the hierarchy.
     /// </summary>
-    public abstract class BusinessBaseObject<TBase, TSum> : BusinessBaseObject, IParent<TSum>
+    public abstract class BusinessBaseObject<TBase, TSum> : BusinessBaseObject, IParent<TSum>, IReadOnlyHierarchical<TBase>
         where TBase : BusinessBaseObject
         where TSum : TBase
     {
@@ -56,10 +56,20 @@ namespace Telrovik.DataModels.Business
 
         public virtual ICollection<TBase> AllChildren { get; set; }
 
+        IEnumerable<TBase> IReadOnlyHierarchical<TBase>.AllParents => AllParents;
+
         /// <summary>
         /// Depth in the hierarchy, 0 for an object without parent.
         /// </summary>
         public int Ebene { get; set; }
+    }
+
+    /// <summary>
+    /// Object of a hierarchy that exposes all its ancestors for reading.
+    /// </summary>
+    public interface IReadOnlyHierarchical<out T>
+    {
+        IEnumerable<T> AllParents { get; }
     }
 
     /// <summary>
@@ -75,5 +85,15 @@ namespace Telrovik.DataModels.Business
     /// </summary>
     public interface IBusinessBaseBebuchbar
     {
+    }
+
+    /// <summary>
+    /// A base object that can be locked for bookings (actual figures) and for planning.
+    /// </summary>
+    public interface IHasSperre
+    {
+        bool Buchungssperre { get; }
+
+        bool Planungssperre { get; }
     }
 }

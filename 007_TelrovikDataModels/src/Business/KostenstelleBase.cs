@@ -23,7 +23,7 @@ namespace Telrovik.DataModels.Business
         IEnumerable<BusinessBaseObject> IBusinessBaseSumme.Children => Children ?? Enumerable.Empty<KostenstelleBase>();
     }
 
-    public class Kostenstelle : KostenstelleBase, IBusinessBaseBebuchbar, IResponsible, IAccessListControlled
+    public class Kostenstelle : KostenstelleBase, IBusinessBaseBebuchbar, IHasSperre, IResponsible, IAccessListControlled
     {
         public int VerantwortlicherId { get; set; }
 

@@ -19,7 +19,7 @@ namespace Telrovik.DataModels.Business
         IEnumerable<BusinessBaseObject> IBusinessBaseSumme.Children => Children ?? Enumerable.Empty<KostenträgerBase>();
     }
 
-    public class Kostenträger : KostenträgerBase, IBusinessBaseBebuchbar, IResponsible, IAccessListControlled
+    public class Kostenträger : KostenträgerBase, IBusinessBaseBebuchbar, IHasSperre, IResponsible, IAccessListControlled
     {
         public int VerantwortlicherId { get; set; }
 

@@ -10,6 +10,10 @@ namespace Telrovik.DataModels.Permission
     {
         Read = 0,
         Write = 1,
-        Deny = 2
+        Deny = 2,
+        /// <summary>All permissions, e.g. of the person who set the object up.</summary>
+        Master = 4 | Write,
+        /// <summary>No entry of its own: the permission comes from the groups.</summary>
+        Inherited = 8
     }
 }

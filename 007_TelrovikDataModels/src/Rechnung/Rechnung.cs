@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity.ModelConfiguration;
@@ -52,7 +54,7 @@ namespace Telrovik.DataModels.Rechnung
 
         public bool ExternerZahlungsdienstleister { get; set; }
 
-        public DateTime? AnFiBuÜbermittelt { get; set; }
+        public bool AnFiBuÜbermittelt { get; set; }
 
         public int AbteilungId { get; set; }
 
@@ -100,16 +102,23 @@ namespace Telrovik.DataModels.Rechnung
         public string RejectedComment { get; set; }
 
         /// <summary>
-        /// Where the invoice document is archived, serialized by the archive.
+        /// Where the invoice document is archived: the archive's own data, binary serialized.
         /// </summary>
-        public string ArchiveDataSerialized { get; set; }
+        public byte[] ArchiveDataSerialized { get; set; }
 
         [NotMapped]
-        public string ArchiveData
+        public object ArchiveData
         {
-            get => ArchiveDataSerialized;
-            set => ArchiveDataSerialized = value;
+            get => Deserialize(ArchiveDataSerialized);
+            set => ArchiveDataSerialized = Serialize(value);
         }
+
+        /// <summary>A negative amount makes the invoice a credit note.</summary>
+        [NotMapped]
+        public bool Gutschrift => Betrag < 0;
+
+        [NotMapped]
+        public string Discriminator => Gutschrift ? "Gutschrift" : "Rechnung";
 
         public int? EntityHistoryId { get; set; }
 
@@ -118,6 +127,27 @@ namespace Telrovik.DataModels.Rechnung
         public override string ToString()
         {
             return Sequenznummer;
+        }
+
+        public static byte[] Serialize(object value)
+        {
+            if (value == null)
+                return null;
+            using (var stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, value);
+                return stream.ToArray();
+            }
+        }
+
+        public static object Deserialize(byte[] valueSerialized)
+        {
+            if (valueSerialized == null)
+                return null;
+            using (var stream = new MemoryStream(valueSerialized))
+            {
+                return new BinaryFormatter().Deserialize(stream);
+            }
         }
     }
 

@@ -206,6 +206,9 @@ namespace Telrovik.DataModels.Staff
         public Teilzeitblock CurrentTeilzeitblock => Teilzeitblöcke.FirstOrDefault(t => t.BasisType == BasisType.Ist && t.Beginn <= DateTime.Today &&
            !Zeiträume.Any(t2 => t2.BasisType == BasisType.Ist && t2.Beginn <= DateTime.Today && t2.Beginn > t.Beginn));
 
+        [Computed]
+        public Kostenstelle Abteilung => CurrentTeilzeitblock?.Abteilung;
+
         public string Arbeitgeber { get; set; }
 
         public DateTime? BefristetBis { get; set; }

@@ -9,6 +9,11 @@ namespace Telrovik.BusinessObjects.Archive
     /// </summary>
     [Serializable]
     [DataContract]
+    [KnownType(typeof(DocumentArchiveData))]
+    [KnownType(typeof(PathArchiveData))]
+    [KnownType(typeof(D3ArchiveData))]
+    [KnownType(typeof(D3OneArchiveData))]
+    [KnownType(typeof(WindreamArchiveData))]
     public abstract class ArchiveData
     {
     }
@@ -70,6 +75,8 @@ namespace Telrovik.BusinessObjects.Archive
     /// </summary>
     [Serializable]
     [DataContract]
+    [KnownType(typeof(D3RechnungConfigurationData))]
+    [KnownType(typeof(WindreamRechnungConfigurationData))]
     public abstract class ArchiveRechnungConfigurationData
     {
     }

@@ -59,6 +59,8 @@ namespace Telrovik.BusinessObjects.Attachments
         public TaskDto Task { get; set; }
         [DataMember]
         public Dto AttachedObject { get; set; }
+        [DataMember]
+        public IEnumerable<PersonListDto> People { get; set; }
     }
 
     [Serializable]
@@ -70,9 +72,9 @@ namespace Telrovik.BusinessObjects.Attachments
         [DataMember]
         public DateTime ChangedAt { get; set; }
         [DataMember]
-        public PersonListDto ChangedBy { get; set; }
+        public PersonListDto Person { get; set; }
         [DataMember]
-        public string Kommentar { get; set; }
+        public string Comment { get; set; }
     }
 
     [DataContract]
@@ -100,9 +102,9 @@ namespace Telrovik.BusinessObjects.Attachments
         [DataMember]
         public long Size { get; set; }
         [DataMember]
-        public DateTime? CreatedAt { get; set; }
+        public DateTime? UploadedAt { get; set; }
         [DataMember]
-        public PersonListDto CreatedBy { get; set; }
+        public PersonListDto UploadedBy { get; set; }
     }
 
     [Serializable]

@@ -21,7 +21,7 @@ namespace Telrovik.BusinessObjects.Rechnung
     [Serializable]
     [DataContract]
     [EntityDisplay("Rechnung", "Rechnungen", Gender.Female)]
-    public class RechnungPreviewDto : Dto
+    public class RechnungPreviewDto : Dto, Business.IHasTags
     {
         [DataMember]
         [Display(Order = 1, GroupName = "Kreditor")]
@@ -51,6 +51,9 @@ namespace Telrovik.BusinessObjects.Rechnung
         [Display(Order = 8, GroupName = "Rechnung")]
         public string Buchungstext { get; set; }
         [DataMember]
+        [DataType(DataType.Date)]
+        public DateTime? Buchungsdatum { get; set; }
+        [DataMember]
         [Display(Order = 9, GroupName = "Zahlung")]
         public string IBAN { get; set; }
         [DataMember]
@@ -62,7 +65,7 @@ namespace Telrovik.BusinessObjects.Rechnung
         [DataMember]
         public bool IsNetto { get; set; }
         [DataMember]
-        public DateTime? AnFiBuÜbermittelt { get; set; }
+        public bool AnFiBuÜbermittelt { get; set; }
         [DataMember]
         public KostenstelleListDto Abteilung { get; set; }
         [DataMember]
@@ -86,7 +89,7 @@ namespace Telrovik.BusinessObjects.Rechnung
         [DataMember]
         public int MinimumNumberOfRemainingPrüfungen { get; set; }
         [DataMember]
-        public int ProcessedPrüfungen { get; set; }
+        public IEnumerable<PrüfungInfo> ProcessedPrüfungen { get; set; }
         [DataMember]
         public bool IsAnyPrüfungOfRechnungFalse { get; set; }
         [DataMember]
@@ -132,7 +135,7 @@ namespace Telrovik.BusinessObjects.Rechnung
     [Serializable]
     [DataContract]
     [EntityDisplay("Aufteilung", "Aufteilungen", Gender.Female)]
-    public class AufteilungDto : MinimalDto
+    public class AufteilungDto : MinimalDto, Business.IHasTags
     {
         [DataMember]
         [Display(Order = 1)]
@@ -187,6 +190,7 @@ namespace Telrovik.BusinessObjects.Rechnung
     /// </summary>
     [Serializable]
     [DataContract]
+    [KnownType(typeof(RestartPrüfungInfo))]
     public class PrüfungInfo : MinimalDto
     {
         [DataMember]
@@ -198,6 +202,15 @@ namespace Telrovik.BusinessObjects.Rechnung
         [IgnoreDataMember]
         public System.Drawing.Color Color { get => System.Drawing.Color.FromArgb(ColorValue); set => ColorValue = value.ToArgb(); }
         public override string ToString() => Name;
+
+        /// <summary>The step shown for a restarted invoice that has not entered the workflow again.</summary>
+        public static PrüfungInfo Restart => new RestartPrüfungInfo { Name = "Neustart" };
+    }
+
+    [Serializable]
+    [DataContract]
+    public class RestartPrüfungInfo : PrüfungInfo
+    {
     }
 
     [DataContract]
@@ -207,6 +220,8 @@ namespace Telrovik.BusinessObjects.Rechnung
         Rechnung,
         [EnumMember]
         Aufteilung,
+        [EnumMember]
+        Unknown,
     }
 
     /// <summary>
@@ -225,7 +240,7 @@ namespace Telrovik.BusinessObjects.Rechnung
         [DataMember]
         public PersonListDto Person { get; set; }
         [DataMember]
-        public string Prüfung { get; set; }
+        public PrüfungInfo Prüfung { get; set; }
         [DataMember]
         public bool CanRevert { get; set; }
     }
@@ -280,7 +295,7 @@ namespace Telrovik.BusinessObjects.Rechnung
     {
         [DataMember]
         [Display(Order = 1)]
-        public byte Tage { get; set; }
+        public byte? Tage { get; set; }
         [DataMember]
         [Display(Order = 2)]
         [DisplayFormat(DataFormatString = "P2")]
@@ -297,6 +312,8 @@ namespace Telrovik.BusinessObjects.Rechnung
         Reimbursement,
         [EnumMember]
         ExternalProvider,
+        [EnumMember]
+        Unbestimmt,
     }
 
     /// <summary>
@@ -354,6 +371,8 @@ namespace Telrovik.BusinessObjects.Rechnung
     /// </summary>
     [Serializable]
     [DataContract]
+    [KnownType(typeof(ValueChangedItem))]
+    [KnownType(typeof(Weitergabe))]
     public class HistoryItemDto
     {
         [DataMember]
@@ -363,8 +382,30 @@ namespace Telrovik.BusinessObjects.Rechnung
         [DataMember]
         public string PropertyName { get; set; }
         [DataMember]
-        public string OldValue { get; set; }
+        public object OldValue { get; set; }
         [DataMember]
         public string NewValue { get; set; }
+    }
+
+    /// <summary>
+    /// A changed value of an invoice or split; OldValue is the value before the change.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class ValueChangedItem : HistoryItemDto
+    {
+        [DataMember]
+        public string Property { get; set; }
+    }
+
+    /// <summary>
+    /// A split was handed on (Weitergabe) to another person.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class Weitergabe : HistoryItemDto
+    {
+        [DataMember]
+        public string Comment { get; set; }
     }
 }

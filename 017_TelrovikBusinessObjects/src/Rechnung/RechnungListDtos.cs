@@ -31,7 +31,7 @@ namespace Telrovik.BusinessObjects.Rechnung
         [DataMember]
         public int? KreditorNumber { get; set; }
         [DataMember]
-        public bool? CanAudit { get; set; }
+        public bool CanAudit { get; set; }
         [DataMember]
         public PrüfungsergebnisResult? Prüfungsergebnis { get; set; }
         [DataMember]
@@ -103,6 +103,8 @@ namespace Telrovik.BusinessObjects.Rechnung
         public string BIC { get; set; }
         [DataMember]
         public bool IsPreferred { get; set; }
+        [DataMember]
+        public bool IsFromTelrovik { get; set; }
         public override string ToString() => IBAN;
     }
 
@@ -111,6 +113,9 @@ namespace Telrovik.BusinessObjects.Rechnung
     /// </summary>
     [Serializable]
     [DataContract]
+    [KnownType(typeof(RechnungEventWithComment))]
+    [KnownType(typeof(RechnungEventWithPrüfungsergebnis))]
+    [KnownType(typeof(RechnungEventWithRückstellungInfo))]
     public class RechnungEvent
     {
         [DataMember]
@@ -177,8 +182,8 @@ namespace Telrovik.BusinessObjects.Rechnung
     public class NotificationConfiguration
     {
         [DataMember]
-        public NotificationEvents ImmediateExcluded { get; set; }
+        public NotificationEvents ImmediateNotifications { get; set; }
         [DataMember]
-        public NotificationEvents DailySummary { get; set; }
+        public NotificationEvents DailyNotifications { get; set; }
     }
 }

@@ -38,6 +38,8 @@ namespace Telrovik.BusinessObjects.Reporting
         public bool IsOptional { get; set; }
         [DataMember]
         public List<ReportParameterValueDto> Values { get; set; }
+        [DataMember]
+        public object DefaultValue { get; set; }
     }
 
     [Serializable]

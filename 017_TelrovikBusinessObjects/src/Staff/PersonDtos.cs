@@ -32,6 +32,10 @@ namespace Telrovik.BusinessObjects.Staff
         [DataMember]
         [Display(GroupName = "Stammdaten", Order = 4, Name = "Personalnummer")]
         public string PN { get; set; }
+        [DataMember]
+        public Sex Geschlecht { get; set; }
+        [DataMember]
+        public bool Anonymised { get; set; }
         public string Name => (!string.IsNullOrEmpty(Titel) ? Titel + " " : "") + Vorname + " " + Nachname;
         public override string ToString() => Name;
     }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using Telrovik.Umberto.Common.Annotations;
 using Telrovik.Umberto.Common;
 
 namespace Telrovik.Umberto.Archive

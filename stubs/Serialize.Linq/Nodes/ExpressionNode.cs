@@ -1,5 +1,6 @@
 // Stand-in for Serialize.Linq's ExpressionNode: the serializable form of a LINQ expression, sent
 // to the service as a filter.
+using System;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 
@@ -36,6 +37,8 @@ namespace Serialize.Linq.Nodes
         public TypeNode Type { get; set; }
 
         public Expression ToExpression() => ToExpression(new ExpressionContext());
+
+        public Expression<Func<TEntity, bool>> ToBooleanExpression<TEntity>() => (Expression<Func<TEntity, bool>>)ToExpression();
 
         public abstract Expression ToExpression(ExpressionContext context);
     }

@@ -12,7 +12,6 @@ using Telrovik.Agents.Utils;
 using Telrovik.BusinessObjects;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.BusinessObjects.Import;
-using Telrovik.BusinessObjects.Util;
 
 namespace Telrovik.Agents.AutoImport {
 	class Importer {

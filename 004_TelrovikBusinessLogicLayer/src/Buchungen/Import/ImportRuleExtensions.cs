@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
@@ -20,8 +21,8 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
         public static IEnumerable<ImportRule> ToImportRules(this IEnumerable<ImportRuleWrapper> wrapperObjects) {
             return wrapperObjects.Select(r => new ImportRule {
                 Name = r.Description,
-                Actions = r.Actions, 
-                Conditions = r.Conditions
+                Actions = r.Actions == null ? null : new ObservableCollection<ImportRuleAction>(r.Actions), 
+                Conditions = r.Conditions == null ? null : new ObservableCollection<ImportRuleCondition>(r.Conditions)
             });
         }
     }

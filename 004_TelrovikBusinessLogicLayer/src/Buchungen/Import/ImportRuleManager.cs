@@ -10,9 +10,16 @@ using Telrovik.Utils.Settings;
 
 namespace Telrovik.BusinessLogicLayer.Buchungen.Import
 {
-    [RequiredModule(LicenseModule.Finance)]
+    [RequiredModule(LicenseModule.Controlling)]
     public class ImportRuleManager : Manager<ImportRuleManager> {
         IEnumerable<ImportRule> importRules;
+
+        /// <summary>
+        /// Used by Instance: the rules are read from the stored import settings.
+        /// </summary>
+        [SingletonConstructor]
+        public ImportRuleManager() : this(ImportbuchungSettings.Default.Rules?.ToImportRules() ?? Enumerable.Empty<ImportRule>()) {
+        }
 
         public ImportRuleManager(IEnumerable<ImportRule> importRules) {
             this.importRules = importRules;

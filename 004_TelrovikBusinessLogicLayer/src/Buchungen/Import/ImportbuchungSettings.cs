@@ -47,7 +47,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
             Rules = new[] {
                 CreateRule(
                     "Leere Kostenstelle auf Kostenstelle 8888 setzen",
-                    Condition("ImportKStNr", ConditionOperator.IsNullOrEmpty),
+                    Condition("ImportKStNr", ConditionOperator.Empty),
                     CreateAction("ImportKStNr", "8888")
                 ),
             };

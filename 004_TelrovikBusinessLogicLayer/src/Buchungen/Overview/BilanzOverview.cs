@@ -12,7 +12,7 @@ using Telrovik.Utils.Linq;
 namespace Telrovik.BusinessLogicLayer.Buchungen.Overview {
    internal class BilanzOverview : DefaultOverview {
       private class BilanzIntermediateKey : IntermediateKey {
-         public int BilanzpositionId { get; set; }
+         public int? BilanzpositionId { get; set; }
          public Bilanzgruppe BilanzpositionGruppe { get; set; }
          public bool BilanzpositionSoll { get; set; }
          public int? AlternativeBilanzpositionId { get; set; }

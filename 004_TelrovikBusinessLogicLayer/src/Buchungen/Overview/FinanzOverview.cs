@@ -53,10 +53,10 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Overview
             // Bookings with NBFinanz 1 are excluded both here and from the assignments below, so
             // the two stay consistent.
             var dictionary = FinanzOverview.GetDictionary(
-                buchungen.Where(b => b.NBFinanz != 1),
+                buchungen.Where(b => b.NBFinanz != NBFinanz.Neutral),
                 this.GetSumExpression<T>());
 
-            var finanzpositionszuordnungen = buchungen.Where(b => b.NBFinanz != 1).SelectMany(
+            var finanzpositionszuordnungen = buchungen.Where(b => b.NBFinanz != NBFinanz.Neutral).SelectMany(
                 b => b.Kostenart.Finanzpositionszuordnungen.Select(
                     z => new
                     {
@@ -169,10 +169,10 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Overview
                 {
                     KostenartId = g.Key,
                     Sum = g.Sum(b => SumExpression.Placeholder(b)),
-                    HabenSum = g.Sum(b => (b.NBFinanz == 2 ? b.Betrag < 0 : b.Betrag > 0) ? SumExpression.Placeholder(b) : 0),
-                    AnyHaben = g.Any(b => b.NBFinanz == 2 ? b.Betrag < 0 : b.Betrag > 0),
-                    SollSum = g.Sum(b => b.NBFinanz == 0 && b.Betrag < 0 || b.NBFinanz == 2 && b.Betrag > 0 ? SumExpression.Placeholder(b) : 0),
-                    AnySoll = g.Any(b => b.NBFinanz == 0 && b.Betrag < 0 || b.NBFinanz == 2 && b.Betrag > 0)
+                    HabenSum = g.Sum(b => (b.NBFinanz == NBFinanz.Negativ ? b.Betrag < 0 : b.Betrag > 0) ? SumExpression.Placeholder(b) : 0),
+                    AnyHaben = g.Any(b => b.NBFinanz == NBFinanz.Negativ ? b.Betrag < 0 : b.Betrag > 0),
+                    SollSum = g.Sum(b => b.NBFinanz == NBFinanz.Positiv && b.Betrag < 0 || b.NBFinanz == NBFinanz.Negativ && b.Betrag > 0 ? SumExpression.Placeholder(b) : 0),
+                    AnySoll = g.Any(b => b.NBFinanz == NBFinanz.Positiv && b.Betrag < 0 || b.NBFinanz == NBFinanz.Negativ && b.Betrag > 0)
                 })
                 .WithSumExpression(sumExpression)
                 .ToDictionary(s => s.KostenartId, s => (s.Sum, s.HabenSum, s.SollSum, s.AnyHaben, s.AnySoll));

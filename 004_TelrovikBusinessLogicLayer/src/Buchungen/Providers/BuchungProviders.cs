@@ -15,6 +15,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Providers
     using System.Collections.Generic;
     using System.Linq;
     using System.Reflection;
+    using Serialize.Linq.Exceptions;
 
     using Attachment = Telrovik.DataModels.Attachment;
     using Controlling = Telrovik.DataModels.Controlling;
@@ -284,7 +285,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Providers
         {
             // Only cost types whose balance position group is Aktiv or Passiv feed the result; all
             // other cost types are ignored.
-            var kostenartIds = new HashSet<int>(baseObjectContainer.Kostenarts.Where(k => k.Value.Bilanzposition.Gruppe == BilanzpositionBase.Bilanzgruppe.Aktiv || k.Value.Bilanzposition.Gruppe == BilanzpositionBase.Bilanzgruppe.Passiv).Select(k => k.Key));
+            var kostenartIds = new HashSet<int>(baseObjectContainer.Kostenarts.Where(k => k.Value.Bilanzposition.Gruppe == BilanzpositionBase.Bilanzgruppe.Aktiva || k.Value.Bilanzposition.Gruppe == BilanzpositionBase.Bilanzgruppe.Passiva).Select(k => k.Key));
 
             // Sums the balance-sheet postings per calendar year of Periode and negates the sum, so
             // the result books the opposite of the balance. A year summing to +1500 yields Betrag

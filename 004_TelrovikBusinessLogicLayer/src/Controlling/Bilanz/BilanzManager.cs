@@ -15,7 +15,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessLogicLayer.Base;
-using Telrovik.DataModels.Extensions;
+using Telrovik.DataModels;
 using Telrovik.Utils;
 
 namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
@@ -316,7 +316,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
         }
 
         private static ListDto<TDto> GetListDto<TEntity, TDto>(PermissiveRepository<TEntity> repository, bool showDeletedItems)
-            where TEntity : EntityBase, INotDeletable
+            where TEntity : EntityBase, DataModels.Interfaces.INotDeletable
             where TDto : Dto
         {
             return new ListDto<TDto>()

@@ -7,7 +7,6 @@ using Telrovik.BusinessLogicLayer.Mapper;
 using System;
 using AutoMapper.EquivalencyExpression;
 using DelegateDecompiler;
-using Telrovik.BusinessLogicLayer.RequestFilters;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Controlling;
 using Telrovik.DataModels.Business;

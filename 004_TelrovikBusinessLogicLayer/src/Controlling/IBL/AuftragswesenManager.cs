@@ -5,12 +5,7 @@ using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using TelrovikSecurityException = Telrovik.BusinessLogicLayer.Base.TelrovikSecurityException;
 using Telrovik.BusinessLogicLayer.Base;
-using Telrovik.BusinessLogicLayer.Business.Kostenarten;
-using Telrovik.BusinessLogicLayer.Business.Kostenstelle;
-using Telrovik.BusinessLogicLayer.Business.Kostenträger.Kostenträgerarten;
-using Telrovik.BusinessLogicLayer.Business.Unternehmensstrukturen;
 using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
-using Telrovik.BusinessLogicLayer.Extensions;
 using Telrovik.BusinessLogicLayer.Helpers;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.BusinessLogicLayer.Permissions;
@@ -26,7 +21,7 @@ using Telrovik.Shared;
 using Telrovik.BusinessLogicLayer.License;
 namespace Telrovik.BusinessLogicLayer.Controlling.IBL
 {
-    [RequiredModule(LicenseModule.IBLL)]
+    [RequiredModule(LicenseModule.Controlling)]
     public class AuftragswesenManager : ObjectManager<AuftragswesenManager>
     {
         private readonly DataRepository<Auftrag> auftragRepository;
@@ -51,13 +46,13 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             this.staffManager = staffManager;
         }
 
-        [RequiredFunction(Function.IBLAdministration)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public ListDto<AuftragsartPreviewDto> GetAuftragsartList(bool showDeletedItems = false)
         {
             return new ListDto<AuftragsartPreviewDto>().With(auftragsartRepository.AllOptionalWithDeleted(showDeletedItems));
         }
 
-        [RequiredFunction(Function.IBLAdministration)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public AuftragsartEditorDto GetAuftragsart(int id)
         {
             var auftragsartEditorDto = new AuftragsartEditorDto
@@ -87,7 +82,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             return auftragsartEditorDto;
         }
 
-        [RequiredFunction(Function.IBLAdministration)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public int SaveAuftragsart(AuftragsartDto dto)
         {
             // Order positions follow the list sequence of the DTO, numbered from 0, separately for
@@ -116,13 +111,13 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             }
         }
 
-        [RequiredFunction(Function.IBLAdministration)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public void DeleteAuftragsart(int id)
         {
             DeleteEntity(id, auftragsartRepository);
         }
 
-        [RequiredFunction(Function.IBLAuftragsuebersicht)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public ListDto<AuftragPreviewDto> GetAuftragList(AuftragsartListDto auftragsart, bool includeFinished)
         {
             // With no order type given, the first type (deleted included) is used. Id 0 arises
@@ -147,7 +142,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             return list;
         }
 
-        [RequiredFunction(Function.IBLAuftragsuebersicht)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public IEnumerable<AuftragsartListDto> GetAvailableAuftragsarten()
         {
             var auftragsarten = auftragsartRepository.All().ToList<AuftragsartListDto>();
@@ -157,7 +152,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             if (auftragsarten.Any() || PersonProvider.CurrentPerson.IsAdmin)
                 return auftragsarten.ToArray();
 
-            if (!PersonProvider.CurrentPerson.SatisfiesFunction(Function.IBLAdministration))
+            if (!PersonProvider.CurrentPerson.SatisfiesFunction(FunctionConstants.ControllingFunctions.IBL))
                 return null;
 
             var anyKostenart = businessBaseObjectManager.GetKostenartList(k => PermissionChecker.HasVollzugriff(k, PersonProvider.CurrentPerson)).Any();
@@ -167,7 +162,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             return auftragsarten.ToArray();
         }
 
-        [RequiredFunction(Function.IBLAuftragsuebersicht)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public AuftragEditorDto GetAuftrag(int id, AuftragsartListDto auftragsartListDto)
         {
             // With an order type given, the lookup uses DeletedScope.Deleted; otherwise the type
@@ -233,7 +228,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         }
 
 
-        [RequiredFunction(Function.IBLAuftragsuebersicht)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public int SaveAuftrag(AuftragDto dto)
         {
             var auftragsart = auftragsartRepository.Get(dto.Auftragsart.Id, DeletedScope.Deleted);
@@ -320,7 +315,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             }
         }
 
-        [RequiredFunction(Function.IBLAuftragsuebersicht)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public void DeleteAuftrag(int id)
         {
             // Only id and completion date are loaded; completed orders cannot be deleted because

@@ -7,6 +7,7 @@ using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
+using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.BusinessObjects.Controlling.IBL;
 using Telrovik.BusinessObjects.Reporting;
@@ -17,7 +18,7 @@ using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Controlling.IBL;
 using Telrovik.Repository;
 using Telrovik.Shared;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +26,7 @@ using System.Linq.Expressions;
 
 namespace Telrovik.BusinessLogicLayer.Controlling.IBL
 {
-    [RequiredModule(LicenseModule.Finance)]
+    [RequiredModule(LicenseModule.Controlling)]
     public class UmverteilungManager : Base.ObjectManager<UmverteilungManager>
     {
         private readonly DataRepository<Istbuchung> istbuchungRepository;

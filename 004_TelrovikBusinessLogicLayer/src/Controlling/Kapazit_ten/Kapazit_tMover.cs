@@ -7,7 +7,6 @@ using Telrovik.BusinessLogicLayer.Staff;
 using Telrovik.DataAccessLayer.Helpers;
 using Telrovik.DataModels;
 using Telrovik.DataModels.Controlling.Kapazitäten;
-using Telrovik.DataModels.Extensions;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
 using Telrovik.Shared;
@@ -48,8 +47,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                             (e.Quartal == null || e.Quartal == (target.Beginn.Month + 2) / 3));
             var kapazitäten = kapazitätenOfYear
                 .Where(e => e.TeilzeitblockId == source.Id);
-            kapazitätRepository.Insert(kapazitäten
-                .Select(e => new Kostenstellenkapazität
+            kapazitätRepository.Insert(kapazitäten,
+                e => new Kostenstellenkapazität
                 {
                     Anteil = e.Anteil,
                     CreatedAt = e.CreatedAt,
@@ -61,7 +60,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                     TeilzeitblockId = target.Id,
                     Year = e.Year,
                     TeilzeitblockPersonId = e.TeilzeitblockPersonId
-                }));
+                });
 
             var queryVerteilungen = verteilungRepository.All()
                 .Where(e => e.Kostenstellenverteilung.TeilzeitblockId == source.Id &&
@@ -84,8 +83,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                         KStKapaId = k.Id
                     });
 
-            verteilungRepository.Insert(jointQuery
-                .Select(e => new Kapazitätsverteilung
+            verteilungRepository.Insert(jointQuery,
+                e => new Kapazitätsverteilung
                 {
                     Anteil = e.Verteilung.Anteil,
                     CreatedAt = e.Verteilung.CreatedAt,
@@ -96,7 +95,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                     ModifiedAt = e.Verteilung.ModifiedAt,
                     ModifiedById = e.Verteilung.ModifiedById,
                     ProjektId = e.Verteilung.ProjektId
-                }));
+                });
         }
 
         public void MergeKapazitäten(Teilzeitblock target, params Teilzeitblock[] mergedTeilzeitblöcke)

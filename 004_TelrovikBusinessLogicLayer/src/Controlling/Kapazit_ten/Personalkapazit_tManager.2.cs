@@ -5,16 +5,12 @@ using System.Linq;
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using Telrovik.BusinessLogicLayer.Base;
-using Telrovik.BusinessLogicLayer.BusinessManagers;
-using Telrovik.BusinessLogicLayer.Common;
-using Telrovik.BusinessLogicLayer.Controlling.Base;
 using Telrovik.BusinessLogicLayer.License;
 using Telrovik.BusinessLogicLayer.Mapper;
-using Telrovik.BusinessLogicLayer.Resources;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.BusinessObjects.Controlling.Base;
 using Telrovik.BusinessObjects.Controlling.Kapazitäten;
 using Telrovik.Shared;
+using Telrovik.DataModels;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling;
@@ -27,16 +23,12 @@ using Telrovik.Utils.Settings;
 namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
 {
     [RequiredModule(LicenseModule.Controlling)]
-    public class PersonalkapazitätManager : Manager<PersonalkapazitätManager>
+    public partial class PersonalkapazitätManager : Manager<PersonalkapazitätManager>
     {
-        private readonly DataRepository<Kostenstellenkapazität> kostenstellenkapazitätRepository;
-        private readonly Staff.StaffManager staffManager;
-        private readonly RepositoryTransactionFactory transactionFactory;
-
         public void SaveKapazitätsverteilungen(int teilzeitblockId, int year, byte? quartal,
             IEnumerable<KostenstellenkapazitätDto> kostenstellenkapazitäten)
         {
-            OnMethodEntry();
+            LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Controlling));
             {
                 if (kostenstellenkapazitäten == null)
                     throw new ArgumentNullException(nameof(kostenstellenkapazitäten));
@@ -109,9 +101,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                     // Shares are fractions where 1 means 100%. The sum must be exactly 1 with no
                     // rounding, so 0.333 + 0.333 + 0.333 = 0.999 is rejected.
                     var anteil = kostenstellenkapazitäten.Select(k => k.Anteil).Sum();
-                    if (anteil > 1)
+                    if (anteil > 1m)
                         throw new ArgumentOutOfRangeException(nameof(kostenstellenkapazitäten), "Die Summe der Kostenstellenverteilungen überschreitet 100%");
-                    if (anteil < 1)
+                    if (anteil < 1m)
                         throw new ArgumentOutOfRangeException(nameof(kostenstellenkapazitäten), "Die Summe der Kostenstellenverteilungen unterschreitet 100%");
                 }
 

@@ -2,20 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DelegateDecompiler;
-using Telrovik.AppSystem;
-using Telrovik.BusinessLogicLayer.BusinessCases;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.DataAccessLayer.Helpers;
 using Telrovik.DataModels;
 using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Controlling.Kapazitäten;
 using Telrovik.DataModels.Staff;
-using Telrovik.EntityFramework;
-using Telrovik.Reporting.DataSources;
 using Telrovik.Repository;
-using Telrovik.Repository.BusinessLogic;
 using Telrovik.Shared;
-using Telrovik.Shared.Fields;
 using LinqKit;
 
 namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
@@ -39,7 +33,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
 
             // Quarter-based capacity rows may lack a quarter; such rows count for the whole year
             // in the checks below.
-            var availableKapazitäten = kostenstellenkapazitätRepository.AllWithoutPermissions().Where(k => k.Teilzeitblock.BasisType == BasisType.Quartal).Select(k => new
+            var availableKapazitäten = kostenstellenkapazitätRepository.AllWithoutPermissions().Where(k => k.Teilzeitblock.BasisType == BasisType.Ist).Select(k => new
             {
                 k.Year,
                 k.Quartal
@@ -55,19 +49,19 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
             // begins inside it or is still the latest block of its type at the quarter start. For
             // quarter 2 that is from 1 April up to, but not including, 1 July. A capacity with no
             // quarter satisfies any quarter of its year.
-            var quartale = availableKapazitäten.Where(b => quartalYears.Contains(b.Year) && people.SelectMany(p => p.Teilzeitblöcke.Where(t => t.BasisType == BasisType.Quartal && t.Teilzeit > 0 && t.Beginn < new DateTime(b.Year, b.Quartal.Value * 3, 1).AddMonths(1)
+            var quartale = availableKapazitäten.Where(b => quartalYears.Contains(b.Year) && people.SelectMany(p => p.Teilzeitblöcke.Where(t => t.BasisType == BasisType.Ist && t.Teilzeit > 0 && t.Beginn < new DateTime(b.Year, b.Quartal.Value * 3, 1).AddMonths(1)
                 && (t.Beginn >= new DateTime(b.Year, (b.Quartal.Value - 1) * 3 + 1, 1) || (t.Beginn < new DateTime(b.Year, (b.Quartal.Value - 1) * 3 + 1, 1) && !p.Zeiträume.Any(t2 => t2.BasisType == t.BasisType && t2.Beginn <= new DateTime(b.Year, (b.Quartal.Value - 1) * 3 + 1, 1) && t2.Beginn > t.Beginn)))))
                 .All(t => t.Kapazitäten.Any(k => k.Anteil.Numerator > 0 && k.Year == b.Year && (!k.Quartal.HasValue || k.Quartal == b.Quartal.Value))))
                 .Select(b => new QuartalBasisDto
                 {
-                    Type = BasisDto.BasisType.Quartal,
+                    Type = BasisDto.BasisType.Ist,
                     Year = b.Year,
                     Quartal = b.Quartal.Value
                 }).AsDbQuery().Decompile().ToArray();
 
             // A quarter-based year is complete only when all four quarters pass the same check as
             // above, each with its own start and end date.
-            var query = available.Where(b => b.BasisType == BasisType.Quartal
+            var query = available.Where(b => b.BasisType == BasisType.Ist
                 && people.SelectMany(p => p.Teilzeitblöcke.Where(t => t.BasisType == b.BasisType && t.Teilzeit > 0 && t.Beginn < new DateTime(b.Year, 4, 1)
                     && (t.Beginn >= new DateTime(b.Year, 1, 1) || (t.Beginn < new DateTime(b.Year, 1, 1) && !p.Zeiträume.Any(t2 => t2.BasisType == t.BasisType && t2.Beginn <= new DateTime(b.Year, 1, 1) && t2.Beginn > t.Beginn)))))
                     .All(t => t.Kapazitäten.Any(k => k.Anteil.Numerator > 0 && k.Year == b.Year && (!k.Quartal.HasValue || k.Quartal == 1)))
@@ -85,7 +79,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                     Type = (BasisDto.BasisType)b.BasisType,
                     Year = b.Year
                 })
-                .Concat(available.Where(b => b.BasisType != BasisType.Quartal
+                .Concat(available.Where(b => b.BasisType != BasisType.Ist
                     && people.SelectMany(p => p.Teilzeitblöcke.Where(t => t.BasisType == b.BasisType && t.Teilzeit > 0 && t.Beginn.Year < b.Year + 1
                         && (t.Beginn.Year >= b.Year || (t.Beginn.Year < b.Year && !p.Zeiträume.Any(t2 => t2.BasisType == t.BasisType && t2.Beginn.Year <= b.Year && t2.Beginn > t.Beginn)))))
                         .All(t => t.Kapazitäten.Any(k => k.Anteil.Numerator > 0 && k.Year == b.Year)))

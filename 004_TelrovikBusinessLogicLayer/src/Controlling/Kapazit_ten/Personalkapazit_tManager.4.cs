@@ -3,22 +3,21 @@ using System.Linq;
 using System.Linq.Expressions;
 using AutoMapper.QueryableExtensions;
 using LinqKit;
-using Telrovik.BusinessLogicLayer.Extensions;
 using Telrovik.BusinessLogicLayer.Permissions;
 using Telrovik.BusinessObjects.Controlling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.BusinessObjects.Staff;
-using Telrovik.BusinessObjects.Homepage;
 using System.ComponentModel.DataAnnotations;
-using Telrovik.BusinessObjects.JobRecord;
 using Telrovik.BusinessLogicLayer.Helpers;
 using Telrovik.BusinessObjects.Business;
 using Telrovik.DataModels;
-using Telrovik.DataModels.Controlling.Kapazitäten.ViewModels;
+using Telrovik.DataModels.Base;
+using Telrovik.BusinessLogicLayer.Base;
+using Telrovik.BusinessObjects.Controlling.Kapazitäten;
+using AutoMapper.Extensions.ExpressionMapping;
 using Telrovik.DataModels.Staff;
 using Telrovik.DataModels.Controlling.Kapazitäten;
-using Telrovik.DataModels.Staff.ViewModels;
-using Telrovik.DataModels.UserManagement.ViewModels;
 using Telrovik.Shared;
 using Telrovik.Utils;
 
@@ -83,13 +82,13 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
             Expression<Func<KapazitätData, GroupKey>> selectKey;
             switch (groupType)
             {
-                case BusinessBaseControllingGroupType.CostCenter:
+                case BusinessBaseControllingGroupType.Kostenstelle:
                     selectKey = e => new GroupKey { ObjectId = e.KostenstelleId, Beginn = e.Beginn, Ende = e.Ende, Quartal = e.Quartal };
                     break;
-                case BusinessBaseControllingGroupType.CostUnit:
+                case BusinessBaseControllingGroupType.Kostenträger:
                     selectKey = e => new GroupKey { ObjectId = e.KostenträgerId, Beginn = e.Beginn, Ende = e.Ende, Quartal = e.Quartal };
                     break;
-                case BusinessBaseControllingGroupType.Project:
+                case BusinessBaseControllingGroupType.Projekt:
                     selectKey = e => new GroupKey { ObjectId = e.ProjektId, Beginn = e.Beginn, Ende = e.Ende, Quartal = e.Quartal };
                     break;
                 default:
@@ -140,13 +139,13 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
             // ids would be looked up as the wrong kind of object.
             switch (groupType)
             {
-                case BusinessBaseControllingGroupType.CostCenter:
+                case BusinessBaseControllingGroupType.Kostenstelle:
                     tableData.AGroupObjects = businessBaseObjectManager.GetKostenstellesWithParentsIncluding(ids).ToArray();
                     break;
-                case BusinessBaseControllingGroupType.CostUnit:
+                case BusinessBaseControllingGroupType.Kostenträger:
                     tableData.AGroupObjects = businessBaseObjectManager.GetKostenträgersWithParentsIncluding(ids).ToArray();
                     break;
-                case BusinessBaseControllingGroupType.Project:
+                case BusinessBaseControllingGroupType.Projekt:
                     tableData.AGroupObjects = businessBaseObjectManager.GetProjektsWithParentsIncluding(ids).ToArray();
                     break;
                 default:
@@ -156,6 +155,72 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
             tableData.Values = cvs;
 
             return tableData;
+        }
+
+        /// <summary>
+        /// Only the allocation function may see capacities weighted with the category distribution.
+        /// </summary>
+        private void AssertUmlagenFunctionSatisfied(bool includeKategorieVerteilung)
+        {
+            if (includeKategorieVerteilung && !kostenstellenkapazitätRepository.CurrentPerson.SatisfiesFunction(Functions.ControllingFunctions.FinanzcontrollingFunctions.Umlagen))
+                throw new TelrovikSecurityException("Sie sind nicht berechtigt, die Kapazitäten nach Kategorieverteilung abzurufen.", new Minimal[0]);
+        }
+
+        /// <summary>
+        /// The capacity distributions and the capacities of the basis that are current in the month
+        /// range (the whole year without one), both restricted by the filter on KapazitätDto, with
+        /// the range and its length in months. Cost objects and projects of the filter do not apply
+        /// to the capacities themselves.
+        /// </summary>
+        private (IQueryable<Kapazitätsverteilung> query, IQueryable<Kostenstellenkapazität> querySchichten, DateTime startDate, DateTime endDate, decimal totalMonths)
+            GetBaseQuery(BasisDto basis, Serialize.Linq.Nodes.ExpressionNode filter, int? monthFrom, int? monthUntil)
+        {
+            var startDate = new DateTime(basis.Year, monthFrom ?? 1, 1);
+            var endDate = new DateTime(basis.Year, monthUntil ?? 12, 1).AddMonths(1).AddDays(-1);
+            var kapazitäten = Umlagen.UmlageCalculator.GetCurrentKapazitäten(kostenstellenkapazitätRepository.All(), basis.Year, (DataModels.Controlling.BasisType)basis.Type, monthFrom, monthUntil);
+            var query = kapazitätsverteilungRepository.All().Where(v => kapazitäten.Any(k => k.Id == v.KostenstellenverteilungId));
+            var querySchichten = kapazitäten;
+
+            if (filter != null)
+            {
+                var dtoFilter = filter.ToBooleanExpression<KapazitätDto>();
+                query = query.Where(Mapper.MapExpression<Expression<Func<Kapazitätsverteilung, bool>>>(dtoFilter));
+                querySchichten = querySchichten.Where(Mapper.MapExpression<Expression<Func<Kostenstellenkapazität, bool>>>(ExpressionReducer.Reduce(KStMemberEliminator.Eliminate(dtoFilter))));
+            }
+
+            return (query, querySchichten, startDate, endDate, GetTimeFactor(startDate, endDate, (short)basis.Year));
+        }
+
+        private class KapazitätData
+        {
+            public decimal Anteil { get; set; }
+            public decimal Teilzeit { get; set; }
+            public decimal Verteilung { get; set; }
+            public decimal KostenstellenAnteil { get; set; }
+            public int KostenstelleId { get; set; }
+            public int? KostenträgerId { get; set; }
+            public int? ProjektId { get; set; }
+            public DateTime Beginn { get; set; }
+            public DateTime? Ende { get; set; }
+            public byte? Quartal { get; set; }
+        }
+
+        private class GroupKey
+        {
+            public int? ObjectId { get; set; }
+            public DateTime Beginn { get; set; }
+            public DateTime? Ende { get; set; }
+            public byte? Quartal { get; set; }
+        }
+
+        /// <summary>
+        /// The summed value of one object in one time slice; GetFactor weights it by the slice's
+        /// overlap with the period.
+        /// </summary>
+        private class Group : TimeRange
+        {
+            public int? ObjectId { get; set; }
+            public decimal Value { get; set; }
         }
     }
 }

@@ -1,28 +1,15 @@
 using AutoMapper.QueryableExtensions;
-using Telrovik.BusinessLogicLayer.AutoMapper;
-using Telrovik.BusinessLogicLayer.AutoMapper.Extensions;
-using Telrovik.BusinessLogicLayer.AutoMapper.Mapping;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
-using Telrovik.BusinessLogicLayer.Controlling.BusinessCases;
 using Telrovik.BusinessLogicLayer.Controlling.Kapazitäten;
-using Telrovik.BusinessLogicLayer.Controlling.Utils;
-using Telrovik.BusinessLogicLayer.KOS;
 using Telrovik.BusinessLogicLayer.Mapper;
-using Telrovik.BusinessLogicLayer.ReportBusiness;
 using Telrovik.BusinessLogicLayer.Staff;
-using Telrovik.DataAccessLayer.Staff;
 using Telrovik.DataModels;
 using Telrovik.DataModels.Controlling;
-using Telrovik.DataModels.Controlling.BusinessCases;
 using Telrovik.DataModels.Controlling.Kapazitäten;
-using Telrovik.DataModels.Finance;
-using Telrovik.DataModels.KOS;
-using Telrovik.DataModels.ReportingDataSrouce.Controlling;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
 using Telrovik.Shared;
-using Telrovik.Utils.Context;
 using Telrovik.Utils.Settings;
 using LinqKit;
 using System;
@@ -77,7 +64,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                                 && !isSimulated
                                 && (kostenstellenkapazitätRepository.CurrentPerson.SatisfiesFunction(Functions.Administration)
                                     || IsPlannable(teilzeitblock.BasisType, year, quartal)
-                                    || teilzeitblock.BasisType == BasisType.VbE && !quartal.HasValue && IsPlannableIgnoreQuartal(teilzeitblock.BasisType, year) && kapazitäten.Any())
+                                    || teilzeitblock.BasisType == BasisType.Ist && !quartal.HasValue && IsPlannableIgnoreQuartal(teilzeitblock.BasisType, year) && kapazitäten.Any())
                                 && isWriteable
                 };
 
@@ -152,6 +139,46 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
         {
             return SettingsProvider<DataModels.Controlling.Settings>.Default.PersonalkapazitätenBases.Any(e => e.Item1 == basisType
                                                                                                                && e.Item2 == year);
+        }
+
+        /// <summary>
+        /// Loads the part-time block with its person and capacities. It is writable with the
+        /// Kapazitätscontrolling function, or for the person itself with the function to edit its
+        /// own capacities.
+        /// </summary>
+        private Teilzeitblock GetTeilzeitblock(int teilzeitblockId, out bool isWriteable, out bool isDeleted)
+        {
+            var teilzeitblock = staffManager.People.SelectMany(p => p.Teilzeitblöcke)
+                                    .Include(t => t.Person)
+                                    .Include(t => t.Kapazitäten)
+                                    .SingleOrDefault(t => t.Id == teilzeitblockId)
+                                ?? throw new EntityNotFoundException(typeof(Teilzeitblock), teilzeitblockId);
+            var currentPerson = kostenstellenkapazitätRepository.CurrentPerson;
+            isWriteable = currentPerson.SatisfiesFunction(Functions.ControllingFunctions.Kapazitätscontrolling)
+                          || teilzeitblock.PersonId == currentPerson.Id && currentPerson.SatisfiesFunction(Functions.ControllingFunctions.Kapazitäten);
+            isDeleted = teilzeitblock.Person.DeletedAt != null;
+            return teilzeitblock;
+        }
+
+        /// <summary>
+        /// True if the current person may see at least one of the capacities through its cost
+        /// centre.
+        /// </summary>
+        private bool IsAnyKostenstellePermissioned(IQueryable<Kostenstellenkapazität> kapazitäten)
+        {
+            var ids = kapazitäten.Select(k => k.Id);
+            return kostenstellenkapazitätRepository.All().Any(k => ids.Contains(k.Id));
+        }
+
+        /// <summary>
+        /// Months from start to end (both inclusive) that lie in the given year, e.g. 1 January to
+        /// 31 March gives 3 and 16 to 30 April gives 0.5.
+        /// </summary>
+        internal static decimal GetTimeFactor(DateTime start, DateTime end, short year)
+        {
+            var from = start.Year < year ? new DateTime(year, 1, 1) : start;
+            var until = end.Year > year ? new DateTime(year, 12, 31) : end;
+            return from > until ? decimal.Zero : (decimal)TimeRange.GetMonths(from, until);
         }
     }
 }

@@ -4,24 +4,16 @@ using System.Data.Entity;
 using System.Linq;
 using AutoMapper;
 using Telrovik.BusinessLogicLayer.Base;
-using Telrovik.BusinessLogicLayer.Base.FastMapper;
-using Telrovik.BusinessLogicLayer.Staff.Personaldaten;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Kapazitäten;
-using Telrovik.DataModels.Business.Kostenstelle;
+using Telrovik.BusinessObjects.Staff;
 using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Controlling.Kapazitäten;
-using Telrovik.DataModels.Controlling.Kostenamortisation;
-using Telrovik.DataModels.Controlling.Projektverwaltung;
-using Telrovik.DataModels.Furtherfields;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
-using Telrovik.Repository.Dapper;
 using Telrovik.Shared;
-using Telrovik.Utils.Extensions;
-using Telrovik.Utils.Extensions.Monads;
 
 namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
 {
@@ -103,50 +95,44 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                 yield break;
             }
             
-            // costgroupassignments
-            var rows = GetCostGroupAssignments(basis).ToList();
-            var baselineFullCapacityInvalidWarning = false;
-            var kapazitätenStatus = GetKapazitätenStatus(kapazitätenBasis ?? basis);
+            // Every part-time block needs capacities of the capacity basis's year whose shares add
+            // up to 100% per quarter (or for the whole year), and no cost centre may distribute
+            // more than it holds.
+            var year = (kapazitätenBasis ?? basis).Year;
+            var teilzeitblöcke = GetTZBsFromValidKostenstellen(start, end)
+                .Include(t => t.Person)
+                .Include(t => t.Kapazitäten.Select(k => k.Kostenstelle))
+                .Include(t => t.Kapazitäten.Select(k => k.Verteilungen))
+                .ToArray();
 
-            foreach (var row in rows) {
-                for (var kg = 1; kg <= row.TotalCostGroupCount; ++kg) {
-                    var anteil = row.GetAnteil(kg);
-                    var file = $"claxxification: {kg}";
-                    var position = (anteil.Item5 == null ? null : $", spalte: {anteil.Item5.Value.ToString("n2")}%");
+            foreach (var teilzeitblock in teilzeitblöcke) {
+                var person = Mapper.Map<PersonListDto>(teilzeitblock.Person);
+                var kapazitäten = teilzeitblock.Kapazitäten.Where(k => k.Year == year).ToArray();
+                if (!kapazitäten.Any()) {
+                    yield return new KapazitätsverteilungError { Person = person, Message = $"Für {year} sind keine Kapazitäten erfasst." };
+                }
 
-                    // Incomplete capacities are only reported when a separate capacity basis was
-                    // passed; with the default basis this check is skipped.
-                    if (kapazitätenStatus == false && kapazitätenBasis != null) {
-                        if (anteil.Item5 != null && Math.Round(anteil.Item5.Value, 2) > 0)
-                            yield return new KapazitätsverteilungError(KapazitätsverteilungFehlerlevel.IncompleteKapazitäten, file, position, kg, "Batchlauf für Personalkapazitäten nicht vollständig durchgeführt.");
-                    }
-
-                    if (anteil.Item5 == null) {
-                        // The flag limits the zero-distribution baseline warning to the first
-                        // occurrence across all rows and cost groups.
-                        if (!baselineFullCapacityInvalidWarning && anteil.Item3 == 0) {
-                            yield return new KapazitätsverteilungError(KapazitätsverteilungFehlerlevel.FullMiss, file, position, kg, $"Leistungsverteilung von {TelrovikStrings.FullWorkCapacityName} {anteil.Item3.ToString("n2")}%, darf aber für die Baseline nicht '0' sein.");
-
-                            baselineFullCapacityInvalidWarning = true;
-                        }
-
-                        // Rows without a full-capacity share yield at most one baseline warning
-                        // per call and are never compared further.
-                        continue;
-                    } else if (Math.Round(anteil.Item5.Value, 2) > 0 && kapazitätenStatus == false && kapazitätenBasis != null) {
-                        //incomplete kapa's
-                        continue;
-                    }
-
-                    // A positive first share component marks a monetary gap; otherwise the gap is
-                    // reported as time-only.
-                    if (anteil.Item1 > 0) {
-                        yield return new KapazitätsverteilungError(KapazitätsverteilungFehlerlevel.Monetary, file, position, kg, $"{TelrovikStrings.FullWorkCapacityName} {anteil.Item5.Value.ToString("n2")}%, Leistungsverteilung {anteil.Item3.ToString("n2")}%, Zeiterfassung {anteil.Item4.ToString("n2")}%, Oberfläche {anteil.Item2}");
-                    } else {
-                        yield return new KapazitätsverteilungError(KapazitätsverteilungFehlerlevel.Time, file, position, kg, $"{TelrovikStrings.FullWorkCapacityName} {anteil.Item5.Value.ToString("n2")}%, Leistungsverteilung {anteil.Item3.ToString("n2")}%, Zeiterfassung {anteil.Item4.ToString("n2")}%, Oberfläche {anteil.Item2}");
+                foreach (var quartal in kapazitäten.GroupBy(k => k.Quartal)) {
+                    var anteil = quartal.Sum(k => (decimal)k.Anteil);
+                    if (anteil != 1m) {
+                        yield return new KapazitätsverteilungError { Person = person, Message = $"Die Kapazitäten {(quartal.Key.HasValue ? "von Q" + quartal.Key + "/" : "für ")}{year} ergeben {anteil:P2} statt 100 %." };
                     }
                 }
+
+                foreach (var kapazität in kapazitäten.Where(k => k.Verteilungen != null && k.Verteilungen.Sum(v => (decimal)v.Anteil) > 1m)) {
+                    yield return new KapazitätsverteilungError { Person = person, Kostenstelle = Mapper.Map<KostenstelleListDto>(kapazität.Kostenstelle), Message = "Die Verteilungen der Kostenstelle überschreiten 100 %." };
+                }
             }
+        }
+
+        /// <summary>
+        /// Part-time blocks with a positive part-time share that are current in [start, end) and
+        /// whose department is not deleted.
+        /// </summary>
+        private IQueryable<Teilzeitblock> GetTZBsFromValidKostenstellen(DateTime start, DateTime end) {
+            return staffManager.People.SelectMany(p => p.Teilzeitblöcke
+                .Where(t => t.Teilzeit > 0m && t.Abteilung.DeletedAt == null && t.Beginn < end
+                            && !p.Zeiträume.Any(z => z.BasisType == t.BasisType && z.Beginn > t.Beginn && z.Beginn <= start)));
         }
 
         /// <summary>
@@ -162,7 +148,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                 return null;
             }
 
-            if (basisType == BasisType.MonthlyAnalysis) {
+            if (basisType == BasisDto.BasisType.Ist) {
                 for (var q = 1; q <= 4; q++) {
                     // Quarter q starts at month 1 + (q - 1) * 3, e.g. q = 3 gives 1 July; the end
                     // is exclusive, three months later.

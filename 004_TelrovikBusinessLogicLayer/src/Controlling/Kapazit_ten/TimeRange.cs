@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Telrovik.BusinessLogicLayer.Controlling.Kosten;
 using Telrovik.BusinessObjects.Controlling.Kapazitäten;
 using Telrovik.Shared;
 

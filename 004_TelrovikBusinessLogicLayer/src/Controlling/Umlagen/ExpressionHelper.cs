@@ -12,7 +12,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 		/// Marker only, never meant to run: Replace swaps every call of it inside a query for the
 		/// body of the given lambda.
 		/// </summary>
-		public static DateTime? PeriodePlaceholder<T>(T buchung) => throw new NotImplementedException();
+		public static DateTime? PeriodePlaceholder<T>(this T buchung) => throw new NotImplementedException();
 
 		public static IQueryable<T> Replace<T>(this IQueryable<T> query, LambdaExpression periodeReplacement)
 		{

@@ -28,7 +28,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
 			// Actual bookings are read for a single month, so month must be set here; planning
 			// bookings use the whole year.
-			if(umlage.BasisType == BasisType.Istbuchungen)
+			if(umlage.BasisType == BasisType.Ist)
 				source = source.ForMonth(umlage.BasisYear, month.Value);
 			else
 				source = source.ForYear(umlage.BasisYear);
@@ -49,14 +49,14 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 			// PeriodePlaceholder is swapped for the real period expression before the query runs;
 			// for planning bookings a whole-year entry yields a null period so it can be spread
 			// below.
-			if(umlage.BasisType == BasisType.Istbuchungen)
+			if(umlage.BasisType == BasisType.Ist)
 				s = s.Replace((Expression<Func<Istbuchung,DateTime?>>)(e => e.Periode));
 			else
 				s = s.Replace((Expression<Func<Planungsbuchung,DateTime?>>)(e => e.IsEntireYear ? (DateTime?)null : e.Periode));
 			var resultArray = s.ToArray();
 
 			// Rows without a period are whole-year amounts; ebt spreads each one across periods.
-			var ebts = resultArray.Where(e => e.Periode == null).SelectMany(e => ebt(e));
+			var ebts = resultArray.Where(e => e.Periode == null).SelectMany(e => Enumerable.Range(1, 12).Select(m => new { e.KostenträgerId, Periode = (DateTime?)new DateTime(umlage.BasisYear, m, 1), Betrag = e.Betrag / 12 }));
 			var ebvs = resultArray.Where(e => e.Periode != null);
 			if(ebts.Any())
 			{
@@ -82,7 +82,33 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 			{
 				return Enumerable.Empty<T>();
 			}
-			return ebvs.AsEnumerable().SelectMany(ebu).Concat(ebvs.Select(ebv));
+			return ebvs.AsEnumerable().SelectMany(e =>
+				{
+					// Each month goes to the targets of that month by their share of the month.
+					var abberation = 0M;
+					var monatsTargets = targets.Where(t => t.Item2 == e.Periode).ToArray();
+					var totalMonth = monatsTargets.Sum(t => t.Item3);
+					return monatsTargets.Select(t => new T
+					{
+						Betrag = Round(t.Item3 / totalMonth * e.Betrag, ref abberation),
+						KostenartId = umlage.Umlagenkostenart.Id,
+						KostenstelleId = t.Item1,
+						KostenträgerId = e.KostenträgerId,
+						Periode = t.Item2,
+						Text = string.Format("Umlage: {0} ({1:P2} von {2})", umlage.Name, t.Item3 / totalMonth, umlage.Quelle),
+						Quelle = Quelle,
+					});
+				})
+				.Concat(ebvs.Select(e => new T
+				{
+					Betrag = -e.Betrag,
+					KostenartId = umlage.Umlagenkostenart.Id,
+					KostenstelleId = umlage.Quelle.Id,
+					KostenträgerId = e.KostenträgerId,
+					Periode = e.Periode.Value,
+					Text = "Umlage: " + umlage.Name,
+					Quelle = Quelle,
+				}));
 		}
 
 		public static IEnumerable<T> GetBuchungen(KStKTrUmlage umlage, IQueryable<T> source, int? month = null)

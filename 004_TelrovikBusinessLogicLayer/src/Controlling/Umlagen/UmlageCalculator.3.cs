@@ -25,10 +25,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
             CheckUmlageBasisType(umlage);
 
-            source = source.Where(b => b.Kostenträger != null && b.Kostenträger.Id == umlage.Quelle.Id &&
-                                        b.BasisType == umlage.BasisType);
+            source = source.Where(b => b.Kostenträger != null && b.Kostenträger.Id == umlage.Quelle.Id);
 
-            if (umlage.BasisType == BasisType.Actual)
+            if (umlage.BasisType == BasisType.Ist)
             {
                 // Actual bookings are filtered per month, so month must have a value here; a null
                 // month throws InvalidOperationException.
@@ -47,7 +46,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                                   Betrag = g.Sum(b => b.Betrag)
                               });
 
-            if (umlage.BasisType == BasisType.Actual)
+            if (umlage.BasisType == BasisType.Ist)
             {
                 // The period placeholder in the grouping key is swapped for the concrete period
                 // expression, because the grouped shape is the same for actual and plan bookings.
@@ -73,8 +72,31 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             }
 
             // The query is enumerated twice, once by Map and once by Calc.
-            return buchungen.SelectMany(Map)
-                            .Concat(buchungen.Select(Calc));
+            return buchungen.SelectMany(b =>
+                            {
+                                // The rounding remainder is carried across the targets of one group only.
+                                var abberation = 0M;
+                                return targets.Select(v => new T
+                                {
+                                    Betrag = Round(v.Value / total * b.Betrag, ref abberation),
+                                    KostenartId = b.KostenartId,
+                                    KostenstelleId = b.KostenstelleId,
+                                    KostenträgerId = v.Key,
+                                    Periode = b.Periode ?? new DateTime(umlage.BasisYear, 1, 1),
+                                    Text = string.Format("Umlage: {0} ({1:P2} von {2})", umlage.Name, v.Value / total, umlage.Quelle),
+                                    Quelle = Quelle,
+                                }.WithIsEntireYear(b.Periode == null));
+                            })
+                            .Concat(buchungen.Select(b => new T
+                            {
+                                Betrag = -b.Betrag,
+                                KostenartId = b.KostenartId,
+                                KostenstelleId = b.KostenstelleId,
+                                KostenträgerId = umlage.Quelle.Id,
+                                Periode = b.Periode ?? new DateTime(umlage.BasisYear, 1, 1),
+                                Text = "Umlage: " + umlage.Name,
+                                Quelle = Quelle,
+                            }.WithIsEntireYear(b.Periode == null)));
         }
     }
 }

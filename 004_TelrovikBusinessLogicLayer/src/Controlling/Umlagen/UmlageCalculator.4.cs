@@ -8,7 +8,6 @@ using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Controlling.Kapazitäten;
 using Telrovik.DataModels.Controlling.Umlage;
 using Telrovik.DataModels.Staff;
-using Shared.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,7 +39,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // Only bookings on the source cost centre are distributed. Monthly allocations need a
             // month value, which CheckMonth is expected to have checked.
             source = source.Where(b => b.Kostenstelle.Id == umlage.Quelle.Id);
-            source = umlage.BasisType == BasisType.Monat ? source.ForMonth(umlage.BasisYear, month.Value) : source.ForYear(umlage.BasisYear);
+            source = umlage.BasisType == BasisType.Ist ? source.ForMonth(umlage.BasisYear, month.Value) : source.ForYear(umlage.BasisYear);
 
             int[] ausgeschlosseneKostenstelleIds = umlage.AusgeschlosseneKostenstellen.Select(k => k.Id).ToArray();
             int[] ausgeschlosseneKostenträgerIds = umlage.AusgeschlosseneKostenträger.Select(k => k.Id).ToArray();
@@ -103,7 +102,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                                          .SelectMany(k => k.KTrAnteil.Select(v => new
                                                                                   {
                                                                                       Anteil = v.Anteil * k.Anteil,
-                                                                                      KostenartId = umlage.Kostenart.Id,
+                                                                                      KostenartId = v.IsInternal ? umlage.AdministrativeKostenart.Id : umlage.ProduktiveKostenart.Id,
                                                                                       k.KostenstelleId,
                                                                                       KostenträgerId = v.IsInternal ? (int?)v.KostenträgerId : null,
                                                                                       ProjektId = (int?)null,
@@ -114,7 +113,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                                                                    .Concat(k.ProjektAnteil.Select(v => new
                                                                                                        {
                                                                                                            Anteil = v.Anteil * k.Anteil,
-                                                                                                           KostenartId = umlage.Kostenart.Id,
+                                                                                                           KostenartId = umlage.AdministrativeKostenart.Id,
                                                                                                            k.KostenstelleId,
                                                                                                            KostenträgerId = (int?)null,
                                                                                                            ProjektId = (int?)v.ProjektId,
@@ -172,7 +171,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
             // Monthly allocations group actual bookings by their period. Otherwise planned
             // bookings are grouped by period, and whole-year plans are grouped under null.
-            if (umlage.BasisType == BasisType.Monat)
+            if (umlage.BasisType == BasisType.Ist)
             {
                 kostenträgerGroups = ExpressionHelper.Replace(kostenträgerGroups, (Expression<Func<Istbuchung, DateTime?>>)(e => e.Periode));
             }
@@ -202,18 +201,13 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 ergebnis.AddRange(from b in anteile.GroupBy(t => t.KostenartId)
                                   select new T
                                          {
-                                             Quelle = umlage.Quelle,
-                                             Kostenart = umlage.Kostenart,
-                                             Betrag = b.Sum(t => t.Anteil) / anteilTotal * kostenträgerGroup.Sum,
-                                             Kostenstelle = umlage.Quelle,
-                                             Kostenträger = kostenträgerGroup.KostenträgerId is null ? null : umlage.Quelle.Kostenträger,
-                                             BasisType = basisType!.Value,
-                                             BasisTypeId = (int)basisType,
-                                             BasisYear = basisYear.Value,
-                                             Periode = periode,
-                                             Typ = BuchungsTyp.Umlage,
-                                             System = BuchungsSystem.Beide
-                                         });
+                                             Quelle = Quelle,
+                                             KostenartId = b.Key,
+                                             Betrag = -b.Sum(t => t.Anteil) / anteilTotal * kostenträgerGroup.Sum,
+                                             KostenstelleId = umlage.Quelle.Id,
+                                             KostenträgerId = kostenträgerGroup.KostenträgerId,
+                                             Periode = periode
+                                         }.WithIsEntireYear(kostenträgerGroup.Periode == null));
 
                 decimal abberation = 0;
 
@@ -224,18 +218,14 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                     ergebnis.AddRange(from b in anteile
                                       select new T
                                              {
-                                                 Quelle = umlage.Quelle,
-                                                 Kostenart = umlage.Kostenart,
+                                                 Quelle = Quelle,
+                                                 KostenartId = b.KostenartId,
                                                  Betrag = b.Anteil / anteilTotal * kostenträgerGroup.Sum,
-                                                 Kostenstelle = Mapper.Map<Kostenstelle>(new { b.KostenstelleId }),
-                                                 Projekt = Mapper.Map<Projekt>(new { b.ProjektId }),
-                                                 BasisType = basisType!.Value,
-                                                 BasisTypeId = (int)basisType,
-                                                 BasisYear = basisYear.Value,
-                                                 Periode = periode,
-                                                 Typ = BuchungsTyp.Umlage,
-                                                 System = BuchungsSystem.Beide
-                                             });
+                                                 KostenstelleId = b.KostenstelleId,
+                                                 KostenträgerId = b.KostenträgerId,
+                                                 ProjektId = b.ProjektId,
+                                                 Periode = periode
+                                             }.WithIsEntireYear(kostenträgerGroup.Periode == null));
                 }
                 else
                 {
@@ -253,18 +243,14 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                                                         })
                                       select new T
                                              {
-                                                 Quelle = umlage.Quelle,
-                                                 Kostenart = umlage.Kostenart,
+                                                 Quelle = Quelle,
+                                                 KostenartId = b.KostenartId,
                                                  Betrag = b.Anteil / anteilTotal * kostenträgerGroup.Sum,
-                                                 Kostenstelle = Mapper.Map<Kostenstelle>(new { b.KostenstelleId }),
-                                                 Projekt = Mapper.Map<Projekt>(new { b.ProjektId }),
-                                                 BasisType = basisType!.Value,
-                                                 BasisTypeId = (int)basisType,
-                                                 BasisYear = basisYear.Value,
-                                                 Periode = periode,
-                                                 Typ = BuchungsTyp.Umlage,
-                                                 System = BuchungsSystem.Beide
-                                             });
+                                                 KostenstelleId = b.KostenstelleId,
+                                                 KostenträgerId = kostenträgerGroup.KostenträgerId,
+                                                 ProjektId = b.ProjektId,
+                                                 Periode = periode
+                                             }.WithIsEntireYear(kostenträgerGroup.Periode == null));
                 }
             }
 

@@ -25,7 +25,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // Bookings without a project are excluded.
             source = source.Where(b => b.Projekt != null
                                        && b.Projekt.Id == umlage.Quelle.Id);
-            if (umlage.BasisType == BasisType.Monatswerte)
+            if (umlage.BasisType == BasisType.Ist)
             {
                 // month.Value depends on CheckMonth having validated month for monthly bases.
                 source = source.ForMonth(umlage.BasisYear, month.Value); // monatlich für denselben Monat im Jahr
@@ -37,7 +37,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                          group b by new { b.Kostenstelle.Id, Periode = b.PeriodePlaceholder() }; // nach Kostenstelle und Monat / Jahr gruppieren
             var aggregatedValues = from g in groups
                                    select new { KostenstelleId = g.Key.Id, g.Key.Periode, Betrag = g.Sum(b => b.Betrag) };
-            if (umlage.BasisType == BasisType.Monatswerte)
+            if (umlage.BasisType == BasisType.Ist)
             {
                 aggregatedValues = aggregatedValues.Replace((Expression<Func<Istbuchung, DateTime?>>)(e => e.Periode)); // je nach typ von T das Feld Periode, bzw Jahr und Datum
             } else
@@ -58,6 +58,40 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // period carrying that period's total across all cost centres.
             return results.Select(e => CreateBuchung(umlage, e.KostenstelleId, e.Periode, e.Betrag))
                 .Concat(results.GroupBy(e => e.Periode).Select(g => CreateGegenbuchung(umlage, g.Key, g.Sum(e => e.Betrag))));
+        }
+
+        /// <summary>
+        /// Relieves the project on one cost centre by the amount booked there.
+        /// </summary>
+        private static T CreateBuchung(ProjektKStUmlage umlage, int kostenstelleId, DateTime? periode, decimal betrag)
+        {
+            return new T
+            {
+                Betrag = -betrag,
+                KostenartId = umlage.Umlagenkostenart.Id,
+                KostenstelleId = kostenstelleId,
+                ProjektId = umlage.Quelle.Id,
+                Periode = periode ?? new DateTime(umlage.BasisYear, 1, 1),
+                Text = "Umlage: " + umlage.Name,
+                Quelle = Quelle,
+            }.WithIsEntireYear(periode == null);
+        }
+
+        /// <summary>
+        /// Books the total of one period on the target cost centre of the allocation.
+        /// </summary>
+        private static T CreateGegenbuchung(ProjektKStUmlage umlage, DateTime? periode, decimal betrag)
+        {
+            return new T
+            {
+                Betrag = betrag,
+                KostenartId = umlage.Umlagenkostenart.Id,
+                KostenstelleId = umlage.Ziel.Id,
+                ProjektId = umlage.Quelle.Id,
+                Periode = periode ?? new DateTime(umlage.BasisYear, 1, 1),
+                Text = string.Format("Umlage: {0} von {1}", umlage.Name, umlage.Quelle),
+                Quelle = Quelle,
+            }.WithIsEntireYear(periode == null);
         }
     }
 }

@@ -1,9 +1,6 @@
 using Telrovik.BusinessLogicLayer.Buchungen;
 using Telrovik.BusinessLogicLayer.Controlling.Kapazitäten;
-using Telrovik.BusinessLogicLayer.Controlling.Umlagen.Entities;
-using Telrovik.BusinessLogicLayer.Financing;
 using Telrovik.BusinessLogicLayer.Helpers;
-using Telrovik.Core.Extensions;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
@@ -94,6 +91,44 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
         #endregion
 
         #region helpers
+        /// <summary>
+        /// Splits one booking of the source project over the target projects by their shares and
+        /// relieves the source project by the whole amount.
+        /// </summary>
+        private static IEnumerable<T> SplitBuchung(ProjektProjektUmlage umlage, int? month, IDictionary<int, decimal> targets, decimal anteilTotal,
+            int kostenartId, int kostenstelleId, int? kostenträgerId, DateTime? periode, decimal betrag)
+        {
+            var abberation = 0M;
+            var datum = periode ?? new DateTime(umlage.BasisYear, month ?? 1, 1);
+
+            foreach (var target in targets)
+            {
+                yield return new T
+                {
+                    Betrag = Round(target.Value / anteilTotal * betrag, ref abberation),
+                    KostenartId = kostenartId,
+                    KostenstelleId = kostenstelleId,
+                    KostenträgerId = kostenträgerId,
+                    ProjektId = target.Key,
+                    Periode = datum,
+                    Text = string.Format("Umlage: {0} ({1:P2} von {2})", umlage.Name, target.Value / anteilTotal, umlage.Quelle),
+                    Quelle = Quelle,
+                }.WithIsEntireYear(periode == null);
+            }
+
+            yield return new T
+            {
+                Betrag = -betrag,
+                KostenartId = kostenartId,
+                KostenstelleId = kostenstelleId,
+                KostenträgerId = kostenträgerId,
+                ProjektId = umlage.Quelle.Id,
+                Periode = datum,
+                Text = "Umlage: " + umlage.Name,
+                Quelle = Quelle,
+            }.WithIsEntireYear(periode == null);
+        }
+
         private static decimal Round(decimal value, ref decimal abberation)
         {
             // Carries the rounding remainder into the next call so rounded shares still add up to

@@ -22,7 +22,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
             // Monthly mode reads month.Value, so CheckMonth must run first.
             source =
-                umlage.BasisType == BasisType.Monatlich
+                umlage.BasisType == BasisType.Ist
                     ? source.ForMonth(umlage.BasisYear, month.Value)
                     : source.ForYear(umlage.BasisYear);
 
@@ -51,7 +51,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 });
 
             // For plan-bookings make Periode null to prevent grouping ...
-            if (umlage.BasisType == BasisType.Monatlich)
+            if (umlage.BasisType == BasisType.Ist)
             {
                 // The period placeholder is swapped for the booking's own period in monthly mode,
                 // and for null on entire-year plan bookings otherwise, so whole-year amounts form

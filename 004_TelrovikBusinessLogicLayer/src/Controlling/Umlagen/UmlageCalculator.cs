@@ -35,7 +35,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             source = source
                 .Where(b => b.Kostenstelle.Id == umlage.Quelle.Id);
 
-            if (umlage.BasisType == BasisType.Istwerte)
+            if (umlage.BasisType == BasisType.Ist)
             {
                 // Actual values need a month; CheckMonth runs first and is given the month.
                 source = source.ForMonth(umlage.BasisYear, month.Value);
@@ -60,7 +60,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                     Betrag = g.Sum(b => b.Betrag)
                 });
 
-            if (umlage.BasisType == BasisType.Istwerte)
+            if (umlage.BasisType == BasisType.Ist)
             {
                 // Actual bookings group by their exact period; for plan bookings a whole-year
                 // entry gets a null period.
@@ -87,21 +87,21 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                     .Select(t => new T()
                     {
                         Quelle = Quelle,
-                        Periode = g.Key.Periode,
-                        Kostenstelle = (Kostenstelle)Repository.GetObject<Kostenstelle>(d => d.Id == t.Key),
-                        Kostenträger = g.Key.KostenträgerId.HasValue ? (Kostenträger)Repository.GetObject<Kostenträger>(d => d.Id == g.Key.KostenträgerId) : null,
-                        IsInternal = !g.Key.KostenträgerId.HasValue,
+                        Periode = g.Key.Periode ?? new DateTime(umlage.BasisYear, 1, 1),
+                        KostenartId = umlage.Umlagenkostenart.Id,
+                        KostenstelleId = t.Key,
+                        KostenträgerId = g.Key.KostenträgerId,
                         Betrag = g.Sum(b => b.Betrag) * (t.Value / total)
-                    }))
+                    }.WithIsEntireYear(g.Key.Periode == null)))
                 .Concat(buchungen.Select(b => new T()
                 {
                     Quelle = Quelle,
-                    Periode = b.Periode,
-                    Kostenstelle = umlage.Quelle,
-                    Kostenträger = b.IsInternal ? null : (Kostenträger)Repository.GetObject<Kostenträger>(d => d.Id == b.KostenträgerId),
-                    IsInternal = b.IsInternal,
+                    Periode = b.Periode ?? new DateTime(umlage.BasisYear, 1, 1),
+                    KostenartId = umlage.Umlagenkostenart.Id,
+                    KostenstelleId = umlage.Quelle.Id,
+                    KostenträgerId = b.IsInternal ? null : b.KostenträgerId,
                     Betrag = -b.Betrag
-                }));
+                }.WithIsEntireYear(b.Periode == null)));
         }
     }
 }

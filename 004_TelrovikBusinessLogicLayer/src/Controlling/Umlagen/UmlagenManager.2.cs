@@ -9,9 +9,9 @@ using Telrovik.BusinessLogicLayer.Helpers;
 using Telrovik.BusinessLogicLayer.License;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.BusinessLogicLayer.Permissions;
+using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
-using Telrovik.BusinessObjects.Business.Mitarbeiter;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Umlagen;
@@ -37,9 +37,28 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
       var editorDto = new UmlageEditorDto();
 
+      var a = new GetTargetsVariables { umlage = umlage, editorDto = editorDto, allKostenstelles = allKostenstelles };
+      TDto GetUmlageDto<TUmlage, TDto>(out TUmlage dbUmlage) where TUmlage : Umlage, new() where TDto : UmlageDto, new() => GetTargets<TUmlage, TDto>(out dbUmlage, ref a);
+      void FillTargets<TDto>(IDictionary<int, decimal> targets, IQueryable<TDto> objects) where TDto : BusinessBaseObjectListDto => SetEditorTargets(targets, objects, ref a);
+      void FillVariableTargets<T>(UmlageEditorDto dto, VariableKStKStUmlage variableUmlage) where T : Buchung, new()
+      {
+        var b = new GetTargetsUmlagenVariables { variableKStKStUmlage = variableUmlage };
+        SetVariableKStKStTargets<T>(ref a, ref b);
+      }
+      void FillDisplayBaseDto() => SetKostenstellen(ref a);
+      void FillDisplayKostenart() => SetKostenarten(ref a);
+      void FillDisplayBasisSpalte() => SetKostenartenBases(ref a);
+      void FillPercentageAndPersonalkapazität(bool kostenträger) => SetVerteilungsschlüssel(kostenträger, ref a);
+      void FillDisplayQuelleKostenträger() => SetKostenträger(ref a);
+      void FillDisplayZielKostenträger() => SetKostenträgerBases(ref a);
+      void FillDisplayAnzuwenden() => SetKostenstellenBases(ref a);
+      void FillDisplayQuelleProjekt() => SetProjekte(ref a);
+      void FillDisplayZielProjekt() => SetProjektBases(ref a);
+      void FillDisplayGehaltsumlage() => SetKostenartenVorStufe3(ref a);
+
       switch (umlage.Art)
       {
-        case UmlagePreviewDto.UmlageArt.KartesianischKostenstelleKostenstelle:
+        case UmlagePreviewDto.UmlageArt.KostenstelleKostenstelle:
           KStKStUmlage kStKStUmlage;
           editorDto.Dto = GetUmlageDto<KStKStUmlage, KStKStUmlageDto>(out kStKStUmlage);
           // Targets are computed only when an entity was loaded. If the out value is null, the
@@ -50,7 +69,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
           FillDisplayKostenart();
           FillPercentageAndPersonalkapazität(false);
           break;
-        case UmlagePreviewDto.UmlageArt.Variable:
+        case UmlagePreviewDto.UmlageArt.KoppelumlageResUmlageMat:
           VariableKStKStUmlage variableKStKStUmlage;
           editorDto.Dto = GetUmlageDto<VariableKStKStUmlage, VariableKStKStUmlageDto>(out variableKStKStUmlage);
           FillDisplayBaseDto();
@@ -74,7 +93,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             }
           }
           break;
-        case UmlagePreviewDto.UmlageArt.KartesianischKostenstelleKostenträger:
+        case UmlagePreviewDto.UmlageArt.KostenstelleKostentraeger:
           KStKTrUmlage kStKTrUmlage;
           editorDto.Dto = GetUmlageDto<KStKTrUmlage, KStKTrUmlageDto>(out kStKTrUmlage);
           if (kStKTrUmlage != null)
@@ -91,7 +110,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
           FillDisplayKostenart();
           FillPercentageAndPersonalkapazität(true);
           break;
-        case UmlagePreviewDto.UmlageArt.KartesianischKostenträgerKostenträger:
+        case UmlagePreviewDto.UmlageArt.KostentraegerKostentreger:
           KTrKTrUmlage kTrKTrUmlage;
           editorDto.Dto = GetUmlageDto<KTrKTrUmlage, KTrKTrUmlageDto>(out kTrKTrUmlage);
           if (kTrKTrUmlage != null)
@@ -105,7 +124,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
           FillDisplayZielKostenträger();
           FillPercentageAndPersonalkapazität(true);
           break;
-        case UmlagePreviewDto.UmlageArt.Projekt:
+        case UmlagePreviewDto.UmlageArt.ProjektKostenstelle:
           var projektKStUmlageDto = GetUmlageDto<ProjektKStUmlage, ProjektKStUmlageDto>(out var projektKStUmlage);
           editorDto.Dto = projektKStUmlageDto;
           // A project-to-cost-centre allocation always has exactly one target, its Ziel. It gets
@@ -122,7 +141,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
           FillDisplayKostenart();
           FillDisplayAnzuwenden();
           break;
-        case UmlagePreviewDto.UmlageArt.Projektkalkulation:
+        case UmlagePreviewDto.UmlageArt.ProjektProjekt:
           ProjektProjektUmlage projektProjektUmlage;
           editorDto.Dto = GetUmlageDto<ProjektProjektUmlage, ProjektProjektUmlageDto>(out projektProjektUmlage);
           if (projektProjektUmlage != null)
@@ -148,7 +167,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
           throw new ArgumentOutOfRangeException();
       }
 
-      editorDto.SetMetadata();
+      editorDto.SetMetadata<UmlageEditorDto, UmlageDto>();
 
       return editorDto;
 
@@ -157,7 +176,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
     private IEnumerable<int> GetPreviousTargetIds(AbstractKStKStUmlage umlage)
     {
       // This combines the child IDs of both KStKSt kinds, and each ID appears only once.
-      return umlage.Children<KStKStUmlage>().Union(umlage.Children<VariableKStKStUmlage>()).Distinct();
+      return _quellIdsVorUmlage<KStKStUmlage>(umlage).Union(_quellIdsVorUmlage<VariableKStKStUmlage>(umlage)).Distinct();
     }
 
     [RequiredFunction(new uint[] { 131594u })]
@@ -227,9 +246,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
       foreach (var error in CheckUmlage(umlage))
         yield return error;
       // Both cost types are checked separately, so the result can hold one error for each.
-      if (umlage.AdministrativeKostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.erforderlich)
+      if (umlage.AdministrativeKostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.Erforderlich)
         yield return new ValidationError(nameof(umlage.AdministrativeKostenart), "Die angegebene administrative Kostenart darf keine erforderliche Kostenträgerrelevanz besitzen.");
-      if (umlage.ProduktiveKostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.erforderlich)
+      if (umlage.ProduktiveKostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.Erforderlich)
         yield return new ValidationError(nameof(umlage.ProduktiveKostenart), "Die angegebene produktive Kostenart darf keine erforderliche Kostenträgerrelevanz besitzen.");
     }
 
@@ -256,7 +275,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
       // Project-to-cost-centre allocations first get a specific message when the relevance is
       // "erforderlich". Any other value that is not "optional" then fails at the general rule
       // below.
-      if (umlage is ProjektKStUmlage pkUmlage && pkUmlage.Umlagenkostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.erforderlich)
+      if (umlage is ProjektKStUmlage pkUmlage && pkUmlage.Umlagenkostenart.Kostenträgerrelevanz == Kostenträgerrelevanz.Erforderlich)
       {
         error = new ValidationError(nameof(umlage.Umlagenkostenart), $"Die Umlagenkostenart {umlage.Umlagenkostenart} darf keine erforderliche Kostenträgerrelevanz besitzen, um in einer Projekt-zu-Kostenstelle-Umlage verwendet werden zu können.");
         return true;
@@ -264,7 +283,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
       // In every allocation with an allocation cost type, the cost-object relevance must be
       // exactly "optional".
-      if (umlage.Umlagenkostenart.Kostenträgerrelevanz != Kostenträgerrelevanz.optional)
+      if (umlage.Umlagenkostenart.Kostenträgerrelevanz != Kostenträgerrelevanz.Optional)
       {
         error = new ValidationError(nameof(umlage.Umlagenkostenart), $"Die Umlagenkostenart {umlage.Umlagenkostenart} muss eine optionale Kostenträgerrelevanz besitzen, um in dieser Umlage verwendet werden zu können.");
         return true;

@@ -6,7 +6,6 @@ using AutoMapper;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
 using Telrovik.BusinessLogicLayer.Controlling.Kapazitäten;
-using Telrovik.BusinessLogicLayer.Controlling.Umlagen.VerteilungsschlüsselLogik;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.BusinessLogicLayer.Permissions;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
@@ -16,7 +15,6 @@ using Telrovik.DataModels;
 using Telrovik.DataModels.Controlling.Umlage;
 using Telrovik.Repository;
 using Telrovik.Shared;
-using Telrovik.Shared.Contracts;
 using Telrovik.Utils;
 
 namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
@@ -34,31 +32,31 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // throws NotImplementedException.
             switch (umlage.Art)
             {
-                case UmlagePreviewDto.UmlageArt.Kostenstellenumlage:
+                case UmlagePreviewDto.UmlageArt.KostenstelleKostenstelle:
                     DeleteEntity<KStKStUmlage>(umlage.Id, umlagenRepositoryProvider.GetDataRepository<KStKStUmlage>(), null);
                     break;
 
-                case UmlagePreviewDto.UmlageArt.KilometerUmlage:
+                case UmlagePreviewDto.UmlageArt.KoppelumlageResUmlageMat:
                     DeleteEntity<VariableKStKStUmlage>(umlage.Id, umlagenRepositoryProvider.GetDataRepository<VariableKStKStUmlage>(), null);
                     break;
 
-                case UmlagePreviewDto.UmlageArt.InnerbetrieblicheLeistungsverrechnung:
+                case UmlagePreviewDto.UmlageArt.KostenstelleKostentraeger:
                     DeleteEntity<KStKTrUmlage>(umlage.Id, umlagenRepositoryProvider.GetDataRepository<KStKTrUmlage>(), null);
                     break;
 
-                case UmlagePreviewDto.UmlageArt.Trägerumlage:
+                case UmlagePreviewDto.UmlageArt.KostentraegerKostentreger:
                     DeleteEntity<KTrKTrUmlage>(umlage.Id, umlagenRepositoryProvider.GetDataRepository<KTrKTrUmlage>(), null);
                     break;
 
-                case UmlagePreviewDto.UmlageArt.Gehaltsumlage:
+                case UmlagePreviewDto.UmlageArt.Gehalt:
                     DeleteEntity<Gehaltsumlage>(umlage.Id, umlagenRepositoryProvider.GetDataRepository<Gehaltsumlage>(), null);
                     break;
 
-                case UmlagePreviewDto.UmlageArt.ProjektUmlage:
+                case UmlagePreviewDto.UmlageArt.ProjektKostenstelle:
                     DeleteEntity<ProjektKStUmlage>(umlage.Id, umlagenRepositoryProvider.GetDataRepository<ProjektKStUmlage>(), null);
                     break;
 
-                case UmlagePreviewDto.UmlageArt.ProjektProjektUmlage:
+                case UmlagePreviewDto.UmlageArt.ProjektProjekt:
                     DeleteEntity<ProjektProjektUmlage>(umlage.Id, umlagenRepositoryProvider.GetDataRepository<ProjektProjektUmlage>(), null);
                     break;
 
@@ -167,9 +165,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 case VerteilungsschlüsselType.Kostenstellenschlüssel:
                     // Distinct keeps one entry per combination of basis type and year, however
                     // many keys share it.
-                    return kostenstellenschlüsselRepository.All().Select(p => new BasisDto { Type = p.BasisType, Year = p.BasisYear }).Distinct().ToArray();
+                    return kostenstellenschlüsselRepository.All().Select(p => new BasisDto { Type = (BasisDto.BasisType)p.BasisType, Year = p.BasisYear }).Distinct().ToArray();
                 case VerteilungsschlüsselType.Kostenträgerschlüssel:
-                    return kostenträgerschlüsselRepository.All().Select(p => new BasisDto { Type = p.BasisType, Year = p.BasisYear }).Distinct().ToArray();
+                    return kostenträgerschlüsselRepository.All().Select(p => new BasisDto { Type = (BasisDto.BasisType)p.BasisType, Year = p.BasisYear }).Distinct().ToArray();
                 default:
                     throw new ArgumentOutOfRangeException("type", string.Format("Für den Typ '{0}' konnte keine gültige Basis ermittelt werden.", type));
             }
@@ -189,7 +187,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             editorDto.Dto.IsWritable = true;
             // Metadata falls back to Kostenträgerschlüssel for every type other than
             // Kostenstellenschlüssel; unsupported types are rejected only by the switch below.
-            editorDto.SetMetadata(type == VerteilungsschlüsselType.Kostenstellenschlüssel ? typeof(Kostenstellenschlüssel) : typeof(Kostenträgerschlüssel));
+            editorDto.SetMetadata<VerteilungsschlüsselEditorDto, VerteilungsschlüsselDto>(type == VerteilungsschlüsselType.Kostenstellenschlüssel ? typeof(Kostenstellenschlüssel) : typeof(Kostenträgerschlüssel));
             // Both branches request the full list of targets by passing null and true; an
             // unsupported type throws before the editor data is returned.
             switch (type)

@@ -15,7 +15,6 @@ using Telrovik.BusinessObjects.Controlling.Umlagen;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Controlling.Umlage;
-using Telrovik.DataModels.Enumerations;
 using Telrovik.Repository;
 using Telrovik.Shared;
 
@@ -23,7 +22,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 {
     public partial class UmlagenManager : ObjectManager<UmlagenManager>
     {
-        [RequiredFunction((uint)Function.Umlagenschlüsselverwaltung)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen)]
         public void DeleteVerteilungsschlüssel(int schlüsselId, VerteilungsschlüsselType type)
         {
             // The guard throws before DeleteEntity runs, so a key that is still in use is never
@@ -62,7 +61,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // Values whose DataKey no longer appears in the DTO are deleted. Values sent with Id 0
             // are added as new, and all others must already exist: Single throws if an Id is
             // unknown or appears twice.
-            var deletedSchlüsselwerte = currentSchlüsselwerte.Where(k => !verteilungsschlüssel.Schlüsselwerte.Any(u => u.DataKey == k.DataKey)).ToList();
+            var deletedSchlüsselwerte = currentSchlüsselwerte.Where(k => !verteilungsschlüssel.Schlüsselwerte.Any(u => u.Id == k.DataKey)).ToList();
             schlüsselwertRepository.Delete(deletedSchlüsselwerte);
 
             foreach (var schlüsselwert in verteilungsschlüssel.Schlüsselwerte)
@@ -100,11 +99,17 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             }
         }
 
-        [RequiredFunction((uint)Function.Umlagenschlüsselverwaltung)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen)]
         public int SaveVerteilungsschlüssel(VerteilungsschlüsselDto verteilungsschlüssel)
         {
             var transaction = new RepositoryTransaction(true);
             Verteilungsschlüssel schlüssel;
+            T PersistVerteilungsschlüssel<T>() where T : Verteilungsschlüssel
+            {
+                var result = saveVerteilungsschlüssel<T>(verteilungsschlüssel, transaction);
+                SaveSchlüsselwerte(result, verteilungsschlüssel, transaction);
+                return result;
+            }
             switch (verteilungsschlüssel.Type)
             {
                 case VerteilungsschlüsselType.Kostenstellenschlüssel:
@@ -128,15 +133,11 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // Keys are grouped by the kind of target they allocate to, and each group is checked
             // on its own. Union drops a key that is referenced by several allocations, so each key
             // is reported once per group.
-            foreach (var error in GetVerteilungsschlüsselErrors(Executing.executablesProvider.GetPermissiveRepository<KStKStUmlage>().All().Select(e => e.Verteilungsschlüssel)
-                .Union(Executing.executablesProvider.GetPermissiveRepository<VariableKStKStUmlage>().All().Select(e => e.Verteilungsschlüssel)).ToArray(), basis.Type))
+            foreach (var error in GetVerteilungsschlüsselErrors(umlagenRepositoryProvider.GetPermissiveRepository<KStKStUmlage>().All().Select(e => e.Verteilungsschlüssel).ToArray(), basis.Type))
                 yield return error;
 
-            foreach (var error in GetVerteilungsschlüsselErrors(Executing.executablesProvider.GetPermissiveRepository<KStKTrUmlage>().All().Select(e => e.Verteilungsschlüssel)
-                .Union(Executing.executablesProvider.GetPermissiveRepository<KTrKTrUmlage>().All().Select(e => e.Verteilungsschlüssel))
-                .Union(Executing.executablesProvider.GetPermissiveRepository<ProjektProjektUmlage>().All().Select(e => e.Verteilungsschlüssel))
-                .Union(Executing.executablesProvider.GetPermissiveRepository<ProjektKStUmlage>().All().Select(e => e.Verteilungsschlüssel))
-                .Union(Executing.executablesProvider.GetPermissiveRepository<Gehaltsumlage>().All().Select(e => e.Verteilungsschlüssel)).ToArray(), basis.Type))
+            foreach (var error in GetVerteilungsschlüsselErrors(umlagenRepositoryProvider.GetPermissiveRepository<KStKTrUmlage>().All().Select(e => e.Verteilungsschlüssel)
+                .Union(umlagenRepositoryProvider.GetPermissiveRepository<KTrKTrUmlage>().All().Select(e => e.Verteilungsschlüssel)).ToArray(), basis.Type))
                 yield return error;
         }
 
@@ -243,7 +244,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             await Principal.RunTaskAsCurrentPrincipal(() => CalculateUmlagen(basis, kapazitätenBasis, hochrechnung, progress, cts.Token));
         }
 
-        [RequiredFunction((uint)Function.Umlagenschlüsselverwaltung)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen)]
         private void CalculateUmlagen(BasisDto basis, BasisDto kapazitätenBasis, Hochrechnung hochrechnung, IProgress<double> progress = null, System.Threading.CancellationToken? token = null)
         {
             // Projection is only defined for actual data. Plan and forecast must use
@@ -271,7 +272,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                     // stay null.
                     var completeKapazitätenQuartale = hochrechnung == Hochrechnung.Keine ? Enumerable.Empty<QuartalBasisDto>() :
                                                                                            personalkapazitätManager.GetKapazitätenCompleteBases()
-                                                                                                                   .Where(b => b.IstBasis)
+                                                                                                                   .Where(b => b.Type == BasisDto.BasisType.Ist)
                                                                                                                    .OfType<QuartalBasisDto>();
                     if (completeKapazitätenQuartale.Any())
                     {
@@ -309,7 +310,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                         // passed on. Earlier months, and every month when no quarter is complete,
                         // are posted without a projection range.
                         var isHochrechnung = endMonth.HasValue && month > endMonth.Value;
-                        PersistUmlagenbuchungen<Istbuchung>(from, from.AddMonths(1), isHochrechnung ? startMonth : null, isHochrechnung ? endMonth : null);
+                        PersistBookings<Istbuchung>(basis, kapazitätenBasis, from, from.AddMonths(1), isHochrechnung ? startMonth : null, isHochrechnung ? endMonth : null, progress, token);
                     }
                 }
                 finally
@@ -324,7 +325,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 {
                     // Plan and forecast are posted in a single pass over the whole year, with no
                     // per-month progress.
-                    PersistUmlagenbuchungen<Forecastbuchung>(new DateTime(basis.Year, 1, 1), new DateTime(basis.Year + 1, 1, 1));
+                    PersistBookings<Forecastbuchung>(basis, kapazitätenBasis, new DateTime(basis.Year, 1, 1), new DateTime(basis.Year + 1, 1, 1), progress: progress, token: token);
                 }
                 finally
                 {
@@ -336,7 +337,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 buchungManager.FreezePlanbuchungCaches();
                 try
                 {
-                    PersistUmlagenbuchungen<Planbuchung>(new DateTime(basis.Year, 1, 1), new DateTime(basis.Year + 1, 1, 1));
+                    PersistBookings<Planbuchung>(basis, kapazitätenBasis, new DateTime(basis.Year, 1, 1), new DateTime(basis.Year + 1, 1, 1), progress: progress, token: token);
                 }
                 finally
                 {
@@ -355,7 +356,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             var until = new DateTime(year + 1, 1, 1);
             // Deleted postings are ignored. Max over an empty set gives null, and the fallback is
             // January 1 of the year.
-            return buchungRepositoryProvider.GetPermissiveRepository<Istbuchung>().All(DeletedScope.None).Where(b => b.Periode >= from && b.Periode < until).Max(b => b.Periode) ?? from;
+            return buchungRepositoryProvider.GetPermissiveRepository<Istbuchung>().All(DeletedScope.Exclude).Where(b => b.Periode >= from && b.Periode < until).Max(b => (DateTime?)b.Periode) ?? from;
         }
     }
 }

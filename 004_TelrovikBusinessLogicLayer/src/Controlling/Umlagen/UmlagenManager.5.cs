@@ -5,6 +5,7 @@ using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.BusinessLogicLayer.Buchungen;
 using Telrovik.BusinessLogicLayer.Base;
+using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
@@ -15,10 +16,10 @@ using Telrovik.DataModels;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling;
+using Telrovik.DataModels.Controlling.Bilanz;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Controlling.Umlage;
 using Telrovik.Repository;
-using Telrovik.DataModels.Extensions;
 using Telrovik.Shared;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using System.Threading;
@@ -27,6 +28,21 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 {
     public partial class UmlagenManager : ObjectManager<UmlagenManager>
     {
+        /// <summary>
+        /// State of <see cref="GetUmlage"/> shared with the helpers below.
+        /// </summary>
+        private struct GetTargetsVariables
+        {
+            public UmlagePreviewDto umlage;
+            public UmlageEditorDto editorDto;
+            public IQueryable<KostenstelleListDto> allKostenstelles;
+        }
+
+        private struct GetTargetsUmlagenVariables
+        {
+            public VariableKStKStUmlage variableKStKStUmlage;
+        }
+
         private void WriteUmlagenbuchungen<T>(BasisDto basis, BasisDto kapazitätenBasis, int? month, int? kapazitätMonthFrom = null, int? kapazitätMonthUntil = null, IProgress<double> progress = null, CancellationToken? token = null)
             where T : Buchung, new()
         {
@@ -62,11 +78,10 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                     .Where(u => u.DeletedAt == null && u.BasisType == (BasisType)basis.Type && u.BasisYear == basis.Year)
                     .IncludeReferences<TUmlage, TUmlageDto>();
 
-            // Bookings on balance items of group UmlageKSt or UmlageKTr are left out, so
+            // Bookings on balance items of group Umlage are left out, so
             // allocation bookings never feed into the next allocation.
             IQueryable<T> BuchungenQuery() =>
-                buchungRepository.AllNoTracking().Where(b => b.Kostenart.Bilanzposition.Gruppe != BilanzpositionBase.BilanzGruppe.UmlageKSt &&
-                                                             b.Kostenart.Bilanzposition.Gruppe != BilanzpositionBase.BilanzGruppe.UmlageKTr);
+                buchungRepository.AllNoTracking().Where(b => b.Kostenart.Bilanzposition.Gruppe != BilanzpositionBase.Bilanzgruppe.Umlage);
 
             void ApplyUmlage<TUmlage>(Func<TUmlage, IQueryable<T>, int?, IEnumerable<T>> func, TUmlage u) where TUmlage : Umlage =>
                 result.AddRange(func(u, BuchungenQuery(), month));
@@ -208,8 +223,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // them into normalised editor targets.
             SetEditorTargets(
                 UmlageCalculator.GetTargets<T>(b.variableKStKStUmlage, buchungRepositoryProvider.GetPermissiveRepository<T>().All().ForYear(b.variableKStKStUmlage.BasisYear), GetPreviousTargetIds(b.variableKStKStUmlage))
-                    .GroupBy(k => k.KstId)
-                    .ToDictionary(g => g.Key, g => g.Sum(x => x.Umlage)),
+                    .GroupBy(k => k.KostenstelleId)
+                    .ToDictionary(g => g.Key, g => g.Sum(x => x.Betrag)),
                 a.allKostenstelles, ref a);
         }
 
@@ -271,15 +286,15 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // loaded. Both lists are filtered to the same basis type and year.
             if (kostenträger)
             {
-                a.editorDto.Verteilungsschlüssels = kostenträgerschlüsselRepository.All()
-                    .Where(v => v.BasisType == type && v.BasisYear == year)
+                a.editorDto.Verteilungsschlüssel = kostenträgerschlüsselRepository.All()
+                    .Where(v => v.BasisType == (BasisType)type && v.BasisYear == year)
                     .ToList<VerteilungsschlüsselListDto>()
                     .ToArray();
             }
             else
             {
-                a.editorDto.Verteilungsschlüssels = kostenstellenschlüsselRepository.All()
-                    .Where(v => v.BasisType == type && v.BasisYear == year)
+                a.editorDto.Verteilungsschlüssel = kostenstellenschlüsselRepository.All()
+                    .Where(v => v.BasisType == (BasisType)type && v.BasisYear == year)
                     .ToList<VerteilungsschlüsselListDto>()
                     .ToArray();
             }

@@ -17,7 +17,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
 		#region Übersichtsliste
 
-		private IQueryable<BasisDto> droppdowNliste<TUmlage>() where TUmlage : DataModels.Controlling.Umlage.Umlage, new()
+		private IQueryable<BasisDto> GetBasis<TUmlage>() where TUmlage : DataModels.Controlling.Umlage.Umlage, new()
 		{
 
 			// One entry per distinct pair of basis type and year across all allocations of this
@@ -39,11 +39,11 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
         #region Helpers
 
-        private IQueryable<TUmlage> withFilter<TUmlage, TUmlageDto>(BasisDto basis)
+        private IQueryable<TUmlage> GetMappedListById<TUmlage, TUmlageDto>(BasisDto basis)
 			where TUmlage : DataModels.Controlling.Umlage.Umlage, new()
 		{
 			return umlagenRepositoryProvider.GetDataRepository<TUmlage>()
-				.Where(u => u.BasisType == (DataModels.Controlling.BasisType)basis.Type && u.BasisYear == basis.Year, DeletedScope.SoftDeleteEntity)
+				.Where(u => u.BasisType == (DataModels.Controlling.BasisType)basis.Type && u.BasisYear == basis.Year, DeletedScope.Exclude)
 				.IncludeReferences<TUmlage, TUmlageDto>();
 		}
 
@@ -62,14 +62,14 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 				.IncludeReferences<TUmlage, TUmlageDto>();
 		}
 
-		private IQueryable<TUmlage> umlagenForBasis<TUmlage>(BasisDto basis)
+		private IQueryable<TUmlage> GetUmlagenQueryBase<TUmlage>(BasisDto basis)
 			where TUmlage : DataModels.Controlling.Umlage.Umlage
 		{
 			// Unlike the other helpers, this uses DeletedScope.Deleted and compares after casting
 			// the stored type to BasisDto.BasisType, so the scope differs from withFilter and
 			// defaultQuery.
 			return umlagenRepositoryProvider.GetDataRepository<TUmlage>()
-				.All(DeletedScope.Deleted)
+				.All(DeletedScope.Exclude)
 				.Where(u => (BasisDto.BasisType)u.BasisType == basis.Type && u.BasisYear == basis.Year);
 		}
 
@@ -79,7 +79,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // Only allocations of the same basis with a strictly smaller Order count; an
             // allocation with equal Order is not included, and the first in order yields an empty
             // sequence.
-            return umlagenRepositoryProvider.GetDataRepository<T>().All(DeletedScope.SoftDeleteEntity)
+            return umlagenRepositoryProvider.GetDataRepository<T>().All(DeletedScope.Exclude)
 				.Where(u => u.BasisType == umlage.BasisType && u.BasisYear == umlage.BasisYear && u.Order < umlage.Order)
 				.Select(u => u.Quelle.Id);
         }
@@ -118,10 +118,10 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // of the DTO value.
             return SaveEntity(verteilungsschlüssel, repo, (c, d) =>
             {
-                c.BasisType = (DataModels.Controlling.BasisType)d.Type;
+                c.BasisType = (DataModels.Controlling.BasisType)d.Basis.Type;
                 // Narrowing cast: a Year outside the short range (-32768 to 32767) would silently
                 // wrap in an unchecked context, so the stored year must fit in 16 bits.
-                c.BasisYear = (short)d.Year;
+                c.BasisYear = (short)d.Basis.Year;
             });
         }
         #endregion

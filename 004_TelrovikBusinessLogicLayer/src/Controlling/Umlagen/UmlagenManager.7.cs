@@ -9,12 +9,9 @@ using AutoMapper;
 using FastMember;
 
 using Telrovik.Repository;
-using Telrovik.Shared.Utils;
 using Telrovik.Shared;
-using Telrovik.Shared.Math;
 
 using Telrovik.DataModels.Controlling;
-using Telrovik.DataModels.Controlling.Base;
 using Telrovik.DataModels.Controlling.Bilanz;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Controlling.Kapazitäten;
@@ -22,13 +19,10 @@ using Telrovik.DataModels.Controlling.Umlage;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Umlagen;
 using Telrovik.BusinessLogicLayer.Base;
-using Telrovik.BusinessLogicLayer.Finanzcontrolling;
-using Telrovik.BusinessLogicLayer.Mstammdaten;
 using Telrovik.BusinessLogicLayer.Controlling.Umlagen;
 using Telrovik.BusinessLogicLayer.Controlling.Bilanz;
 using Telrovik.BusinessLogicLayer.Buchungen;
 using Telrovik.BusinessLogicLayer.Mapper;
-using Telrovik.BusinessLogicLayer.Controlling.Personalkapazitäten;
 using Telrovik.DataModels.Business;
 
 namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
@@ -129,7 +123,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             WriteUmlagenbuchungen<T>(
                 basis,
                 kapazitätenBasis,
-                basis.Type == BasisDto.BasisType.Plan ? from.Month : (int?)null,
+                basis.Type == BasisDto.BasisType.Ist ? from.Month : (int?)null,
                 kapazitätMonthFrom, kapazitätMonthUntil,
                 progress, token);
         }

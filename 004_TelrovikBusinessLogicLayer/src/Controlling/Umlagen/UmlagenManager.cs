@@ -12,23 +12,13 @@ using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.BusinessBaseObjects;
 using Telrovik.BusinessLogicLayer.Buchungen;
 using Telrovik.BusinessLogicLayer.Controlling.Kapazitäten;
-using Telrovik.BusinessLogicLayer.Controlling.KST.ByProject;
-using Telrovik.BusinessLogicLayer.Controlling.KST.ByProject.Columns;
-using Telrovik.BusinessLogicLayer.Controlling.Umlagen.Exeptions;
-using Telrovik.BusinessLogicLayer.Controlling.Umlagen.VariableUmlage;
 using Telrovik.BusinessLogicLayer.License;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.BusinessObjects.Controlling.Buchungen;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Kapazitäten;
-using Telrovik.BusinessObjects.Controlling.KST.ByProject;
 using Telrovik.BusinessObjects.Controlling.Umlagen;
-using Telrovik.BusinessObjects.File.ExcelManager.Columns;
-using Telrovik.Controlling.Projektlaufzeit;
 using Telrovik.DataModels;
-using Telrovik.DataModels.Controlling.Buchung;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
-using Telrovik.DataModels.Controlling.KST.ByProject;
 using Telrovik.DataModels.Controlling.Umlage;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.Repository;
@@ -77,7 +67,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             this.buchungManager = buchungManager;
         }
 
-        [Permissions.RequiredFunction(PermissionId.ControllingUmlagen_Show)]
+        [Permissions.RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen)]
         public UmlagePreviewListDto GetUmlagen(BasisDto basis, bool showDeletedItems)
         {
             // A basis is required because its type and year drive every query below.
@@ -88,32 +78,32 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
             // OfType<Umlage> widens the first sequence to Umlage so that the other allocation
             // kinds can be concatenated onto it.
-            var umlagen = GetKST_KST_UmlagenDtos(basis, showDeletedItems)
+            var umlagen = defaultQuery<KStKStUmlage, KStKStUmlageDto>(basis, showDeletedItems).ToArray()
                     .OfType<Umlage>()
-                    .Concat(GetKST_KST_VariableUmlagenDtos(basis, showDeletedItems))
-                    .Concat(GetKST_KTr_UmlagenDtos(basis, showDeletedItems))
-                    .Concat(GetKTr_KTr_UmlagenDtos(basis, showDeletedItems))
-                    .Concat(GetProjekt_KST_UmlagenDtos(basis, showDeletedItems))
-                    .Concat(GetProjekt_Projekt_UmlagenDtos(basis, showDeletedItems))
-                    .Concat(GetGehaltsumlagen(basis, showDeletedItems))
+                    .Concat(defaultQuery<VariableKStKStUmlage, VariableKStKStUmlageDto>(basis, showDeletedItems).ToArray())
+                    .Concat(defaultQuery<KStKTrUmlage, KStKTrUmlageDto>(basis, showDeletedItems).ToArray())
+                    .Concat(defaultQuery<KTrKTrUmlage, KTrKTrUmlageDto>(basis, showDeletedItems).ToArray())
+                    .Concat(defaultQuery<ProjektKStUmlage, ProjektKStUmlageDto>(basis, showDeletedItems).ToArray())
+                    .Concat(defaultQuery<ProjektProjektUmlage, ProjektProjektUmlageDto>(basis, showDeletedItems).ToArray())
+                    .Concat(defaultQuery<Gehaltsumlage, GehaltsumlageDto>(basis, showDeletedItems).ToArray())
                     .ToArray();
 
             var availableBasis = GetUmlagenBasisList().ToArray();
 
-            if (basis.Type == BasisDto.BasisType.Soll)
+            if (basis.Type == BasisDto.BasisType.Plan)
             {
                 availableBasis.Concat(new[]
                 {
-                    new BasisDto(BasisDto.BasisType.IsJahresabschluss, basis.Year - 2),
-                    new BasisDto(BasisDto.BasisType.Soll, basis.Year - 1),
+                    new BasisDto(BasisDto.BasisType.Ist, basis.Year - 2),
+                    new BasisDto(BasisDto.BasisType.Plan, basis.Year - 1),
                 });
             }
             else
             {
                 availableBasis.Concat(new[]
                 {
-                    new BasisDto(BasisDto.BasisType.IsJahresabschluss, basis.Year - 1),
-                    new BasisDto(BasisDto.BasisType.Soll, basis.Year)
+                    new BasisDto(BasisDto.BasisType.Ist, basis.Year - 1),
+                    new BasisDto(BasisDto.BasisType.Plan, basis.Year)
                 });
             }
 
@@ -151,7 +141,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 // Every type other than Soll and Forecast reads actual bookings.
                 switch (basis.Type)
                 {
-                    case BasisDto.BasisType.Soll:
+                    case BasisDto.BasisType.Plan:
                         query = buchungRepositoryProvider.GetPermissiveRepository<Planbuchung>().All();
                         break;
                     case BasisDto.BasisType.Forecast:
@@ -189,7 +179,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             return lastCalcDate;
         }
         
-        [Permissions.RequiredFunction(PermissionId.ControllingUmlagen_Show)]
+        [Permissions.RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen)]
         public UmlageCalculationStatus GetCalculationStatus()
         {
             // A status is returned while a task runs, and also after it faulted or was cancelled.

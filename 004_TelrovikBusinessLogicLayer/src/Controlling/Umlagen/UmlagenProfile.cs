@@ -13,7 +13,6 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
     using Telrovik.BusinessObjects.Controlling.Umlagen;
     using Telrovik.DataModels.Business;
     using Telrovik.DataModels.Controlling.Umlage;
-    using Telrovik.DataModels.Enumerations;
 
     internal class UmlagenProfile : DtoProfile
     {
@@ -41,28 +40,28 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // Both key kinds share one list DTO, and Type is the only thing that tells a
             // cost-centre key from a cost-unit key once mapped.
             this.CreateMap<Kostenstellenschlüssel, VerteilungsschlüsselListDto>()
-                .ForMember(m => m.Type, o => { o.MapFrom(_ => VerteilungsschlüsselType.Stelle); });
+                .ForMember(m => m.Type, o => { o.MapFrom(_ => VerteilungsschlüsselType.Kostenstellenschlüssel); });
             this.CreateMap<Kostenträgerschlüssel, VerteilungsschlüsselListDto>()
-                .ForMember(m => m.Type, o => { o.MapFrom(_ => VerteilungsschlüsselType.Träger); });
+                .ForMember(m => m.Type, o => { o.MapFrom(_ => VerteilungsschlüsselType.Kostenträgerschlüssel); });
 
             // Basis combines the separate BasisType and BasisYear columns into one value.
             this.CreateMap<Kostenstellenschlüssel, VerteilungsschlüsselDto>()
                 .ForMember(
                     m => m.Basis,
                     o => o.MapFrom(
-                        v => new BasisDto(v.BasisType, v.BasisYear)))
+                        v => new BasisDto((BasisDto.BasisType)v.BasisType, v.BasisYear)))
                 .ForMember(
                     m => m.Type,
-                    o => o.MapFrom(_ => VerteilungsschlüsselType.Stelle))
+                    o => o.MapFrom(_ => VerteilungsschlüsselType.Kostenstellenschlüssel))
                 .Ignore(m => m.Umlagen);
             this.CreateMap<Kostenträgerschlüssel, VerteilungsschlüsselDto>()
                 .ForMember(
                     m => m.Basis,
                     o => o.MapFrom(
-                        v => new BasisDto(v.BasisType, v.BasisYear)))
+                        v => new BasisDto((BasisDto.BasisType)v.BasisType, v.BasisYear)))
                 .ForMember(
                     m => m.Type,
-                    o => o.MapFrom(_ => VerteilungsschlüsselType.Träger))
+                    o => o.MapFrom(_ => VerteilungsschlüsselType.Kostenträgerschlüssel))
                 .Ignore(m => m.Umlagen);
             // Key values are never written from the key DTO. They are kept separately, so saving a
             // key leaves its existing values untouched.

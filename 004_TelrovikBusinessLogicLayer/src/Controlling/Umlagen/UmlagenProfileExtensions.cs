@@ -1,10 +1,7 @@
 using AutoMapper;
-using Telrovik.BusinessObjects.Buchhaltung;
-using Telrovik.BusinessObjects.Controlling.Executions;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Umlagen;
 using Telrovik.DataModels.Controlling.Umlage;
-using Telrovik.DataModels.Controlling.Umlage.Contracts;
 using Telrovik.Utils;
 using System;
 using System.Linq.Expressions;

@@ -1,5 +1,4 @@
 using AutoMapper;
-using Telrovik.Base;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.Helpers;
 using Telrovik.BusinessLogicLayer.Mapper;
@@ -11,7 +10,7 @@ using Telrovik.BusinessObjects.Permissions;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Business;
-using Telrovik.DataModels.Extensions;
+using Telrovik.DataModels;
 using Telrovik.DataModels.Interfaces;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
@@ -24,7 +23,7 @@ using System.Data.Entity;
 using System.Linq;
 using System.Security;
 using ExtendedPermission = Telrovik.BusinessObjects.Permissions.ExtendedPermission;
-using PermissionAccess = Telrovik.BusinessObjects.Permissions.PermissionAccess;
+using PermissionAccess = Telrovik.BusinessObjects.Staff.PermissionAccess;
 
 namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
 {
@@ -334,7 +333,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
         /// entry.
         /// </summary>
         private IEnumerable<PersonPermissionDto> GetPersonIResponsiblePermissions<T, TListDto>(int personId)
-            where T : BusinessBaseObject, IResponsible, IAccessListControlled
+            where T : BusinessBaseObject, DataModels.Interfaces.IResponsible, IAccessListControlled
             where TListDto : BusinessBaseObjectListDto, new()
         {
             // If the person is both responsible and substitute, the responsible role wins.

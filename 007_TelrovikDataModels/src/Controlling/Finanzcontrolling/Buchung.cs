@@ -255,25 +255,19 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
     }
 
     /// <summary>
-    /// Frozen state of the planning at Datum for a basis and year.
+    /// Frozen state of the plan or of the forecast at Datum.
     /// </summary>
     public class Planstand : EntityBase
     {
         [Index("Uniq_Planstand", 1, IsUnique = true)]
-        public BasisType BasisType { get; set; }
+        public bool IsForecast { get; set; }
 
         [Index("Uniq_Planstand", 2, IsUnique = true)]
-        public short BasisYear { get; set; }
-
-        [Index("Uniq_Planstand", 3, IsUnique = true)]
         public DateTime Datum { get; set; }
 
         public string Name { get; set; }
 
         public virtual ICollection<Planungsbuchung> Buchungen { get; set; }
-
-        [NotMapped]
-        public bool IsForecast => BasisType == BasisType.Forecast;
     }
 
     /// <summary>
@@ -285,8 +279,10 @@ namespace Telrovik.DataModels.Controlling.Finanzcontrolling
 
         public virtual Kostenart Kostenart { get; set; }
 
-        public short Wirtschaftsjahr { get; set; }
+        public int Wirtschaftsjahr { get; set; }
 
         public decimal Wert { get; set; }
+
+        public string Bezeichnung { get; set; }
     }
 }

@@ -21,6 +21,9 @@ namespace Telrovik.DataModels.Controlling.Kapazitäten
 
 		public Kostenstellenkapazität Kostenstellenverteilung { get; set; }
 
+		[NotMapped]
+		public Kostenstelle Kostenstelle => Kostenstellenverteilung?.Kostenstelle;
+
 		public virtual Kostenträger Kostenträger { get; set; }
 
 		[ForeignKey("Kostenträger")]

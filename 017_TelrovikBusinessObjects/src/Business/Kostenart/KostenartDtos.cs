@@ -19,7 +19,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
 
     [Serializable]
     [DataContract]
-    public class KostenartListDto : KostenartListBaseDto, IBusinessBaseBebuchbarDto
+    public class KostenartListDto : KostenartListBaseDto, IBusinessBaseBebuchbarDto, Permissions.IAccessListControlledDto
     {
         [DataMember]
         public Kostenträgerrelevanz Kostenträgerrelevanz { get; set; }

@@ -20,7 +20,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenstelle
 
     [Serializable]
     [DataContract]
-    public class KostenstelleListDto : KostenstelleListBaseDto, IBusinessBaseBebuchbarDto
+    public class KostenstelleListDto : KostenstelleListBaseDto, IBusinessBaseBebuchbarDto, Permissions.IAccessListControlledDto
     {
         [DataMember]
         public bool Buchungssperre { get; set; }
@@ -84,7 +84,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenstelle
 
     [Serializable]
     [DataContract]
-    public class KostenstelleDto : KostenstelleBaseDto, IBusinessBaseBebuchbarDto
+    public class KostenstelleDto : KostenstelleBaseDto, IBusinessBaseBebuchbarDto, IResponsible
     {
         [DataMember]
         [Required]

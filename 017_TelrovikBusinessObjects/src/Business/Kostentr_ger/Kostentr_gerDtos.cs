@@ -20,7 +20,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenträger
 
     [Serializable]
     [DataContract]
-    public class KostenträgerListDto : KostenträgerListBaseDto, IBusinessBaseBebuchbarDto
+    public class KostenträgerListDto : KostenträgerListBaseDto, IBusinessBaseBebuchbarDto, Permissions.IAccessListControlledDto
     {
         [DataMember]
         public int? KostenstelleId { get; set; }
@@ -120,7 +120,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenträger
 
     [Serializable]
     [DataContract]
-    public class KostenträgerDto : KostenträgerBaseDto, IBusinessBaseBebuchbarDto
+    public class KostenträgerDto : KostenträgerBaseDto, IBusinessBaseBebuchbarDto, IResponsible
     {
         [DataMember]
         [Required]

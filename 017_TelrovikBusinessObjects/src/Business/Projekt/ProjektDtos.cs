@@ -12,7 +12,7 @@ namespace Telrovik.BusinessObjects.Business.Projekt
 {
     [Serializable]
     [DataContract]
-    public class ProjektListDto : ProjektListBaseDto, IBusinessBaseBebuchbarDto
+    public class ProjektListDto : ProjektListBaseDto, IBusinessBaseBebuchbarDto, Permissions.IAccessListControlledDto
     {
         [DataMember]
         public bool Abgeschlossen { get; set; }
@@ -100,7 +100,7 @@ namespace Telrovik.BusinessObjects.Business.Projekt
     [Serializable]
     [DataContract]
     [EntityDisplay("Projekt", "Projekte", Gender.Neuter, IconColorHex = "#042c77")]
-    public class ProjektDto : ProjektBaseDto, IBusinessBaseBebuchbarDto
+    public class ProjektDto : ProjektBaseDto, IBusinessBaseBebuchbarDto, IResponsible
     {
         [DataMember]
         [Required]

@@ -37,6 +37,8 @@ namespace Telrovik.BusinessObjects.Controlling.Umlagen
         public KostenartListDto Umlagenkostenart { get; set; }
         [DataMember]
         public UmlageArt Art { get; set; }
+        [DataMember]
+        public BasisDto Basis { get; set; }
         public override string ToString() => Name;
         [DataContract]
         public enum UmlageArt
@@ -83,6 +85,8 @@ namespace Telrovik.BusinessObjects.Controlling.Umlagen
     {
         [DataMember]
         public IEnumerable<KostenträgerListDto> Kostenträger { get; set; }
+        [DataMember]
+        public VerteilungsschlüsselListDto Verteilungsschlüssel { get; set; }
     }
 
     [Serializable]
@@ -144,6 +148,22 @@ namespace Telrovik.BusinessObjects.Controlling.Umlagen
     {
         [DataMember]
         public IEnumerable<VerteilungsschlüsselListDto> Verteilungsschlüssel { get; set; }
+        [DataMember]
+        public IEnumerable<KostenartListDto> Kostenarts { get; set; }
+        [DataMember]
+        public IEnumerable<KostenartListBaseDto> KostenartBases { get; set; }
+        [DataMember]
+        public IEnumerable<KostenstelleListDto> Kostenstelles { get; set; }
+        [DataMember]
+        public IEnumerable<KostenstelleListBaseDto> KostenstelleBases { get; set; }
+        [DataMember]
+        public IEnumerable<KostenträgerListDto> Kostenträgers { get; set; }
+        [DataMember]
+        public IEnumerable<KostenträgerListBaseDto> KostenträgerBases { get; set; }
+        [DataMember]
+        public IEnumerable<ProjektListDto> Projekts { get; set; }
+        [DataMember]
+        public IEnumerable<ProjektListBaseDto> ProjektBases { get; set; }
     }
 
     [Serializable]
@@ -156,6 +176,8 @@ namespace Telrovik.BusinessObjects.Controlling.Umlagen
         public BasisDto[] AvailableBasis { get; set; }
         [DataMember]
         public BasisDto[] KapazitätenCompleteBases { get; set; }
+        [DataMember]
+        public bool? KapazitätenStatus { get; set; }
         [DataMember]
         public DateTime? LastCalculation { get; set; }
     }
@@ -181,6 +203,8 @@ namespace Telrovik.BusinessObjects.Controlling.Umlagen
     [DataContract]
     public class VerteilungsschlüsselPreviewDto : VerteilungsschlüsselListDto
     {
+        [DataMember]
+        public IEnumerable<UmlagePreviewDto> Umlagen { get; set; }
     }
 
     [Serializable]
@@ -266,13 +290,15 @@ namespace Telrovik.BusinessObjects.Controlling.Umlagen
         [DataMember]
         public VerteilungsschlüsselError[] VerteilungsschlüsselErrors { get; set; }
         [DataMember]
-        public ValidationError[] UmlageErrors { get; set; }
+        public UmlagePreviewDto[] UmlageErrors { get; set; }
     }
 
     [Serializable]
     [DataContract]
     public class VerteilungsschlüsselError
     {
+        [DataMember]
+        public List<VerteilungsschlüsselListDto> Verteilungsschlüssel { get; set; }
         [DataMember]
         public BusinessBaseObjectListDto BaseObject { get; set; }
         [DataMember]

@@ -13,6 +13,10 @@ namespace Telrovik.BusinessObjects.Rechnung.Eskalation
     /// </summary>
     [Serializable]
     [DataContract]
+    [KnownType(typeof(GesamteskalationDto))]
+    [KnownType(typeof(PrüfungseskalationDto))]
+    [KnownType(typeof(SkontoeskalationDto))]
+    [KnownType(typeof(ZahlungseskalationDto))]
     [EntityDisplay("Eskalation", "Eskalationen", Gender.Female)]
     public abstract class EskalationDto : Dto
     {

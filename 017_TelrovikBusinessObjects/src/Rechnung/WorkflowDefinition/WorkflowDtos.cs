@@ -17,9 +17,11 @@ namespace Telrovik.BusinessObjects.Rechnung.WorkflowDefinition
     public class WorkflowDto : MinimalDto
     {
         [DataMember]
-        public DateTime? ValidFrom { get; set; }
+        public DateTime ValidAfter { get; set; }
         [DataMember]
         public PersonListDto CreatedBy { get; set; }
+        [DataMember]
+        public PersonListDto ModifiedBy { get; set; }
         [DataMember]
         public IEnumerable<PrüfungDto> Prüfungen { get; set; }
         [DataMember]

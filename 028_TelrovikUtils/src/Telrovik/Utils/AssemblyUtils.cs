@@ -52,6 +52,16 @@ namespace Telrovik.Utils
         }
 
         /// <summary>
+        /// Whether values of <paramref name="type"/> are simple values: primitives, enums, string,
+        /// decimal, date and time types and Guid.
+        /// </summary>
+        public static bool IsPrimitiveType(this Type type)
+        {
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+                || type == typeof(DateTime) || type == typeof(DateTimeOffset) || type == typeof(TimeSpan) || type == typeof(Guid);
+        }
+
+        /// <summary>
         /// Whether <paramref name="type"/> is, derives from or implements <typeparamref name="T"/>.
         /// </summary>
         public static bool Implements<T>(this Type type)
@@ -66,6 +76,15 @@ namespace Telrovik.Utils
         public static IEnumerable<Type> GetLoadedTypesDerived<T>()
         {
             return GetTypesDerived(typeof(T), true);
+        }
+
+        /// <summary>
+        /// Types of the loaded assemblies that derive from or implement <typeparamref name="T"/>;
+        /// abstract ones only with <paramref name="includeAbstract"/>.
+        /// </summary>
+        public static IEnumerable<Type> GetSubtypes<T>(bool includeAbstract)
+        {
+            return GetTypesDerived(typeof(T), includeAbstract);
         }
 
         /// <summary>

@@ -13,5 +13,16 @@ namespace Telrovik.Utils
         {
             return source?.Union(other ?? Enumerable.Empty<T>());
         }
+
+        /// <summary>
+        /// Joins the items as text, the last one with a word: "A, B und C" for (", ", "und").
+        /// </summary>
+        public static string Join<T>(this IEnumerable<T> source, string separator, string lastSeparator)
+        {
+            var items = source.Select(i => i?.ToString()).ToArray();
+            if (items.Length < 2)
+                return string.Join(separator, items);
+            return string.Join(separator, items.Take(items.Length - 1)) + " " + lastSeparator + " " + items[items.Length - 1];
+        }
     }
 }

@@ -12,5 +12,16 @@ namespace Telrovik.Utils
             for (; ex.InnerException != null; ex = ex.InnerException) ;
             return ex;
         }
+
+        /// <summary>
+        /// The messages of ex and its inner exceptions, one per line.
+        /// </summary>
+        public static string GetMessages(this Exception ex)
+        {
+            var messages = new System.Collections.Generic.List<string>();
+            for (; ex != null; ex = ex.InnerException)
+                messages.Add(ex.Message);
+            return string.Join(Environment.NewLine, messages);
+        }
     }
 }

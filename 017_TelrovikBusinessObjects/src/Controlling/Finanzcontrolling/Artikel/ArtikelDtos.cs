@@ -72,10 +72,10 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Artikel
     public class ArtikelstammListDto : ListDto<ArtikelDto>
     {
         [DataMember]
-        public IEnumerable<KostenartListDto> Kostenarten { get; set; }
+        public IEnumerable<KostenartListDto> AvailableKostenarts { get; set; }
         [DataMember]
-        public IEnumerable<KostenstelleListDto> Kostenstellen { get; set; }
+        public IEnumerable<KostenstelleListDto> BebuchbareKostenstellen { get; set; }
         [DataMember]
-        public IEnumerable<KostenträgerListDto> Kostenträger { get; set; }
+        public IEnumerable<KostenträgerListDto> BebuchbareKostenträger { get; set; }
     }
 }

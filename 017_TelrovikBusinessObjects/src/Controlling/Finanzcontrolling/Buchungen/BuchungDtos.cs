@@ -12,6 +12,7 @@ using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Artikel;
+using Telrovik.BusinessObjects.Controlling.IBL;
 using Telrovik.BusinessObjects.Staff;
 
 namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
@@ -53,6 +54,8 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
         public IEnumerable<string> Tags { get; set; }
         [DataMember]
         public BuchungFlags Flags { get; set; }
+        [DataMember]
+        public bool IsDeletable { get; set; }
         [DataMember]
         public NBFinanz NBFinanz { get; set; }
         [DataMember]
@@ -107,6 +110,10 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
         public DateTime? Buchungsdatum { get; set; }
         [DataMember]
         public int? RechnungId { get; set; }
+        [DataMember]
+        public string Kreditor { get; set; }
+        [DataMember]
+        public VerteilungsartListDto Verteilungsart { get; set; }
     }
 
     [Serializable]
@@ -182,6 +189,17 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
         public string Text { get; set; }
         [DataMember]
         public IEnumerable<string> Tags { get; set; }
+        /// <summary>
+        /// The numbers of the base objects as read from the import file, before they are resolved.
+        /// </summary>
+        [DataMember]
+        public string ImportKArtNr { get; set; }
+        [DataMember]
+        public string ImportKStNr { get; set; }
+        [DataMember]
+        public string ImportKTrNr { get; set; }
+        [DataMember]
+        public string ImportProjektNr { get; set; }
         [DataMember]
         public IEnumerable<ValidationError> ValidationErrors { get; set; }
     }

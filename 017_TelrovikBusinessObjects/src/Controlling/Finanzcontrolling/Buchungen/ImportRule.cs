@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
 using System.Runtime.Serialization;
 using Telrovik.Shared;
 
@@ -11,7 +13,7 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
     /// </summary>
     [Serializable]
     [DataContract]
-    public class ImportRule
+    public class ImportRule : IValidatableObject
     {
         [DataMember]
         public string Name { get; set; }
@@ -20,6 +22,20 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
         [DataMember]
         public ObservableCollection<ImportRuleAction> Actions { get; set; }
         public override string ToString() => Name;
+
+        /// <summary>
+        /// A rule needs a name, and every condition and every action that sets a value names the
+        /// property of the imported booking it works on.
+        /// </summary>
+        public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
+        {
+            if (string.IsNullOrWhiteSpace(Name))
+                yield return new ValidationResult("Die Importregel hat keinen Namen.", new[] { nameof(Name) });
+            if (Conditions != null && Conditions.Any(c => string.IsNullOrEmpty(c?.PropertyName)))
+                yield return new ValidationResult($"Die Importregel \"{Name}\" enthält eine Bedingung ohne Eigenschaft.", new[] { nameof(Conditions) });
+            if (Actions != null && Actions.Any(a => a == null || a.ActionType != ImportActionType.IgnoreBuchung && string.IsNullOrEmpty(a.PropertyName)))
+                yield return new ValidationResult($"Die Importregel \"{Name}\" enthält eine Aktion ohne Eigenschaft.", new[] { nameof(Actions) });
+        }
     }
 
     /// <summary>

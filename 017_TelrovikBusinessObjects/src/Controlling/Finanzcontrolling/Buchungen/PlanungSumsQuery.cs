@@ -46,6 +46,8 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
     Kostenträger = 4,
     Projekt = 5,
     Leistungstyp = 7,
-    Leistungsgruppe = 8
+    Leistungsgruppe = 8,
+    Kostenart = 9,
+    Gesamtsumme = 10
   }
 }

@@ -85,6 +85,11 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
             }
         }
         private decimal vq;
+
+        /// <summary>
+        ///     Id der stornierten Buchung
+        /// </summary>
+        public int? StorniertId { get; set; }
     }
 
     /// <summary>

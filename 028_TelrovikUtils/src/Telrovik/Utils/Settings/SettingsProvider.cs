@@ -39,6 +39,17 @@ namespace Telrovik.Utils.Settings
             }
         }
 
+        /// <summary>
+        /// Drops the loaded settings, so the next <see cref="Default"/> reads them from the file again.
+        /// </summary>
+        public static void Reset()
+        {
+            lock (sync)
+            {
+                current = null;
+            }
+        }
+
         private static string FilePath =>
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Settings", typeof(T).FullName + ".xml");
 

@@ -1,0 +1,131 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.MemoryMappedFiles;
+using System.Security.Cryptography;
+using System.ServiceProcess;
+using System.Threading;
+using Telrovik.Agents.D3RechnungAgent.Properties;
+using Telrovik.Agents.Utils;
+using Telrovik.BusinessObjects.Archive;
+
+namespace Telrovik.Agents.D3RechnungAgent
+{
+	/// <summary>
+	/// Transfers new invoices from the d.3 database every IntervalInSeconds. New settings from the
+	/// configurator are taken from the shared memory ConfigurationMapName when the service starts.
+	/// </summary>
+	public class D3RechnungService : ServiceBase
+	{
+		public const string ConfigurationMapName = @"Global\Telrovik.Agents.D3RechnungAgent";
+		private const DataProtectionScope ProtectionScope = DataProtectionScope.CurrentUser;
+
+		private readonly ManualResetEvent stopEvent = new ManualResetEvent(false);
+		private Thread thread;
+		private string maxDokuId;
+
+		public D3RechnungService()
+		{
+			ServiceName = "D3RechnungService";
+		}
+
+		protected override void OnStart(string[] args)
+		{
+			Settings.Default.UpgradeIfRequired();
+			ApplyNewConfiguration();
+
+			stopEvent.Reset();
+			thread = new Thread(Run) { IsBackground = true };
+			thread.Start();
+		}
+
+		protected override void OnStop()
+		{
+			stopEvent.Set();
+			thread.Join();
+		}
+
+		private static void ApplyNewConfiguration()
+		{
+			MemoryMappedFile mmf;
+			try
+			{
+				mmf = MemoryMappedFile.OpenExisting(ConfigurationMapName);
+			}
+			catch (FileNotFoundException)
+			{
+				return;
+			}
+
+			using (mmf)
+			{
+				var settings = Settings.Default;
+				var protectedConfiguration = new ProtectedConfigurationHelper(settings, ProtectionScope, nameof(Settings.Token), nameof(Settings.ConnectionString));
+				ConfigurationUtils.ReadConfiguration(mmf, (key, value) =>
+				{
+					switch (key)
+					{
+						case 'u':
+							settings.ServerUrl = value;
+							break;
+						case 'i':
+							settings.IntervalInSeconds = int.Parse(value);
+							break;
+						case 't':
+							protectedConfiguration.SetNewProtectedSetting(nameof(Settings.Token), value);
+							break;
+						case 'c':
+							protectedConfiguration.SetNewProtectedSetting(nameof(Settings.ConnectionString), value);
+							break;
+					}
+				});
+				ConfigurationUtils.Clear(mmf);
+				protectedConfiguration.Apply();
+				settings.Save();
+			}
+		}
+
+		private void Run()
+		{
+			do
+			{
+				try
+				{
+					Transfer();
+				}
+				catch (Exception ex)
+				{
+					EventLog.WriteEntry(ex.ToString(), EventLogEntryType.Error);
+				}
+			}
+			while (!stopEvent.WaitOne(TimeSpan.FromSeconds(Settings.Default.IntervalInSeconds)));
+		}
+
+		private void Transfer()
+		{
+			var settings = Settings.Default;
+			var dbConnectionFactory = new SqlDbConnectionFactory(ProtectedConfigurationHelper.GetProtectedSetting(settings, ProtectionScope, nameof(Settings.ConnectionString)));
+
+			using (var channelFactory = CommunicationUtils.CreateAgentsServiceChannelFactory(settings.ServerUrl, ProtectedConfigurationHelper.GetProtectedSetting(settings, ProtectionScope, nameof(Settings.Token))))
+			{
+				var configuration = (D3RechnungConfigurationData)channelFactory.Call(service => service.GetArchiveRechnungConfiguration());
+
+				// Until the first invoice is sent, only documents after those in the archive at
+				// the service's start are transferred.
+				if (settings.MaxCreationDate == default(DateTime) && maxDokuId == null)
+				{
+					maxDokuId = MaxDokuIdProvider.GetInitialMaxDokuId(dbConnectionFactory, configuration.DocTypeShort);
+				}
+
+				var collector = new RechnungCollector(dbConnectionFactory, channelFactory, configuration, maxDokuId, settings.MaxCreationDate);
+				collector.MaxCreationDateChanged += (sender, maxCreationDate) =>
+				{
+					settings.MaxCreationDate = maxCreationDate;
+					settings.Save();
+				};
+				collector.WarningOnCreation += (sender, message) => EventLog.WriteEntry(message, EventLogEntryType.Warning);
+				collector.Transfer();
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Telrovik.BusinessObjects.Attachments
+{
+    /// <summary>
+    /// Marks a transfer object whose entity can carry files and tasks.
+    /// </summary>
+    public interface IHasAttachments
+    {
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.MemoryMappedFiles;
+using System.Security.Cryptography;
+using System.ServiceProcess;
+using System.Threading;
+using Telrovik.Agents.NotificationAgent.Properties;
+using Telrovik.Agents.Utils;
+
+namespace Telrovik.Agents.NotificationAgent;
+
+/// <summary>
+/// Every IntervalInSeconds sends the mails for the events since the last run, and once a day from
+/// DailyNotificationTime on the daily summary and the reminders of escalated invoices. New settings
+/// from the configurator are taken from the shared memory ConfigurationMapName when the service
+/// starts.
+/// </summary>
+public class NotificationService : ServiceBase
+{
+    public const string ConfigurationMapName = @"Global\Telrovik.Agents.NotificationAgent";
+    private const DataProtectionScope ProtectionScope = DataProtectionScope.CurrentUser;
+
+    private readonly ManualResetEvent stopEvent = new(false);
+    private Thread thread;
+
+    public NotificationService()
+    {
+        ServiceName = "TelrovikNotification";
+    }
+
+    protected override void OnStart(string[] args)
+    {
+        Settings.Default.UpgradeIfRequired();
+        ApplyNewConfiguration();
+
+        stopEvent.Reset();
+        thread = new Thread(Run) { IsBackground = true };
+        thread.Start();
+    }
+
+    protected override void OnStop()
+    {
+        stopEvent.Set();
+        thread.Join();
+    }
+
+    private static void ApplyNewConfiguration()
+    {
+        MemoryMappedFile mmf;
+        try
+        {
+            mmf = MemoryMappedFile.OpenExisting(ConfigurationMapName);
+        }
+        catch (FileNotFoundException)
+        {
+            return;
+        }
+
+        using (mmf)
+        {
+            var settings = Settings.Default;
+            var protectedConfiguration = new ProtectedConfigurationHelper(settings, ProtectionScope, nameof(Settings.Token), nameof(Settings.SmtpPassword));
+            ConfigurationUtils.ReadConfiguration(mmf, (key, value) =>
+            {
+                switch (key)
+                {
+                    case 'u':
+                        settings.ServerUrl = value;
+                        break;
+                    case 'i':
+                        settings.IntervalInSeconds = int.Parse(value);
+                        break;
+                    case 't':
+                        protectedConfiguration.SetNewProtectedSetting(nameof(Settings.Token), value);
+                        break;
+                    case 'h':
+                        settings.SmtpHost = value;
+                        break;
+                    case 'o':
+                        settings.SmtpPort = int.Parse(value);
+                        break;
+                    case 'n':
+                        settings.SmtpUser = value;
+                        break;
+                    case 'p':
+                        protectedConfiguration.SetNewProtectedSetting(nameof(Settings.SmtpPassword), value);
+                        break;
+                    case 's':
+                        settings.Sender = value;
+                        break;
+                    case 'd':
+                        settings.DailyNotificationTime = TimeSpan.Parse(value);
+                        break;
+                }
+            });
+            ConfigurationUtils.Clear(mmf);
+            protectedConfiguration.Apply();
+            settings.Save();
+        }
+    }
+
+    private void Run()
+    {
+        do
+        {
+            try
+            {
+                Notify();
+            }
+            catch (Exception ex)
+            {
+                EventLog.WriteEntry(ex.ToString(), EventLogEntryType.Error);
+            }
+        }
+        while (!stopEvent.WaitOne(TimeSpan.FromSeconds(Settings.Default.IntervalInSeconds)));
+    }
+
+    private static void Notify()
+    {
+        var settings = Settings.Default;
+        var now = DateTime.Now;
+
+        using var channelFactory = CommunicationUtils.CreateAgentsServiceChannelFactory(settings.ServerUrl, ProtectedConfigurationHelper.GetProtectedSetting(settings, ProtectionScope, nameof(Settings.Token)));
+        using var notificator = new EMailNotificator(settings.SmtpHost, settings.SmtpPort, settings.SmtpUser, ProtectedConfigurationHelper.GetProtectedSetting(settings, ProtectionScope, nameof(Settings.SmtpPassword)), settings.Sender);
+
+        // The first run only marks the start; events before it are not sent.
+        if (settings.LastImmediateNotification != default)
+        {
+            var since = settings.LastImmediateNotification;
+            notificator.NotifyImmediately(channelFactory.Call(service => service.GetImmediateNotificationEvents(since)));
+        }
+        settings.LastImmediateNotification = now;
+
+        if (settings.LastDailyNotification.Date < now.Date && now.TimeOfDay >= settings.DailyNotificationTime)
+        {
+            var since = settings.LastDailyNotification != default ? settings.LastDailyNotification : now.AddDays(-1);
+            notificator.Notify(channelFactory.Call(service => service.GetDailyNotificationEvents(since)), since);
+            notificator.Notify(channelFactory.Call(service => service.GetEskalierteRechnungenWithNotificationReceivers()));
+            settings.LastDailyNotification = now;
+        }
+
+        settings.Save();
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.CompilerServices;
+using System.ServiceProcess;
+
+[assembly: InternalsVisibleTo("Telrovik.Tests")]
+
+namespace Telrovik.Agents.NotificationAgent;
+
+internal static class Program
+{
+    private static void Main()
+    {
+        ServiceBase.Run(new NotificationService());
+    }
+}

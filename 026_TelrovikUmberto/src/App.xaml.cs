@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Telrovik.Umberto
+{
+    public partial class App : Application
+    {
+    }
+}
