@@ -152,7 +152,7 @@ namespace Telrovik.BusinessLogicLayer.Authentication
 		[RequiredFunction(12u)]
 		public PersonListDto UserExists(string username)
 		{
-			DataRepository.AssertRequiredFunctionSatisfied(12u);
+			new RequiredFunctionAttribute(12u).OnMethodEntry();
 
 			var needle = username.ToLower();
 

@@ -16,6 +16,10 @@ namespace Telrovik.BusinessLogicLayer.Base
             Entities = entities;
         }
 
+        public TelrovikSecurityException(string message, params Minimal[] entities): this(message, (IEnumerable<Minimal>)entities)
+        {
+        }
+
         public IEnumerable<Minimal> Entities { get; set; }
     }
 }

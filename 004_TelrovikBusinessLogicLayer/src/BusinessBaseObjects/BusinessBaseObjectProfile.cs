@@ -26,8 +26,8 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
             // shows both booleans true. The reverse direction rebuilds Scope only through
             // GetTagScopeFromTagDto and so depends on the licence.
             CreateMap<Tag, TagDto>()
-                .ForMember(m => m.InRechnung, o => o.MapFrom(v => v.Scope.HasFlag(TagScope.InRechnung)))
-                .ForMember(m => m.InAufteilung, o => o.MapFrom(v => v.Scope.HasFlag(TagScope.InAufteilung)))
+                .ForMember(m => m.InRechnung, o => o.MapFrom(v => v.Scope.HasFlag(TagScope.Rechnung)))
+                .ForMember(m => m.InAufteilung, o => o.MapFrom(v => v.Scope.HasFlag(TagScope.Aufteilung)))
                 .ReverseMap()
                 .ForMember(m => m.Scope, o => o.MapFrom(v => GetTagScopeFromTagDto(v)));
 
@@ -338,7 +338,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
             // Without the BusinessLogic licence the scope is always None, whatever InRechnung and
             // InAufteilung say. Saving a tag in an unlicensed setup therefore clears any scope it
             // had before.
-            if (!LicenseManager.IsLicensed(LicenseModule.BusinessLogic))
+            if (!LicenseManager.IsLicensed(LicenseModule.Rechnung))
             {
                 return result;
             }
@@ -347,12 +347,12 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
             // InRechnung | InAufteilung, and one with both false yields None.
             if (tagDto.InRechnung)
             {
-                result |= TagScope.InRechnung;
+                result |= TagScope.Rechnung;
             }
 
             if (tagDto.InAufteilung)
             {
-                result |= TagScope.InAufteilung;
+                result |= TagScope.Aufteilung;
             }
 
             return result;

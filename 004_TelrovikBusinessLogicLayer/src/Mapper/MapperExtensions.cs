@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 
+using DelegateDecompiler;
+
 namespace Telrovik.BusinessLogicLayer.Mapper
 {
     public static class MapperExtensions
@@ -20,9 +22,13 @@ namespace Telrovik.BusinessLogicLayer.Mapper
                          .ToList();
         }
 
-        public static IQueryable<TResult> MapperSelect<TSource, TResult>(IQueryable<TSource> source, Expression<Func<TSource, TResult>> selector)
+        /// <summary>
+        /// A projection whose computed properties are expanded, so Entity Framework can translate
+        /// them.
+        /// </summary>
+        public static IQueryable<TResult> MapperSelect<TSource, TResult>(this IQueryable<TSource> source, Expression<Func<TSource, TResult>> selector)
         {
-            return source.Select(selector);
+            return source.Select(selector).Decompile();
         }
     }
 }

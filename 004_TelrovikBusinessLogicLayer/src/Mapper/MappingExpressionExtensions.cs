@@ -72,6 +72,13 @@ namespace Telrovik.BusinessLogicLayer.Mapper
                 DtoProfile.GetManyMinimal<TRefEntity>(getSource(src))?.ToList()));
         }
 
+        public static IMappingExpression<TSource, TDestination> Ignore<TSource, TDestination, TMember>(
+            this IMappingExpression<TSource, TDestination> map,
+            Expression<Func<TDestination, TMember>> destinationMember)
+        {
+            return map.ForMember(destinationMember, o => o.Ignore());
+        }
+
         /// <summary>
         /// Collection items are matched by id: a DTO with the id of a stored item updates it, one
         /// with a new id (0) is added.

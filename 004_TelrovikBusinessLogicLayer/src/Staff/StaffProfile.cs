@@ -43,8 +43,8 @@ namespace Telrovik.BusinessLogicLayer.Staff
                 .ForMember(m => m.HasLoginInformation, o => o.Ignore())
                 .ReverseMap()
                 .HasManyReferences(m => m.Groups, v => v.Groups)
-                    .ForMember(m => m.FunctionAllocations, o => o.PreCondition(_ => PersonProvider.CurrentPerson.SatisfiesFunction(PersonalverwaltungFunctions.BerechtigungenVerwalten)))
-                    .ForMember(m => m.Groups, o => o.PreCondition(_ => PersonProvider.CurrentPerson.SatisfiesFunction(PersonalverwaltungFunctions.BerechtigungenVerwalten)))
+                    .ForMember(m => m.FunctionAllocations, o => o.PreCondition((PersonDto _) => PersonProvider.CurrentPerson.SatisfiesFunction(PersonalverwaltungFunctions.BerechtigungenVerwalten)))
+                    .ForMember(m => m.Groups, o => o.PreCondition((PersonDto _) => PersonProvider.CurrentPerson.SatisfiesFunction(PersonalverwaltungFunctions.BerechtigungenVerwalten)))
                     .ForMember(m => m.ImplicitFunctionAllocations, o => o.Ignore())
                     .ForMember(m => m.LoginInformations, o => o.Ignore())
                     .ForMember(m => m.Zeiträume, o => o.Ignore());
@@ -54,8 +54,8 @@ namespace Telrovik.BusinessLogicLayer.Staff
                 .ForMember(m => m.HoursPerWeek, o =>
                 o.MapFrom(p => p.CurrentTeilzeitblock.Teilzeit * (decimal)5.0 * SettingsProvider<Settings>.Default.WorkHoursPerDay))
                 .ForMember(m => m.ArbeitszeitKommentar, o => o.MapFrom(p => p.CurrentTeilzeitblock.Kommentar))
-                .ForMember(m => m.Eintrittsdatum, o => o.MapFrom(p => p.Teilzeitblöcke.Where(t => t.BasisType == BasisType.Personal && !p.Teilzeitblöcke.Any(t2 => t2.BasisType == t.BasisType && t2.Beginn < t.Beginn)).Select(t => (DateTime?)t.Beginn).DefaultIfEmpty(null).FirstOrDefault()))
-                .ForMember(m => m.Austrittsdatum, o => o.MapFrom(p => p.Zeiträume.OfType<Austritt>().Where(a => a.BasisType == BasisType.Personal).Select(a => (DateTime?)a.Beginn).DefaultIfEmpty(null).FirstOrDefault()))
+                .ForMember(m => m.Eintrittsdatum, o => o.MapFrom(p => p.Teilzeitblöcke.Where(t => t.BasisType == BasisType.Ist && !p.Teilzeitblöcke.Any(t2 => t2.BasisType == t.BasisType && t2.Beginn < t.Beginn)).Select(t => (DateTime?)t.Beginn).DefaultIfEmpty(null).FirstOrDefault()))
+                .ForMember(m => m.Austrittsdatum, o => o.MapFrom(p => p.Zeiträume.OfType<Austritt>().Where(a => a.BasisType == BasisType.Ist).Select(a => (DateTime?)a.Beginn).DefaultIfEmpty(null).FirstOrDefault()))
                 .ForMember(m => m.Abteilung, o => o.MapFrom(p => p.CurrentTeilzeitblock.Abteilung))
                 .ForMember(m => m.Kategorie, o => o.MapFrom(p => p.CurrentTeilzeitblock.Kategorie))
                 .ForMember(m => m.HasLoginInformation, o => o.MapFrom(p => p.LoginInformations.Any()));
@@ -81,7 +81,7 @@ namespace Telrovik.BusinessLogicLayer.Staff
             // Group allocations carry no permission of their own and always appear as allowed.
             CreateMap<GroupFunctionAllocation, FunctionAllocationDto>()
                 .ForMember(m => m.ImplicitThrough, o => o.Ignore())
-                .ForMember(m => m.Permission, o => o.MapFrom(_ => FunctionPermission.allow))
+                .ForMember(m => m.Permission, o => o.MapFrom(_ => FunctionPermission.Allow))
                 .ReverseMap()
                 .ForMember(m => m.Id, o => o.Ignore());
             // A plain login record is always shown as a domain user. Passwords are never sent out,

@@ -61,7 +61,7 @@ namespace Telrovik.BusinessLogicLayer.SystemSettings
 				AnfangsbestandKostenstelle = kostenstelleRepository.All().WithId(settings.AnfangsbestandKostenstelleId).ToList<KostenstelleListDto>().FirstOrDefault(),
 				DefaultBuchungPriorität = settings.DefaultBuchungPriorität,
 				PersonalkapazitätenBases = settings.PersonalkapazitätenBases?
-				.Select(e => e.quartal == null ? new BasisDto(e.type, e.jahr) : new QuartalBasisDto(e.type, e.jahr, e.quartal.Value))
+				.Select(e => e.Quartal == null ? new BasisDto((BasisDto.BasisType)e.Basis, e.Jahr) : new QuartalBasisDto((BasisDto.BasisType)e.Basis, e.Jahr, e.Quartal.Value))
 				.OrderByDescending(e => e.Type).ThenBy(e => e.Year).ThenBy(e => (e as QuartalBasisDto)?.Quartal)
 				.ToArray() ?? [],
 			};
@@ -93,7 +93,7 @@ namespace Telrovik.BusinessLogicLayer.SystemSettings
 			SettingsProvider<Settings>.Default.DefaultBuchungPriorität = settings.DefaultBuchungPriorität;
 			// Quarterly entries keep their quarter, yearly ones store null, so GetSettings can
 			// rebuild QuartalBasisDto versus BasisDto from the tuple.
-			SettingsProvider<Settings>.Default.PersonalkapazitätenBases = settings.PersonalkapazitätenBases.Select(e => ((BasisType)e.Type, e.Year, (e as QuartalBasisDto)?.Quartal)).ToList();
+			SettingsProvider<Settings>.Default.PersonalkapazitätenBases = settings.PersonalkapazitätenBases.Select(e => ((BasisType)e.Type, e.Year, (byte?)(e as QuartalBasisDto)?.Quartal)).ToList();
 			// Settings and ReportingSettings are saved separately, so a failure in the second save
 			// leaves the first already persisted.
 			SettingsProvider<Settings>.Save();

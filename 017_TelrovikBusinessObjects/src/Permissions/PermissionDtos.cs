@@ -40,12 +40,20 @@ namespace Telrovik.BusinessObjects.Permissions
     [DataContract]
     public class AccessListPersonDto : AccessListPrincipalDto
     {
+        [DataMember]
+        public PersonListDto Principal { get; set; }
+        [DataMember]
+        public PermissionAccess Permission { get; set; }
     }
 
     [Serializable]
     [DataContract]
     public class AccessListGroupDto : AccessListPrincipalDto
     {
+        [DataMember]
+        public GroupListDto Principal { get; set; }
+        [DataMember]
+        public bool CanWrite { get; set; }
     }
 
     [Serializable]
@@ -95,7 +103,7 @@ namespace Telrovik.BusinessObjects.Permissions
         [DataMember]
         public Telrovik.BusinessObjects.Business.Projekt.ProjektListDto[] Projekte { get; set; }
         [DataMember]
-        public IEnumerable<ObjectWithHistorizedPermissions> StaffPermissions { get; set; }
+        public IEnumerable<StaffPermissionDto> StaffPermissions { get; set; }
     }
 
     [Serializable]
@@ -105,6 +113,6 @@ namespace Telrovik.BusinessObjects.Permissions
         [DataMember]
         public BusinessBaseObjectListDto PermissionedObject { get; set; }
         [DataMember]
-        public IEnumerable<StaffPermissionDto> HistorizedPermissions { get; set; }
+        public IEnumerable<HistorizedPermissionBase> HistorizedPermissions { get; set; }
     }
 }

@@ -83,9 +83,9 @@ namespace Telrovik.BusinessObjects.Staff
     public enum FunctionPermission
     {
         [EnumMember]
-        Allow,
+        Allow = 1,
         [EnumMember]
-        Deny,
+        Deny = 0,
     }
 
     /// <summary>

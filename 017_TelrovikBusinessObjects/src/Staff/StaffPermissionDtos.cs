@@ -38,7 +38,7 @@ namespace Telrovik.BusinessObjects.Staff
         [DataMember]
         public ExtendedPermission DeniedExtendedPermissions { get; set; }
         [DataMember]
-        public bool ResponsiblePermissionType { get; set; }
+        public ResponsibleType? ResponsiblePermissionType { get; set; }
     }
 
     [Serializable]
@@ -51,6 +51,8 @@ namespace Telrovik.BusinessObjects.Staff
         public GroupPermissionAccess PermissionAccess { get; set; }
         [DataMember]
         public GroupACLPermissionType ACLPermissionType { get; set; }
+        [DataMember]
+        public ExtendedPermission ExtendedPermissions { get; set; }
     }
 
     [DataContract]
@@ -80,7 +82,7 @@ namespace Telrovik.BusinessObjects.Staff
         [EnumMember]
         Personal,
         [EnumMember]
-        Group,
+        PersonalThroughGroup,
         [EnumMember]
         Responsible,
     }
@@ -90,5 +92,16 @@ namespace Telrovik.BusinessObjects.Staff
     {
         [EnumMember]
         Group,
+        [EnumMember]
+        GroupRepresentative,
+    }
+
+    [DataContract]
+    public enum ResponsibleType
+    {
+        [EnumMember]
+        Verantwortlicher,
+        [EnumMember]
+        Stellvertreter,
     }
 }

@@ -92,8 +92,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
         {
             return (dto switch
             {
-                BilanzpositionDto d => SaveEntity(d, bilanzpositionBaseRepository, extend: null, check: CheckBilanzposition),
-            _ => SaveEntity((BilanzpositionsebeneDto)dto, bilanzpositionBaseRepository, extend: null, check: CheckBilanzposition),
+                BilanzpositionDto d => SaveEntity(d, bilanzpositionBaseRepository, additionalChecks: CheckBilanzposition),
+            _ => SaveEntity((BilanzpositionsebeneDto)dto, bilanzpositionBaseRepository, additionalChecks: CheckBilanzposition),
             }).Id;
         }
 
@@ -115,9 +115,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
                 case 2:
                     return BilanzpositionBase.Bilanzgruppe.Passiva;
                 case 9:
-                    return BilanzpositionBase.Bilanzgruppe.Sonstige;
+                    return BilanzpositionBase.Bilanzgruppe.Neutral;
                 default:
-                    return BilanzpositionBase.Bilanzgruppe.Aufwendung;
+                    return BilanzpositionBase.Bilanzgruppe.Aufwand;
             }
         }
 
@@ -145,7 +145,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
                 // Uniqueness is checked against all non-deleted positions regardless of
                 // permissions, so a number used by a position the user cannot see is still
                 // refused.
-                if (NumberExists(bilanzpositionBaseRepository.All(DeletedScope.ExcludeIgnorePermissions), entity, out var vi))
+                if (NumberExists(bilanzpositionBaseRepository.All(DeletedScope.Exclude), entity, out var vi))
                 {
                     yield return new ValidationError(nameof(BilanzpositionBase.Nummer), $@"Die Nummer {vi.Nummer} ist bereits an {vi.Name} vergeben.");
                 }
@@ -224,8 +224,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
                             // collection.
                             _entity.Kostenartzuordnungen.AddRange(dtos.Where(e => e.Id == 0));
                         }
-                    }, check: CheckFinanzposition, null, null, CheckKostenartzuordnungen),
-                _ => SaveEntity((FinanzpositionsebeneDto)dto, finanzpositionBaseRepository, extend: null, check: CheckFinanzposition),
+                    }, additionalChecks: CheckFinanzposition, null, null, CheckKostenartzuordnungen),
+                _ => SaveEntity((FinanzpositionsebeneDto)dto, finanzpositionBaseRepository, additionalChecks: CheckFinanzposition),
             };
             return entity.Id;
         }
@@ -273,7 +273,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
         private System.Collections.Generic.IEnumerable<ValidationError> CheckFinanzposition(FinanzpositionBase entity)
         {
             {
-                if (NumberExists(finanzpositionBaseRepository.All(DeletedScope.ExcludeIgnorePermissions), entity, out var vi))
+                if (NumberExists(finanzpositionBaseRepository.All(DeletedScope.Exclude), entity, out var vi))
                 {
                     yield return new ValidationError(nameof(FinanzpositionBase.Nummer), $@"Die Nummer {vi.Nummer} ist bereits an {vi.Name} vergeben.");
                 }

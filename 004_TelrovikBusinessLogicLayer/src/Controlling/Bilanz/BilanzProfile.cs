@@ -2,6 +2,7 @@ using Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzposition;
 using Telrovik.BusinessObjects.Controlling.Bilanz.Finanzposition;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Controlling.Bilanz;
+using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Controlling;
 using Telrovik.BusinessLogicLayer.Mapper;
 using System;
@@ -87,8 +88,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
                 .ForMember(m => m.BasisYear, o => o.MapFrom(v => v.Basis.Year))
                 .ForMember(m => m.BilanzpositionId, o => o.MapFrom(v => v.Bilanzposition.Id))
                 .ForMember(m => m.KostenartId, o => o.MapFrom(v => v.Kostenart.Id))
-                .HasReference(m => m.Bilanzposition, v => v.Bilanzposition, false, DeletedScope.ShowAsDeleted)
-                .HasReference(m => m.Kostenart, v => v.Kostenart, false, DeletedScope.ShowAsDeleted);
+                .HasReference(m => m.Bilanzposition, v => v.Bilanzposition, false, DeletedScope.Include)
+                .HasReference(m => m.Kostenart, v => v.Kostenart, false, DeletedScope.Include);
         }
 
         private void CreateFinanzpositionMaps()
@@ -128,7 +129,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
             // maps IsDeletable to false. AfterMap runs after member mapping, so it overrides any
             // IsDeletable value copied from the source.
             this.CreateMap<Finanzposition, FinanzpositionPreviewBaseDto>()
-                .AfterMap((src, dest) => dest.IsDeletable = src.SystemType == FinanzpositionBase.Type.Manuell)
+                .AfterMap((src, dest) => dest.IsDeletable = src.SystemType == FinanzpositionBase.Type.Normal)
                 .Include<Finanzposition, FinanzpositionPreviewDto>()
                 .Include<Finanzposition, FinanzpositionDto>()
                 .As<FinanzpositionPreviewDto>();
@@ -137,7 +138,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
             this.CreateMap<Finanzpositionsebene, FinanzpositionListBaseDto>().As<FinanzpositionsebeneListDto>();
             // Same deletability rule for levels: IsDeletable is true only for SystemType Manuell.
             this.CreateMap<Finanzpositionsebene, FinanzpositionPreviewBaseDto>()
-                .AfterMap((src, dest) => dest.IsDeletable = src.SystemType == FinanzpositionBase.Type.Manuell)
+                .AfterMap((src, dest) => dest.IsDeletable = src.SystemType == FinanzpositionBase.Type.Normal)
                 .Include<Finanzpositionsebene, FinanzpositionsebenePreviewDto>()
                 .Include<Finanzpositionsebene, FinanzpositionsebeneDto>()
                 .As<FinanzpositionsebenePreviewDto>();
@@ -148,8 +149,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
                 .HasReference(
                     m => m.Kostenart,
                     v => v.Kostenart,
-                    deletedScope: DeletedScope.ShowAllWithMarker,
-                    ignoreUnmappedProperties: true
+                    deletedScope: DeletedScope.Include
                 );
             this.CreateMap<Finanzpositionszuordnung, FinanzpositionszuordnungFinanzpositionDto>();
 

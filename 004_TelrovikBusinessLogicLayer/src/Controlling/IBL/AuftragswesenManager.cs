@@ -94,7 +94,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             foreach (var anweisung in dto.Anweisungsarten)
                 anweisung.Order = j++;
 
-            return SaveEntity(dto, auftragsartRepository, afterMapping: ValidateLeistungsarten).Id;
+            return SaveEntity(dto, auftragsartRepository, referenceAction: ValidateLeistungsarten).Id;
         }
 
         private static void ValidateLeistungsarten(Auftragsart auftragsart, AuftragsartDto dto)
@@ -168,7 +168,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             // With an order type given, the lookup uses DeletedScope.Deleted; otherwise the type
             // comes from the stored order and Single throws if the id does not exist.
             var auftragsart = auftragsartListDto != null
-                ? auftragsartRepository.AllWithoutPermissions(DeletedScope.Deleted).WithId(auftragsartListDto.Id).FirstOrDefault()
+                ? auftragsartRepository.AllWithoutPermissions(DeletedScope.All).WithId(auftragsartListDto.Id).FirstOrDefault()
                 : auftragRepository.AllWithoutPermissions().WithId(id).Select(a => a.Auftragsart).Single();
 
             var isAuftragnehmer = GetIsAuftragnehmer(auftragsart);
@@ -196,18 +196,18 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             if (dto.Abschlussdatum.HasValue)
                 dto.IsWritable = false;
 
-            var kostenträgerrelevanz = auftragsartRepository.All(DeletedScope.Deleted).WithId(dto.Auftragsart.Id).Select(a => a.Kostenart.Kostenträgerrelevanz).Single();
+            var kostenträgerrelevanz = auftragsartRepository.All(DeletedScope.All).WithId(dto.Auftragsart.Id).Select(a => a.Kostenart.Kostenträgerrelevanz).Single();
             return new AuftragEditorDto
             {
                 Dto = dto,
                 IsAuftragnehmer = isAuftragnehmer,
-                Leistungen = auftragsartRepository.All(DeletedScope.Deleted).WithId(dto.Auftragsart.Id).SelectMany(e => e.Leistungsarten).ToList<LeistungsartDto>().ToArray(),
-                Ausführungen = auftragsartRepository.All(DeletedScope.Deleted).WithId(dto.Auftragsart.Id).SelectMany(e => e.Anweisungsarten).ToList<AnweisungsartDto>().ToArray(),
+                Leistungen = auftragsartRepository.All(DeletedScope.All).WithId(dto.Auftragsart.Id).SelectMany(e => e.Leistungsarten).ToList<LeistungsartDto>().ToArray(),
+                Ausführungen = auftragsartRepository.All(DeletedScope.All).WithId(dto.Auftragsart.Id).SelectMany(e => e.Anweisungsarten).ToList<AnweisungsartDto>().ToArray(),
                 Auftraggeber = staffManager.GetAllPersons().ToArray(),
                 Kostenträger = businessBaseObjectManager.GetKostenträgerList(null, isAuftragnehmer).Where(e => !e.Buchungssperre).ToArray(),
                 Kostenstellen = businessBaseObjectManager.GetKostenstelleList(null, isAuftragnehmer).Where(e => !e.Buchungssperre).ToArray(),
                 Projekte = businessBaseObjectManager.GetProjektList(null, isAuftragnehmer).Where(e => !e.Abgeschlossen).ToArray(),
-                Kostenträgerrelevanz = kostenträgerrelevanz,
+                Kostenträgerrelevanz = (BusinessObjects.Business.Kostenart.Kostenträgerrelevanz)kostenträgerrelevanz,
             };
         }
 
@@ -231,7 +231,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public int SaveAuftrag(AuftragDto dto)
         {
-            var auftragsart = auftragsartRepository.Get(dto.Auftragsart.Id, DeletedScope.Deleted);
+            var auftragsart = auftragsartRepository.Get(dto.Auftragsart.Id, DeletedScope.All);
             var isAuftragnehmer = GetIsAuftragnehmer(auftragsart);
 
             Auftrag auftrag;
@@ -251,7 +251,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             {
                 // Fills missing service prices before mapping is validated, collects permission
                 // and cost-unit errors, then runs CheckAuftrag after mapping.
-                auftrag = SaveEntity<AuftragDto, Auftrag>(dto, auftragRepository, SavePreiseOfLeistungsartenInAuftragsleistungen, CheckForBaseObjects, afterMapping: CheckAuftrag);
+                auftrag = SaveEntity<AuftragDto, Auftrag>(dto, auftragRepository, SavePreiseOfLeistungsartenInAuftragsleistungen, CheckForBaseObjects, beforeMap: CheckAuftrag);
                 // On this path only admins have completion date, working time and bookings applied
                 // through SaveChangesOnAuftrag.
                 if (auftragRepository.CurrentPerson.IsAdmin)
@@ -298,9 +298,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         /// </summary>
         private IEnumerable<ValidationError> CheckForKostenträger(Auftrag auftrag)
         {
-            if (auftrag.Auftragsart.Kostenart.Kostenträgerrelevanz == DataModels.Business.Kostenträgerrelevanz.Nein && auftrag.Kostenträger != null)
+            if (auftrag.Auftragsart.Kostenart.Kostenträgerrelevanz == DataModels.Business.Kostenträgerrelevanz.NichtRelevant && auftrag.Kostenträger != null)
                 yield return new ValidationError("Kostenträger", "Es darf kein Kostenträger angegeben werden, da für die Auftragsart eine Kostenart festgelegt wurde, die keine Kostenträgerrelevanz besitzt.");
-            else if (auftrag.Auftragsart.Kostenart.Kostenträgerrelevanz == DataModels.Business.Kostenträgerrelevanz.Ja && auftrag.Kostenträger == null)
+            else if (auftrag.Auftragsart.Kostenart.Kostenträgerrelevanz == DataModels.Business.Kostenträgerrelevanz.Erforderlich && auftrag.Kostenträger == null)
                 yield return new ValidationError("Kostenträger", "Der Kostenträger ist erforderlich, da für die Auftragsart eine Kostenart festgelegt wurde, die Kostenträgerrelevanz hat.");
 
             var person = auftragRepository.CurrentPerson;

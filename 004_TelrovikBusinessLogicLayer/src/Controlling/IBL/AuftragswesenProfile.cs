@@ -32,7 +32,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL {
             // stored ones. Only the Auftragsart reference passes DeletedScope.AllRecords, unlike
             // every other reference in this profile.
             CreateMap<Auftrag, AuftragDto>().ReverseMap()
-                .HasReference<AuftragDto, Auftrag, AuftragsartListDto, Auftragsart>(src => src.Auftragsart, src => src.Auftragsart, true, DeletedScope.AllRecords)
+                .HasReference<AuftragDto, Auftrag, AuftragsartListDto, Auftragsart>(src => src.Auftragsart, src => src.Auftragsart, true, DeletedScope.All)
                 .HasReference<AuftragDto, Auftrag, PersonListDto, Person>(src => src.Auftraggeber, src => src.Auftraggeber, true)
                 .HasMinimalReference<AuftragDto, Auftrag, KostenstelleListDto, Kostenstelle>(src => src.Kostenstelle, src => src.Kostenstelle, false)
                 .HasMinimalReference<AuftragDto, Auftrag, KostenträgerListDto, Kostenträger>(src => src.Kostenträger, src => src.Kostenträger, false)

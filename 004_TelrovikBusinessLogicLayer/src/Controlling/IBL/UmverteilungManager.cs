@@ -19,6 +19,9 @@ using Telrovik.DataModels.Controlling.IBL;
 using Telrovik.Repository;
 using Telrovik.Shared;
 using static Telrovik.Shared.Functions;
+using Telrovik.Utils.Settings;
+using Settings = Telrovik.DataModels.Controlling.Settings;
+using Kostenträgerrelevanz = Telrovik.DataModels.Business.Kostenträgerrelevanz;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -134,7 +137,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
                 Kostenträger = kostenträgerrelevanz != Kostenträgerrelevanz.NichtRelevant
                     ? businessBaseObjectManager.GetKostenträgerList(k => !k.Buchungssperre, true).ToArray()
                     : new Telrovik.BusinessObjects.Business.Kostenträger.KostenträgerListDto[] { },
-                Kostenträgerrelevanz = kostenträgerrelevanz,
+                Kostenträgerrelevanz = (BusinessObjects.Business.Kostenart.Kostenträgerrelevanz)kostenträgerrelevanz,
                 Projekte = businessBaseObjectManager.GetProjektList(null, true).ToArray()
             };
         }
@@ -317,7 +320,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             {
                 Kostenarts = businessBaseObjectManager.GetKostenartList(k => PersonProvider.CurrentPerson.IsAdmin || k.HasVollzugriff(PersonProvider.CurrentPerson), false).ToArray(),
                 Kostenstelles = businessBaseObjectManager.GetKostenstelleList(null, false).ToArray()
-            }.With(artRepository.AllOptionalWithDeleted(showDeletedItems));
+            }.With<VerteilungsartList, VerteilungsartDto, Verteilungsart>(artRepository.AllOptionalWithDeleted(showDeletedItems));
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 			// the stored type to BasisDto.BasisType, so the scope differs from withFilter and
 			// defaultQuery.
 			return umlagenRepositoryProvider.GetDataRepository<TUmlage>()
-				.All(DeletedScope.Exclude)
+				.All(DeletedScope.All)
 				.Where(u => (BasisDto.BasisType)u.BasisType == basis.Type && u.BasisYear == basis.Year);
 		}
 

@@ -188,14 +188,13 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
 
             private static IDictionary<int, int> GetAccessControlListIds<T>(PermissiveRepository<T> repository) where T : EntityBase, IAccessListControlled
             {
-                return repository.All().ToDictionary(e => e.Id, e => e.AccessControlListId);
+                return repository.All().ToDictionary(e => e.Id, e => (int)e.AccessControlListId);
             }
 
             private static IDictionary<int, AccessControlList> GetAccessControlList<T>(PermissiveRepository<T> repository) where T : EntityBase, IAccessListControlled
             {
-                return repository
-                    .All()
-                    .IncludeAccessControlList()
+                return AccessControlListHelper.IncludeAccessControlList(repository
+                    .All())
                     .ToDictionary(e => e.Id, e => e.AccessControlList);
             }
 
@@ -429,7 +428,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
                             Nummer = p.Nummer,
                             Name = p.Name,
                         },
-                        AccessType = g.Key.CanWrite ? DataModels.Permission.PermissionAccess.Schreiben : DataModels.Permission.PermissionAccess.Lesen,
+                        AccessType = g.Key.CanWrite ? DataModels.Permission.PermissionAccess.Write : DataModels.Permission.PermissionAccess.Read,
                         ExtendedPermissions = g.Key.ExtendedPermissions,
                         GroupNames = g.Select(i => i.Principal.Name),
                     }));

@@ -65,7 +65,8 @@ namespace Telrovik.DataModels.Controlling.Bilanz
         {
             Saldo,
             Soll,
-            Haben
+            Haben,
+            Beides
         }
 
         [Index("FPosZ_Finanzposition_KArt", 1, IsUnique = true)]

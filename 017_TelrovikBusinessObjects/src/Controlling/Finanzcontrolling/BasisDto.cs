@@ -37,6 +37,8 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling
     [DataContract]
     public class QuartalBasisDto : BasisDto
     {
+        public QuartalBasisDto() { }
+        public QuartalBasisDto(BasisType type, int year, int quartal) : base(type, year) { Quartal = quartal; }
         [DataMember]
         public int Quartal { get; set; }
         public override bool Equals(object obj) => base.Equals(obj) && ((QuartalBasisDto)obj).Quartal == Quartal;

@@ -8,6 +8,7 @@ using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Common;
+using Telrovik.BusinessObjects.Staff;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 
 namespace Telrovik.BusinessObjects.Controlling.IBL
@@ -32,6 +33,8 @@ namespace Telrovik.BusinessObjects.Controlling.IBL
     public class VerteilungsartDto : VerteilungsartListDto
     {
         [DataMember]
+        public KostenstelleListDto Kostenstelle { get; set; }
+        [DataMember]
         [Display(Order = 2)]
         public KostenartListDto Kostenart { get; set; }
     }
@@ -40,6 +43,10 @@ namespace Telrovik.BusinessObjects.Controlling.IBL
     [DataContract]
     public class VerteilungsartList : ListDto<VerteilungsartDto>
     {
+        [DataMember]
+        public IEnumerable<KostenartListDto> Kostenarts { get; set; }
+        [DataMember]
+        public IEnumerable<KostenstelleListDto> Kostenstelles { get; set; }
     }
 
     /// <summary>
@@ -59,12 +66,12 @@ namespace Telrovik.BusinessObjects.Controlling.IBL
     public class UmverteilungDto : UmverteilungPreviewDto
     {
         [DataMember]
-        public IEnumerable<BelastungsbuchungDto> Belastungen { get; set; }
+        public IEnumerable<Belastungsbuchung> Belastungen { get; set; }
     }
 
     [Serializable]
     [DataContract]
-    public class BelastungsbuchungDto : MinimalDto
+    public class Belastungsbuchung : MinimalDto
     {
         [DataMember]
         public KostenstelleListDto Kostenstelle { get; set; }
@@ -80,6 +87,16 @@ namespace Telrovik.BusinessObjects.Controlling.IBL
     [DataContract]
     public class UmverteilungEditorDto : EditorDto<UmverteilungDto>
     {
+        [DataMember]
+        public int CurrentYear { get; set; }
+        [DataMember]
+        public IEnumerable<KostenstelleListDto> Kostenstellen { get; set; }
+        [DataMember]
+        public IEnumerable<KostenträgerListDto> Kostenträger { get; set; }
+        [DataMember]
+        public Kostenträgerrelevanz Kostenträgerrelevanz { get; set; }
+        [DataMember]
+        public IEnumerable<ProjektListDto> Projekte { get; set; }
         [DataMember]
         public IEnumerable<VerteilungsartDto> Verteilungsarten { get; set; }
     }
@@ -120,12 +137,18 @@ namespace Telrovik.BusinessObjects.Controlling.IBL
     [DataContract]
     public class AuftragsartEditorDto : EditorDto<AuftragsartDto>
     {
+        [DataMember]
+        public IEnumerable<KostenartListDto> Kostenarten { get; set; }
+        [DataMember]
+        public IEnumerable<KostenstelleListDto> Kostenstellen { get; set; }
     }
 
     [Serializable]
     [DataContract]
     public class LeistungsartDto : MinimalDto
     {
+        [DataMember]
+        public int Order { get; set; }
         [DataMember]
         public string Name { get; set; }
         [DataMember]
@@ -137,6 +160,8 @@ namespace Telrovik.BusinessObjects.Controlling.IBL
     [DataContract]
     public class AnweisungsartDto : MinimalDto
     {
+        [DataMember]
+        public int Order { get; set; }
         [DataMember]
         public string Name { get; set; }
         public override string ToString() => Name;
@@ -168,6 +193,10 @@ namespace Telrovik.BusinessObjects.Controlling.IBL
     public class AuftragDto : AuftragPreviewDto
     {
         [DataMember]
+        public PersonListDto Auftraggeber { get; set; }
+        [DataMember]
+        public string Bemerkung { get; set; }
+        [DataMember]
         public IEnumerable<AuftragsleistungDto> Leistungen { get; set; }
         [DataMember]
         public IEnumerable<AuftragsausführungDto> Ausführungen { get; set; }
@@ -179,12 +208,30 @@ namespace Telrovik.BusinessObjects.Controlling.IBL
     [DataContract]
     public class AuftragEditorDto : EditorDto<AuftragDto>
     {
+        [DataMember]
+        public bool IsAuftragnehmer { get; set; }
+        [DataMember]
+        public IEnumerable<LeistungsartDto> Leistungen { get; set; }
+        [DataMember]
+        public IEnumerable<AnweisungsartDto> Ausführungen { get; set; }
+        [DataMember]
+        public IEnumerable<PersonListDto> Auftraggeber { get; set; }
+        [DataMember]
+        public IEnumerable<KostenträgerListDto> Kostenträger { get; set; }
+        [DataMember]
+        public IEnumerable<KostenstelleListDto> Kostenstellen { get; set; }
+        [DataMember]
+        public IEnumerable<ProjektListDto> Projekte { get; set; }
+        [DataMember]
+        public Kostenträgerrelevanz Kostenträgerrelevanz { get; set; }
     }
 
     [Serializable]
     [DataContract]
     public class AuftragsleistungDto : MinimalDto
     {
+        [DataMember]
+        public int Los { get; set; }
         [DataMember]
         public LeistungsartDto Leistungsart { get; set; }
         [DataMember]

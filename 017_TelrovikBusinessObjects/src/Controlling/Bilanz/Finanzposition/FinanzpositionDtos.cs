@@ -22,6 +22,17 @@ namespace Telrovik.BusinessObjects.Controlling.Bilanz.Finanzposition
     {
         [DataMember]
         public Vorzeichen Vorzeichen { get; set; }
+        [DataMember]
+        [Display(GroupName = "Stammdaten", Order = 4)]
+        public string Präfix { get; set; }
+        [DataMember]
+        [Display(GroupName = "Steuerung", Order = 1, Name = "In Finanzrechnung anzeigen")]
+        public bool AnzeigenFinanzrechnung { get; set; }
+        [DataMember]
+        [Display(GroupName = "Steuerung", Order = 2, Name = "Summenzeile")]
+        public bool HasFooterSum { get; set; }
+        [DataMember]
+        public bool ForceShow { get; set; }
     }
 
     [Serializable]
@@ -38,14 +49,7 @@ namespace Telrovik.BusinessObjects.Controlling.Bilanz.Finanzposition
         [Display(GroupName = "Stammdaten", Order = 3)]
         public string Kurzbezeichnung { get; set; }
         [DataMember]
-        [Display(GroupName = "Stammdaten", Order = 4)]
-        public string Präfix { get; set; }
-        [DataMember]
-        [Display(GroupName = "Steuerung", Order = 1, Name = "In Finanzrechnung anzeigen")]
-        public bool AnzeigenFinanzrechnung { get; set; }
-        [DataMember]
-        [Display(GroupName = "Steuerung", Order = 2, Name = "Summenzeile")]
-        public bool HasFooterSum { get; set; }
+        public bool IsDeletable { get; set; }
         [DataMember]
         public DateTime? DeletedAt { get; set; }
         [DataMember]
@@ -121,9 +125,11 @@ namespace Telrovik.BusinessObjects.Controlling.Bilanz.Finanzposition
         public ZuordnungInhalt Inhalt { get; set; }
         public enum ZuordnungInhalt
         {
+            None = 0,
             Saldo = 1,
             Soll = 2,
-            Haben = 3
+            Haben = 3,
+            Beides = 4
         }
     }
 
