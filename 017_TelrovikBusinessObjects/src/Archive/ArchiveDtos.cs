@@ -50,6 +50,18 @@ namespace Telrovik.BusinessObjects.Archive
     {
         [DataMember]
         public IEnumerable<string> DocumentIds { get; set; }
+        [DataMember]
+        public string Archive { get; set; }
+        [DataMember]
+        public string Hash { get; set; }
+        [DataMember]
+        public string Host { get; set; }
+        [DataMember]
+        public string Password { get; set; }
+        [DataMember]
+        public int Port { get; set; }
+        [DataMember]
+        public string User { get; set; }
     }
 
     [Serializable]
