@@ -28,6 +28,14 @@ namespace Xceed.Wpf.Toolkit
         public static readonly DependencyProperty AllowNullInputProperty = DependencyProperty.Register(
             nameof(AllowNullInput), typeof(bool), typeof(DateTimePicker), new PropertyMetadata(false));
 
+        public static readonly DependencyProperty DisplayDateMinProperty = DependencyProperty.Register(
+            nameof(DisplayDateMin), typeof(DateTime?), typeof(DateTimePicker),
+            new PropertyMetadata(null, (d, e) => ((DateTimePicker)d).DisplayDateStart = (DateTime?)e.NewValue));
+
+        public static readonly DependencyProperty DisplayDateMaxProperty = DependencyProperty.Register(
+            nameof(DisplayDateMax), typeof(DateTime?), typeof(DateTimePicker),
+            new PropertyMetadata(null, (d, e) => ((DateTimePicker)d).DisplayDateEnd = (DateTime?)e.NewValue));
+
         public DateTimePicker()
         {
             SelectedDateChanged += (s, e) =>
@@ -45,6 +53,18 @@ namespace Xceed.Wpf.Toolkit
         {
             get => (DateTime?)GetValue(ValueProperty);
             set => SetValue(ValueProperty, value);
+        }
+
+        public DateTime? DisplayDateMin
+        {
+            get => (DateTime?)GetValue(DisplayDateMinProperty);
+            set => SetValue(DisplayDateMinProperty, value);
+        }
+
+        public DateTime? DisplayDateMax
+        {
+            get => (DateTime?)GetValue(DisplayDateMaxProperty);
+            set => SetValue(DisplayDateMaxProperty, value);
         }
 
         public bool ShowTimeSelector

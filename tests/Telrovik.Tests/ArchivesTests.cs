@@ -10,7 +10,7 @@ using Telrovik.BusinessObjects.Archive;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Xunit;
 
-namespace Telrovik.Tests.Archives
+namespace Telrovik.Tests
 {
     /// <summary>
     /// The Windream archive through ArchiveUtils.GetArchive, on the windream stand-in (stubs/Windream):

@@ -20,7 +20,7 @@ namespace Telrovik.BusinessObjects.Controlling
         [DataMember]
         public KostenartListDto Kostenart { get; set; }
         [DataMember]
-        public BilanzpositionListDto Bilanzposition { get; set; }
+        public BilanzpositionListBaseDto Bilanzposition { get; set; }
         [DataMember]
         public string Beschreibung { get; set; }
         [DataMember]

@@ -72,22 +72,23 @@ namespace Telrovik.BusinessObjects.Rechnung
     }
 
     [DataContract]
+    [Flags]
     public enum KreditorDtoSearchField
     {
         [EnumMember]
-        None,
+        None = 0,
         [EnumMember]
-        IdentNr,
+        IdentNr = 1,
         [EnumMember]
-        Name,
+        Name = 2,
         [EnumMember]
-        Straße,
+        Straße = 4,
         [EnumMember]
-        PLZ,
+        PLZ = 8,
         [EnumMember]
-        Ort,
+        Ort = 16,
         [EnumMember]
-        Land,
+        Land = 32,
     }
 
     /// <summary>

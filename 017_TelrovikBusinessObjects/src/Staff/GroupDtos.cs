@@ -105,6 +105,8 @@ namespace Telrovik.BusinessObjects.Staff
         public decimal HoursPerWeek { get; set; }
         [DataMember]
         public string Kommentar { get; set; }
+        [DataMember]
+        public Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto.BasisType BasisType { get; set; }
     }
 
     [Serializable]

@@ -10,7 +10,6 @@ using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.List;
 using Telrovik.Client.ServiceClient;
 using Telrovik.Client.ToolWindows.TreeMenu;
-using Telrovik.Client.Presentation.Property;
 using Telrovik.Client.Presentation.Print;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.Extensions;
@@ -23,7 +22,6 @@ using System;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.Presentation.WpfHelpers;
 using System.ServiceModel;
-using Telrovik.BusinessObjects.Base;
 
 namespace Telrovik.Client.Business.Base
 {
@@ -109,8 +107,8 @@ namespace Telrovik.Client.Business.Base
         protected override Action<int> Delete => Service.Instance.Client.DeleteKostenträger;
     }
 
-    [TreeMenuItem("Leistungsgruppen", "Grundobjekte", Order = 6, RequiredFunction = (uint)Functions.EditCosts)]
-    [RequiredModule(LicenseModule.LV)]
+    [TreeMenuItem("Leistungsgruppen", "Grundobjekte", Order = 6, RequiredFunction = FunctionConstants.StammdatenBearbeiten)]
+    [RequiredModule(LicenseModule.Controlling)]
     [HelpPage("Leistungsgruppe")]
     internal class LeistungsgruppeList : EditableListViewModel<LeistungsgruppeDto>
     {
@@ -216,7 +214,7 @@ namespace Telrovik.Client.Business.Base
             return Service.Instance.Client.SaveLeistungstypsAsync(sourceObjects);
         }
 
-        [TreeMenuItem("Leistungstypen", "Stammdaten", RequiredFunction = (uint)Functions.EditCosts)]
+        [TreeMenuItem("Leistungstypen", "Stammdaten", RequiredFunction = FunctionConstants.StammdatenBearbeiten)]
         public class DialogOpener : Business.Base.DialogOpener<LeistungstypListEditorViewModel>
         {
         }

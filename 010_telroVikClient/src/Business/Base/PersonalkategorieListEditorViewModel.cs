@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Telrovik.BusinessObjects.Staff;
-using Telrovik.Client.Persistence;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.ServiceClient;

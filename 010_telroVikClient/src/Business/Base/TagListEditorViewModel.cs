@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Telrovik.BusinessObjects.Business;
-using Telrovik.Client.Persistence;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.ServiceClient;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Controlling.Bilanz.Finanzposition;
-using Telrovik.Client.ExtensionMethods;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.ServiceClient;
 

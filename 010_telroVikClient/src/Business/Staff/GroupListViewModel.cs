@@ -11,7 +11,7 @@ namespace Telrovik.Client.Business.Staff
     using Telrovik.Client.ServiceClient;
     using Telrovik.Client.ToolWindows.TreeMenu;
 
-    [TreeMenuItem("Gruppen", new[] { "Personalverwaltung" }, Order = 1, RequiredFunction = Function.Gruppen)]
+    [TreeMenuItem("Gruppen", new[] { "Personalverwaltung" }, Order = 1, RequiredFunction = 12)]
     [HelpPage("Gruppen")]
     [CorrespondingView(typeof(GroupList))]
     internal sealed class GroupListViewModel : ListWithEditor<GroupPreviewDto, GroupDto, GroupEditorViewModel>

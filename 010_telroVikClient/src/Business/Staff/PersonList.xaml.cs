@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using Telrovik.Client.Business.Staff;
 using Telrovik.Client.Common;
-using Telrovik.Client.Presentation.Analysis;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.Presentation.Editor.ControlItems;
 using Telrovik.Client.Presentation.Export;
@@ -14,7 +13,6 @@ using Telrovik.Client.Presentation.List;
 using Telrovik.Client.Presentation.Print;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.Client.Comparer;
 using System.Printing;
 
 namespace Telrovik.Client.Business.Staff

@@ -15,8 +15,6 @@ using Telrovik.Client.Presentation.List;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ToolWindows.TreeMenu;
-using Telrovik.Client.Workspace;
-using Telrovik.Shared.Functions;
 
 namespace Telrovik.Client.Business.Staff
 {

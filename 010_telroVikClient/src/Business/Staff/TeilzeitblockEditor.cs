@@ -1,5 +1,5 @@
 using Telrovik.BusinessObjects.Business.Kostenstelle;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
+using static Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;

@@ -47,6 +47,8 @@ namespace Telrovik.BusinessObjects.Business.Kostenträger
     [DataContract]
     public class ControllingKostenträgerListDto : KostenträgerListDto
     {
+        [DataMember]
+        public int? KostenstelleId { get; set; }
     }
 
     [Serializable]

@@ -26,7 +26,9 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling
             [EnumMember] Plan = 1,
             [EnumMember] Forecast = 2,
             [EnumMember] Personal = 3,
-            [EnumMember] Quartal = 4
+            [EnumMember] Quartal = 4,
+            [EnumMember] BudgetPhase = 5,
+            [EnumMember] PeriodenwertJ = 6
         }
     }
 

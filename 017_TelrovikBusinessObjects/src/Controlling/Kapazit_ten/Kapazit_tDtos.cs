@@ -139,6 +139,8 @@ namespace Telrovik.BusinessObjects.Controlling.Kapazitäten
         public PersonListDto Person { get; set; }
         [DataMember]
         public IEnumerable<TeilzeitblockWithKategorieDto> Teilzeitblöcke { get; set; }
+        [DataMember]
+        public bool IsDeleted { get; set; }
     }
 
     /// <summary>

@@ -16,7 +16,7 @@ namespace Telrovik.BusinessObjects.Rechnung.WorkflowDefinition
         [DataMember]
         public GroupListDto Group { get; set; }
         [DataMember]
-        public DateTime? From { get; set; }
+        public DateTime From { get; set; }
         [DataMember]
         public DateTime? Until { get; set; }
     }

@@ -33,8 +33,8 @@ namespace Telrovik.Client.Business.Rechnung.Eskalation {
 
 	[CorrespondingView(typeof(EskalationList))]
     [HelpPage("Eskalation")]
-	[TreeMenuItemAttribute("Eskalationen", "Rechnungseingang", Order=3, RequiredFunction = (uint)Presentation.Function.Eskalationsmanagement)]
-	[RequiredModule(Shared.LicenseModule.InvoiceWorkflow)]
+	[TreeMenuItemAttribute("Eskalationen", "Rechnungseingang", Order=3, RequiredFunction = FunctionConstants.RechnungseingangFunctions.WorkflowBearbeiten)]
+	[RequiredModule(Shared.LicenseModule.Rechnung)]
     class EskalationListViewModel : EditableListViewModel<EskalationWithNotificationsDto> {
 		/// <summary>
 		/// Carries the lookup lists next to the escalations, and CanCreate enables the create

@@ -4,7 +4,7 @@ using Telrovik.Client.Presentation.AttachedCommand;
 using Telrovik.Client.Presentation.List;
 using Telrovik.Client.Presentation.List.Preview;
 using Telrovik.Client.ServiceClient;
-using Telrovik.Client.ServiceClient.Service;
+using static Telrovik.Client.ServiceClient.Service;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

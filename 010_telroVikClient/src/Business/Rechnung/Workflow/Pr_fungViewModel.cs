@@ -1,6 +1,5 @@
-using Weldefen.Core.Generic;
 using Telrovik.BusinessObjects.Rechnung.WorkflowDefinition;
-using Telrovik.BusinessObjects.Rechnung.WorkflowObservation;
+using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.Client.Presentation;
 using System;
 

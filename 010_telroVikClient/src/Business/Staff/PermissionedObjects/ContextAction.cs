@@ -8,7 +8,7 @@ using Telrovik.Client.Common;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation.ObjectContextActions;
 using Telrovik.Client.Presentation.WpfHelpers;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace Telrovik.Client.Business.Staff.PermissionedObjects

@@ -24,7 +24,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
     {
         // Selects the controlling basis that imported forecast bookings are assigned to.
         protected override BasisDto.BasisType BasisType =>
-            BasisDto.BasisType.Forecastcontrolling;
+            BasisDto.BasisType.Forecast;
 
         public override string Title => "Forecastimport";
     }

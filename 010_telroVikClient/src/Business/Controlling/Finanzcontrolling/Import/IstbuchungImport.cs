@@ -52,7 +52,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
         // Blocks a new import while an upload task is still running.
         protected override bool CanImport => (uploadTask?.IsCompleted ?? true) && base.CanImport;
 
-        protected override BasisType BasisType => BasisType.Unternehmenscontrolling;
+        protected override BasisType BasisType => BasisType.Ist;
 
         protected override IEnumerable<ImportFileFilter> GetFileFilters()
         {

@@ -22,7 +22,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
     {
         // Selects the controlling basis that imported plan bookings are assigned to.
         protected override BusinessObjects.Controlling.Finanzcontrolling.BasisDto.BasisType BasisType =>
-            BusinessObjects.Controlling.Finanzcontrolling.BasisDto.BasisType.Planungscontrolling;
+            BusinessObjects.Controlling.Finanzcontrolling.BasisDto.BasisType.Plan;
 
         public override string Title => "Planimport";
     }

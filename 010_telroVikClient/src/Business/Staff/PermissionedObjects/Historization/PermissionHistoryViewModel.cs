@@ -8,7 +8,7 @@ using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Extensions;
 using Telrovik.BusinessObjects.Permissions;
 using Telrovik.BusinessObjects.Staff;
-using Telrovik.Client.Business.Staff.PermissionedObjects.Search;
+using Telrovik.Client.Business.Rechnung.Workflow;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Converter;
