@@ -304,6 +304,26 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         }
 
         /// <summary>
+        /// Removes the given planning bookings as DeleteOrCancelPlanung does for one: bookings not
+        /// yet in a Planstand are deleted, frozen ones are kept and get a reversal. Reversals and
+        /// bookings already reversed are left as they are.
+        /// </summary>
+        internal void DeleteAndCreateStornos<T>(IQueryable<T> buchungen, out T[] stornos) where T : Planungsbuchung, new()
+        {
+            var repository = GetRepository<T>();
+            var all = repository.All();
+            var betroffen = buchungen.Where(b => b.StorniertId == null && !all.Any(s => s.StorniertId == b.Id)).ToArray();
+
+            var gelöscht = betroffen.Where(b => b.PlanstandId == null).ToArray();
+            stornos = betroffen.Where(b => b.PlanstandId != null).Select(b => GetStorno(b)).ToArray();
+
+            if (gelöscht.Length > 0)
+                repository.Delete(gelöscht);
+            if (stornos.Length > 0)
+                repository.Save(stornos);
+        }
+
+        /// <summary>
         /// Full access of the current person to the cost type, read from the cached access lists.
         /// </summary>
         private bool HasKostenartVollzugriff(int kostenartId)

@@ -9,7 +9,6 @@ using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Reporting;
 using Telrovik.Client.Common;
-using Telrovik.Client.Common.BaseObjectsProvider;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
 using Microsoft.Win32;

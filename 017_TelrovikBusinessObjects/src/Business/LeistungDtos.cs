@@ -39,11 +39,35 @@ namespace Telrovik.BusinessObjects.Business
     [EntityDisplay("Leistungsgruppe", "Leistungsgruppen", Gender.Female)]
     public class LeistungsgruppeListDto : Dto
     {
+        /// <summary>
+        /// Stands for "without Leistungsgruppe".
+        /// </summary>
+        public static EmptyLeistungsgruppeListDto Empty { get; } = new EmptyLeistungsgruppeListDto();
+
         [DataMember]
         [Required]
         [Display(Order = 1)]
         public string Name { get; set; }
+        /// <summary>
+        /// Leistungsgruppen with the same Hauptgruppe are shown together.
+        /// </summary>
+        [DataMember]
+        [Display(Order = 2, Name = "Hauptgruppe")]
+        public string NameHauptgruppe { get; set; }
         public override string ToString() => Name;
+
+        [Serializable]
+        public sealed class EmptyLeistungsgruppeListDto : LeistungsgruppeListDto, IEmptyObject
+        {
+            public EmptyLeistungsgruppeListDto()
+            {
+                Name = "(Ohne Leistungsgruppe)";
+            }
+
+            public override bool Equals(object obj) => obj is EmptyLeistungsgruppeListDto;
+
+            public override int GetHashCode() => 168456624;
+        }
     }
 
     [Serializable]

@@ -31,6 +31,11 @@ namespace Telrovik.BusinessObjects.Common
             }
         }
 
+        /// <summary>
+        /// True while the object has not been saved (Id 0).
+        /// </summary>
+        public bool IsNew => Id == 0;
+
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 

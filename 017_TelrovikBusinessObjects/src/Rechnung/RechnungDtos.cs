@@ -28,7 +28,7 @@ namespace Telrovik.BusinessObjects.Rechnung
         public string Name { get; set; }
         [DataMember]
         [Display(Order = 2, GroupName = "Kreditor", Name = "Kreditornummer")]
-        public int IdentNr { get; set; }
+        public int? IdentNr { get; set; }
         [DataMember]
         [Required]
         [Display(Order = 3, GroupName = "Rechnung")]

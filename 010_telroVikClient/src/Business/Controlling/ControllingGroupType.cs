@@ -1,20 +1,17 @@
 using Telrovik.Client.Common;
 using System.ComponentModel.DataAnnotations;
 using System.Windows;
-using Telrovik.BusinessObjects.Business.KostenBase;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.Client.Presentation.Print;
 using Telrovik.Client.Presentation.Editor.ControlItems;
-using Telrovik.Client.Services;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.Client.Presentation;
 using System.Windows.Controls;
 using Telrovik.Client.Presentation.List;
 using System.ComponentModel.DataAnnotations.Schema;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Finanzposition;
 
 namespace Telrovik.Client.Business.Controlling
 {

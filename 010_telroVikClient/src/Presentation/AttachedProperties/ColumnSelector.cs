@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.Presentation.Windows;
-using Telrovik.Translations;
 using Telrovik.Utils;
 
 namespace Telrovik.Client.Presentation.AttachedProperties

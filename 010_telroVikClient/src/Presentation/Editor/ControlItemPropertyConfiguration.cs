@@ -6,7 +6,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
-using Telrovik.BusinessObjects.Presentation;
 using Telrovik.Client.Presentation.Controls;
 using Telrovik.Client.Presentation.Editor.ControlItems;
 using JetBrains.Annotations;

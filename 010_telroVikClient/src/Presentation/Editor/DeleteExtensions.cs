@@ -1,4 +1,3 @@
-using Telrovik.BusinessObjects.MainServer;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.WindowsAPICodePack.Dialogs.Icons;
 using System;

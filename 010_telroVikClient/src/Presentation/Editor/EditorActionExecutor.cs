@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Editor;
-using Telrovik.BusinessObjects.Security;
 using Telrovik.Client.Presentation.WebView;
 
 namespace Telrovik.Client.Presentation.Editor {

@@ -1,13 +1,8 @@
 using Telrovik.BusinessObjects;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Business;
-using Telrovik.BusinessObjects.Common.Conditions;
-using Telrovik.Client.Services;
-using Telrovik.Client.Presentation.Field;
 using System.Windows;
-using Telrovik.BusinessObjects.Client;
 using System.Collections.Generic;
-using Telrovik.BusinessObjects.Common.Searches;
 using System.Windows.Controls;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.Presentation.Print;

@@ -1,8 +1,6 @@
 using System;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using System.Linq.Expressions;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Rechnung;
-using Telrovik.BusinessObjects.Controlling.Common;
 
 namespace Telrovik.Client.Presentation.ObjectActions
 {

@@ -1,6 +1,5 @@
 using Telrovik.Client.Common;
 using Telrovik.Client.Extensions;
-using Telrovik.Client.Presentation.ServiceInterfaces;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;

@@ -1,4 +1,3 @@
-using Telrovik.Client.Presentation.Helpers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,10 +1,7 @@
 using System;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.BusinessObjects.Project;
 using Telrovik.Client.Common;
-using Telrovik.Client.Presentation.Windows.Tasklist;
 using Telrovik.Client.ServiceClient;
-using Telrovik.Collections;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace Telrovik.Client.Settings.ViewModelSettings

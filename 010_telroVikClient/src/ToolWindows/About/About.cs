@@ -4,15 +4,11 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Security.Principal;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.BusinessObjects.Leistung;
-using Telrovik.BusinessObjects.Pos;
-using Telrovik.BusinessObjects.Query;
 using Telrovik.Client.Common;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
-using Telrovik.Shared.Common;
 using static Telrovik.Client.Common.ExceptionStore;
 
 namespace Telrovik.Client.ToolWindows.About

@@ -9,7 +9,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation.WpfHelpers;
-using Telrovik.Client.Presentation.WpfHelpers.DragDrop;
 
 namespace Telrovik.Client.ToolWindows.TreeMenu
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Telrovik.BusinessObjects.Client.Configuration;
 
 namespace Telrovik.Client.ToolWindows.TreeMenu
 {

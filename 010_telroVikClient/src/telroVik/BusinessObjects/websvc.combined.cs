@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Telrovik.Shared.Permissions;
-using Telrovik.Shared.Validation;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Business;
 using Serialize.Linq.Nodes;

@@ -19,7 +19,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
 
     [Serializable]
     [DataContract]
-    public class KostenartListDto : KostenartListBaseDto, IBusinessBaseBebuchbarDto, Permissions.IAccessListControlledDto
+    public class KostenartListDto : KostenartListBaseDto, IBusinessBaseBebuchbarDto, Permissions.IAccessListControlledDto, ISearchableKostenart
     {
         [DataMember]
         public Kostenträgerrelevanz Kostenträgerrelevanz { get; set; }
@@ -114,6 +114,8 @@ namespace Telrovik.BusinessObjects.Business.Kostenart
     /// </summary>
     public interface ISearchableKostenart
     {
+        int Id { get; }
+        bool IsDeleted { get; }
         string Nummer { get; }
         string Name { get; }
         Kostenträgerrelevanz Kostenträgerrelevanz { get; }

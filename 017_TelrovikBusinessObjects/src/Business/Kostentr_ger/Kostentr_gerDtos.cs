@@ -16,6 +16,44 @@ namespace Telrovik.BusinessObjects.Business.Kostenträger
     [KnownType(typeof(GeschäftsfeldListDto))]
     public abstract class KostenträgerListBaseDto : BusinessBaseObjectListDto
     {
+        /// <summary>
+        /// Shared filter entries for "all Kostenträger" and "without Kostenträger".
+        /// </summary>
+        public static AnyKostenträgerListBaseDto Any { get; } = new AnyKostenträgerListBaseDto();
+
+        public static EmptyKostenträgerListBaseDto Empty { get; } = new EmptyKostenträgerListBaseDto();
+
+        [Serializable]
+        public sealed class AnyKostenträgerListBaseDto : KostenträgerListBaseDto, IAnyObject
+        {
+            public AnyKostenträgerListBaseDto()
+            {
+                Nummer = string.Empty;
+                Name = ToString();
+            }
+
+            public override string ToString() => "(Alle Kostenträger)";
+
+            public override bool Equals(object obj) => obj is AnyKostenträgerListBaseDto;
+
+            public override int GetHashCode() => 168456624;
+        }
+
+        [Serializable]
+        public sealed class EmptyKostenträgerListBaseDto : KostenträgerListBaseDto, IEmptyObject
+        {
+            public EmptyKostenträgerListBaseDto()
+            {
+                Nummer = string.Empty;
+                Name = ToString();
+            }
+
+            public override string ToString() => "(Ohne Kostenträger)";
+
+            public override bool Equals(object obj) => obj is EmptyKostenträgerListBaseDto;
+
+            public override int GetHashCode() => 168456624;
+        }
     }
 
     [Serializable]

@@ -36,9 +36,9 @@ namespace Telrovik.BusinessObjects.Rechnung.WorkflowDefinition
         [Required]
         public string Name { get; set; }
         [DataMember]
-        public int ColorValue { get; set; }
-        [IgnoreDataMember]
-        public System.Drawing.Color Color { get => System.Drawing.Color.FromArgb(ColorValue); set => ColorValue = value.ToArgb(); }
+        public int Color { get; set; }
+        [DataMember]
+        public string GroupName { get; set; }
         [DataMember]
         public Telrovik.BusinessObjects.Rechnung.AufteilungScope AufteilungScope { get; set; }
         [DataMember]
@@ -56,6 +56,8 @@ namespace Telrovik.BusinessObjects.Rechnung.WorkflowDefinition
     [DataContract]
     public class AufteilungsprüfungDto : PrüfungDto
     {
+        [DataMember]
+        public bool CanAufteilungsverantwortlicherAudit { get; set; }
     }
 
     [Serializable]
@@ -78,6 +80,8 @@ namespace Telrovik.BusinessObjects.Rechnung.WorkflowDefinition
         public int PrüfungId { get; set; }
         [DataMember]
         public PersonListDto Person { get; set; }
+        [DataMember]
+        public bool Inverse { get; set; }
     }
 
     [Serializable]
@@ -116,6 +120,8 @@ namespace Telrovik.BusinessObjects.Rechnung.WorkflowDefinition
         public int? TargetId { get; set; }
         [DataMember]
         public IEnumerable<ConditionDto> Conditions { get; set; }
+        [DataMember]
+        public int Priority { get; set; }
     }
 
     [Serializable]

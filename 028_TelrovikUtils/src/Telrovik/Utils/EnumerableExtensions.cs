@@ -24,5 +24,13 @@ namespace Telrovik.Utils
                 return string.Join(separator, items);
             return string.Join(separator, items.Take(items.Length - 1)) + " " + lastSeparator + " " + items[items.Length - 1];
         }
+
+        /// <summary>
+        /// The names of the items as one text, by default "A, B und C".
+        /// </summary>
+        public static string JoinNames<T>(this IEnumerable<T> source, string separator = ", ", string lastSeparator = "und")
+        {
+            return source.Join(separator, lastSeparator);
+        }
     }
 }

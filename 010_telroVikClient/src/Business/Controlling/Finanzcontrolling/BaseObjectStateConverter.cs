@@ -15,7 +15,7 @@ using Telrovik.Client.Business.Extensions;
 using Telrovik.Client.Common;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation.WpfHelpers;
-using Telrovik.Shared.Functions;
+using static Telrovik.Shared.Functions;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
 {

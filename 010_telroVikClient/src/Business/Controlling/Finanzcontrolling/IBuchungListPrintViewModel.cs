@@ -12,10 +12,7 @@ using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.Client.Common;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Print;
-using Telrovik.Client.Services;
 using Microsoft.Win32;
-using Microsoft.WindowsAPICodePack.Shell;
-using Shared.Enums;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
 {

@@ -9,7 +9,6 @@ using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.ServiceClient;
 using Telrovik.Client.ToolWindows.TreeMenu;
 using Telrovik.Shared;
-using Telrovik.Shared.Functions;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
 {

@@ -18,7 +18,7 @@ using Telrovik.Client.ServiceClient;
 
 namespace Telrovik.Client.Business.Controlling.IBL
 {
-    [HelpPage("Auftragsarten", null)]
+    [HelpPage("Auftragsarten")]
     [CorrespondingView(typeof(AuftragsartEditor))]
     internal class AuftragsartEditorViewModel : EditorViewModel<AuftragsartDto, AuftragsartEditorDto>
     {

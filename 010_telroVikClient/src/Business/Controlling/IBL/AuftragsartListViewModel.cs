@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace Telrovik.Client.Business.Controlling.IBL
 {
-    [HelpPage("Auftragsarten", null)]
+    [HelpPage("Auftragsarten")]
     class AuftragsartListViewModel : ListWithEditor<AuftragsartPreviewDto, AuftragsartDto, AuftragsartEditorViewModel>
     {
         public override async Task<ListDto> GetListDto(CancellationToken cancellationToken)

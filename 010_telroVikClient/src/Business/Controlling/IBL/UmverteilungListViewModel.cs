@@ -29,7 +29,7 @@ namespace Telrovik.Client.Business.Controlling.IBL
 	[TreeMenuItem("Umverteilungen", "Finanzcontrolling", "IBL", Order = 1, RequiredFunction = 514u, AdditionalVisibilityProviderType = typeof(VisibilityProvider))]
 	[CorrespondingView(typeof(UmverteilungList))]
 	[HelpPage("Umverteilungen")]
-	[RequiredModule(LicenseModule.Standard)]
+	[RequiredModule(LicenseModule.Controlling)]
 	internal class UmverteilungListViewModel : ListWithEditor<UmverteilungPreviewDto, UmverteilungDto, UmverteilungEditorViewModel>
 	{
 		#region Fields 

@@ -1,4 +1,3 @@
-using Telrovik.BusinessObjects.Business.PersonComponents.Person;
 
 namespace Telrovik.Client.Business.Controlling.Kapazitäten
 {

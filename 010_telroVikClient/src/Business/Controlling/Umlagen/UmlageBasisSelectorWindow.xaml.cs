@@ -6,7 +6,6 @@ using System.Windows.Controls;
 
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
-using Telrovik.Client.Services;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 
 namespace Telrovik.Client.Business.Controlling.Umlagen

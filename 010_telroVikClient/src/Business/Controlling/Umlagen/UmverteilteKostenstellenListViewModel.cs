@@ -6,7 +6,6 @@ using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Umlagen;
-using Telrovik.Client.Business.Controlling.Umlagen.AutoUmlage;
 using Telrovik.Client.Common;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Editor;

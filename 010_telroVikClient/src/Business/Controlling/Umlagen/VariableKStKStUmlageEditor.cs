@@ -4,7 +4,6 @@ using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Controlling.Umlagen;
 using Telrovik.Client.Presentation.Editor.ControlItems;
 using Telrovik.Client.Presentation.Windows;
-using Telrovik.BusinessObjects.Controlling.Kostenmanagement;
 using Telrovik.Client.Presentation.Export;
 using Telrovik.Client.Presentation.Print;
 using System.ComponentModel.DataAnnotations;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.Client.Presentation.Extensions;
 
 namespace Telrovik.Client.Presentation.Editor.ControlItems
 {

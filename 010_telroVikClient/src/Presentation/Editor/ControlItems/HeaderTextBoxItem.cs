@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Media;
-using Telrovik.ActiveDirectoryHelpers;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Extensions;
 using Telrovik.Client.Extensions;

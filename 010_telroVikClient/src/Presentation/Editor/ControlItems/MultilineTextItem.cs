@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using Telrovik.BusinessObjects;
-using Telrovik.Client.Controls;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation.WpfHelpers;
 

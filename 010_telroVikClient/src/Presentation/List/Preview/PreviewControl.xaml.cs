@@ -1,14 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
-using Telrovik.BusinessObjects.Localization;
-using Telrovik.Client.Management.CommandLambdas.AttachedFiles;
-using Telrovik.Client.Presentation.Commands.SharedCommands;
-using Telrovik.Client.Presentation.Documents;
 using Telrovik.Client.Presentation.Editor.ControlItems;
-using Telrovik.Client.Presentation.Log;
-using Telrovik.Client.Presentation.Managers;
 using Telrovik.Client.Presentation.Windows;
-using Telrovik.Common.Environment;
 
 namespace Telrovik.Client.Presentation.List.Preview
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Telrovik.BusinessObjects.AttachedFiles;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.Client.Management.CommandLambdas.AttachedFiles;
 using Telrovik.Client.Presentation.Editor.ControlItems;
-using Telrovik.Client.Presentation.Editor.Headers;
 
 namespace Telrovik.Client.Presentation.List.Preview
 {

@@ -210,6 +210,11 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
     {
         [DataMember]
         public DateTime? LastImportDate { get; set; }
+        /// <summary>
+        /// True while a server parser is still filling the import list.
+        /// </summary>
+        [DataMember]
+        public bool IsActive { get; set; }
     }
 
     /// <summary>

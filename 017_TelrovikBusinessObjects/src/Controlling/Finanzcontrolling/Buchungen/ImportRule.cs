@@ -39,11 +39,20 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
     }
 
     /// <summary>
+    /// A condition or action of an import rule: the property of the imported booking and a value.
+    /// </summary>
+    public interface IImportRuleItem
+    {
+        string PropertyName { get; set; }
+        object Value { get; set; }
+    }
+
+    /// <summary>
     /// Compares a property of the imported booking with a value or a list of values.
     /// </summary>
     [Serializable]
     [DataContract]
-    public class ImportRuleCondition
+    public class ImportRuleCondition : IImportRuleItem
     {
         [DataMember]
         public string PropertyName { get; set; }
@@ -60,7 +69,7 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
     /// </summary>
     [Serializable]
     [DataContract]
-    public class ImportRuleAction
+    public class ImportRuleAction : IImportRuleItem
     {
         [DataMember]
         public ImportActionType ActionType { get; set; }

@@ -25,7 +25,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
         {
             // Starts from the condition's own list; confirming replaces Values with a new sorted
             // list rather than editing this one.
-            Values = item.ValueList;
+            Values = item.ValueList == null ? new ArrayList() : new ArrayList(item.ValueList);
             this.item = item;
             this.type = type;
 

@@ -14,7 +14,7 @@ using Telrovik.Client.ToolWindows.TreeMenu;
 using Telrovik.Shared;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using BasisType = Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto.BasisType;
-using HelpPage = Telrovik.Client.Presentation.Windows.HelpPage;
+using HelpPage = Telrovik.Client.Presentation.Windows.HelpPageAttribute;
 using IstImportbuchungDto = Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.IstImportbuchungDto;
 using ImportUpload = Telrovik.BusinessObjects.Import.ImportUpload;
 using Service = Telrovik.Client.ServiceClient.Service;

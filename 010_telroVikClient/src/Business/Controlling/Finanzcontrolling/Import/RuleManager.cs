@@ -9,8 +9,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-using Telrovik.BusinessObjects.SecuritySystem;
 using Telrovik.Client.Business.Base;
+using Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules;
 using Telrovik.Client.Common;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
@@ -20,7 +20,6 @@ using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
 using Telrovik.Client.ToolWindows.TreeMenu;
-using Telrovik.Shared.Workplace.LicenseFlags;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
@@ -30,8 +29,8 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 	/// the server when Apply runs, which DefaultAction also calls before closing.
 	/// </summary>
 	[Telrovik.Client.Presentation.CorrespondingView(typeof (Telrovik.Client.Business.Controlling.Finanzcontrolling.Import.RuleManagerWindow))]
-	[Telrovik.Client.Presentation.Windows.HelpPage("Importregeln", (string) null)]
-	[Telrovik.Shared.RequiredModuleAttribute(Telrovik.Shared.LicenseModule.Finanzcontrolling)]
+	[Telrovik.Client.Presentation.Windows.HelpPage("Importregeln")]
+	[Telrovik.Shared.RequiredModuleAttribute(Telrovik.Shared.LicenseModule.Controlling)]
 	internal class RuleManager : Telrovik.Client.Presentation.Editor.MinimalListEditorViewModel
 	{
 		private System.Collections.ObjectModel.ObservableCollection<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule> rules;
@@ -508,7 +507,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 		};
 
 		[Telrovik.Client.ToolWindows.TreeMenu.TreeMenuItemAttribute("Importregeln", new string[] {"Finanzcontrolling", "Buchungsimport"}, Order = 3, RequiredFunction = 131589)]
-		[Telrovik.Shared.RequiredModuleAttribute(Telrovik.Shared.LicenseModule.Finanzcontrolling)]
+		[Telrovik.Shared.RequiredModuleAttribute(Telrovik.Shared.LicenseModule.Controlling)]
 		public class DialogOpener : Telrovik.Client.Business.Base.DialogOpener<Telrovik.Client.Business.Controlling.Finanzcontrolling.Import.RuleManager>
 		{
 			public DialogOpener()

@@ -3,6 +3,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 	using System.Linq;
 	using System.Windows;
 	using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
+	using Telrovik.Client.Business.Controlling.Finanzcontrolling.Import;
 
 	internal class ActionViewModel : ItemViewModel<ImportRuleAction> {
 		private ImportAction selectedImportAction;

@@ -5,6 +5,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 	using System.Windows;
 	using System.Windows.Input;
 	using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
+	using Telrovik.Client.Business.Controlling.Finanzcontrolling.Import;
 	using Telrovik.Client.Presentation;
 	using Telrovik.Client.Presentation.WpfHelpers;
 	using Telrovik.Shared;
@@ -24,7 +25,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 				return;
 			}
 
-			this.item.ValueList = editor.Values;
+			this.item.ValueList = editor.Values.Cast<object>().ToList();
 			// A list chosen in the editor replaces any rejected text input, so the error is
 			// cleared.
 			this.faultedValue = null;

@@ -25,7 +25,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.KommentarColumn
                                                              p=>OnCanExecuteWrappedKommentarCommand(RemoveKommentarCommand, p));
         }
 
-        public ColumnDefinition ColumnDefinitionViewModel { get; set; }
+        public Overview.ColumnDefinition ColumnDefinitionViewModel { get; set; }
         public int ColumnDefinitionIndex { get; set; }
         public Binding KommentarBinding { get; set; }
         public Binding TagBinding { get; set; }

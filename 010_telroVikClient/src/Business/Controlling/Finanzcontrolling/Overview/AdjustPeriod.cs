@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-using Telrovik.Client.Business.Controlling.Finanzcontrolling.Controlling;
-using Telrovik.Client.Business.Controlling.Finanzcontrolling.Srv;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
 

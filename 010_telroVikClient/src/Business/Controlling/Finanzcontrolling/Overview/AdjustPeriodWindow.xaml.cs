@@ -4,7 +4,6 @@ using Telrovik.Client.Presentation.Windows;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
 {
-	using TimeSliderLibrary;
 
 	using Telrovik.Client.Presentation;
 

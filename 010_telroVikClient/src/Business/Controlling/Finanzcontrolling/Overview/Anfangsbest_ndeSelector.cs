@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
+using static Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
 

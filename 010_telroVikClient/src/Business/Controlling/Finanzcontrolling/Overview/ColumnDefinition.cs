@@ -1,5 +1,4 @@
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
-using Telrovik.Client.Business.Controlling.Finanzcontrolling.Shared;
 using System;
 using System.Collections.Generic;
 

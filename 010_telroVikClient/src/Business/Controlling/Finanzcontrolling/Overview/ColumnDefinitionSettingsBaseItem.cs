@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
+using static Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-using Telrovik.Client.Business.Controlling.Finanzcontrolling.Controlling;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Utils;

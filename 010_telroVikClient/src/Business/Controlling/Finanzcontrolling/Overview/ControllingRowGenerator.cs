@@ -89,7 +89,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
                 }
                 else if (parentType == typeof(ProjektListDto))
                 {
-                    emptyObject = ProjektListBaseDto.Empty;
+                    emptyObject = (IEmptyObject)ProjektListBaseDto.Empty;
                 }
 
                 // Label uses the type's EntityDisplayAttribute name and falls back to the CLR type

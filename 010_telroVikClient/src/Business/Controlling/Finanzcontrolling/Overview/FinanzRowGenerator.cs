@@ -1,8 +1,6 @@
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Bilanz.Finanzposition;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows;
-using Telrovik.Client.Win.Business.Plan.Ergebnisplanung.Finanzcontrolling;
-using Telrovik.Services.Translation;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +20,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
             this.requiredPositions = ((IEnumerable)this.parents).Cast<FinanzpositionListBaseDto>().Where(p => p.AnzeigenFinanzrechnung).ToArray();
         }
 
-        protected override IDictionary<(int? KostenartId, int? KostenstelleId), RowColumnValue[]> GetColumnValuesPerKostenart()
+        protected override IDictionary<(int? parentId, int? kostenartId), RowColumnValue[]> GetColumnValuesPerKostenart()
         {
             var actualDictionary = base.GetColumnValuesPerKostenart();
             

@@ -16,7 +16,6 @@ using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.ServiceClient;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System.ComponentModel.DataAnnotations;
-using Telrovik.Client.Business.Controlling.Finanzcontrolling.Buchungen;
 using BasisDto = Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
@@ -26,7 +25,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
     /// year.
     /// </summary>
     [CorrespondingView(typeof(FullTransferWindow))]
-    [HelpPage("Planübernahme", null)]
+    [HelpPage("Planübernahme")]
     class FullTransfer : DialogViewModel
     {
         /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Overview;
-using Telrovik.Client.Controls.DataGrid;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
 {

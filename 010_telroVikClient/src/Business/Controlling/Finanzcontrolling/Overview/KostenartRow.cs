@@ -2,7 +2,7 @@ using System;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.BusinessObjects.External;
+using Telrovik.BusinessObjects.Business;
 
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview

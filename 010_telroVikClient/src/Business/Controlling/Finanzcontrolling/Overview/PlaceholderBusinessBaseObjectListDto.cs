@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Telrovik.BusinessObjects.Business;
-using Telrovik.BusinessObjects.Business.Persons;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-using Telrovik.BusinessObjects.External;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
 {

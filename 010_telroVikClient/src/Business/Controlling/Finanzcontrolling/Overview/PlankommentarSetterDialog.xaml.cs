@@ -1,9 +1,7 @@
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.BusinessObjects.Common;
-using Telrovik.BusinessObjects.Configuration;
 using Telrovik.BusinessObjects.Controlling;
-using Telrovik.Client.Business.Common.Tabs;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Collections.Generic;

@@ -14,7 +14,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
     /// Collects target, date and name for saving a plan snapshot.
     /// </summary>
     [CorrespondingView(typeof(PlanstandSetterDialog))]
-    [HelpPage("Planstand", null)]
+    [HelpPage("Planstand")]
     class PlanstandSetter : DialogViewModel
     {
         public PlanstandSetter()

@@ -5,7 +5,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
     /// <summary>
     /// Interaction logic for PlanstandSetterDialog.xaml
     /// </summary>
-    [HelpPage("Planstand", null)] 
+    [HelpPage("Planstand")] 
     public partial class PlanstandSetterDialog : DialogWindow
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
     /// Edits the passed increase object in place; confirming only sets the result, with no checks.
     /// </summary>
     [CorrespondingView(typeof(SteigerungSetterDialog))]
-    [HelpPage("Steigerungsspalte", null)]
+    [HelpPage("Steigerungsspalte")]
     class SteigerungSetter : DialogViewModel
     {
 

@@ -2,9 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-using Telrovik.BusinessObjects.Controlling.PlanungsVersionenRechnungswesen;
-using Telrovik.Client.Business.Controlling.Finanzcontrolling.Controlling;
-using Telrovik.Client.Business.Controlling.Finanzcontrolling.Srv;
 using Telrovik.Client.Presentation;
 using Telrovik.Utils;
 

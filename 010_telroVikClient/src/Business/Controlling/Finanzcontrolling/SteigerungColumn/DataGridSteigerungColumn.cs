@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview;
-using Telrovik.Domain;
-using Telrovik.Utils.Logging;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.SteigerungColumn
 {

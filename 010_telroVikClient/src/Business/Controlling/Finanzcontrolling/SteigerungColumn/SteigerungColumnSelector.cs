@@ -1,7 +1,6 @@
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
-using Telrovik.Utils.Logging;
 using System;
 using Microsoft.WindowsAPICodePack.Dialogs;
 

@@ -1,0 +1,50 @@
+using System.Threading.Tasks;
+using Telrovik.Client.Presentation.WpfHelpers;
+
+namespace Telrovik.Client.Presentation
+{
+	/// <summary>
+	/// View model of a document shown as a tab of the docking shell. Opening loads it and shows it,
+	/// or activates an equal document that is already open.
+	/// </summary>
+	internal abstract class DocumentViewModel : ViewModel, IOpenable
+	{
+		public virtual string Title => GetType().Name;
+
+		public virtual string Subtitle => null;
+
+		/// <summary>
+		/// Icon of the tab: a resource key or an image.
+		/// </summary>
+		public virtual object Icon => null;
+
+		public virtual bool CanSave => false;
+
+		public UICommand SaveCommand { get; protected set; }
+
+		public UICommand RefreshCommand { get; protected set; }
+
+		/// <summary>
+		/// Loads the document's data before it is shown.
+		/// </summary>
+		public virtual Task Load() => Task.CompletedTask;
+
+		public virtual async Task Open()
+		{
+			await Load();
+			await DockingManagerViewModel.Instance.OpenExistingDocument(this);
+		}
+
+		/// <summary>
+		/// Called when the document's tab has been closed.
+		/// </summary>
+		public virtual void OnClosed()
+		{
+		}
+
+		/// <summary>
+		/// Two documents are equal when they show the same thing; the default is the same instance.
+		/// </summary>
+		public virtual bool Equals(DocumentViewModel other) => ReferenceEquals(this, other);
+	}
+}
