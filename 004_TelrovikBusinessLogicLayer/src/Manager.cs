@@ -10,9 +10,14 @@ namespace Telrovik.BusinessLogicLayer
 
 		public static T Instance {
 			get {
+				// The licence modules that the manager class requires are checked on every use.
+				foreach (var module in requiredModules) License.LicenseManager.OnMethodEntry(module);
 				return lazy.Value;
 			}
 		}
+
+		static readonly Telrovik.Shared.RequiredModuleAttribute[] requiredModules =
+			(Telrovik.Shared.RequiredModuleAttribute[])typeof(T).GetCustomAttributes(typeof(Telrovik.Shared.RequiredModuleAttribute), true);
 
 		/// <summary>
 		/// Lazy defaults to thread-safe execution, so CreateManager runs at most once per T.

@@ -138,6 +138,18 @@ namespace Telrovik.BusinessLogicLayer.Authentication
 			return Membership.Provider.ChangePassword(username, oldPassword, newPassword);
 		}
 
+		/// <summary>
+		/// What the membership provider that changes passwords demands of a new one.
+		/// </summary>
+		public Telrovik.BusinessObjects.Authentication.PasswordRequirement GetPasswordRequirements()
+		{
+			return new Telrovik.BusinessObjects.Authentication.PasswordRequirement
+			{
+				MinRequiredPasswordLength = Membership.Provider.MinRequiredPasswordLength,
+				MinRequiredNonAlphanumericCharacters = Membership.Provider.MinRequiredNonAlphanumericCharacters
+			};
+		}
+
 		internal bool IsWindowsUser(string username = null)
 		{
 			username ??= PersonProvider.CurrentUserName;

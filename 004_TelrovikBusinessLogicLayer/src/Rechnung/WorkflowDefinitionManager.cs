@@ -138,6 +138,46 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             return Mapper.Map<TDto>(entity);
         }
 
+        /// <summary>
+        /// The periods in which a person was allowed to check the Prüfung, from its person
+        /// history; only periods that overlap from to until are returned.
+        /// </summary>
+        public IEnumerable<HistorizedPrüfungPermission> GetHistorizedPrüfungPermissions(int prüfungId, DateTime? from, DateTime? until)
+        {
+            var person = PersonProvider.CurrentPerson;
+            if (!person.SatisfiesFunction(RechnungseingangFunctions.AlleRechnungenAnzeigen)
+                && !person.SatisfiesFunction(RechnungseingangFunctions.WorkflowBearbeiten))
+                throw new RequiredFunctionNotSatisfiedException();
+            if (!repositoryProvider.GetPermissiveRepository<Prüfung>().All(DeletedScope.All).WithId(prüfungId).Any())
+                throw new EntityNotFoundException(typeof(Prüfung), prüfungId);
+
+            var items = historyRepository.All()
+                .Where(h => h.PrüfungId == prüfungId)
+                .Include(h => h.Person)
+                .OrderBy(h => h.Date)
+                .ToList();
+            var permissions = new List<HistorizedPrüfungPermission>();
+            foreach (var personItems in items.GroupBy(h => h.PersonId))
+            {
+                HistorizedPrüfungPermission open = null;
+                foreach (var item in personItems)
+                {
+                    if (!item.IsRemoved && open == null)
+                    {
+                        open = new HistorizedPrüfungPermission { Person = Mapper.Map<Telrovik.BusinessObjects.Staff.PersonListDto>(item.Person), From = item.Date };
+                        permissions.Add(open);
+                    }
+                    else if (item.IsRemoved && open != null)
+                    {
+                        open.Until = item.Date;
+                        open = null;
+                    }
+                }
+            }
+
+            return permissions.Where(p => (!until.HasValue || p.From <= until) && (!from.HasValue || !p.Until.HasValue || p.Until >= from)).ToArray();
+        }
+
         [Permissions.RequiredFunction(FunctionConstants.RechnungseingangFunctions.WorkflowBearbeiten)]
         public void SaveWorkflowDefinition(WorkflowDto workflowDto)
         {

@@ -3,6 +3,7 @@ using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Extensions;
 using Telrovik.Client.Extensions;
+using Telrovik.Client.Presentation.Editor;
 
 namespace Telrovik.Client.Presentation
 {

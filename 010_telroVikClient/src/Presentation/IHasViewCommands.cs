@@ -1,3 +1,4 @@
+using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.BusinessObjects;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Business;

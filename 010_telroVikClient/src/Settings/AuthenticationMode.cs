@@ -5,6 +5,7 @@ namespace Telrovik.Client.Settings
     internal enum AuthenticationMode
     {
         WindowsAuthentication,
-        UserAuthentication
+        UserAuthentication,
+        Anonymous
     }
 }

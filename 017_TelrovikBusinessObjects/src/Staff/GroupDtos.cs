@@ -58,9 +58,9 @@ namespace Telrovik.BusinessObjects.Staff
     public class GroupEditorDto : EditorDto<GroupDto>
     {
         [DataMember]
-        public IEnumerable<GroupListDto> Groups { get; set; }
+        public IEnumerable<GroupListDto> AllGroups { get; set; }
         [DataMember]
-        public IEnumerable<PersonListDto> Persons { get; set; }
+        public IEnumerable<PersonListDto> AllPersons { get; set; }
     }
 
     /// <summary>

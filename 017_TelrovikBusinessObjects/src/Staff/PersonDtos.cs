@@ -139,7 +139,7 @@ namespace Telrovik.BusinessObjects.Staff
         [DataMember]
         public byte[] Bild { get; set; }
         [DataMember]
-        public DateTime? Austritt { get; set; }
+        public Dictionary<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto.BasisType, DateTime> Austritt { get; set; }
     }
 
     [DataContract]

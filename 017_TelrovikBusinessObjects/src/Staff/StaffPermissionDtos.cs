@@ -21,6 +21,8 @@ namespace Telrovik.BusinessObjects.Staff
         public DateTime? From { get; set; }
         [DataMember]
         public DateTime? Until { get; set; }
+        [DataMember]
+        public ExtendedPermission ExtendedPermissions { get; set; }
     }
 
     [Serializable]
@@ -33,8 +35,6 @@ namespace Telrovik.BusinessObjects.Staff
         public PermissionAccess AccessType { get; set; }
         [DataMember]
         public ACLPermissionType ACLPermissionType { get; set; }
-        [DataMember]
-        public ExtendedPermission ExtendedPermissions { get; set; }
         [DataMember]
         public ExtendedPermission DeniedExtendedPermissions { get; set; }
         [DataMember]
@@ -51,8 +51,6 @@ namespace Telrovik.BusinessObjects.Staff
         public GroupPermissionAccess PermissionAccess { get; set; }
         [DataMember]
         public GroupACLPermissionType ACLPermissionType { get; set; }
-        [DataMember]
-        public ExtendedPermission ExtendedPermissions { get; set; }
     }
 
     [DataContract]

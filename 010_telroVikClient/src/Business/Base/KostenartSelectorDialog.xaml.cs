@@ -4,7 +4,6 @@ using Telrovik.Client.Presentation.Windows;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenträger;
-using Telrovik.BusinessObjects.Client.QuickFilter;
 using Telrovik.BusinessObjects.Extensions;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Properties;

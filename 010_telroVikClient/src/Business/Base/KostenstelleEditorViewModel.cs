@@ -15,7 +15,7 @@ namespace Telrovik.Client.Business.Base
     /// <summary>
     /// Editor for a cost center; the help key links this screen to its help page.
     /// </summary>
-    [HelpPage(helpKey:"Kostenstelle_Stammdaten")]
+    [HelpPage("Kostenstelle_Stammdaten")]
     internal sealed class KostenstelleEditorViewModel : BusinessBaseObjectEditor<KostenstelleBaseDto, KostenstelleEditorDto>
     {
         public KostenstelleEditorViewModel(int id) : base(id)

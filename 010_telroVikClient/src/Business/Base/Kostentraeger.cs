@@ -10,7 +10,7 @@ namespace Telrovik.Client.Business.Base
     /// <summary>
     /// Editor for a cost object; the help key links this screen to its help page.
     /// </summary>
-    [HelpPage(helpKey: "Kostenträger_Stammdaten")]
+    [HelpPage("Kostenträger_Stammdaten")]
     internal sealed class KostenträgerEditorViewModel : BusinessBaseObjectEditor<KostenträgerBaseDto, KostenträgerEditorDto>
     {
         public KostenträgerEditorViewModel(int id) : base(id)

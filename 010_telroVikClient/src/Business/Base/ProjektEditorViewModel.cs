@@ -12,7 +12,7 @@ namespace Telrovik.Client.Business.Base
     /// <summary>
     /// Editor for a project; start and end dates lock for long-term projects.
     /// </summary>
-    [HelpPage(helpKey: "Projekt_Stammdaten")]
+    [HelpPage("Projekt_Stammdaten")]
     internal sealed class ProjektEditorViewModel : BusinessBaseObjectEditor<ProjektBaseDto, ProjektEditorDto>
     {
         public ProjektEditorViewModel(int id) : base(id)

@@ -6,7 +6,7 @@ using Telrovik.BusinessObjects.Staff;
 using Telrovik.Client.Extensions;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
-using RelayCommand = Telrovik.Client.Extensions.ExtendedCommands.RelayCommand;
+using RelayCommand = Telrovik.Client.Presentation.RelayCommand;
 
 namespace Telrovik.Client.Presentation.Editor {
 	/// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
-using Telrovik.Client.Extensions.ExtendedCommands;
 
 namespace Telrovik.Client.Presentation.Windows
 {

@@ -49,7 +49,8 @@ namespace Telrovik.BusinessObjects.Controlling.Umlagen
             [EnumMember] KostentraegerKostentreger,
             [EnumMember] ProjektKostenstelle,
             [EnumMember] ProjektProjekt,
-            [EnumMember] Gehalt
+            [EnumMember] Gehalt,
+            [EnumMember] VariableKstKst
         }
     }
 

@@ -179,7 +179,7 @@ namespace Telrovik.Client.Business.Controlling.Kapazitäten
             Update();
         }
 
-        public IEnumerable<Editor.AnnotationError> GetAnnotations()
+        public IEnumerable<Presentation.Editor.AnnotationError> GetAnnotations()
         {
 
             // No checks run until at least one cost centre has a share in this column.
@@ -191,17 +191,17 @@ namespace Telrovik.Client.Business.Controlling.Kapazitäten
                 if (left < 0)
                 {
                     left = Math.Abs(left);
-                    yield return new Editor.AnnotationError($"Es wurden {left:P2} bzw. {Math.Round(left * WorkHours, 2, MidpointRounding.AwayFromZero)} Stunden zu viel verteilt.");
+                    yield return new Presentation.Editor.AnnotationError($"Es wurden {left:P2} bzw. {Math.Round(left * WorkHours, 2, MidpointRounding.AwayFromZero)} Stunden zu viel verteilt.");
                 }
                 else if (left > 0)
-                    yield return new Editor.AnnotationError($"Die Kapazitäten wurden nicht vollständig verteilt. Es fehlen noch {left:P2} bzw. {Math.Round(left * WorkHours, 2, MidpointRounding.AwayFromZero)} Stunden.");
+                    yield return new Presentation.Editor.AnnotationError($"Die Kapazitäten wurden nicht vollständig verteilt. Es fehlen noch {left:P2} bzw. {Math.Round(left * WorkHours, 2, MidpointRounding.AwayFromZero)} Stunden.");
                 // Distributions under one cost centre may add up to at most 1 after rounding to
                 // two places.
                 foreach (var kstMod in source.Where(k => Math.Round(k.Sum(v => v.Values[Index].Anteil ?? 0), 2, MidpointRounding.AwayFromZero) > 1).Select(k => k.Kostenstelle))
-                    yield return new Editor.AnnotationError($"Die Summe der Kapazitätsverteilungen unter {kstMod} überschreitet den Anteil der Kapazität.");
+                    yield return new Presentation.Editor.AnnotationError($"Die Summe der Kapazitätsverteilungen unter {kstMod} überschreitet den Anteil der Kapazität.");
                 // Warns when distributions carry shares but their cost centre has none.
                 foreach (var kstWarn in source.Where(k => !k.Values[Index].HasValue && k.Any(v => v.Values[Index].HasValue)).Select(k => k.Kostenstelle))
-                    yield return new Editor.AnnotationError($"{kstWarn} hat keinen Anteil, besitzt aber Kapazitätsverteilungen mit Anteil.");
+                    yield return new Presentation.Editor.AnnotationError($"{kstWarn} hat keinen Anteil, besitzt aber Kapazitätsverteilungen mit Anteil.");
             }
         }
 
@@ -360,7 +360,7 @@ namespace Telrovik.Client.Business.Controlling.Kapazitäten
         public Wert Value { get; }
     }
 
-    internal class AnnotationInactiveTBWithKapazitäten : Editor.Annotation
+    internal class AnnotationInactiveTBWithKapazitäten : Presentation.Editor.Annotation
     {
         public AnnotationInactiveTBWithKapazitäten(string message, Column column) : base(message)
         {

@@ -14,7 +14,6 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using System.Windows.Controls;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Shared;
 using Telrovik.BusinessObjects.Extensions;

@@ -24,6 +24,26 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
     internal class CollectionItem : ControlItem, IList, IPrintableAsList, IMergesChanges
     {
         private readonly IEnumerable<string> dependsOn;
+
+        public CollectionItem(object sourceObject, string property, ControlItemConfiguration configuration, ItemsSource itemsSource)
+            : base(sourceObject, property, configuration?.DisplayAttribute ?? sourceObject?.GetType().GetProperty(property)?.GetCustomAttribute<System.ComponentModel.DataAnnotations.DisplayAttribute>(), configuration?.DisplayFormatAttribute)
+        {
+            dependsOn = configuration?.DependsOn;
+            AllItems = itemsSource?.ListMember?.Compile()().Cast<object>().ToArray() ?? new object[0];
+            IgnoreDuplicates = (configuration as CollectionConfiguration)?.IgnoreDuplicates ?? false;
+            AllowItemReordering = itemsSource?.AllowItemReordering ?? false;
+            addCommands = itemsSource?.AddCommands;
+            comparer = itemsSource?.Comparer;
+            sortDescription = itemsSource?.SortDescription;
+            AddCommand = new RelayCommand(OnAdd, _ => IsEnabled);
+            EditCommand = new RelayCommand(item => itemsSource?.EditAction?.Invoke(Collection, item), item => IsEnabled && item != null && itemsSource?.EditAction != null);
+            RemoveCommand = new RelayCommand(items => OnRemove(AsItems(items)), items => CanRemove(AsItems(items)));
+            InitializeFromValue();
+        }
+
+        private static IEnumerable<object> AsItems(object parameter) =>
+            parameter is IEnumerable items && !(parameter is string) ? items.Cast<object>().ToArray() : parameter == null ? null : new[] { parameter };
+
         public IEnumerable<object> AllItems { get; }
         public bool IgnoreDuplicates { get; }
         public bool AllowItemReordering { get; }

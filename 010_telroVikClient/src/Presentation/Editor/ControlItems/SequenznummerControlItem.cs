@@ -39,7 +39,7 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 		/// <summary>
 		/// Read once when the item is created.
 		/// </summary>
-		private bool IsRechnungseingangLicensed { get; } = GlobalResources.LicensedModules.HasFlag(LicenseModule.Rechnungseingang);
+		private bool IsRechnungseingangLicensed { get; } = GlobalResources.LicensedModules.HasFlag(LicenseModule.Rechnung);
 
 		public UICommand AllBuchungenCommand { get; }
 

@@ -229,5 +229,7 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
         Bilanz = 1,
         [EnumMember]
         GuV = 2,
+        [EnumMember]
+        PlanlagerhandelUndBestand = 3,
     }
 }

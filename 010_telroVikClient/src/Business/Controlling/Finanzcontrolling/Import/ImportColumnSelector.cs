@@ -4,7 +4,6 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import {
 	using System.Linq;
 	using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 	using Telrovik.Client.Presentation;
-	using Telrovik.Client.Presentation.Import;
 	using Telrovik.Client.Presentation.Windows;
 	using Microsoft.WindowsAPICodePack.Dialogs;
 

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Telrovik.Client.Common;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
-using Telrovik.Client.Presentation.Import;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ToolWindows.TreeMenu;
 using Telrovik.Shared;

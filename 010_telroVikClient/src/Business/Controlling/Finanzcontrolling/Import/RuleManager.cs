@@ -48,11 +48,11 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 
 		public RuleManager()
 		{
-			CreateCommand = new Telrovik.Client.Presentation.UICommand("Regeln hinzufügen", (string) "AddIcon", new System.Windows.Input.KeyGesture(System.Windows.Input.Key.N, System.Windows.Input.ModifierKeys.Control), new System.Action<object>((object _) =>
+			CreateCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Regeln hinzufügen", (string) "AddIcon", new System.Windows.Input.KeyGesture(System.Windows.Input.Key.N, System.Windows.Input.ModifierKeys.Control), new System.Action<object>((object _) =>
 			{
 				Create();
 			}));
-			RemoveSelectedRuleCommand = new Telrovik.Client.Presentation.UICommand("Regel entfernen", (string) "DeleteIcon", (System.Windows.Input.KeyGesture) null, new System.Action<object>((object _) =>
+			RemoveSelectedRuleCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Regel entfernen", (string) "DeleteIcon", (System.Windows.Input.KeyGesture) null, new System.Action<object>((object _) =>
 			{
 				RemoveSelectedRule();
 			}), new System.Predicate<object>((object _) =>
@@ -79,7 +79,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				Apply();
 			}), (System.Predicate<object>) null);
 			InsertPlaceholderCommand = new Telrovik.Client.Presentation.RelayCommand(new System.Action<object>(OnInsertPlaceholder), (System.Predicate<object>) null);
-			SearchCommand = new Telrovik.Client.Presentation.UICommand("Schnell_suche", (string) "SearchIcon", new System.Windows.Input.KeyGesture(System.Windows.Input.Key.F, System.Windows.Input.ModifierKeys.Control), new System.Action<object>(FocusSearch));
+			SearchCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Schnell_suche", (string) "SearchIcon", new System.Windows.Input.KeyGesture(System.Windows.Input.Key.F, System.Windows.Input.ModifierKeys.Control), new System.Action<object>(FocusSearch));
 			// Built once and kept as a list, so every ActionViewModel refers to the same
 			// ImportAction instances and Single in CreateActionViewModel can match exactly one
 			// entry.
@@ -405,7 +405,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 			SelectedRule = ((System.Collections.Generic.IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule>) Rules).FirstOrDefault<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule>();
 		}
 
-		public Telrovik.Client.Presentation.UICommand SearchCommand { get; }
+		public Telrovik.Client.Presentation.WpfHelpers.UICommand SearchCommand { get; }
 
 		public string SearchText
 		{

@@ -1,5 +1,6 @@
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot;
+using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Utils;
 using Microsoft.WindowsAPICodePack.Dialogs;

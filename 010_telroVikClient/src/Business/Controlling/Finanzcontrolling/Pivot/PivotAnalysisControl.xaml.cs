@@ -8,10 +8,8 @@ using System.Windows.Media;
 
 using Telrovik.BusinessObjects.Business;
 
-using Telrovik.Client.Presentation.Commands;
 using Telrovik.Client.Presentation.Controls;
 using Telrovik.Client.Presentation.Print;
-using Telrovik.Client.Presentation.Validation;
 using Telrovik.Client.Presentation.Windows;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot

@@ -61,9 +61,5 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows
     /// </summary>
     public class ParentPathItems : List<MinimalDto>
     {
-        public bool StartsWith(ParentPathItems other, int count)
-        {
-            return other != null && other.Count >= count && Count >= count && this.Take(count).SequenceEqual(other.Take(count));
-        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.Client.Business.Base;
 using Telrovik.Client.Presentation.Editor;
@@ -10,7 +11,7 @@ using Telrovik.Shared;
 
 namespace Telrovik.Client.Business.Rechnung
 {
-    [RequiredModule(LicenseModule.Belegwesen)]
+    [RequiredModule(LicenseModule.Rechnung)]
     [HelpPage("Tags", null)]
     internal class TagListEditorViewModel : MinimalListEditorViewModel<TagDto>
     {
@@ -34,7 +35,7 @@ namespace Telrovik.Client.Business.Rechnung
         /// 3330 granted.
         /// </summary>
         [TreeMenuItem("Tags", new[] { "Rechnungseingang" }, Order = 2, RequiredFunction = 3330)]
-        [RequiredModule(LicenseModule.Belegwesen)]
+        [RequiredModule(LicenseModule.Rechnung)]
         public class DialogOpener : DialogOpener<TagListEditorViewModel>
         {
         }

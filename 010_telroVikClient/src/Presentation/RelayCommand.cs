@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Input;
 
-namespace Telrovik.Client.Extensions.ExtendedCommands
+namespace Telrovik.Client.Presentation
 {
     /// <summary>
     /// Command running a delegate; without a predicate it can always execute.

@@ -1,0 +1,197 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Reflection;
+using Telrovik.BusinessObjects.Attributes;
+using Telrovik.BusinessObjects.Extensions;
+using Telrovik.Client.Presentation.Editor.ControlItems;
+
+namespace Telrovik.Client.Presentation.Editor
+{
+	/// <summary>
+	/// Builds the fields of an object from its properties: those with a Display attribute or a
+	/// configuration, grouped by the Display group name ("^" is the header), each field of the kind
+	/// the property's type, data type or configuration asks for.
+	/// </summary>
+	internal class ControlItemsGenerator
+	{
+		public const string HeaderGroupName = "^";
+
+		public Dictionary<MemberInfo, ControlItemConfiguration> Configurations { get; } = new Dictionary<MemberInfo, ControlItemConfiguration>();
+
+		public Dictionary<string, DisplayGroupAttributeConfiguration> DisplayGroupConfigurations { get; } = new Dictionary<string, DisplayGroupAttributeConfiguration>();
+
+		/// <summary>
+		/// The fields of the header group.
+		/// </summary>
+		public IEnumerable<ControlItem> GetHeaderControls(object sourceObject, bool editable = true, bool hideEmptyValues = false)
+		{
+			return CreateControls(sourceObject, editable, hideEmptyValues, false)
+				.Where(c => GetGroupName(c) == HeaderGroupName)
+				.ToArray();
+		}
+
+		/// <summary>
+		/// The fields of all other groups, group by group in the order of the DisplayGroup
+		/// attributes of the object's type.
+		/// </summary>
+		public IEnumerable<IGrouping<string, ControlItem>> GetControls(object sourceObject, bool editable = true, bool isDialog = false,
+			bool hideEmptyValues = false, bool hideReadOnlyGroups = false, bool isNew = false)
+		{
+			var groupOrder = sourceObject.GetType().GetCustomAttributes<DisplayGroupAttribute>(true).ToDictionary(g => g.Name, g => g.Order);
+			var groups = CreateControls(sourceObject, editable, hideEmptyValues, isNew)
+				.Where(c => GetGroupName(c) != HeaderGroupName)
+				.GroupBy(c => GetGroupName(c) ?? string.Empty)
+				.OrderBy(g => groupOrder.TryGetValue(g.Key, out int order) ? order : int.MaxValue)
+				.ToArray();
+			foreach (var group in groups)
+			{
+				if (DisplayGroupConfigurations.TryGetValue(group.Key, out var groupConfiguration) && groupConfiguration.ReadOnlyCondition(sourceObject))
+				{
+					if (hideReadOnlyGroups && !editable)
+						continue;
+					foreach (ControlItem item in group)
+						item.IsReadOnly = true;
+				}
+			}
+			return groups;
+		}
+
+		/// <summary>
+		/// Marks the first input field of each group, which gets the focus.
+		/// </summary>
+		public void SetFirstInputControlItemOfGroups(IEnumerable<GroupItem> groups)
+		{
+			foreach (GroupItem group in groups)
+				SetFirstInputControlItem(group.Items);
+		}
+
+		public void SetFirstInputControlItem(IEnumerable<ControlItem> controlItems)
+		{
+			bool found = false;
+			foreach (ControlItem item in controlItems)
+			{
+				item.IsFirstInputControl = !found && item.IsInputControl && item.IsEnabled;
+				found |= item.IsFirstInputControl;
+			}
+		}
+
+		private IEnumerable<ControlItem> CreateControls(object sourceObject, bool editable, bool hideEmptyValues, bool isNew)
+		{
+			if (sourceObject == null)
+				yield break;
+			var properties = sourceObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+				.Where(p => p.GetIndexParameters().Length == 0)
+				.Select(p => new { Property = p, Configuration = GetConfiguration(p) })
+				.Where(p => p.Configuration != null || p.Property.GetAttribute<DisplayAttribute>() != null)
+				.Where(p => p.Property.GetAttribute<BrowsableAttribute>()?.Browsable != false)
+				.Select(p => new { p.Property, p.Configuration, Display = p.Configuration?.DisplayAttribute ?? p.Property.GetAttribute<DisplayAttribute>() })
+				.OrderBy(p => p.Display?.GetOrder() ?? int.MaxValue)
+				.ToArray();
+			foreach (var p in properties)
+			{
+				if (p.Configuration?.HideCondition?.Invoke(sourceObject) == true)
+					continue;
+				ControlItem item = CreateControl(sourceObject, p.Property, p.Configuration, p.Display);
+				if (hideEmptyValues && item.IsValueEmpty)
+				{
+					item.Dispose();
+					continue;
+				}
+				if (!editable || p.Configuration?.ReadOnlyCondition?.Invoke(sourceObject) == true
+					|| p.Property.GetAttribute<EditableAttribute>()?.AllowEdit == false && !isNew)
+					item.IsReadOnly = true;
+				yield return item;
+			}
+		}
+
+		private ControlItemConfiguration GetConfiguration(PropertyInfo property)
+		{
+			foreach (var entry in Configurations)
+			{
+				if (entry.Key.Name == property.Name && entry.Key.DeclaringType.IsAssignableFrom(property.DeclaringType ?? property.ReflectedType))
+					return entry.Value;
+			}
+			return null;
+		}
+
+		private static string GetGroupName(ControlItem item) => item.DisplayAttribute?.GetGroupName();
+
+		private ControlItem CreateControl(object sourceObject, PropertyInfo property, ControlItemConfiguration configuration, DisplayAttribute display)
+		{
+			DisplayFormatAttribute format = configuration?.DisplayFormatAttribute != null && (configuration.FormatCondition?.Invoke(sourceObject) ?? true)
+				? configuration.DisplayFormatAttribute
+				: property.GetAttribute<DisplayFormatAttribute>();
+			ItemsSource itemsSource = configuration?.ItemsSource;
+			string name = property.Name;
+			ControlItem item;
+			if (configuration?.CustomType != null)
+			{
+				if (configuration.CustomTypeConstructorFunc != null)
+					item = configuration.CustomTypeConstructorFunc(sourceObject, name, display, format);
+				else if (configuration.CustomType.GetConstructor(new[] { typeof(object), typeof(string), typeof(ControlItemConfiguration), typeof(ItemsSource) }) != null)
+					item = (ControlItem)Activator.CreateInstance(configuration.CustomType, sourceObject, name, configuration, itemsSource);
+				else if (configuration.CustomType.GetConstructor(new[] { typeof(object), typeof(string), typeof(DisplayAttribute), typeof(DisplayFormatAttribute) }) != null)
+					item = (ControlItem)Activator.CreateInstance(configuration.CustomType, sourceObject, name, display, format);
+				else
+					item = (ControlItem)Activator.CreateInstance(configuration.CustomType, sourceObject, name, display);
+			}
+			else
+			{
+				item = CreateDefaultControl(sourceObject, property, configuration, display, format, itemsSource);
+			}
+
+			if (configuration != null)
+			{
+				item.IsRequired = configuration.IsRequired ?? property.GetAttribute<RequiredAttribute>() != null;
+				item.CustomValidation = configuration.CustomValidation;
+				item.WarningConditions = configuration.WarningConditions;
+				if (configuration.LinkAction != null)
+					item.LinkAction = configuration.LinkAction;
+				if (configuration.ChangedAction != null)
+					item.PropertyChanged += (s, e) =>
+					{
+						if (e.PropertyName == nameof(ControlItem.Value))
+							configuration.ChangedAction(item.Value);
+					};
+				if (item is DatePickerItem datePicker && configuration is DatePickerConfiguration dates)
+				{
+					datePicker.MinDate = dates.MinDate;
+					datePicker.MaxDate = dates.MaxDate;
+				}
+				configuration.AfterConstructAction?.Invoke(item);
+			}
+			else
+			{
+				item.IsRequired = property.GetAttribute<RequiredAttribute>() != null;
+			}
+			return item;
+		}
+
+		private static ControlItem CreateDefaultControl(object sourceObject, PropertyInfo property, ControlItemConfiguration configuration,
+			DisplayAttribute display, DisplayFormatAttribute format, ItemsSource itemsSource)
+		{
+			string name = property.Name;
+			Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+			DataType? dataType = property.GetAttribute<DataTypeAttribute>()?.DataType;
+			if (type != typeof(string) && typeof(IEnumerable).IsAssignableFrom(type))
+				return configuration is CollectionConfiguration || itemsSource != null
+					? new CollectionItem(sourceObject, name, configuration ?? new ControlItemConfiguration { DisplayAttribute = display }, itemsSource)
+					: (ControlItem)new TextBoxItem(sourceObject, name, display, format);
+			if (itemsSource != null || type.IsEnum)
+				return new ComboBoxItem(sourceObject, name, display, format, itemsSource);
+			if (type == typeof(bool))
+				return new CheckBoxItem(sourceObject, name, display, format);
+			if (type == typeof(DateTime))
+				return new DatePickerItem(sourceObject, name, display, format);
+			if (dataType == DataType.Html)
+				return new RichTextItem(sourceObject, name, display);
+			if (dataType == DataType.MultilineText)
+				return new MultilineTextItem(sourceObject, name, display);
+			return new TextBoxItem(sourceObject, name, display, format);
+		}
+	}
+}

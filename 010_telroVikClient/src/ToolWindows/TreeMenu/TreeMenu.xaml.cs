@@ -1,0 +1,27 @@
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Telrovik.Client.ToolWindows.TreeMenu
+{
+    /// <summary>
+    /// View of the main menu: quick search, favourites and the tree of entries; a double click
+    /// opens an entry.
+    /// </summary>
+    public partial class TreeMenu : UserControl
+    {
+        public TreeMenu()
+        {
+            InitializeComponent();
+            FavouritesControl.DataContext = FavouritesManager.Instance.Favourites;
+        }
+
+        private async void TreeViewItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (!(sender is TreeViewItem item) || !item.IsSelected)
+                return;
+            e.Handled = true;
+            if (item.DataContext is IFavouritesDragAndDropItem entry)
+                await entry.OpenAsync(true);
+        }
+    }
+}
