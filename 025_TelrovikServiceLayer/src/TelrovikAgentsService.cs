@@ -5,6 +5,7 @@ using System.Linq;
 using System.ServiceModel;
 using Telrovik.BusinessLogicLayer.Archive;
 using Telrovik.BusinessLogicLayer.Buchungen.Import;
+using Telrovik.BusinessLogicLayer.License;
 using Telrovik.BusinessLogicLayer.Rechnung;
 using Telrovik.BusinessObjects;
 using Telrovik.BusinessObjects.Archive;
@@ -57,13 +58,14 @@ namespace Telrovik.ServiceLayer
         public IEnumerable<RechnungEvents> GetDailyNotificationEvents(DateTime since) => NotificationManager.Instance.GetDailyEvents(since).ToList();
 
         /// <summary>
-        /// The server's machine name and the file version of the service layer, which the import
-        /// tool compares with its own.
+        /// The server's machine name, the file version of the service layer, which the import tool
+        /// compares with its own, and the licensed modules, which the client shows.
         /// </summary>
         internal static ServerInfo CreateServerInfo() => new ServerInfo
         {
             Name = Environment.MachineName,
-            VFileVersion = new Version(FileVersionInfo.GetVersionInfo(typeof(TelrovikAgentsService).Assembly.Location).FileVersion)
+            VFileVersion = new Version(FileVersionInfo.GetVersionInfo(typeof(TelrovikAgentsService).Assembly.Location).FileVersion),
+            LicensedModules = LicenseManager.GetLicensedModules()
         };
 
         /// <summary>

@@ -83,7 +83,7 @@ namespace Telrovik.ServiceLayer
 
         public TaskDto AddTask(TaskDto dto, Dto entityDto) => AttachmentListManager.Instance.AddTask(dto, entityDto);
 
-        public TaskDto EditTask(TaskDto dto, TaskStatus? newStatus, string comment, Dto entityDto) => AttachmentListManager.Instance.EditTask(dto, newStatus, comment, entityDto);
+        public TaskDto EditTask(TaskDto dto, TaskStatus? newStatus, string comment, Dto entityDto) => AttachmentListManager.Instance.EditTask(dto, (Telrovik.DataModels.Attachment.TaskStatus?)newStatus, comment, entityDto);
 
         public IEnumerable<TaskListItemDto> GetOwnTasks(bool showCreatedTasks, bool showInactiveTasks) => AttachmentListManager.Instance.GetOwnTasks(showCreatedTasks, showInactiveTasks);
 

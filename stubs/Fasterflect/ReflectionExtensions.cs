@@ -39,5 +39,25 @@ namespace Fasterflect
         {
             return type.GetMethods(bindingFlags).FirstOrDefault(m => m.Name == name);
         }
+
+        /// <summary>
+        /// The instance properties of the type and its base types; a property hidden by one of the
+        /// same name in a derived type is left out. With names given, only those.
+        /// </summary>
+        public static System.Collections.Generic.IList<PropertyInfo> Properties(this Type type, params string[] names)
+        {
+            var properties = new System.Collections.Generic.List<PropertyInfo>();
+            for (var current = type; current != null; current = current.BaseType)
+            {
+                foreach (var property in current.GetProperties(InstanceMembers | BindingFlags.DeclaredOnly))
+                {
+                    if (properties.Any(p => p.Name == property.Name))
+                        continue;
+                    if (names.Length == 0 || names.Contains(property.Name))
+                        properties.Add(property);
+                }
+            }
+            return properties;
+        }
     }
 }

@@ -8,6 +8,7 @@ using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
+using Telrovik.DataModels;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.Repository;
@@ -24,7 +25,9 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             DateTime zeitraumVon, DateTime zeitraumBis, int? finanzpositionId, LeistungsgruppeListDto leistungsgruppe, LeistungstypDto leistungstyp, IEnumerable<int> tagIds)
         {
             var query = FilterBuchungList(istbuchungRepository.All(), kostenart, kostenstelle, kostenträger, projekt, zeitraumVon, zeitraumBis, finanzpositionId, leistungsgruppe, leistungstyp, tagIds);
-            return new IstbuchungListDto().With<IstbuchungListDto, IstbuchungDto, Istbuchung>(query);
+            var listDto = new IstbuchungListDto().AddRange<IstbuchungListDto, IstbuchungDto, Istbuchung>(query);
+            listDto.SetMetadata<Istbuchung>();
+            return listDto;
         }
 
         public PlanungsbuchungListDto<PlanbuchungDto> GetPlanbuchungList(KostenartListBaseDto kostenart, KostenstelleListBaseDto kostenstelle, KostenträgerListBaseDto kostenträger, ProjektListBaseDto projekt,

@@ -289,6 +289,17 @@ public class BusinessBaseObjectManager(
         return kostenstelleCache.GetAllActiveIncluding(ids);
     }
 
+    public KostenstelleEditorDto GetKostenstelle(int id)
+    {
+        var dto = new KostenstelleEditorDto();
+        dto.With(KostenstelleRepository.All(DeletedScope.All), id);
+        var entity = KostenstelleRepository.All(DeletedScope.All).WithId(id).SingleOrDefault();
+        dto.SetParents(entity.AllParents);
+        SetWritePermissions(dto);
+        dto.People = staffManager.GetAllPersons();
+        return dto;
+    }
+
     [RequiredFunction(3u)]
     public KostenstelleEditorDto GetNewKostenstelle(GeschäftsbereichListDto parent, bool isConcrete)
     {

@@ -36,6 +36,13 @@ namespace Telrovik.Client.ArchivdalmeVio
 
         public abstract void Open(ArchiveData data, string context = null);
 
+        /// <summary>
+        /// Closes the documents this client opened; by default there are none to close.
+        /// </summary>
+        public virtual void CloseOpened()
+        {
+        }
+
         public static IEnumerable<KeyValuePair<Type, Lazy<ArchiveClient>>> GetArchivdalmeVio()
         {
             // Only non-abstract clients deriving from the generic base are registered, so a client

@@ -9,6 +9,7 @@ using System.Windows.Input;
 using Telrovik.BusinessObjects.Archive;
 using Telrovik.Client.Common;
 using Telrovik.Client.Common.PdfViewer;
+using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
 

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
-using AvalonDock;
+using Xceed.Wpf.AvalonDock;
 using Telrovik.Client.Presentation;
 
 namespace Telrovik.Client.Extensions

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -13,6 +14,16 @@ namespace Telrovik.Client.Extensions
         {
             taskDialog.OwnerWindowHandle = Process.GetCurrentProcess().MainWindowHandle;
             return taskDialog.Show();
+        }
+
+        /// <summary>
+        /// Shows the dialog in front of the application's active window.
+        /// </summary>
+        public static TaskDialogResult ShowDialog(this TaskDialog taskDialog)
+        {
+            var owner = System.Windows.Application.Current?.Windows.OfType<System.Windows.Window>().FirstOrDefault(w => w.IsActive)
+                ?? System.Windows.Application.Current?.MainWindow;
+            return owner == null ? taskDialog.ShowModal() : Presentation.WpfHelpers.WindowExtensions.ShowDialog(owner, taskDialog);
         }
 
         /// <summary>

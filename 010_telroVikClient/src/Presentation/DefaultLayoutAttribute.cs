@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using AvalonDock.Layout;
+using Xceed.Wpf.AvalonDock.Layout;
 using System.Windows;
 using System.Windows.Controls;
 using System.Reflection;

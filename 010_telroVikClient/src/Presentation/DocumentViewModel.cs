@@ -25,6 +25,16 @@ namespace Telrovik.Client.Presentation
 		public UICommand RefreshCommand { get; protected set; }
 
 		/// <summary>
+		/// Moves the focus into the document's quick search.
+		/// </summary>
+		public UICommand SearchCommand { get; protected set; }
+
+		/// <summary>
+		/// Closes the document's tab.
+		/// </summary>
+		public void Close() => DockingManagerViewModel.Instance.Close(this);
+
+		/// <summary>
 		/// Loads the document's data before it is shown.
 		/// </summary>
 		public virtual Task Load() => Task.CompletedTask;
@@ -46,5 +56,11 @@ namespace Telrovik.Client.Presentation
 		/// Two documents are equal when they show the same thing; the default is the same instance.
 		/// </summary>
 		public virtual bool Equals(DocumentViewModel other) => ReferenceEquals(this, other);
+
+		/// <summary>
+		/// True when the other document shows the data of the same query, so one load can serve
+		/// both.
+		/// </summary>
+		public virtual bool AreCriteriaEqual(DocumentViewModel other) => Equals(other);
 	}
 }

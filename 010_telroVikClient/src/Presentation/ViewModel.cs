@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
@@ -39,6 +40,39 @@ namespace Telrovik.Client.Presentation
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
             ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
+        }
+
+        public void OnPropertyChanged(string propertyName, string otherPropertyName, params string[] morePropertyNames)
+        {
+            OnPropertyChanged(propertyName);
+            OnPropertyChanged(otherPropertyName);
+            foreach (string name in morePropertyNames)
+                OnPropertyChanged(name);
+        }
+
+        /// <summary>
+        /// Tells the view that the errors of the property changed.
+        /// </summary>
+        protected void OnErrorsChanged(string propertyName)
+        {
+            ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(HasErrors)));
+        }
+
+        /// <summary>
+        /// The errors of all public properties.
+        /// </summary>
+        protected IEnumerable<string> GetValidationErrors() =>
+            GetType().GetProperties().SelectMany(p => GetErrors(p.Name).Cast<object>().Select(e => e.ToString())).ToArray();
+
+        /// <summary>
+        /// Shows the errors of all properties in the view; true when there are none.
+        /// </summary>
+        protected bool Validate()
+        {
+            foreach (PropertyInfo property in GetType().GetProperties())
+                ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(property.Name));
+            return !GetValidationErrors().Any();
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Reporting;
 using Telrovik.Client.Common;
+using static Telrovik.Client.Common.BaseObjectsProvider;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Windows;
 using Microsoft.Win32;
@@ -122,7 +123,7 @@ namespace Telrovik.Client.Reporting
         {
             Format = IsCrystalReportsInstalled
                 ? ReportExportFormatType.PortableDocFormat
-                : ReportExportFormatType.Rtf;
+                : ReportExportFormatType.RichText;
         }
 
         /// <summary>

@@ -96,16 +96,29 @@ namespace Telrovik.Client.ServiceClient
             }
             else
             {
-                // Without TLS (http) no credentials can travel; such an address is only for a
-                // server on a trusted network.
+                // The server's client endpoint (web.config of the service layer) is a
+                // wsHttpBinding with message security and the Windows account as credential, over
+                // http or https alike. A user name needs TLS; anonymous access has no security.
                 bool tls = url.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
-                var httpBinding = new WSHttpBinding(!tls ? SecurityMode.None : userName ? SecurityMode.TransportWithMessageCredential : SecurityMode.Transport);
+                WSHttpBinding httpBinding;
+                if (windows)
+                {
+                    httpBinding = new WSHttpBinding(SecurityMode.Message);
+                    httpBinding.Security.Message.ClientCredentialType = MessageCredentialType.Windows;
+                }
+                else if (userName)
+                {
+                    httpBinding = new WSHttpBinding(tls ? SecurityMode.TransportWithMessageCredential : SecurityMode.Message);
+                    httpBinding.Security.Message.ClientCredentialType = MessageCredentialType.UserName;
+                }
+                else
+                {
+                    httpBinding = new WSHttpBinding(tls ? SecurityMode.Transport : SecurityMode.None);
+                    if (tls)
+                        httpBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
+                }
                 httpBinding.MaxReceivedMessageSize = int.MaxValue;
                 httpBinding.ReaderQuotas = System.Xml.XmlDictionaryReaderQuotas.Max;
-                if (tls && userName)
-                    httpBinding.Security.Message.ClientCredentialType = MessageCredentialType.UserName;
-                else if (tls)
-                    httpBinding.Security.Transport.ClientCredentialType = windows ? HttpClientCredentialType.Windows : HttpClientCredentialType.None;
                 binding = httpBinding;
             }
 
@@ -160,11 +173,24 @@ namespace Telrovik.Client.ServiceClient
             ITelrovikServiceAsync channel = ChannelFactory.CreateChannel();
             var communicationObject = (ICommunicationObject)channel;
             Stopwatch stopwatch = Stopwatch.StartNew();
-            using (token.Register(communicationObject.Abort))
+            var cancelled = new TaskCompletionSource<bool>();
+            using (token.Register(() =>
+            {
+                communicationObject.Abort();
+                cancelled.TrySetResult(true);
+            }))
             {
                 try
                 {
-                    T result = await request(channel).ConfigureAwait(true);
+                    Task<T> requestTask = request(channel);
+                    // The cancellation ends the wait at once, even where the aborted channel is
+                    // slow to fail its task; that task's late error is observed and dropped.
+                    if (token.CanBeCanceled && await Task.WhenAny(requestTask, cancelled.Task).ConfigureAwait(true) != requestTask)
+                    {
+                        requestTask.ContinueWith(t => t.Exception, TaskContinuationOptions.OnlyOnFaulted);
+                        throw new OperationCanceledException(token);
+                    }
+                    T result = await requestTask.ConfigureAwait(true);
                     communicationObject.Close();
                     return result;
                 }

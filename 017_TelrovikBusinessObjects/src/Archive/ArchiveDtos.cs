@@ -42,6 +42,11 @@ namespace Telrovik.BusinessObjects.Archive
         public string Path { get; set; }
         [DataMember]
         public bool OpenInternal { get; set; }
+
+        /// <summary>
+        /// True when Path is a file path rather than a web address.
+        /// </summary>
+        public bool IsFilePath => !Uri.TryCreate(Path, UriKind.Absolute, out Uri uri) || uri.IsFile;
     }
 
     [Serializable]

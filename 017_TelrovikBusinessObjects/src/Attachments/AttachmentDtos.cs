@@ -88,6 +88,10 @@ namespace Telrovik.BusinessObjects.Attachments
         Erledigt,
         [EnumMember]
         Abgebrochen,
+        [EnumMember]
+        Hinfällig,
+        [EnumMember]
+        Pausiert,
     }
 
     /// <summary>

@@ -7,6 +7,6 @@ namespace Telrovik.BusinessObjects.Business
     /// </summary>
     public interface IHasParentDto : IIdentifiable
     {
-        int? ParentId { get; }
+        int? ParentId { get; set; }
     }
 }

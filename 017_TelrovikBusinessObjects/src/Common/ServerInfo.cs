@@ -14,5 +14,7 @@ namespace Telrovik.BusinessObjects.Common
         public Version VFileVersion { get; set; }
         [DataMember]
         public string Name { get; set; }
+        [DataMember]
+        public Telrovik.Shared.LicenseModule LicensedModules { get; set; }
     }
 }

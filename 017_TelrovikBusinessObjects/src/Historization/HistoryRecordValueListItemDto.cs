@@ -13,7 +13,7 @@ namespace Telrovik.BusinessObjects.Historization
         [DataMember]
         public int Id { get; set; }
         [DataMember]
-        public string Text { get; set; }
-        public override string ToString() => Text;
+        public string TextualRepresentation { get; set; }
+        public override string ToString() => TextualRepresentation;
     }
 }

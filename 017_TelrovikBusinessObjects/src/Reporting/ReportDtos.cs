@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 namespace Telrovik.BusinessObjects.Reporting
@@ -24,8 +26,23 @@ namespace Telrovik.BusinessObjects.Reporting
 
     [Serializable]
     [DataContract]
-    public abstract class ReportParameterDto
+    public abstract class ReportParameterDto : INotifyPropertyChanged
     {
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null) =>
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+
+        /// <summary>
+        /// Sets the parameter's value to its default value.
+        /// </summary>
+        public virtual void SetDefault()
+        {
+            Object = DefaultValue;
+            OnPropertyChanged(nameof(Object));
+        }
+
         [DataMember]
         public string Name { get; set; }
         [DataMember]
@@ -50,6 +67,7 @@ namespace Telrovik.BusinessObjects.Reporting
         public bool Value { get; set; }
         [DataMember]
         public bool DefaultValue { get; set; }
+        public override void SetDefault() => Value = DefaultValue;
     }
 
     [Serializable]
@@ -60,6 +78,7 @@ namespace Telrovik.BusinessObjects.Reporting
         public int Value { get; set; }
         [DataMember]
         public int DefaultValue { get; set; }
+        public override void SetDefault() => Value = DefaultValue;
     }
 
     [Serializable]
@@ -70,16 +89,29 @@ namespace Telrovik.BusinessObjects.Reporting
         public string Value { get; set; }
         [DataMember]
         public string DefaultValue { get; set; }
+        public override void SetDefault() => Value = DefaultValue;
     }
 
     [Serializable]
     [DataContract]
     public class ReportDateParameterDto : ReportParameterDto
     {
+        private DateTime value;
         [DataMember]
-        public DateTime Value { get; set; }
+        public DateTime Value
+        {
+            get => value;
+            set
+            {
+                if (this.value == value)
+                    return;
+                this.value = value;
+                OnPropertyChanged();
+            }
+        }
         [DataMember]
         public DateTime DefaultValue { get; set; }
+        public override void SetDefault() => Value = DefaultValue;
     }
 
     /// <summary>

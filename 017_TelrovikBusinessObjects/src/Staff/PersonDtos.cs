@@ -140,6 +140,9 @@ namespace Telrovik.BusinessObjects.Staff
         public byte[] Bild { get; set; }
         [DataMember]
         public Dictionary<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto.BasisType, DateTime> Austritt { get; set; }
+        [DataMember]
+        [Display(Name = "Zeitabschnitte", GroupName = "Arbeitszeit")]
+        public IEnumerable<TeilzeitblockWithKategorieDto> Zeitabschnitte { get; set; }
     }
 
     [DataContract]
@@ -213,5 +216,7 @@ namespace Telrovik.BusinessObjects.Staff
         public IEnumerable<GroupListDto> Groups { get; set; }
         [DataMember]
         public IEnumerable<PersonalkategorieDto> Personalkategorien { get; set; }
+        [DataMember]
+        public IEnumerable<KostenstelleListDto> Kostenstellen { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
 using AutoMapper.QueryableExtensions;
@@ -20,6 +22,8 @@ using Telrovik.DataModels.Staff;
 using Telrovik.DataModels.Controlling.Kapazitäten;
 using Telrovik.Shared;
 using Telrovik.Utils;
+using Telrovik.Utils.Settings;
+using Telrovik.BusinessLogicLayer.Mapper;
 
 namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
 {
@@ -155,6 +159,47 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
             tableData.Values = cvs;
 
             return tableData;
+        }
+
+        /// <summary>
+        /// The rows that GetSums totals: each capacity distribution and the undistributed rest of
+        /// each cost centre capacity, with its value weighted like GetSums and its hours per week.
+        /// </summary>
+        [RequiredFunction(new uint[] { 523 })]
+        public IEnumerable<KapazitätDto> GetKapazitäten(BasisDto basis, Serialize.Linq.Nodes.ExpressionNode filter = null, int? monthFrom = null,
+            int? monthUntil = null, bool includeKategorieVerteilung = false)
+        {
+            new RequiredFunctionAttribute(523).OnMethodEntry();
+            AssertUmlagenFunctionSatisfied(includeKategorieVerteilung);
+
+            var (query, querySchichten, startDate, endDate, totalMonths) = GetBaseQuery(basis, filter, monthFrom, monthUntil);
+
+            KapazitätDto SetValues(KapazitätDto dto, Kostenstellenkapazität kapazität, decimal anteil)
+            {
+                var teilzeitblock = kapazität.Teilzeitblock;
+                var ende = GetEnde(teilzeitblock.Person, teilzeitblock);
+                var teilzeit = anteil * (decimal)kapazität.Anteil * teilzeitblock.Teilzeit;
+                dto.Value = teilzeit * (includeKategorieVerteilung ? teilzeitblock.Kategorie.Verteilung : decimal.One)
+                    * new TimeRange { Beginn = teilzeitblock.Beginn, Ende = ende, Quartal = kapazität.Quartal }.GetFactor(startDate, endDate, totalMonths);
+                dto.HoursPerWeek = teilzeit * 5m * SettingsProvider<DataModels.Controlling.Settings>.Default.WorkHoursPerDay;
+                dto.Beginn = teilzeitblock.Beginn < startDate ? startDate : teilzeitblock.Beginn;
+                dto.Ende = ende.HasValue && ende.Value <= endDate ? ende.Value.AddDays(-1) : endDate;
+                return dto;
+            }
+
+            var verteilungen = query.IncludeReferences<Kapazitätsverteilung, KapazitätDto>()
+                .Include(v => v.Kostenstellenverteilung.Teilzeitblock.Person.Zeiträume)
+                .Include(v => v.Kostenstellenverteilung.Teilzeitblock.Kategorie)
+                .ToArray()
+                .Select(v => SetValues(Mapper.Map<KapazitätDto>(v), v.Kostenstellenverteilung, (decimal)v.Anteil));
+            var schichten = querySchichten.IncludeReferences<Kostenstellenkapazität, KapazitätDto>()
+                .Include(k => k.Teilzeitblock.Person.Zeiträume)
+                .Include(k => k.Teilzeitblock.Kategorie)
+                .Include(k => k.Verteilungen)
+                .ToArray()
+                .Select(k => SetValues(Mapper.Map<KapazitätDto>(k), k, decimal.One - k.Verteilungen.Sum(v => (decimal)v.Anteil)));
+
+            return verteilungen.Concat(schichten).Where(k => k.Value != decimal.Zero).ToArray();
         }
 
         /// <summary>

@@ -76,6 +76,26 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
             throw new TelrovikSecurityException("Sie sind nicht berechtigt, die Kapazitäten dieser Person für den gewählten Zeitraum einzusehen.");
         }
 
+        /// <summary>
+        /// The cost centres, cost objects and projects offered in the capacity capture of the
+        /// person for the basis: the active ones plus those the person's capacities already use.
+        /// </summary>
+        public BusinessObjects.Business.BaseObjectsDto GetKapazitätBaseObjects(int personId, BusinessObjects.Controlling.Finanzcontrolling.BasisDto basis)
+        {
+            var kapazitäten = kostenstellenkapazitätRepository.AllWithoutPermissions()
+                .Where(k => k.Teilzeitblock.PersonId == personId && k.Teilzeitblock.BasisType == (BasisType)basis.Type && k.Year == basis.Year);
+            var kostenträgerIds = kapazitäten.SelectMany(k => k.Verteilungen).Where(v => v.KostenträgerId != null).Select(v => v.KostenträgerId.Value).Distinct().ToArray();
+            var projektIds = kapazitäten.SelectMany(k => k.Verteilungen).Where(v => v.ProjektId != null).Select(v => v.ProjektId.Value).Distinct().ToArray();
+            return new BusinessObjects.Business.BaseObjectsDto
+            {
+                Kostenstellen = businessBaseObjectManager.GetActiveKostenstellesWithParentsIncluding(kapazitäten.Select(k => k.KostenstelleId).Distinct().ToArray()).ToArray(),
+                Kostenträger = businessBaseObjectManager.GetControllingKostenträgerList(k => !kostenträgerIds.Contains(k.Id))
+                    .Concat(businessBaseObjectManager.GetControllingKostenträgerList(k => kostenträgerIds.Contains(k.Id), true)).ToArray(),
+                Projekte = businessBaseObjectManager.GetControllingProjektList(p => !projektIds.Contains(p.Id))
+                    .Concat(businessBaseObjectManager.GetControllingProjektList(p => projektIds.Contains(p.Id), true)).ToArray()
+            };
+        }
+
         private void AssertBeforeAustritt(int year,
             byte? quartal,
             Teilzeitblock teilzeitblock,

@@ -208,6 +208,38 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
         }
 
         /// <summary>
+        /// The distribution keys of the basis, each with the allocations of the basis that use it.
+        /// </summary>
+        [RequiredFunction(new uint[] { 131594u })]
+        public VerteilungsschlüsselPreviewListDto GetVerteilungsschlüssel(BasisDto basis)
+        {
+            new RequiredFunctionAttribute(131594u).OnMethodEntry();
+            var kStKStUmlagen = GetMappedListById<KStKStUmlage, UmlagePreviewDto>(basis).ToArray();
+            var kTrUmlagen = GetMappedListById<KStKTrUmlage, UmlagePreviewDto>(basis).ToArray().OfType<Umlage>()
+                .Concat(GetMappedListById<KTrKTrUmlage, UmlagePreviewDto>(basis).ToArray()).ToArray();
+            var getIsWritableFunc = dataRepository.GetIsWritableFunc<Telrovik.DataModels.Controlling.Umlage.Verteilungsschlüssel>();
+
+            VerteilungsschlüsselPreviewDto ToDto(Telrovik.DataModels.Controlling.Umlage.Verteilungsschlüssel schlüssel, IEnumerable<Umlage> umlagen)
+            {
+                var dto = Mapper.Map<VerteilungsschlüsselPreviewDto>(schlüssel);
+                dto.Umlagen = GetUmlagePreviewDtos(umlagen);
+                dto.IsWritable = getIsWritableFunc(schlüssel);
+                return dto;
+            }
+
+            var schlüssel = kostenstellenschlüsselRepository.All()
+                .Where(k => (BasisDto.BasisType)k.BasisType == basis.Type && k.BasisYear == basis.Year).ToArray()
+                .Select(k => ToDto(k, kStKStUmlagen.Where(u => u.VerteilungsschlüsselId == k.Id)))
+                .Concat(kostenträgerschlüsselRepository.All()
+                    .Where(k => (BasisDto.BasisType)k.BasisType == basis.Type && k.BasisYear == basis.Year).ToArray()
+                    .Select(k => ToDto(k, kTrUmlagen.Where(u => ((IHasVerteilungsschlüssel<Kostenträgerschlüssel>)u).VerteilungsschlüsselId == k.Id))));
+
+            var result = new VerteilungsschlüsselPreviewListDto { Objects = schlüssel.ToArray() };
+            result.SetMetadata<Telrovik.DataModels.Controlling.Umlage.Verteilungsschlüssel>();
+            return result;
+        }
+
+        /// <summary>
         /// Gibt einen Verteilungsschlüssel abhängig der Verteilungsschlüsselart zurück.
         /// </summary>
         private Telrovik.DataModels.Controlling.Umlage.Verteilungsschlüssel GetVerteilungsschlüssel(int schlüsselId, VerteilungsschlüsselType type)

@@ -198,6 +198,40 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             return null;
         }
         
+        /// <summary>
+        /// The cost centres whose bookings of the basis, after the allocations, keep a sum that is
+        /// not on an external cost object (none or an internal one), with that sum.
+        /// </summary>
+        [Permissions.RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen)]
+        public KostenstellenSummeListDto GetNichtUmverteilteKostenstellen(BasisDto basis)
+        {
+            new Permissions.RequiredFunctionAttribute(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen).OnMethodEntry();
+            IQueryable<Buchung> query = basis.Type switch
+            {
+                BasisDto.BasisType.Plan => buchungRepositoryProvider.GetPermissiveRepository<Planbuchung>().All(),
+                BasisDto.BasisType.Forecast => buchungRepositoryProvider.GetPermissiveRepository<Forecastbuchung>().All(),
+                _ => buchungRepositoryProvider.GetPermissiveRepository<Istbuchung>().All()
+            };
+
+            var summen = query.ForYear(basis.Year)
+                .Where(b => b.Kostenträger == null || b.Kostenträger.Bemerkung.StartsWith(UmlageCalculator.KTrInternIdentifier))
+                .GroupBy(b => b.KostenstelleId)
+                .Select(g => new { KostenstelleId = g.Key, Summe = g.Sum(b => b.Betrag) })
+                .Where(e => e.Summe != decimal.Zero)
+                .ToDictionary(e => e.KostenstelleId, e => e.Summe);
+            var ids = summen.Keys.ToArray();
+            var kostenstellen = businessBaseObjectManager.GetKostenstelles(true, DeletedScope.All).Where(k => ids.Contains(k.Id)).ToArray()
+                .MapTo<KostenstellenSummeDto>().ToArray();
+            foreach (var kostenstelle in kostenstellen)
+            {
+                kostenstelle.Summe = summen[kostenstelle.Id];
+            }
+
+            var result = new KostenstellenSummeListDto { Objects = kostenstellen };
+            result.SetMetadata<DataModels.Business.Kostenstelle>(false);
+            return result;
+        }
+
         private IEnumerable<UmlagePreviewDto> GetUmlagePreviewDtos(IEnumerable<Umlage>list)
         {
             // Ids are unique only within one kind of allocation, so the key pairs Id with Art. A

@@ -44,6 +44,11 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             this.CreateMap<Kostenträgerschlüssel, VerteilungsschlüsselListDto>()
                 .ForMember(m => m.Type, o => { o.MapFrom(_ => VerteilungsschlüsselType.Kostenträgerschlüssel); });
 
+            // The sum is set by GetNichtUmverteilteKostenstellen after mapping.
+            this.CreateMap<Kostenstelle, KostenstellenSummeDto>()
+                .IncludeBase<Kostenstelle, KostenstelleListDto>()
+                .Ignore(m => m.Summe);
+
             // Basis combines the separate BasisType and BasisYear columns into one value.
             this.CreateMap<Kostenstellenschlüssel, VerteilungsschlüsselDto>()
                 .ForMember(

@@ -70,10 +70,10 @@ namespace Telrovik.Client.Business.Base
 
             if (kostenträger.Equals(KostenträgerListBaseDto.Empty))
             {
-                return result.Where(k => k.Kostenträgerrelevanz == Kostenträgerrelevanz.Undefiniert);
+                return result.Where(k => k.Kostenträgerrelevanz == Kostenträgerrelevanz.NichtRelevant);
             }
 
-            return result.Where(k => k.Kostenträgerrelevanz != Kostenträgerrelevanz.Undefiniert);
+            return result.Where(k => k.Kostenträgerrelevanz != Kostenträgerrelevanz.NichtRelevant);
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.Client.Extensions;
-using Telrovik.Client.Presentation.ViewModels.Editor;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.ServiceClient;
 using System;

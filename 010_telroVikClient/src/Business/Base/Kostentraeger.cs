@@ -1,6 +1,5 @@
 using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Business.Kostenträger;
-using Telrovik.Client.Presentation.ViewModels.Editor;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.ServiceClient;
 using System;

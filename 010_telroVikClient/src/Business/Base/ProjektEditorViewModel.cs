@@ -2,7 +2,6 @@ using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
-using Telrovik.Client.Presentation.ViewModels.Editor;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.ServiceClient;
 using System;

@@ -60,7 +60,7 @@ namespace Telrovik.Client.Business.Rechnung
                 // stays open and the base close is skipped.
                 if (!await SafeExecutor.ExecuteAsync(async () =>
                 {
-                    using (new WpfHelpers.WaitCursor())
+                    using (new Presentation.WpfHelpers.WaitCursor())
                     {
                         // Sends the ModifiedAt value the invoice was loaded with, together with
                         // the chosen supplier number.

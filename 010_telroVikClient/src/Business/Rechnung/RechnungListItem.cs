@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Input;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.Client.ArchivdalmeVio;
+using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
 
 namespace Telrovik.Client.Business.Rechnung

@@ -1,6 +1,7 @@
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.Client.Presentation;
+using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.Presentation.Editor.ControlItems;
 using Telrovik.Client.Presentation.Print;
 using System;
@@ -117,7 +118,7 @@ namespace Telrovik.Client.Business.Rechnung
         {
             get
             {
-                if (rechnungDto.Zahlungsart != PaymentMethod.BankTransfer)
+                if (rechnungDto.Zahlungsart != PaymentMethod.Reimbursement)
                     return Visibility.Collapsed;
                 return Visibility.Visible;
             }
@@ -143,7 +144,7 @@ namespace Telrovik.Client.Business.Rechnung
         {
             // CreatedAt must be set, because .Value throws on a null date.
             var rechnungCreatedAt = rechnungDto.CreatedAt.Value;
-            IEnumerable<SkontogrenzeDto> skontogrenzen = Value;
+            IEnumerable<SkontogrenzeDto> skontogrenzen = (IEnumerable<SkontogrenzeDto>)Value;
             var items = new ObservableCollection<ZahlungsbedingungBaseItemViewModel>();
             // Tiers are sorted by days, and tiers without days sort first. The deadline item is
             // appended last, and OnAddSkontogrenze and the printer rely on that position.
@@ -352,7 +353,7 @@ namespace Telrovik.Client.Business.Rechnung
             {
                 // Only credit card suppresses this block, whereas on screen every method except
                 // bank transfer hides it.
-                if (controlItem.SourceObject is RechnungDto rechnung && rechnung.Zahlungsart == PaymentMethod.CreditCard)
+                if (controlItem.SourceObject is RechnungDto rechnung && rechnung.Zahlungsart == PaymentMethod.ExternalProvider)
                 {
                     return null;
                 }

@@ -8,8 +8,6 @@ using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.ServiceClient;
-using static Telrovik.Client.Presentation.Editor.ControlItemExpressionHelper<Telrovik.BusinessObjects.Staff.GroupDto,
-    Telrovik.BusinessObjects.Staff.GroupEditorDto>;
 
 namespace Telrovik.Client.Business.Staff
 {

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Prompt;
 using Telrovik.Client.Presentation.WpfHelpers;
+using Telrovik.Client.Extensions;
 using Telrovik.BusinessObjects.Staff;
 using Microsoft.WindowsAPICodePack.Dialogs;
 // ReSharper disable ImplicitlyCapturedClosure

@@ -13,6 +13,7 @@ namespace Telrovik.Client.Business.Staff
     using Telrovik.Client.Presentation.Windows;
     using Telrovik.Client.ServiceClient;
     using Microsoft.WindowsAPICodePack.Dialogs;
+    using Fasterflect;
 
     [CorrespondingView(typeof(UsernamePasswordWindow))]
     class UsernamePassword : DialogViewModel

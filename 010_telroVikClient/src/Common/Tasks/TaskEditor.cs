@@ -173,7 +173,7 @@ namespace Telrovik.Client.Common.Tasks
 			AttachedObjectEntityDisplayName = entityDisplayAttribute.Name;
 			// German article for the "go to" text: "Zur" for feminine entity names, "Zum"
 			// otherwise. The type must carry EntityDisplayAttribute.
-			AttachedObjectGoToText = entityDisplayAttribute.Gender == Gender.Feminin ? "Zur" : "Zum";
+			AttachedObjectGoToText = entityDisplayAttribute.Gender == Gender.Female ? "Zur" : "Zum";
 
 			AttachedObjectPreviewControls = PreviewControlsGenerator.GeneratePreviewControlItems(attachedObjectDto, false).ToArray();
 
@@ -253,7 +253,7 @@ namespace Telrovik.Client.Common.Tasks
 						// Reset again after the events, since handlers or SetTaskDto may have set
 						// it.
 						IsChanged = false;
-						ChangeNotificationCenter<TaskDto>.Instance.Notify(this);
+						ChangeNotificationCenter<TaskDto>.Instance.Notify(this, null);
 						OnPropertyChanged(nameof(Subtitle));
 					}
 				}))
@@ -758,14 +758,14 @@ namespace Telrovik.Client.Common.Tasks
 		/// </summary>
 		public double PreviewAreaWidth
 		{
-			get => Settings.Default.ListPreviewAreaWidth;
+			get => Properties.Settings.Default.ListPreviewAreaWidth;
 			set
 			{
 				if (PreviewAreaWidth == value)
 				{
 					return;
 				}
-				Settings.Default.ListPreviewAreaWidth = value;
+				Properties.Settings.Default.ListPreviewAreaWidth = value;
 				OnPropertyChanged(nameof(PreviewAreaWidth));
 			}
 		}

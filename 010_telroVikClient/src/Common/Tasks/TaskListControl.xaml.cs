@@ -6,7 +6,6 @@ using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Extensions;
 using Telrovik.Client.Presentation.ObjectActions;
-using GrayscaleEffect;
 
 namespace Telrovik.Client.Common.Tasks
 {

@@ -10,7 +10,6 @@ using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation.AttachedCommand;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Dialogs.Controls;
 
 namespace Telrovik.Client.Presentation.AttachedProperties
 {

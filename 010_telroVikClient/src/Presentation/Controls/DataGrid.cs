@@ -13,6 +13,7 @@ namespace Telrovik.Client.Presentation.Controls
     /// </summary>
     public class DataGrid : System.Windows.Controls.DataGrid, IDataGridAccessor, IDataGridLayoutStore
     {
+        private readonly List<(string Format, System.Func<IEnumerable<object>, object> Convert)> clipboardFormats = new List<(string, System.Func<IEnumerable<object>, object>)>();
         private int columnChanges;
         private DataGridLayoutInfo pendingLayout;
 
@@ -28,6 +29,27 @@ namespace Telrovik.Client.Presentation.Controls
         }
 
         public DataGridLayoutInfo DataGridLayoutInfo { get; set; }
+
+        /// <summary>
+        /// Copying rows puts also the given format on the clipboard, made from the selected rows.
+        /// </summary>
+        public void AddClipboardFormat(string format, System.Func<IEnumerable<object>, object> convert) => clipboardFormats.Add((format, convert));
+
+        protected override void OnExecutedCopy(System.Windows.Input.ExecutedRoutedEventArgs args)
+        {
+            base.OnExecutedCopy(args);
+            if (clipboardFormats.Count == 0)
+                return;
+            IDataObject copied = Clipboard.GetDataObject();
+            var data = new DataObject();
+            if (copied != null)
+                foreach (string format in copied.GetFormats(false))
+                    data.SetData(format, copied.GetData(format));
+            var rows = SelectedItems.Cast<object>().ToArray();
+            foreach (var (format, convert) in clipboardFormats)
+                data.SetData(format, convert(rows));
+            Clipboard.SetDataObject(data);
+        }
 
         DataGridLayoutInfo IDataGridLayoutStore.DataGridLayoutInfo
         {

@@ -22,7 +22,7 @@ namespace Telrovik.Client.Presentation.Converter
 				return null;
 			}
 
-			if (type == Common.DeltaType.Amount) {
+			if (type == Common.DeltaType.Absolute) {
 				// A missing side counts as zero: from 10 and to null gives a change of -10.
 				return CalculateDelta((a, b) => (b ?? 0) - (a ?? 0));
 			}

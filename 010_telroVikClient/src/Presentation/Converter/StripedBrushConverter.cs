@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
-using AD_Updater.Presentation;
 using Telrovik.Client.Presentation.WpfHelpers;
 
 namespace Telrovik.Client.Presentation.Converter

@@ -20,6 +20,11 @@ namespace Telrovik.Client.Presentation.Editor
 	{
 		public const string HeaderGroupName = "^";
 
+		/// <summary>
+		/// Group of the fields whose Display attribute names no group.
+		/// </summary>
+		public string DefaultGroupName { get; set; } = "Allgemein";
+
 		public Dictionary<MemberInfo, ControlItemConfiguration> Configurations { get; } = new Dictionary<MemberInfo, ControlItemConfiguration>();
 
 		public Dictionary<string, DisplayGroupAttributeConfiguration> DisplayGroupConfigurations { get; } = new Dictionary<string, DisplayGroupAttributeConfiguration>();
@@ -44,7 +49,7 @@ namespace Telrovik.Client.Presentation.Editor
 			var groupOrder = sourceObject.GetType().GetCustomAttributes<DisplayGroupAttribute>(true).ToDictionary(g => g.Name, g => g.Order);
 			var groups = CreateControls(sourceObject, editable, hideEmptyValues, isNew)
 				.Where(c => GetGroupName(c) != HeaderGroupName)
-				.GroupBy(c => GetGroupName(c) ?? string.Empty)
+				.GroupBy(c => GetGroupName(c) ?? DefaultGroupName)
 				.OrderBy(g => groupOrder.TryGetValue(g.Key, out int order) ? order : int.MaxValue)
 				.ToArray();
 			foreach (var group in groups)

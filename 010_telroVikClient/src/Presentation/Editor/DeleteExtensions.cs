@@ -1,9 +1,9 @@
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Dialogs.Icons;
 using System;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Extensions;
+using Telrovik.Utils;
 using Fasterflect;
 
 namespace Telrovik.Client.Presentation.Editor

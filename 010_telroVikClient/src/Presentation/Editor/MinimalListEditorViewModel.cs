@@ -1,3 +1,4 @@
+using Telrovik.Client.Presentation.WpfHelpers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

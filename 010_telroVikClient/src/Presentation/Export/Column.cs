@@ -61,6 +61,8 @@ namespace Telrovik.Client.Presentation.Export
         public bool Italic { get; set; }
 
         public string Comment { get; set; }
+
+        public TextAlignment TextAlignment { get; set; } = TextAlignment.Left;
     }
 
     /// <summary>
@@ -77,5 +79,16 @@ namespace Telrovik.Client.Presentation.Export
         public int Row { get; }
 
         public int Column { get; }
+
+        /// <summary>
+        /// The letters of a sheet column, e.g. 1 gives "A", 27 gives "AA".
+        /// </summary>
+        public static string GetColumnIndex(int column)
+        {
+            string letters = string.Empty;
+            for (int c = column; c > 0; c = (c - 1) / 26)
+                letters = (char)('A' + (c - 1) % 26) + letters;
+            return letters;
+        }
     }
 }

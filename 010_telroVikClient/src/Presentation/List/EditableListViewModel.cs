@@ -10,7 +10,7 @@ namespace Telrovik.Client.Presentation.List
 	/// List whose rows are edited in a dialog built from the list's property configuration
 	/// (<see cref="ListViewModel{TPreviewDto}.HasProperty{TProperty}"/>) and saved one by one.
 	/// </summary>
-	internal abstract class EditableListViewModel<T> : ListViewModel<T>
+	internal abstract class EditableListViewModel<T> : ListViewModel<T>, IEditableList
 		where T : Dto
 	{
 		private bool editMode;

@@ -56,7 +56,7 @@ namespace Telrovik.Client.Presentation.List
 			DeleteCommand = new UICommand("_Löschen", "DeleteIcon", new KeyGesture(Key.Delete), _ => Delete(), CanDelete);
 			DuplicateCommand = new UICommand("_Duplizieren", "CopyIcon", null, _ => Duplicate(), _ => CanDuplicate());
 			RefreshCommand = new UICommand("Aktualisiere_n", "RefreshIcon", new KeyGesture(Key.F5), _ => RefreshLists());
-			SearchMenuItems = SearchMenuItemGenerator.GenerateSearchMenuItems<TPreviewDto>(() => SourceDtos);
+			SearchMenuItems = SearchMenuItemGenerator.GenerateSearchMenuItems<TPreviewDto>(FilterList).ToArray();
 		}
 
 		public EntityDisplayAttribute EntityDisplay { get; }
@@ -100,6 +100,7 @@ namespace Telrovik.Client.Presentation.List
 				listDto = value;
 				OnListDtoChanged();
 				OnPropertyChanged(nameof(ListDto));
+				OnPropertyChanged(nameof(IsLoadingInitialList));
 				OnPropertyChanged(nameof(Subtitle));
 			}
 		}
@@ -170,6 +171,11 @@ namespace Telrovik.Client.Presentation.List
 				OnPropertyChanged(nameof(IsPreviewVisible));
 			}
 		}
+
+		/// <summary>
+		/// True until the list has been loaded the first time.
+		/// </summary>
+		public bool IsLoadingInitialList => ListDto == null;
 
 		public bool IsLoading
 		{
@@ -328,7 +334,7 @@ namespace Telrovik.Client.Presentation.List
 		{
 		}
 
-		private void Create()
+		protected void Create()
 		{
 			if (CanCreate(null))
 				OpenCreateEditor();
@@ -344,11 +350,25 @@ namespace Telrovik.Client.Presentation.List
 		{
 		}
 
-		protected abstract void OpenEditor();
+		/// <summary>
+		/// Opens the selected row; by default its preview is shown.
+		/// </summary>
+		protected virtual void OpenEditor()
+		{
+			IsPreviewVisible = true;
+		}
 
-		protected abstract void OpenCreateEditor();
+		/// <summary>
+		/// Opens the editor of a new object; lists that cannot create objects do nothing.
+		/// </summary>
+		protected virtual void OpenCreateEditor()
+		{
+		}
 
-		protected abstract void DeleteItem(int id);
+		protected virtual void DeleteItem(int id)
+		{
+			throw new NotSupportedException();
+		}
 
 		/// <summary>
 		/// The question asked before the given rows are deleted.
@@ -439,6 +459,10 @@ namespace Telrovik.Client.Presentation.List
 					yield return new ViewModelSettingsPropertyValue { PropertyName = property.Name, Value = property.GetValue(values) };
 			}
 		}
+
+		public override bool AreCriteriaEqual(DocumentViewModel other) =>
+			other != null && other.GetType() == GetType()
+			&& GetCriteriaPropertyValues().SequenceEqual(((ListViewModel<TPreviewDto>)other).GetCriteriaPropertyValues());
 
 		public virtual ViewModelSettings GetSettings()
 		{

@@ -71,6 +71,11 @@ namespace Telrovik.Client.Presentation.Windows
         }
 
         /// <summary>
+        /// Shows a task dialog in front of this dialog.
+        /// </summary>
+        public new Microsoft.WindowsAPICodePack.Dialogs.TaskDialogResult ShowDialog(Microsoft.WindowsAPICodePack.Dialogs.TaskDialog dialog) => base.ShowDialog(dialog);
+
+        /// <summary>
         /// Shows the dialog modally in front of the owner (a view model, an element or a window)
         /// and returns its result.
         /// </summary>
@@ -104,7 +109,9 @@ namespace Telrovik.Client.Presentation.Windows
 
         private Window CreateWindow()
         {
+            // Without the attribute the view is the type of the same name without "ViewModel".
             Type viewType = GetType().GetCustomAttribute<CorrespondingViewAttribute>()?.ViewType
+                ?? (GetType().Name.EndsWith("ViewModel") ? GetType().Assembly.GetType(GetType().FullName.Substring(0, GetType().FullName.Length - "ViewModel".Length)) : null)
                 ?? throw new InvalidOperationException($"{GetType().Name} has no corresponding view.");
             object view = Activator.CreateInstance(viewType);
             if (view is Window window)

@@ -17,7 +17,7 @@ namespace Telrovik.Client.Presentation.WpfHelpers
             SetBinding(IsCheckedProperty, new Binding("Command.IsChecked"){ Source = this, Mode = BindingMode.OneWay });
             // Until Loaded, an item with no Command is collapsed; the handler below then removes
             // this binding, so later Command changes no longer affect visibility.
-            SetBinding(VisibilityProperty, new Binding("Command"){ Source = this, Converter = new QuickConverter("$P != null ? Visibility.Visible : Visibility.Collapsed") });
+            SetBinding(VisibilityProperty, new Binding("Command"){ Source = this, Converter = new Converter.QuickConverter("$P != null ? Visibility.Visible : Visibility.Collapsed") });
 
             Loaded += UIMenuItem_Loaded;
         }

@@ -32,7 +32,7 @@ namespace Telrovik.Client.ToolWindows.NotificationConfiguration
                 {
                     // Immediate is checked before daily, so an event set in both server masks is
                     // shown as immediate.
-                    Entries.Add(new NotificationEntry() { Event = e, Value = nc.ImmediateNotifications.HasFlag(e) ? NotificationTime.immediately : nc.DailyNotifications.HasFlag(e) ? NotificationTime.daily : NotificationTime.none });
+                    Entries.Add(new NotificationEntry() { Event = e, Value = nc.ImmediateNotifications.HasFlag(e) ? NotificationTime.immediately : nc.DailyNotifications.HasFlag(e) ? NotificationTime.daily : NotificationTime.never });
                 }
             }
         }

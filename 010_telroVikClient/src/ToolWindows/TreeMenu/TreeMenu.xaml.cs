@@ -12,7 +12,7 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
         public TreeMenu()
         {
             InitializeComponent();
-            FavouritesControl.DataContext = FavouritesManager.Instance.Favourites;
+            FavouritesControl.DataContext = new FavouritesViewModel(FavouritesManager.Instance.Favourites);
         }
 
         private async void TreeViewItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -133,7 +133,7 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
     /// <summary>
     /// A group of entries of the main menu or the favourites.
     /// </summary>
-    internal class TreeMenuGroup : TreeMenuItem, ICollection<TreeMenuItem>
+    internal class TreeMenuGroup : TreeMenuItem, IList<TreeMenuItem>
     {
         public TreeMenuGroup(string header)
         {
@@ -187,6 +187,18 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
         public int Count => Children.Count;
 
         public bool IsReadOnly => false;
+
+        public TreeMenuItem this[int index]
+        {
+            get => Children[index];
+            set => Children[index] = value;
+        }
+
+        public int IndexOf(TreeMenuItem item) => Children.IndexOf(item);
+
+        public void Insert(int index, TreeMenuItem item) => Children.Insert(index, item);
+
+        public void RemoveAt(int index) => Children.RemoveAt(index);
 
         public void Add(TreeMenuItem item) => Children.Add(item);
 

@@ -4,7 +4,6 @@ using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.BusinessObjects.Rechnung.WorkflowDefinition;
 using Telrovik.Client.ServiceClient;
 using Telrovik.Shared;
-using ExcelType.TInsert;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -64,6 +64,9 @@ namespace Telrovik.BusinessObjects.Business.Kostenstelle
     [DataContract]
     public abstract class KostenstelleBaseDto : KostenstellePreviewBaseDto, IBusinessBaseObjectDto
     {
+        [DataMember]
+        [ReadOnly(true)]
+        public IEnumerable<Telrovik.BusinessObjects.Business.Projekt.ProjektListBaseDto> Projekte { get; set; }
     }
 
     [Serializable]
@@ -102,6 +105,9 @@ namespace Telrovik.BusinessObjects.Business.Kostenstelle
         [DataMember]
         [ReadOnly(true)]
         public IEnumerable<PersonListDto> Mitarbeiter { get; set; }
+        [DataMember]
+        [ReadOnly(true)]
+        public IEnumerable<Telrovik.BusinessObjects.Business.Kostenträger.KostenträgerListDto> Kostenträger { get; set; }
     }
 
     [Serializable]

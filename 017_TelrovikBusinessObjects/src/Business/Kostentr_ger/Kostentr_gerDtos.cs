@@ -85,8 +85,6 @@ namespace Telrovik.BusinessObjects.Business.Kostenträger
     [DataContract]
     public class ControllingKostenträgerListDto : KostenträgerListDto
     {
-        [DataMember]
-        public int? KostenstelleId { get; set; }
     }
 
     [Serializable]

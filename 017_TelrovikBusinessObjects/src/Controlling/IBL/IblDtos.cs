@@ -250,5 +250,7 @@ namespace Telrovik.BusinessObjects.Controlling.IBL
         public DateTime Datum { get; set; }
         [DataMember]
         public string Bemerkung { get; set; }
+        [DataMember]
+        public string Erläuterung { get; set; }
     }
 }

@@ -14,8 +14,10 @@ using Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows;
 using Telrovik.Client.Business.Extensions;
 using Telrovik.Client.Common;
 using Telrovik.Client.Extensions;
+using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.WpfHelpers;
 using static Telrovik.Shared.Functions;
+using telroVik;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
 {

@@ -1,6 +1,4 @@
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-using Telrovik.Client.Business.Controlling.Finanzcontrolling.DataGrid;
-using Telrovik.Client.Presentation.DataGrid;
 using Telrovik.Client.Presentation.Export;
 using Telrovik.Client.Presentation.List;
 using Telrovik.Client.Presentation.Print;

@@ -20,7 +20,7 @@ namespace Telrovik.Client.Business.Controlling.IBL
         private List<AuftragsausführungItemViewModel> auftragsausführungen;
 
         public AusführungenCollectionItem(object sourceObject, string property, ItemsSource itemsSource) :
-            base(sourceObject, property)
+            base(sourceObject, property, null, null)
         {
             var func = itemsSource.ListMember.Compile();
             // The instruction types are read once, so later changes to the source list are not

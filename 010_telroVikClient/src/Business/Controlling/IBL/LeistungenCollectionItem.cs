@@ -21,7 +21,7 @@ namespace Telrovik.Client.Business.Controlling.IBL
         private List<AuftragsleistungItemViewModel> auftragsleistungen;
 
         public LeistungenCollectionItem(object sourceObject, string property, ItemsSource itemsSource) :
-            base(sourceObject, property)
+            base(sourceObject, property, null, null)
         {
             var func = itemsSource.ListMember.Compile();
             // The service types are captured once at construction.

@@ -3,6 +3,7 @@ using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.AttachedCommand;
 using Telrovik.Client.Presentation.List;
 using Telrovik.Client.Presentation.List.Preview;
+using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
 using static Telrovik.Client.ServiceClient.Service;
 using System;

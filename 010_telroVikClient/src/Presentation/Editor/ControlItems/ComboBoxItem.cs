@@ -9,11 +9,11 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 	/// Field choosing its value from a list: the configured items, or the values of an enumeration.
 	/// A nullable property gets a placeholder entry for "none".
 	/// </summary>
-	internal class ComboBoxItem : ControlItem
+	internal abstract class SelectorItem : ControlItem
 	{
 		private readonly Func<IEnumerable> listMember;
 
-		public ComboBoxItem(object sourceObject, string property, DisplayAttribute displayAttribute, DisplayFormatAttribute displayFormatAttribute, ItemsSource itemsSource = null)
+		protected SelectorItem(object sourceObject, string property, DisplayAttribute displayAttribute, DisplayFormatAttribute displayFormatAttribute, ItemsSource itemsSource = null)
 			: base(sourceObject, property, displayAttribute, displayFormatAttribute)
 		{
 			listMember = itemsSource?.ListMember?.Compile();
@@ -52,9 +52,20 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 	}
 
 	/// <summary>
+	/// Choice from a list.
+	/// </summary>
+	internal class ComboBoxItem : SelectorItem
+	{
+		public ComboBoxItem(object sourceObject, string property, DisplayAttribute displayAttribute, DisplayFormatAttribute displayFormatAttribute, ItemsSource itemsSource = null)
+			: base(sourceObject, property, displayAttribute, displayFormatAttribute, itemsSource)
+		{
+		}
+	}
+
+	/// <summary>
 	/// Choice from a long list that can be searched by typing.
 	/// </summary>
-	internal class SearchableComboBoxItem : ComboBoxItem
+	internal class SearchableComboBoxItem : SelectorItem
 	{
 		public SearchableComboBoxItem(object sourceObject, string property, DisplayAttribute displayAttribute, DisplayFormatAttribute displayFormatAttribute, ItemsSource itemsSource = null)
 			: base(sourceObject, property, displayAttribute, displayFormatAttribute, itemsSource)

@@ -28,11 +28,11 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 		private string sharedSizeGroupName;
 		private Action<object> linkAction;
 
-		protected ControlItem(object sourceObject, string property, DisplayAttribute displayAttribute, DisplayFormatAttribute displayFormatAttribute)
+		protected ControlItem(object sourceObject, string property, DisplayAttribute displayAttribute, DisplayFormatAttribute displayFormatAttribute = null)
 		{
 			this.displayAttribute = displayAttribute;
 			this.displayFormatAttribute = displayFormatAttribute;
-			PropertyInfo = sourceObject?.GetType().GetProperty(property);
+			PropertyInfo = property == null ? null : sourceObject?.GetType().GetProperty(property);
 			shortStringFormat = displayFormatAttribute?.DataFormatString ?? (IsDate(PropertyInfo?.PropertyType) ? "{0:d}" : null);
 			SourceObject = sourceObject;
 			originalValue = Value;
@@ -117,7 +117,7 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 
 		public bool IsRequired { get; set; }
 
-		public bool IsReadOnly
+		public virtual bool IsReadOnly
 		{
 			get => isReadOnly || PropertyInfo?.CanWrite != true;
 			set
@@ -221,6 +221,16 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 			OnErrorsChanged();
 		}
 
+		/// <summary>
+		/// Reports a value the item wrote to the source object itself; with
+		/// <paramref name="notify"/> the view is told.
+		/// </summary>
+		protected void OnValueChanged(object oldValue, object newValue, bool notify)
+		{
+			if (notify && !Equals(oldValue, newValue))
+				OnValueChanged();
+		}
+
 		protected virtual void OnSourceObjectPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			if (e.PropertyName == PropertyInfo?.Name)
@@ -236,11 +246,6 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 		protected virtual void OnErrorsChanged()
 		{
 			OnErrorsChanged(nameof(Value));
-		}
-
-		protected void OnErrorsChanged(string propertyName)
-		{
-			OnPropertyChanged(propertyName == nameof(Value) ? nameof(HasErrors) : propertyName);
 		}
 
 		public override bool HasErrors => GetErrors(nameof(Value)).Cast<object>().Any();

@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using BusinessObjects.UserInterface;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Extensions;
 using Telrovik.Client.Extensions;

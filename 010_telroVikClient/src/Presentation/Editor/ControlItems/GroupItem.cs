@@ -21,7 +21,41 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 			}
 		}
 
-		public IList<ControlItem> Items { get; set; } = new List<ControlItem>();
+		private IList<ControlItem> items = new List<ControlItem>();
+		private object sourceObject;
+
+		public IList<ControlItem> Items
+		{
+			get => items;
+			set
+			{
+				items = value;
+				OnPropertyChanged(nameof(Items));
+				OnItemsChanged();
+			}
+		}
+
+		/// <summary>
+		/// The object whose fields the container shows.
+		/// </summary>
+		public object SourceObject
+		{
+			get => sourceObject;
+			set
+			{
+				sourceObject = value;
+				OnPropertyChanged(nameof(SourceObject));
+				OnSourceObjectChanged();
+			}
+		}
+
+		protected virtual void OnItemsChanged()
+		{
+		}
+
+		public virtual void OnSourceObjectChanged()
+		{
+		}
 
 		public override bool HasErrors => false;
 

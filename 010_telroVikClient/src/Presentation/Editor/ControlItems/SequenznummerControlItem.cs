@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.Client.Business.Extensions;
+using Telrovik.Client.Business.Controlling.Finanzcontrolling.BuchungSuche;
 using Telrovik.Client.Business.Rechnung;
 using Telrovik.Client.Common;
 using Telrovik.Client.Presentation.ObjectActions;

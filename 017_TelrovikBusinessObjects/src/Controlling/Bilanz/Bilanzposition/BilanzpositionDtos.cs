@@ -22,6 +22,9 @@ namespace Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzposition
     {
         [DataMember]
         public Bilanzgruppe Gruppe { get; set; }
+        [DataMember]
+        [Display(GroupName = "Steuerung", Order = 2, Name = "Summenzeile")]
+        public bool HasFooterSum { get; set; }
         public enum Bilanzgruppe
         {
             Aktiva,
@@ -48,9 +51,6 @@ namespace Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzposition
         [DataMember]
         [Display(GroupName = "Steuerung", Order = 1)]
         public bool Deckungsbeitrag { get; set; }
-        [DataMember]
-        [Display(GroupName = "Steuerung", Order = 2, Name = "Summenzeile")]
-        public bool HasFooterSum { get; set; }
         [DataMember]
         public DateTime? DeletedAt { get; set; }
         [DataMember]

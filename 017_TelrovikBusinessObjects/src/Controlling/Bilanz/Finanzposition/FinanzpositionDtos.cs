@@ -101,6 +101,8 @@ namespace Telrovik.BusinessObjects.Controlling.Bilanz.Finanzposition
     [DataContract]
     public class FinanzpositionEditorDto : BusinessBaseObjectEditorDto<FinanzpositionBaseDto, FinanzpositionsebeneListDto>
     {
+        [DataMember]
+        public IEnumerable<Telrovik.BusinessObjects.Business.Kostenart.KostenartListDto> Kostenarten { get; set; }
     }
 
     [DataContract]

@@ -18,9 +18,9 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
         [DataMember]
         public string Name { get; set; }
         [DataMember]
-        public ObservableCollection<ImportRuleCondition> Conditions { get; set; }
+        public IEnumerable<ImportRuleCondition> Conditions { get; set; }
         [DataMember]
-        public ObservableCollection<ImportRuleAction> Actions { get; set; }
+        public IEnumerable<ImportRuleAction> Actions { get; set; }
         public override string ToString() => Name;
 
         /// <summary>

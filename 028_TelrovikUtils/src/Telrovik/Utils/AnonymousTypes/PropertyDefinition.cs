@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace Telrovik.Utils.AnonymousTypes
 {
@@ -12,6 +15,17 @@ namespace Telrovik.Utils.AnonymousTypes
             Name = name;
             Type = type;
         }
+
+        public PropertyDefinition(string name, Type type, IEnumerable<CustomAttributeData> customAttributes)
+            : this(name, type)
+        {
+            CustomAttributes = customAttributes?.ToArray() ?? new CustomAttributeData[0];
+        }
+
+        /// <summary>
+        /// Attributes the property gets, copied from another member.
+        /// </summary>
+        public IReadOnlyList<CustomAttributeData> CustomAttributes { get; } = new CustomAttributeData[0];
 
         public string Name { get; }
 

@@ -52,7 +52,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
         {
             get
             {
-                if (item.Operator == ConditionOperator.NotContained) {
+                if (item.Operator == ConditionOperator.NotIn) {
                     return "Bitte geben Sie die Werte ein, die nicht in " + propertyDisplayName + " vorkommen dürfen, damit die Bedingung zutrifft.";
                 }
                 return "Bitte geben Sie die Werte ein, von denen einer in " + propertyDisplayName + " enthalten sein muss, damit die Bedingung zutrifft.";

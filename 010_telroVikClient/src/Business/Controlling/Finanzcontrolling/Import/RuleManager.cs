@@ -55,11 +55,11 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 			RemoveSelectedRuleCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Regel entfernen", (string) "DeleteIcon", (System.Windows.Input.KeyGesture) null, new System.Action<object>((object _) =>
 			{
 				RemoveSelectedRule();
-			}), new System.Predicate<object>((object _) =>
+			}), new System.Func<object, bool>((object _) =>
 			{
 				// Also keeps the command disabled while the search filter leaves no rule selected.
 				return (object) SelectedRule != null;
-			}), (System.Predicate<object>) null);
+			}));
 			AddActionCommand = new Telrovik.Client.Presentation.RelayCommand(new System.Action<object>((object _) =>
 			{
 				AddAction();
@@ -132,7 +132,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				}
 				else
 				{
-					mappedConditions = ruleConditions.Select<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition, Telrovik.Client.Business.Controlling.Finanzcontrolling.Import.ConditionViewModel>((System.Func<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition, Telrovik.Client.Business.Controlling.Finanzcontrolling.Import.ConditionViewModel>) ((Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition condition) => new Telrovik.Client.Business.Controlling.Finanzcontrolling.Import.ConditionViewModel(condition)));
+					mappedConditions = ruleConditions.Select<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition, Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ConditionViewModel>((System.Func<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition, Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ConditionViewModel>) ((Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition condition) => new Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ConditionViewModel(condition)));
 				}
 				conditionViewModels = new System.Collections.ObjectModel.ObservableCollection<ConditionViewModel>(mappedConditions ?? (IEnumerable<ConditionViewModel>) new ConditionViewModel[0]);
 			}
@@ -154,7 +154,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				{
 					// Each wrapper created here is subscribed to ActionViewModel_PropertyChanged
 					// so a later switch to "Buchung ignorieren" is noticed.
-					mappedActions = ruleActions.Select<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction, Telrovik.Client.Business.Controlling.Finanzcontrolling.Import.ActionViewModel>(new System.Func<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction, Telrovik.Client.Business.Controlling.Finanzcontrolling.Import.ActionViewModel>(this.CreateActionViewModel));
+					mappedActions = ruleActions.Select<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction, Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ActionViewModel>(new System.Func<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction, Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ActionViewModel>(this.CreateActionViewModel));
 				}
 				actionViewModels = new System.Collections.ObjectModel.ObservableCollection<ActionViewModel>(mappedActions ?? (IEnumerable<ActionViewModel>) new ActionViewModel[0]);
 			}
@@ -214,7 +214,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 			return new SafeExecutor(null).OnOtherFaults("Die Importregeln können nicht gespeichert werden", "Fehler beim Speichern", null).TryExecute(() =>
 			{
 				using (new WaitCursor())
-					Service.Instance.Client.SaveImportRules(Rules.ToCollection());
+					Service.Instance.Client.SaveImportRules(Rules.ToArray());
 			});
 		}
 

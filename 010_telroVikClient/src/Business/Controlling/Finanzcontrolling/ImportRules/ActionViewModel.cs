@@ -59,7 +59,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 		/// Placeholders are offered only for actions that set a field.
 		/// </summary>
 		public Visibility PlaceholderVisibility =>
-			this.item.ActionType == ImportActionType.SetField
+			this.item.ActionType == ImportActionType.SetPropertyValue
 				? Visibility.Visible
 				: Visibility.Collapsed;
 	}

@@ -82,7 +82,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 		public Visibility ValueVisibility => OperatorHasValue(this.Operator) ? Visibility.Visible : Visibility.Hidden;
 
 		public Visibility ValueListVisibility =>
-			this.Operator == ConditionOperator.InList || this.Operator == ConditionOperator.NotInList
+			this.Operator == ConditionOperator.In || this.Operator == ConditionOperator.NotIn
 				? Visibility.Visible
 				: Visibility.Collapsed;
 
@@ -102,23 +102,22 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 			}
 
 			if (type == typeof(string) || Nullable.GetUnderlyingType(type) != null) {
-				yield return ConditionOperator.IsEmpty;
-				yield return ConditionOperator.IsNotEmpty;
+				yield return ConditionOperator.Empty;
+				yield return ConditionOperator.NotEmpty;
 			}
 
 			yield return ConditionOperator.Equal;
 			yield return ConditionOperator.NotEqual;
-			yield return ConditionOperator.InList;
-			yield return ConditionOperator.NotInList;
+			yield return ConditionOperator.In;
+			yield return ConditionOperator.NotIn;
 			yield return ConditionOperator.GreaterThan;
-			yield return ConditionOperator.GreaterThanOrEqual;
+			yield return ConditionOperator.GreaterOrEqual;
 			yield return ConditionOperator.LessThan;
-			yield return ConditionOperator.LessThanOrEqual;
+			yield return ConditionOperator.LessOrEqual;
 			if (type == typeof(string)) {
 				yield return ConditionOperator.Contains;
 				yield return ConditionOperator.StartsWith;
 				yield return ConditionOperator.EndsWith;
-				yield return ConditionOperator.Like;
 			}
 		}
 
@@ -128,12 +127,12 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 		/// </summary>
 		private static bool OperatorHasValue(ConditionOperator conditionOperator) {
 			switch (conditionOperator) {
-				case ConditionOperator.IsEmpty:
-				case ConditionOperator.IsNotEmpty:
+				case ConditionOperator.Empty:
+				case ConditionOperator.NotEmpty:
 				case ConditionOperator.IsFalse:
 				case ConditionOperator.IsTrue:
-				case ConditionOperator.InList:
-				case ConditionOperator.NotInList:
+				case ConditionOperator.In:
+				case ConditionOperator.NotIn:
 					return false;
 				default:
 					return true;

@@ -7,6 +7,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 	using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 	using Telrovik.Client.Presentation;
 	using Fasterflect;
+	using Telrovik.Shared;
 
 	internal abstract class ItemViewModel<T> : ViewModel
 		where T : class, IImportRuleItem {
@@ -61,7 +62,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 				}
 
 				if (this.item is ImportRuleCondition condition) {
-					if (condition.Operator == ConditionOperator.InList || condition.Operator == ConditionOperator.NotInList) {
+					if (condition.Operator == ConditionOperator.In || condition.Operator == ConditionOperator.NotIn) {
 						if ((condition.ValueList?.Count ?? 0) == 0) {
 							return "(Leere Liste)";
 						}
@@ -93,7 +94,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 					if (this.item is ImportRuleAction action) {
 						// Adding to a list converts to the element type, e.g. a list of strings
 						// takes a string.
-						if (action.ActionType == ImportActionType.AddToList && propertyType.IsGenericType) {
+						if (action.ActionType == ImportActionType.AddTag && propertyType.IsGenericType) {
 							propertyType = propertyType.GetGenericArguments().First();
 						}
 					}

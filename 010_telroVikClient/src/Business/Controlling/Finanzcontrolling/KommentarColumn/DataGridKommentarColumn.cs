@@ -1,6 +1,7 @@
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows;
 
+using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Behaviors;
 using Telrovik.Client.Presentation.WpfHelpers;
 using System.Linq;

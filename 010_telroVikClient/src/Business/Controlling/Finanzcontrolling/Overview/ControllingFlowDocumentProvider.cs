@@ -228,7 +228,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
             // out by SetKommentarNumbers, which are also consecutive from 1.
             var number = 1;
 
-            var footerBlock = new List
+            var footerBlock = new System.Windows.Documents.List
             {
                 MarkerStyle = TextMarkerStyle.None,
                 FontFamily = Printer.TableFontFamily,

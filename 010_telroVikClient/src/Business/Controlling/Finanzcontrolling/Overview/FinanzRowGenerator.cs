@@ -13,7 +13,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
     {
         private readonly FinanzpositionListBaseDto[] requiredPositions;
 
-        public FinanzRowGenerator(IDictionary<int, BusinessObjects.Controlling.ControllingValueCollection> controllingValueCollections, IEnumerable<Guid> columnDefinitionIds, int[] nullSumColumnIds, Uri[] columnValueUris, bool isNullSaldoHidden) : base(controllingValueCollections, columnDefinitionIds, nullSumColumnIds, typeof(FinanzpositionListBaseDto), columnValueUris, isNullSaldoHidden)
+        public FinanzRowGenerator(IDictionary<int, BusinessObjects.Controlling.ControllingValueCollection> controllingValueCollections, IEnumerable<Guid> columnDefinitionIds, int[] nullSumColumnIds, Uri[] columnValueUris, bool isNullSaldoHidden) : base(controllingValueCollections, columnDefinitionIds, nullSumColumnIds, typeof(FinanzpositionListBaseDto), columnValueUris, isNullSaldoHidden, false)
         {
             // Only positions marked AnzeigenFinanzrechnung must always appear, even when no
             // figures exist for them.

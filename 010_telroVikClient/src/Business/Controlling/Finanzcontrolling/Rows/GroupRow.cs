@@ -15,10 +15,10 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows
             : base(rowObject, columnValues, columnValueUris)
         {
             this.groupRowUri = groupRowUri;
-            Position = position;
+            GroupRowPosition = position;
         }
 
-        public GroupRowPosition Position { get; }
+        public GroupRowPosition GroupRowPosition { get; }
 
         /// <summary>
         /// Sorts the row behind its siblings.
@@ -29,7 +29,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows
 
         public override bool HasHyperlink => groupRowUri != null;
 
-        public override bool IsFooterSum => Position == GroupRowPosition.Footer;
+        public override bool IsFooterSum => GroupRowPosition == GroupRowPosition.Footer;
 
         public override RowId GetRowId() => new RowId(RowType.GroupRow, RowObject?.Id ?? 0, null);
 

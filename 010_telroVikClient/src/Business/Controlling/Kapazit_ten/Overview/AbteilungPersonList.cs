@@ -71,7 +71,7 @@ namespace Telrovik.Client.Business.Controlling.Kapazitäten.Overview
                 var view = System.Windows.Data.CollectionViewSource.GetDefaultView(this.people);
                 if (view != null && view.SortDescriptions.Count == 0)
                 {
-                    view.SortDescriptions.Add(new SortDescription(nameof(Person), ListSortDirection.Ascending));
+                    view.SortDescriptions.Add(new SortDescription(nameof(AbteilungPersonEntry.Person), ListSortDirection.Ascending));
                 }
 
                 return this.people;

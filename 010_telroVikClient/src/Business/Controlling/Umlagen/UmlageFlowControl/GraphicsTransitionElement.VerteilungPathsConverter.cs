@@ -103,7 +103,7 @@ namespace Telrovik.Client.Business.Controlling.Umlagen.UmlageFlowControl
             pathStyle.Setters.Add(new Setter(Path.FillProperty, GetGradientBrush(brush.Color)));
             Trigger t = new Trigger { Property = UIElement.IsMouseOverProperty, Value = true };
             // Hovered band is drawn with the colour lightened by 0.5.
-            t.Setters.Add(new Setter(Path.FillProperty, GetGradientBrush(Converter.BrushBrightnessConverter.Lighten(brush.Color, 0.5))));
+            t.Setters.Add(new Setter(Path.FillProperty, GetGradientBrush(Presentation.Converter.BrushBrightnessConverter.Lighten(brush.Color, 0.5))));
             pathStyle.Triggers.Add(t);
 
             return new Path { Data = geom, Stroke = Stroke, StrokeThickness = StrokeThickness, Style = pathStyle };

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Markup;
+using Telrovik.Client.Business.Rechnung.Preview.History;
 using Telrovik.Utils;
 
 namespace Telrovik.Client.Business.Rechnung.Converter
@@ -29,8 +30,8 @@ namespace Telrovik.Client.Business.Rechnung.Converter
             else
             {
                 valueText = (WithPerson
-                                ? HistoryPropertyNameTextProvider.GetPropertyNameText(valueChangedItem.Property, false)
-                                : HistoryPropertyNameTextProvider.GetPropertyName(valueChangedItem.Property, false)) +
+                                ? HistoryPropertyNameTextProvider.GetPropertyNameText(valueChangedItem.IsAufteilung, valueChangedItem.Property, false)
+                                : HistoryPropertyNameTextProvider.GetPropertyName(valueChangedItem.IsAufteilung, valueChangedItem.Property, false)) +
                             " " + GetValueText(valueChangedItem);
             }
 
@@ -89,8 +90,8 @@ namespace Telrovik.Client.Business.Rechnung.Converter
             // The flag is true only when the list holds exactly one item.
             string GetProperty(IEnumerable<object> list) =>
                 WithPerson
-                    ? HistoryPropertyNameTextProvider.GetPropertyNameText(valueChangedItem.Property, list.Count() == 1)
-                    : HistoryPropertyNameTextProvider.GetPropertyName(valueChangedItem.Property, list.Count() == 1);
+                    ? HistoryPropertyNameTextProvider.GetPropertyNameText(valueChangedItem.IsAufteilung, valueChangedItem.Property, list.Count() == 1)
+                    : HistoryPropertyNameTextProvider.GetPropertyName(valueChangedItem.IsAufteilung, valueChangedItem.Property, list.Count() == 1);
 
             var added = valueChangedItem.Added.OfType<object>();
             var removed = valueChangedItem.Removed.OfType<object>();

@@ -8,6 +8,7 @@ using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Extensions;
+using Telrovik.Client.Business.Base;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.QuickFilter;
@@ -55,9 +56,9 @@ internal class KostenartSelector : DialogViewModel
 			return allKostenarten;
 
 		if(Equals(kostenträger, KostenträgerListBaseDto.Empty))
-			return allKostenarten.Where(k => k.Kostenträgerrelevanz == Kostenträgerrelevanz.None);
+			return allKostenarten.Where(k => k.Kostenträgerrelevanz == Kostenträgerrelevanz.NichtRelevant);
 
-		return allKostenarten.Where(k => k.Kostenträgerrelevanz != Kostenträgerrelevanz.None);
+		return allKostenarten.Where(k => k.Kostenträgerrelevanz != Kostenträgerrelevanz.NichtRelevant);
 	}
 
 	protected override void DefaultAction(object parameter)

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Telrovik.BusinessLogicLayer.Base;
+using Telrovik.BusinessLogicLayer.Helpers;
+using Telrovik.BusinessLogicLayer.Mapper;
+using Telrovik.BusinessObjects.Common;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
+using Telrovik.BusinessObjects.Staff;
+using Telrovik.DataModels;
+using Telrovik.DataModels.Staff;
+using Telrovik.Repository;
+
+namespace Telrovik.BusinessLogicLayer.Staff
+{
+    /// <summary>
+    /// The staff administration: persons and groups with their functions. Writing needs the
+    /// functions the entities require (persons 12, groups 3074), which the repositories check.
+    /// </summary>
+    public partial class StaffManager
+    {
+        private readonly DataRepository<Person> personRepository = new DataRepository<Person>();
+        private readonly DataRepository<Group> groupRepository = new DataRepository<Group>();
+
+        public ListDto<PersonPreviewDto> GetPersonList(bool showDeletedItems)
+        {
+            return new ListDto<PersonPreviewDto>().With(personRepository.AllOptionalWithDeleted(showDeletedItems));
+        }
+
+        /// <summary>
+        /// The person with the preview data of its current part-time block and the functions it
+        /// inherits from its groups; deleted persons can be opened as well.
+        /// </summary>
+        public PersonEditorDto GetPerson(int id)
+        {
+            var person = personRepository.All(DeletedScope.All).WithId(id).SingleOrDefault()
+                ?? throw new EntityNotFoundException(typeof(Person), id);
+            var editorDto = new PersonEditorDto
+            {
+                Groups = groupRepository.All().ToList<GroupListDto>().ToArray(),
+                Personalkategorien = new PermissiveRepository<Personalkategorie>().All().OrderBy(k => k.Sortierung).ToList<PersonalkategorieDto>().ToArray()
+            };
+            editorDto.With<PersonEditorDto, PersonDto, Person>(person);
+            // The PersonDto map leaves the preview data of the current part-time block out.
+            var preview = Mapper.Map<PersonPreviewDto>(person);
+            editorDto.Dto.Abteilung = preview.Abteilung;
+            editorDto.Dto.Kategorie = preview.Kategorie;
+            editorDto.Dto.HoursPerWeek = preview.HoursPerWeek;
+            editorDto.Dto.ArbeitszeitKommentar = preview.ArbeitszeitKommentar;
+            editorDto.Dto.Eintrittsdatum = preview.Eintrittsdatum;
+            editorDto.Dto.Austrittsdatum = preview.Austrittsdatum;
+            editorDto.Dto.HasLoginInformation = preview.HasLoginInformation;
+            editorDto.Dto.Austritt = person.Zeiträume.OfType<Austritt>().ToDictionary(a => (BasisDto.BasisType)a.BasisType, a => a.Beginn);
+            editorDto.Dto.ImplicitAllowedFunctions = GetImplicitFunctions(person.ImplicitFunctionAllocations);
+            return editorDto;
+        }
+
+        public int SavePerson(PersonDto dto)
+        {
+            return SaveEntity(dto, personRepository).Id;
+        }
+
+        public void DeletePerson(int id)
+        {
+            DeleteEntity(id, personRepository);
+        }
+
+        /// <summary>
+        /// The data model keeps no pictures of persons, so a person has none: the first request
+        /// gets an empty picture, later ones are told that nothing changed.
+        /// </summary>
+        public PersonPicture GetPersonPicture(PersonPictureRequest request)
+        {
+            if (!People.Any(p => p.Id == request.PersonId))
+                throw new EntityNotFoundException(typeof(Person), request.PersonId);
+            return new PersonPicture { HasChanged = request.After == null, FileByteStream = new MemoryStream() };
+        }
+
+        public IEnumerable<GroupListDto> GetAllGroups()
+        {
+            return groupRepository.All().ToList<GroupListDto>().ToArray();
+        }
+
+        public ListDto<GroupPreviewDto> GetGroupPreviewList()
+        {
+            return new ListDto<GroupPreviewDto>().With(groupRepository.All());
+        }
+
+        /// <summary>
+        /// The group with the functions it inherits from its parent groups, and the groups and
+        /// persons to choose its subgroups and members from.
+        /// </summary>
+        public GroupEditorDto GetGroup(int id)
+        {
+            var group = groupRepository.All().WithId(id).SingleOrDefault()
+                ?? throw new EntityNotFoundException(typeof(Group), id);
+            var editorDto = new GroupEditorDto
+            {
+                AllGroups = groupRepository.All().ToList<GroupListDto>().ToArray(),
+                AllPersons = People.ToList<PersonListDto>().ToArray()
+            };
+            editorDto.With<GroupEditorDto, GroupDto, Group>(group);
+            editorDto.Dto.ImplicitAllowedFunctions = GetImplicitFunctions(group.ImplicitFunctionAllocations);
+            return editorDto;
+        }
+
+        public int SaveGroup(GroupDto dto)
+        {
+            return SaveEntity(dto, groupRepository).Id;
+        }
+
+        public void DeleteGroup(int id)
+        {
+            DeleteEntity(id, groupRepository);
+        }
+
+        private FunctionAllocationDto[] GetImplicitFunctions(IEnumerable<GroupFunctionAllocation> allocations)
+        {
+            return allocations.Select(a =>
+            {
+                var dto = Mapper.Map<FunctionAllocationDto>(a);
+                dto.ImplicitThrough = a.Principal.Name;
+                return dto;
+            }).ToArray();
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Windows.Controls;
+using Telrovik.Client.Presentation;
+
+namespace Telrovik.Client.ToolWindows.TreeMenu
+{
+    /// <summary>
+    /// The favourites shown in the favourites tree: the tree binds to this object as the list of
+    /// its entries.
+    /// </summary>
+    internal class FavouritesViewModel : ViewModel, IEnumerable<TreeMenuItem>, INotifyCollectionChanged
+    {
+        public FavouritesViewModel(ObservableCollection<TreeMenuItem> items)
+        {
+            Items = items;
+            Items.CollectionChanged += (s, e) => CollectionChanged?.Invoke(this, e);
+        }
+
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+        public ObservableCollection<TreeMenuItem> Items { get; }
+
+        public override bool HasErrors => false;
+
+        public IEnumerator<TreeMenuItem> GetEnumerator() => Items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    internal static class ItemCollectionExtensions
+    {
+        /// <summary>
+        /// True when the item is among the entries or the entries of their groups, at any depth.
+        /// </summary>
+        public static bool RecursiveContains(this ItemCollection items, object item) =>
+            items.Cast<object>().Any(i => Equals(i, item) || i is TreeMenuItem menuItem && Contains(menuItem, item));
+
+        private static bool Contains(TreeMenuItem parent, object item) =>
+            parent.Children.Any(c => Equals(c, item) || Contains(c, item));
+    }
+}
