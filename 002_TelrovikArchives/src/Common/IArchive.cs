@@ -34,6 +34,8 @@ namespace Telrovik.Archives.Common
 
         object Serialize(ArchiveData data);
 
+        ArchiveRechnungConfigurationData GetRechnungConfiguration();
+
         /// <summary>
         /// Archives the record described by data so it can no longer change, storing the comment
         /// with it.

@@ -47,6 +47,12 @@ namespace Telrovik.BusinessLogicLayer.Archive {
 			return Archive.GetData( istbuchung );
 		}
 
+		/// <summary>
+		/// The configuration the invoice agents read from the archive before they import. IArchive
+		/// does not declare it; every archive gets it from ArchiveClient&lt;T&gt;.
+		/// </summary>
+		public ArchiveRechnungConfigurationData GetRechnungConfiguration( ) => Archive.GetRechnungConfiguration();
+
 		private static ArchiveConfiguration GetConfiguration( ) {
 			// Checked before reading, so a missing file yields a clear FileNotFoundException.
 			if ( !IsConfigured ) {

@@ -125,6 +125,51 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             events.Clear();
         }
 
+        /// <summary>
+        /// The events since the given time, each with the persons concerned who want to hear of it
+        /// at once.
+        /// </summary>
+        public IEnumerable<RechnungEvents> GetImmediateEvents(DateTime since)
+        {
+            return GetEvents(since, p => p.NotificationImmediateExcluded);
+        }
+
+        /// <summary>
+        /// The events since the given time, each with the persons concerned who chose it for their
+        /// daily summary. Older events are not asked for again and are dropped.
+        /// </summary>
+        public IEnumerable<RechnungEvents> GetDailyEvents(DateTime since)
+        {
+            var result = GetEvents(since, p => ~p.NotificationDailySummary);
+            events.RemoveWhere(e => e.TimeStamp < since);
+            return result;
+        }
+
+        /// <summary>
+        /// excluded gives the events a person does not want to hear of in this kind of notification.
+        /// </summary>
+        private IEnumerable<RechnungEvents> GetEvents(DateTime since, Func<DataModels.Staff.Person, DataModels.Rechnung.NotificationEvents> excluded)
+        {
+            var newEvents = events.Where(e => e.TimeStamp >= since).ToArray();
+            if (!newEvents.Any())
+                return Array.Empty<RechnungEvents>();
+
+            var rechnungIds = newEvents.Select(e => e.RechnungId).Distinct().ToArray();
+            var rechnungen = rechnungRepository.All().Where(r => rechnungIds.Contains(r.Id)).ToArray().ToDictionary(r => r.Id, r => new RechnungWrapper
+            {
+                Dto = Mapper.Map<RechnungPreviewDto>(r),
+                Zahlungsfrist = r.Zahlungsfrist,
+                SkontogrenzenTage = r.Skontogrenzen.Select(s => s.Tage).ToArray(),
+                WorkflowStart = r.WorkflowStart
+            });
+            var people = personRepository.All(DeletedScope.All).ToArray().ToDictionary(p => p.Id, p => new PersonWrapper
+            {
+                Dto = Mapper.Map<PersonWithEMailListDto>(p),
+                NotificationImmediateExcluded = excluded(p)
+            });
+            return GetDailyEvents(newEvents.Where(e => rechnungen.ContainsKey(e.RechnungId)), rechnungen, people, false).ToArray();
+        }
+
         private RechnungEvent CreateRechnungEvent(NotificationEvents ev, IEnumerable<PersonWithEMailListDto> receivers, PersonListDto triggeredBy, int aufteilungId = 0)
         {
             return new RechnungEvent
