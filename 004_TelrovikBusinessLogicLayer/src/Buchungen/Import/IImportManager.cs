@@ -16,6 +16,11 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
         /// Asynchronous; callers should await it before reading the list again.
         /// </summary>
         Task WriteImportAsync();
+        /// <summary>
+        /// Saves a corrected booking of the list and returns its id.
+        /// </summary>
+        int Save(ImportbuchungDto dto);
+        void Add(IEnumerable<ImportbuchungDto> importbuchungen);
         bool AreAllImportbuchungenValid { get; }
         bool IsImportActive { get; }
     }

@@ -24,6 +24,13 @@ namespace Telrovik.BusinessObjects.Business.Projekt {
     [KnownType(typeof(ProjektPreviewBaseDto))]
     public abstract class ProjektListBaseDto : BusinessBaseObjectListDto {
         /// <summary>
+        /// Read once for the type and used in the filter labels, so renaming the EntityDisplay
+        /// attribute changes the text shown for them. Set before the three filter entries, whose
+        /// construction reads it.
+        /// </summary>
+        private static readonly EntityDisplayAttribute displayAttribute = typeof(ProjektListBaseDto).GetAttribute<EntityDisplayAttribute>();
+
+        /// <summary>
         /// These three are shared singletons for the "all", "with" and "without" filter entries.
         /// </summary>
         public static ProjektListBaseDto Any { get; } = new AnyProjektListBaseDto();
@@ -31,12 +38,6 @@ namespace Telrovik.BusinessObjects.Business.Projekt {
         public static ProjektListBaseDto NonEmpty { get; } = new NonEmptyProjektListBaseDto();
 
         public static ProjektListBaseDto Empty { get; } = new EmptyProjektListBaseDto();
-
-        /// <summary>
-        /// Read once for the type and used in the filter labels, so renaming the EntityDisplay
-        /// attribute changes the text shown for them.
-        /// </summary>
-        private static readonly EntityDisplayAttribute displayAttribute = typeof(ProjektListBaseDto).GetAttribute<EntityDisplayAttribute>();
 
         /// <summary>
         /// A real project never equals one of the filter entries, even when the base comparison
