@@ -147,6 +147,12 @@ namespace Telrovik.Tests
             Assert.Equal("R-2.pdf", document.FileName);
             using (var reader = new StreamReader(documentStore.GetDocument(document.Token)))
                 Assert.Equal("R-2", reader.ReadToEnd());
+
+            // The Windream agent gets the invoice object type and the field mapping from the server.
+            var configuration = Assert.IsType<WindreamRechnungConfigurationData>(archive.GetRechnungConfiguration());
+            Assert.Equal(4, configuration.RechnungDocumentTypeId);
+            Assert.Equal("szKreditor", configuration.PropertyMapping["Name"]);
+            Assert.Equal(new[] { "Sequenznummer", "Rechnungsdatum", "Name", "Betrag" }, configuration.PropertyMapping.Keys);
         }
 
     }

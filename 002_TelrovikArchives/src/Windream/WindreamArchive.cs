@@ -230,6 +230,47 @@ namespace Telrovik.Archives.Windream
         /// <exception cref="Telrovik.Archives.Common.ArchiveDocumentTypeNotHandledException">Eine ArchiveDocumentTypeNotHandledException wird geworfen, wenn kein Rechnungsdokumententyp konfiguriert wurde.</exception>
         private WindreamRechnungDocumentType RechnungDocumentType => Configuration.DocumentTypes.OfType<WindreamRechnungDocumentType>().SingleOrDefault() ?? throw new ArchiveDocumentTypeNotHandledException("Es wurde kein Rechnungsdokumenttyp gefunden.");
 
+        public override ArchiveRechnungConfigurationData GetRechnungConfiguration()
+        {
+            using (var transaction = GetTransaction())
+            {
+                var documentType = RechnungDocumentType;
+                return new WindreamRechnungConfigurationData
+                {
+                    RechnungDocumentTypeId = GetDocumentTypeId(transaction, documentType.Name),
+                    // Fields with no matching invoice property are left out of the mapping.
+                    PropertyMapping = documentType.Fields.Where(e => GetRechnungDtoPropertyName(e.Key) != null).ToDictionary(e => GetRechnungDtoPropertyName(e.Key), e => e.Value),
+                    FixedValues = documentType.FixedValues?.ToDictionary(e => e.Key, e => e.Value)
+                };
+            }
+        }
+
+        /// <summary>
+        /// Property names of RechnungDto as the Windream agent maps them; the credit-note markers use
+        /// the keys the agent looks for.
+        /// </summary>
+        private static string GetRechnungDtoPropertyName(WindreamSearchField searchField) => searchField switch
+        {
+            WindreamSearchField.Belegnummer => "Sequenznummer",
+            WindreamSearchField.Belegdatum => "Rechnungsdatum",
+            WindreamSearchField.KreditorName => "Name",
+            WindreamSearchField.KreditorNummer => "IdentNr",
+            WindreamSearchField.Rechnungsnummer => "Rechnungsnummer",
+            WindreamSearchField.Betrag => "Betrag",
+            WindreamSearchField.Währung => "Währung",
+            WindreamSearchField.IBAN => "IBAN",
+            WindreamSearchField.BIC => "BIC",
+            WindreamSearchField.Zahlungsfrist => "Zahlungsfrist",
+            WindreamSearchField.Buchungstext => "Buchungstext",
+            WindreamSearchField.Notiz => "Notiz",
+            WindreamSearchField.Eingangsdatum => "CreatedAt",
+            WindreamSearchField.IsGutschrift => "0094F132",
+            WindreamSearchField.Discriminator => "7EC49B25",
+            WindreamSearchField.ExterneZahlung => "Zahlungsart",
+            WindreamSearchField.Betragsart => "IsNetto",
+            _ => null
+        };
+
         /// <exception cref="Telrovik.Archives.Common.ArchiveException">Eine ArchiveException wird geworfen, wenn die Daten nicht geladen werden konnten.</exception>
         private static WMObject GetRechnung(Rechnung rechnung, WindreamTransaction transaction)
         {

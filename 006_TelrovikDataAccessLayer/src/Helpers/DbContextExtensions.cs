@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Core.Mapping;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.ModelConfiguration.Configuration;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
@@ -146,7 +146,7 @@ namespace Telrovik.DataAccessLayer.Helpers
             // Mapping conditions of the target table, such as a discriminator column, get a fixed
             // value through parameters p__cond__0, p__cond__1, and so on. They are appended last
             // in both the column list and the SELECT list, so positions still line up.
-            var preParams = conditions.Select((c, i) => new SqlParameter("p__cond__" + i, c.Value)).ToArray();
+            var preParams = conditions.Select((c, i) => context.CreateParameter("p__cond__" + i, c.Value)).ToArray();
             var parameters = analyzer.Parameters.Concat(preParams).ToArray();
 
             var selectedFields = analyzer.PropertyOrder;
@@ -158,9 +158,9 @@ namespace Telrovik.DataAccessLayer.Helpers
 
             // The column list and the SELECT list are both built in selectedFields order. Changing
             // one order without the other would write values into the wrong columns.
-            var insertSql = "INSERT INTO " + tableName + " (" + string.Join(", ", selectedFields.Select(c => columnMappings[c.Key]).Concat(conditions.Keys).Select(c => "[" + c + "]")) + ")";
-            var selectSql = "SELECT " + string.Join(", ", selectedColumns.Select(f => "[" + f + "]").Concat(preParams.Select(p => ("@" + p.ParameterName)))) + Environment.NewLine +
-                            "FROM (" + analyzer.SQL + ") AS [InnerQuery]";
+            var insertSql = "INSERT INTO \"" + tableName + "\" (" + string.Join(", ", selectedFields.Select(c => columnMappings[c.Key]).Concat(conditions.Keys).Select(c => "\"" + c + "\"")) + ")";
+            var selectSql = "SELECT " + string.Join(", ", selectedColumns.Select(f => "\"" + f + "\"").Concat(preParams.Select(p => ("@" + p.ParameterName)))) + Environment.NewLine +
+                            "FROM (" + analyzer.SQL + ") AS \"InnerQuery\"";
 
             var finalSql = insertSql + Environment.NewLine + selectSql;
             return context.Database.ExecuteSqlCommand(finalSql, parameters);
@@ -224,7 +224,7 @@ namespace Telrovik.DataAccessLayer.Helpers
 
             #region SQL Generation
 
-            var insertSql = "INSERT INTO " + tableName + " (" + string.Join(", ", allAssignments.Select(i => "[" + i.ColumnName + "]")) + ")" + Environment.NewLine
+            var insertSql = "INSERT INTO \"" + tableName + "\" (" + string.Join(", ", allAssignments.Select(i => "\"" + i.ColumnName + "\"")) + ")" + Environment.NewLine
                             + analyzer.SQL;
 
             return context.Database.ExecuteSqlCommand(insertSql, analyzer.Parameters.ToArray());
@@ -295,7 +295,7 @@ namespace Telrovik.DataAccessLayer.Helpers
 
             var analyzer = new QueryAnalyzer((IQueryable)genericQueryableSelectMethod.MakeGenericMethod(typeof(TSource), type).Invoke(null, new object[] { source, innerQuery }));
 
-            var preParams = conditions.Select((c, i) => new SqlParameter("p__cond__" + i, c.Value)).ToArray();
+            var preParams = conditions.Select((c, i) => context.CreateParameter("p__cond__" + i, c.Value)).ToArray();
             var parameters = analyzer.Parameters.Concat(preParams).ToArray();
 
             #region SQL Generierung
@@ -307,7 +307,7 @@ namespace Telrovik.DataAccessLayer.Helpers
             // "Name_Member" on both sides.
             var updateList = updates.SelectMany(e => GetAssignment(columnMappings, e.Name, columnNames, e.PropertyDefinition.Name, e.Expression.Type));
 
-            var joinList = joins.SelectMany(e => GetAssignment(columnMappings, e.Name, columnNames, e.PropertyDefinition.Name, e.Expression.Type));
+            var joinList = joins.SelectMany(e => GetAssignment(columnMappings, e.Name, columnNames, e.PropertyDefinition.Name, e.Expression.Type)).Select(a => "A." + a);
 
             IQueryable<TTarget> conditionSource = context.Set<TTarget>();
             if (condition != null)
@@ -319,14 +319,14 @@ namespace Telrovik.DataAccessLayer.Helpers
             // and both sets go into one command.
             var conditionClause = conditionAnalyzer.GetWhereCondition("A").Replace("p__linq__", "wp__linq__");
             // The renamed parameters keep the original SQL type and value.
-            parameters = parameters.Concat(conditionAnalyzer.Parameters.Select(p => new SqlParameter("w" + p.ParameterName, p.SqlDbType) { SqlValue = p.SqlValue, Value = p.Value })).ToArray();
+            parameters = parameters.Concat(conditionAnalyzer.Parameters.Select(p => context.CreateParameter("w" + p.ParameterName, p.Value))).ToArray();
 
-            var updateSql = "UPDATE A" + Environment.NewLine + "SET " + string.Join("," + Environment.NewLine, updateList) + Environment.NewLine + "FROM " + tableName + " A" + Environment.NewLine
-                            + "INNER JOIN (" + analyzer.SQL + ") B" + Environment.NewLine + "    ON " + string.Join(" AND ", joinList);
+            var updateSql = "UPDATE \"" + tableName + "\" AS A" + Environment.NewLine + "SET " + string.Join("," + Environment.NewLine, updateList) + Environment.NewLine
+                            + "FROM (" + analyzer.SQL + ") B" + Environment.NewLine + "WHERE " + string.Join(" AND ", joinList);
             // With no condition, or one that yields no WHERE text, every row matched by the join
             // is updated.
             if (!string.IsNullOrEmpty(conditionClause))
-                updateSql += Environment.NewLine + "WHERE " + conditionClause;
+                updateSql += Environment.NewLine + "AND " + conditionClause;
 
             return context.Database.ExecuteSqlCommand(updateSql, parameters);
 
@@ -450,6 +450,14 @@ namespace Telrovik.DataAccessLayer.Helpers
             return (string)property.MetadataProperties["PreferredName"].Value ?? property.Name;
         }
 
+        private static DbParameter CreateParameter(this DbContext context, string name, object value)
+        {
+            var parameter = context.Database.Connection.CreateCommand().CreateParameter();
+            parameter.ParameterName = name;
+            parameter.Value = value ?? DBNull.Value;
+            return parameter;
+        }
+
         private static Expression Unpack(Expression expression)
         {
             return (expression is UnaryExpression unaryExpression ? unaryExpression.Operand : expression);
@@ -473,11 +481,11 @@ namespace Telrovik.DataAccessLayer.Helpers
             if (type.CustomAttributes.Any(a => a.AttributeType == typeof(ComplexTypeAttribute)))
             {
                 foreach (var i in type.GetProperties())
-                    yield return "A.[" + leftMaps[leftName + "_" + i.Name] + "] = B.[" + rightMaps[rightName + "_" + i.Name] + "]";
+                    yield return "\"" + leftMaps[leftName + "_" + i.Name] + "\" = B.\"" + rightMaps[rightName + "_" + i.Name] + "\"";
             }
             else
             {
-                yield return "A.[" + leftMaps[leftName] + "] = B.[" + rightMaps[rightName] + "]";
+                yield return "\"" + leftMaps[leftName] + "\" = B.\"" + rightMaps[rightName] + "\"";
             }
         }
 

@@ -3,7 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Infrastructure;
-using System.Data.SqlClient;
+using System.Data.Common;
+using System.Data.Entity.Core.EntityClient;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -28,7 +29,7 @@ namespace Telrovik.DataAccessLayer.Helpers
 		/// Group 2 is the alias after the last AS on each line, with or without brackets, so a
 		/// select list laid out one column per line gives one name per column.
 		/// </summary>
-		private static readonly Regex fieldNameRegex = new Regex(@"(.*AS \[?(\w+)\]?(\,|$))");
+		private static readonly Regex fieldNameRegex = new Regex(@"(.*AS [\[""]?(\w+)[\]""]?(\,|$))");
 		/// <summary>
 		/// Group 3 is the table alias after AS and group 4 is the condition up to ORDER or the end
 		/// of the text.
@@ -48,7 +49,8 @@ namespace Telrovik.DataAccessLayer.Helpers
 			SQL = GetSQL();
 			FieldNames = GetFieldNames(SQL);
 			// A null value is sent as DBNull, because SqlParameter treats null as "not set".
-			Parameters = objQuery.Parameters.Select(p => new SqlParameter(p.Name, p.Value ?? System.DBNull.Value));
+			var command = ((EntityConnection)objQuery.Context.Connection).StoreConnection.CreateCommand();
+			Parameters = objQuery.Parameters.Select(p => { var parameter = command.CreateParameter(); parameter.ParameterName = p.Name; parameter.Value = p.Value ?? System.DBNull.Value; return parameter; });
 			PropertyOrder = ColumnOrderResolver.GetColumnOrder(objQuery).OrderBy(c => c.Value).ToArray();
 		}
 
@@ -60,7 +62,7 @@ namespace Telrovik.DataAccessLayer.Helpers
 			return (string)typeof(DbQuery<>).MakeGenericType(type).GetProperty("Sql").GetValue(query);
 		}
 
-		public IEnumerable<SqlParameter> Parameters { get; }
+		public IEnumerable<DbParameter> Parameters { get; }
 		public IEnumerable<KeyValuePair<string, int>> PropertyOrder { get; }
 
 		private static IEnumerable<string> GetFieldNames(string sqlQuery)
@@ -85,9 +87,9 @@ namespace Telrovik.DataAccessLayer.Helpers
 			var originalTableAlias = whereMatch.Groups[3].Value;
 			var condition = whereMatch.Groups[4].Value;
 
-			// The generated alias is swapped for the bracketed base table name, so the condition
+			// The generated alias is swapped for the base table name, so the condition
 			// can run against that table directly.
-			return condition.Replace(originalTableAlias + ".", "[" + baseTableName + "].");
+			return condition.Replace(originalTableAlias + ".", baseTableName + ".");
 		}
 	}
 }
