@@ -51,6 +51,12 @@ namespace Telrovik.Tests
 			var names = repository.All().Where(t => t.Name.StartsWith("B")).OrderBy(t => t.Name).Select(t => new { t.Name, t.Scope }).ToList();
 			Assert.Equal(new[] { "Bau", "Büro" }, names.Select(n => n.Name));
 			Assert.Equal(TagScope.Buchung, names[0].Scope);
+
+			var suffix = " 2";
+			Assert.Equal(2, repository.Insert(repository.All().Where(t => t.Scope == TagScope.Rechnung), t => new Tag { Name = t.Name + suffix, Scope = TagScope.Buchung, IsDeleted = false }));
+			Assert.Equal(1, repository.UpdateJoin(repository.All().Where(t => t.Name == "Bau").Select(t => new { t.Id, Name = t.Name + suffix }), s => new Tag { Name = s.Name }, s => new Tag { Id = s.Id }, t => t.Scope == TagScope.Buchung && t.Name != suffix));
+			using (var context = new CoreContext())
+				Assert.Equal(new[] { "Bau 2", "Büro 2", "Reise 2" }, context.Set<Tag>().Where(t => t.Scope == TagScope.Buchung).OrderBy(t => t.Name).Select(t => t.Name).ToList());
 		}
 	}
 }
