@@ -8,6 +8,7 @@ using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Infrastructure.DependencyResolution;
+using System.Data.Entity.Infrastructure.Interception;
 using System.Data.Entity.Migrations.Sql;
 using Npgsql;
 
@@ -23,6 +24,7 @@ namespace EntityFramework6.PostgreSql
 
         private PostgreSqlProviderServices()
         {
+            DbInterception.Add(new SqlServerDialectInterceptor());
             AddDependencyResolver(new SingletonDependencyResolver<Func<MigrationSqlGenerator>>(
                 () => new PostgreSqlMigrationSqlGenerator(), ProviderInvariantName));
             AddDependencyResolver(new SingletonDependencyResolver<TableExistenceChecker>(

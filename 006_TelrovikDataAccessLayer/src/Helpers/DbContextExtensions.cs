@@ -158,9 +158,9 @@ namespace Telrovik.DataAccessLayer.Helpers
 
             // The column list and the SELECT list are both built in selectedFields order. Changing
             // one order without the other would write values into the wrong columns.
-            var insertSql = "INSERT INTO \"" + tableName + "\" (" + string.Join(", ", selectedFields.Select(c => columnMappings[c.Key]).Concat(conditions.Keys).Select(c => "\"" + c + "\"")) + ")";
-            var selectSql = "SELECT " + string.Join(", ", selectedColumns.Select(f => "\"" + f + "\"").Concat(preParams.Select(p => ("@" + p.ParameterName)))) + Environment.NewLine +
-                            "FROM (" + analyzer.SQL + ") AS \"InnerQuery\"";
+            var insertSql = "INSERT INTO " + tableName + " (" + string.Join(", ", selectedFields.Select(c => columnMappings[c.Key]).Concat(conditions.Keys).Select(c => "[" + c + "]")) + ")";
+            var selectSql = "SELECT " + string.Join(", ", selectedColumns.Select(f => "[" + f + "]").Concat(preParams.Select(p => ("@" + p.ParameterName)))) + Environment.NewLine +
+                            "FROM (" + analyzer.SQL + ") AS [InnerQuery]";
 
             var finalSql = insertSql + Environment.NewLine + selectSql;
             return context.Database.ExecuteSqlCommand(finalSql, parameters);
@@ -224,7 +224,7 @@ namespace Telrovik.DataAccessLayer.Helpers
 
             #region SQL Generation
 
-            var insertSql = "INSERT INTO \"" + tableName + "\" (" + string.Join(", ", allAssignments.Select(i => "\"" + i.ColumnName + "\"")) + ")" + Environment.NewLine
+            var insertSql = "INSERT INTO " + tableName + " (" + string.Join(", ", allAssignments.Select(i => "[" + i.ColumnName + "]")) + ")" + Environment.NewLine
                             + analyzer.SQL;
 
             return context.Database.ExecuteSqlCommand(insertSql, analyzer.Parameters.ToArray());
@@ -307,7 +307,7 @@ namespace Telrovik.DataAccessLayer.Helpers
             // "Name_Member" on both sides.
             var updateList = updates.SelectMany(e => GetAssignment(columnMappings, e.Name, columnNames, e.PropertyDefinition.Name, e.Expression.Type));
 
-            var joinList = joins.SelectMany(e => GetAssignment(columnMappings, e.Name, columnNames, e.PropertyDefinition.Name, e.Expression.Type)).Select(a => "A." + a);
+            var joinList = joins.SelectMany(e => GetAssignment(columnMappings, e.Name, columnNames, e.PropertyDefinition.Name, e.Expression.Type));
 
             IQueryable<TTarget> conditionSource = context.Set<TTarget>();
             if (condition != null)
@@ -321,12 +321,12 @@ namespace Telrovik.DataAccessLayer.Helpers
             // The renamed parameters keep the original SQL type and value.
             parameters = parameters.Concat(conditionAnalyzer.Parameters.Select(p => context.CreateParameter("w" + p.ParameterName, p.Value))).ToArray();
 
-            var updateSql = "UPDATE \"" + tableName + "\" AS A" + Environment.NewLine + "SET " + string.Join("," + Environment.NewLine, updateList) + Environment.NewLine
-                            + "FROM (" + analyzer.SQL + ") B" + Environment.NewLine + "WHERE " + string.Join(" AND ", joinList);
+            var updateSql = "UPDATE A" + Environment.NewLine + "SET " + string.Join("," + Environment.NewLine, updateList) + Environment.NewLine + "FROM " + tableName + " A" + Environment.NewLine
+                            + "INNER JOIN (" + analyzer.SQL + ") B" + Environment.NewLine + "    ON " + string.Join(" AND ", joinList);
             // With no condition, or one that yields no WHERE text, every row matched by the join
             // is updated.
             if (!string.IsNullOrEmpty(conditionClause))
-                updateSql += Environment.NewLine + "AND " + conditionClause;
+                updateSql += Environment.NewLine + "WHERE " + conditionClause;
 
             return context.Database.ExecuteSqlCommand(updateSql, parameters);
 
@@ -481,11 +481,11 @@ namespace Telrovik.DataAccessLayer.Helpers
             if (type.CustomAttributes.Any(a => a.AttributeType == typeof(ComplexTypeAttribute)))
             {
                 foreach (var i in type.GetProperties())
-                    yield return "\"" + leftMaps[leftName + "_" + i.Name] + "\" = B.\"" + rightMaps[rightName + "_" + i.Name] + "\"";
+                    yield return "A.[" + leftMaps[leftName + "_" + i.Name] + "] = B.[" + rightMaps[rightName + "_" + i.Name] + "]";
             }
             else
             {
-                yield return "\"" + leftMaps[leftName] + "\" = B.\"" + rightMaps[rightName] + "\"";
+                yield return "A.[" + leftMaps[leftName] + "] = B.[" + rightMaps[rightName] + "]";
             }
         }
 

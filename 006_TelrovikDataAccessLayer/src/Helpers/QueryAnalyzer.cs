@@ -87,9 +87,9 @@ namespace Telrovik.DataAccessLayer.Helpers
 			var originalTableAlias = whereMatch.Groups[3].Value;
 			var condition = whereMatch.Groups[4].Value;
 
-			// The generated alias is swapped for the base table name, so the condition
+			// The generated alias is swapped for the bracketed base table name, so the condition
 			// can run against that table directly.
-			return condition.Replace(originalTableAlias + ".", baseTableName + ".");
+			return condition.Replace(originalTableAlias + ".", "[" + baseTableName + "].");
 		}
 	}
 }
