@@ -1,3 +1,4 @@
+using System;
 using System.Data.Entity.Infrastructure;
 using System.Collections.Generic;
 using System.IO;
@@ -35,6 +36,17 @@ namespace Telrovik.Tests
 		/// </summary>
 		[Fact]
 		public void Repository_SavesAndQueriesOnFreshSchema()
+		{
+			// On a thread of its own: under Mono an earlier test's thread can keep a finished
+			// ambient transaction scope, which EF then refuses to save in.
+			Exception failure = null;
+			var thread = new Thread(() => { try { SavesAndQueries(); } catch (Exception e) { failure = e; } });
+			thread.Start();
+			thread.Join();
+			if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+		}
+
+		private static void SavesAndQueries()
 		{
 			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("admin"), new string[0]);
 			using (var context = new CoreContext()) { context.Database.Delete(); }
