@@ -69,6 +69,8 @@ namespace Telrovik.Tests
 			Assert.Equal(1, repository.UpdateJoin(repository.All().Where(t => t.Name == "Bau").Select(t => new { t.Id, Name = t.Name + suffix }), s => new Tag { Name = s.Name }, s => new Tag { Id = s.Id }, t => t.Scope == TagScope.Buchung && t.Name != suffix));
 			using (var context = new CoreContext())
 				Assert.Equal(new[] { "Bau 2", "Büro 2", "Reise 2" }, context.Set<Tag>().Where(t => t.Scope == TagScope.Buchung).OrderBy(t => t.Name).Select(t => t.Name).ToList());
+
+			ServerTests.TelrovikService_SavesAndReadsTags(Thread.CurrentPrincipal);
 		}
 	}
 }
