@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.MemoryMappedFiles;
 using System.Security.Cryptography;
-using System.ServiceProcess;
-using System.Threading;
 using Telrovik.Agents.D3RechnungAgent.Properties;
 using Telrovik.Agents.Utils;
 using Telrovik.BusinessObjects.Archive;
@@ -15,13 +13,11 @@ namespace Telrovik.Agents.D3RechnungAgent
 	/// Transfers new invoices from the d.3 database every IntervalInSeconds. New settings from the
 	/// configurator are taken from the shared memory ConfigurationMapName when the service starts.
 	/// </summary>
-	public class D3RechnungService : ServiceBase
+	public class D3RechnungService : AgentService
 	{
 		public const string ConfigurationMapName = @"Global\Telrovik.Agents.D3RechnungAgent";
 		private const DataProtectionScope ProtectionScope = DataProtectionScope.CurrentUser;
 
-		private readonly ManualResetEvent stopEvent = new ManualResetEvent(false);
-		private Thread thread;
 		private string maxDokuId;
 
 		public D3RechnungService()
@@ -29,21 +25,15 @@ namespace Telrovik.Agents.D3RechnungAgent
 			ServiceName = "D3RechnungService";
 		}
 
-		protected override void OnStart(string[] args)
+		protected override TimeSpan Interval => TimeSpan.FromSeconds(Settings.Default.IntervalInSeconds);
+
+		protected override void ApplySettings()
 		{
 			Settings.Default.UpgradeIfRequired();
 			ApplyNewConfiguration();
-
-			stopEvent.Reset();
-			thread = new Thread(Run) { IsBackground = true };
-			thread.Start();
 		}
 
-		protected override void OnStop()
-		{
-			stopEvent.Set();
-			thread.Join();
-		}
+		protected override void RunJob() => Transfer();
 
 		private static void ApplyNewConfiguration()
 		{
@@ -85,21 +75,6 @@ namespace Telrovik.Agents.D3RechnungAgent
 			}
 		}
 
-		private void Run()
-		{
-			do
-			{
-				try
-				{
-					Transfer();
-				}
-				catch (Exception ex)
-				{
-					EventLog.WriteEntry(ex.ToString(), EventLogEntryType.Error);
-				}
-			}
-			while (!stopEvent.WaitOne(TimeSpan.FromSeconds(Settings.Default.IntervalInSeconds)));
-		}
 
 		private void Transfer()
 		{

@@ -1,10 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.IO.MemoryMappedFiles;
 using System.Security.Cryptography;
-using System.ServiceProcess;
-using System.Threading;
 using Telrovik.Agents.NotificationAgent.Properties;
 using Telrovik.Agents.Utils;
 
@@ -16,34 +13,26 @@ namespace Telrovik.Agents.NotificationAgent;
 /// from the configurator are taken from the shared memory ConfigurationMapName when the service
 /// starts.
 /// </summary>
-public class NotificationService : ServiceBase
+public class NotificationService : AgentService
 {
     public const string ConfigurationMapName = @"Global\Telrovik.Agents.NotificationAgent";
     private const DataProtectionScope ProtectionScope = DataProtectionScope.CurrentUser;
 
-    private readonly ManualResetEvent stopEvent = new(false);
-    private Thread thread;
 
     public NotificationService()
     {
         ServiceName = "TelrovikNotification";
     }
 
-    protected override void OnStart(string[] args)
+    protected override TimeSpan Interval => TimeSpan.FromSeconds(Settings.Default.IntervalInSeconds);
+
+    protected override void ApplySettings()
     {
         Settings.Default.UpgradeIfRequired();
         ApplyNewConfiguration();
-
-        stopEvent.Reset();
-        thread = new Thread(Run) { IsBackground = true };
-        thread.Start();
     }
 
-    protected override void OnStop()
-    {
-        stopEvent.Set();
-        thread.Join();
-    }
+    protected override void RunJob() => Notify();
 
     private static void ApplyNewConfiguration()
     {
@@ -100,21 +89,6 @@ public class NotificationService : ServiceBase
         }
     }
 
-    private void Run()
-    {
-        do
-        {
-            try
-            {
-                Notify();
-            }
-            catch (Exception ex)
-            {
-                EventLog.WriteEntry(ex.ToString(), EventLogEntryType.Error);
-            }
-        }
-        while (!stopEvent.WaitOne(TimeSpan.FromSeconds(Settings.Default.IntervalInSeconds)));
-    }
 
     private static void Notify()
     {
