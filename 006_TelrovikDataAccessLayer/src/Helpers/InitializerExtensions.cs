@@ -27,7 +27,7 @@ namespace Telrovik.DataAccessLayer.Helpers {
 
             obj.AccessControlList.Persons.Add(new AccessListPerson {
                 Principal = person,
-                Permission = PermissionAccess.Write
+                Permission = PermissionAccess.Master
             });
 
             return obj;

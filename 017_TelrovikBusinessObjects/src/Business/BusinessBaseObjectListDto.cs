@@ -1,17 +1,15 @@
-using System;
-using System.Runtime.Serialization;
-using Telrovik.BusinessObjects.Common;
+namespace Telrovik.BusinessObjects.Business {
+    using System;
+    using System.Runtime.Serialization;
+    using Telrovik.BusinessObjects.Common;
 
-namespace Telrovik.BusinessObjects.Business
-{
     /// <summary>
     /// List form of the business base objects (Kostenart, Kostenstelle, Kostenträger, Projekt and
     /// their groups); they form a tree through ParentId.
     /// </summary>
     [Serializable]
     [DataContract]
-    public class BusinessBaseObjectListDto : Dto, IHasParentDto
-    {
+    public class BusinessBaseObjectListDto : Dto, IHasParentDto {
         [DataMember]
         public string Nummer { get; set; }
         [DataMember]
@@ -26,16 +24,14 @@ namespace Telrovik.BusinessObjects.Business
     /// <summary>
     /// Marks the full (editable) DTO of a business base object.
     /// </summary>
-    public interface IBusinessBaseObjectDto
-    {
+    public interface IBusinessBaseObjectDto {
         int? ParentId { get; }
     }
 
     /// <summary>
     /// Marks the group objects of a hierarchy, which sum up their children and take no bookings.
     /// </summary>
-    public interface IBusinessBaseSummeDto : IHasParentDto
-    {
+    public interface IBusinessBaseSummeDto : IHasParentDto {
         string Nummer { get; }
         string Name { get; }
     }
@@ -43,8 +39,7 @@ namespace Telrovik.BusinessObjects.Business
     /// <summary>
     /// Marks the objects of a hierarchy that bookings are made on.
     /// </summary>
-    public interface IBusinessBaseBebuchbarDto : IHasParentDto
-    {
+    public interface IBusinessBaseBebuchbarDto : IHasParentDto {
         string Nummer { get; }
         string Name { get; }
     }

@@ -1,24 +1,22 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations;
-using System.Runtime.Serialization;
-using Telrovik.BusinessObjects.Attributes;
-using Telrovik.BusinessObjects.Business.Kostenart;
-using Telrovik.BusinessObjects.Business.Kostenstelle;
-using Telrovik.BusinessObjects.Business.Kostenträger;
-using Telrovik.BusinessObjects.Business.Projekt;
-using Telrovik.BusinessObjects.Common;
+namespace Telrovik.BusinessObjects.Business {
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel.DataAnnotations;
+    using System.Runtime.Serialization;
+    using Telrovik.BusinessObjects.Attributes;
+    using Telrovik.BusinessObjects.Business.Kostenart;
+    using Telrovik.BusinessObjects.Business.Kostenstelle;
+    using Telrovik.BusinessObjects.Business.Kostenträger;
+    using Telrovik.BusinessObjects.Business.Projekt;
+    using Telrovik.BusinessObjects.Common;
 
-namespace Telrovik.BusinessObjects.Business
-{
     /// <summary>
     /// Kind of service a Kostenträger provides; IsSteuerbar marks taxable ones.
     /// </summary>
     [Serializable]
     [DataContract]
     [EntityDisplay("Leistungstyp", "Leistungstypen", Gender.Male)]
-    public class LeistungstypDto : Dto
-    {
+    public class LeistungstypDto : Dto {
         [DataMember]
         [Required]
         [Display(Order = 1)]
@@ -37,8 +35,7 @@ namespace Telrovik.BusinessObjects.Business
     [Serializable]
     [DataContract]
     [EntityDisplay("Leistungsgruppe", "Leistungsgruppen", Gender.Female)]
-    public class LeistungsgruppeListDto : Dto
-    {
+    public class LeistungsgruppeListDto : Dto {
         /// <summary>
         /// Stands for "without Leistungsgruppe".
         /// </summary>
@@ -57,10 +54,8 @@ namespace Telrovik.BusinessObjects.Business
         public override string ToString() => Name;
 
         [Serializable]
-        public sealed class EmptyLeistungsgruppeListDto : LeistungsgruppeListDto, IEmptyObject
-        {
-            public EmptyLeistungsgruppeListDto()
-            {
+        public sealed class EmptyLeistungsgruppeListDto : LeistungsgruppeListDto, IEmptyObject {
+            public EmptyLeistungsgruppeListDto() {
                 Name = "(Ohne Leistungsgruppe)";
             }
 
@@ -72,8 +67,7 @@ namespace Telrovik.BusinessObjects.Business
 
     [Serializable]
     [DataContract]
-    public class LeistungsgruppeDto : LeistungsgruppeListDto
-    {
+    public class LeistungsgruppeDto : LeistungsgruppeListDto {
         [DataMember]
         [Display(Order = 2)]
         public IEnumerable<KostenträgerListDto> Kostenträger { get; set; }
@@ -84,8 +78,7 @@ namespace Telrovik.BusinessObjects.Business
     /// </summary>
     [Serializable]
     [DataContract]
-    public class BaseObjectsDto
-    {
+    public class BaseObjectsDto {
         [DataMember]
         public KostenartListBaseDto[] Kostenarten { get; set; }
         [DataMember]
@@ -100,8 +93,7 @@ namespace Telrovik.BusinessObjects.Business
     /// Whether a booking counts as income or expense in the financial statement.
     /// </summary>
     [DataContract]
-    public enum NBFinanz
-    {
+    public enum NBFinanz {
         [EnumMember]
         Neutral,
         [EnumMember]

@@ -118,8 +118,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 istbuchungRepository.Delete(b => b.Periode >= from && b.Periode < until && b.Quelle == "Umlage");
             }
 
-            // For a plan basis only the month of from is passed, e.g. from = 1 March gives month
-            // 3; for forecast and actual basis the month stays null.
+            // For an actual (Ist) basis only the month of from is passed, e.g. from = 1 March gives
+            // month 3; for plan and forecast basis the month stays null.
             WriteUmlagenbuchungen<T>(
                 basis,
                 kapazitätenBasis,
