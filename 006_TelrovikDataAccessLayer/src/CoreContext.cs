@@ -64,12 +64,21 @@ namespace Telrovik.DataAccessLayer
         }
 
         /// <summary>
-        /// The loaded assemblies that can hold entity types: the data models and those built on them.
+        /// The assemblies that can hold entity types: the data models and those built on them. The
+        /// program's own assemblies (its folder and bin) are loaded first, so the model holds every
+        /// entity type of the application whichever program builds it.
         /// </summary>
         private static System.Collections.Generic.IEnumerable<System.Reflection.Assembly> ModelAssemblies
         {
             get
             {
+                var setup = AppDomain.CurrentDomain.SetupInformation;
+                foreach (var file in (setup.PrivateBinPath ?? "").Split(';').Append("").Select(p => System.IO.Path.Combine(setup.ApplicationBase, p))
+                    .Where(System.IO.Directory.Exists).SelectMany(d => System.IO.Directory.GetFiles(d, "*.dll")))
+                {
+                    try { AppDomain.CurrentDomain.Load(System.Reflection.AssemblyName.GetAssemblyName(file)); }
+                    catch (BadImageFormatException) { } // not an assembly (native library)
+                }
                 var modelAssembly = typeof(Minimal).Assembly;
                 return AppDomain.CurrentDomain.GetAssemblies()
                     .Where(a => !a.IsDynamic && (a == modelAssembly || a.GetReferencedAssemblies().Any(n => n.Name == modelAssembly.GetName().Name)))

@@ -70,7 +70,7 @@ namespace Telrovik.Tests
 			using (var context = new CoreContext())
 				Assert.Equal(new[] { "Bau 2", "Büro 2", "Reise 2" }, context.Set<Tag>().Where(t => t.Scope == TagScope.Buchung).OrderBy(t => t.Name).Select(t => t.Name).ToList());
 
-			ServerTests.TelrovikService_SavesAndReadsTags(Thread.CurrentPrincipal);
+			ServerTests.TelrovikService_SavesAndReadsTags(Thread.CurrentPrincipal.Identity.Name);
 		}
 	}
 }

@@ -3,15 +3,14 @@ using System.Collections.Generic;
 using System.Net;
 using System.Linq;
 using System.Net.Sockets;
-using System.Security.Principal;
 using System.ServiceModel;
-using System.ServiceModel.Description;
-using System.ServiceModel.Dispatcher;
-using System.Threading;
+using IisHost;
 using Telrovik.Agents.Utils;
 using Telrovik.BusinessObjects;
 using Telrovik.BusinessObjects.Business;
+using Telrovik.BusinessObjects.Errors;
 using Telrovik.BusinessObjects.Rechnung;
+using Telrovik.BusinessObjects.Staff;
 using Telrovik.ServiceLayer;
 using Telrovik.Shared;
 using Xunit;
@@ -28,16 +27,10 @@ namespace Telrovik.Tests
 		[Fact]
 		public void AgentsService_RefusesCreateRechnungWithoutLicence()
 		{
-			var address = $"http://127.0.0.1:{GetFreePort()}/TelrovikAgentsService.svc";
-			var host = new ServiceHost(typeof(TelrovikAgentsService));
-			host.AddServiceEndpoint(typeof(ITelrovikAgentsService), new BasicHttpBinding(), address);
-			// Mono's ServiceHost takes no behaviour attributes of the service class but ServiceBehavior.
-			if (host.Description.Behaviors.Find<TelrovikServiceBehaviorAttribute>() == null)
-				host.Description.Behaviors.Add(new TelrovikServiceBehaviorAttribute());
-			host.Open();
+			var application = OpenWebApplication("admin", out var baseUrl);
 			try
 			{
-				var channelFactory = new ChannelFactory<ITelrovikAgentsService>(new BasicHttpBinding(), address);
+				var channelFactory = new ChannelFactory<ITelrovikAgentsService>(new BasicHttpBinding(), baseUrl + "TelrovikAgentsService.svc");
 
 				var serverInfo = channelFactory.Call(s => s.GetServerInfo());
 				Assert.Equal(typeof(TelrovikAgentsService).Assembly.GetName().Version.Major, serverInfo.VFileVersion.Major);
@@ -52,30 +45,23 @@ namespace Telrovik.Tests
 			}
 			finally
 			{
-				host.Close();
+				application.Close();
 			}
 		}
 
 		/// <summary>
 		/// The client's Stammdaten job through TelrovikService: the tags are read, one is added and
 		/// one left out, and saved; the read-back shows the new one and no longer the left-out one.
+		/// A group without a name is refused with the validation fault.
 		/// Run by CoreContextTests on its fresh database, where the admin person and the tags
 		/// "Bau 2", "Büro", "Büro 2", "Reise", "Reise 2" exist.
 		/// </summary>
-		internal static void TelrovikService_SavesAndReadsTags(IPrincipal caller)
+		internal static void TelrovikService_SavesAndReadsTags(string user)
 		{
-			var address = $"http://127.0.0.1:{GetFreePort()}/TelrovikService.svc";
-			var host = new ServiceHost(typeof(TelrovikService));
-			host.AddServiceEndpoint(typeof(ITelrovikService), new BasicHttpBinding(), address);
-			if (host.Description.Behaviors.Find<TelrovikServiceBehaviorAttribute>() == null)
-				host.Description.Behaviors.Add(new TelrovikServiceBehaviorAttribute());
-			// Without a security context CallerOperationInvoker keeps the host's principal; the
-			// host's principal of this test is the caller's.
-			host.Description.Behaviors.Add(new HostPrincipalBehavior(caller));
-			host.Open();
+			var application = OpenWebApplication(user, out var baseUrl);
 			try
 			{
-				var channelFactory = new ChannelFactory<ITelrovikService>(new BasicHttpBinding(), address);
+				var channelFactory = new ChannelFactory<ITelrovikService>(new BasicHttpBinding(), baseUrl + "TelrovikService.svc");
 				var channel = channelFactory.CreateChannel();
 
 				var tags = channel.GetTags().ToList();
@@ -91,57 +77,27 @@ namespace Telrovik.Tests
 				Assert.Equal(new[] { "Bau 2", "Büro", "Büro 2", "Reise", "Werkstatt" }, saved.Select(t => t.Name).OrderBy(n => n));
 				Assert.NotEqual(0, saved.Single(t => t.Name == "Werkstatt").Id);
 				Assert.Equal(tags.Single(t => t.Name == "Büro").Id, saved.Single(t => t.Name == "Büro").Id);
+
+				var fault = Assert.Throws<FaultException<ValidationFault>>(() => channel.SaveGroup(new GroupDto { Name = "" }));
+				Assert.Equal(nameof(GroupDto.Name), fault.Detail.Errors.Single().PropertyName);
 				((IClientChannel)channel).Close();
 			}
 			finally
 			{
-				host.Close();
+				application.Close();
 			}
 		}
 
-		private sealed class HostPrincipalBehavior : IServiceBehavior
+		/// <summary>
+		/// The server as README starts it, through the IIS stand-in, here in the tests' own domain:
+		/// 025's web/*.svc and web.config lie beside the tests, whose App.config names the database.
+		/// </summary>
+		private static WebApplication OpenWebApplication(string user, out string baseUrl)
 		{
-			private readonly IPrincipal principal;
-
-			public HostPrincipalBehavior(IPrincipal principal) => this.principal = principal;
-
-			public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase) { }
-
-			public void AddBindingParameters(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase, System.Collections.ObjectModel.Collection<ServiceEndpoint> endpoints, System.ServiceModel.Channels.BindingParameterCollection bindingParameters) { }
-
-			public void ApplyDispatchBehavior(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
-			{
-				foreach (ChannelDispatcher channelDispatcher in serviceHostBase.ChannelDispatchers)
-					foreach (EndpointDispatcher endpointDispatcher in channelDispatcher.Endpoints)
-						foreach (DispatchOperation operation in endpointDispatcher.DispatchRuntime.Operations)
-							operation.Invoker = new Invoker(operation.Invoker, principal);
-			}
-
-			private sealed class Invoker : IOperationInvoker
-			{
-				private readonly IOperationInvoker invoker;
-				private readonly IPrincipal principal;
-
-				public Invoker(IOperationInvoker invoker, IPrincipal principal)
-				{
-					this.invoker = invoker;
-					this.principal = principal;
-				}
-
-				public bool IsSynchronous => invoker.IsSynchronous;
-
-				public object[] AllocateInputs() => invoker.AllocateInputs();
-
-				public object Invoke(object instance, object[] inputs, out object[] outputs)
-				{
-					Thread.CurrentPrincipal = principal;
-					return invoker.Invoke(instance, inputs, out outputs);
-				}
-
-				public IAsyncResult InvokeBegin(object instance, object[] inputs, AsyncCallback callback, object state) => throw new NotSupportedException();
-
-				public object InvokeEnd(object instance, out object[] outputs, IAsyncResult result) => throw new NotSupportedException();
-			}
+			baseUrl = $"http://127.0.0.1:{GetFreePort()}/";
+			var application = new WebApplication();
+			application.Open(baseUrl, user);
+			return application;
 		}
 
 		private static int GetFreePort()

@@ -1,3 +1,4 @@
+using System.ComponentModel.Composition;
 using System.ComponentModel.DataAnnotations;
 using Telrovik.DataModels.Base;
 
@@ -6,6 +7,7 @@ namespace Telrovik.DataModels.Editor
     /// <summary>
     /// Action offered in the editor of the entity type named by EntityType (its full type name).
     /// </summary>
+    [Export(typeof(Minimal))]
     public class EditorAction : Minimal
     {
         [Required]

@@ -26,9 +26,9 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Providers
 
         private readonly RepositoryProvider repositoryProvider;
 
-        private static readonly MethodInfo getPermissiveRepositoryMethod;
+        private static readonly MethodInfo getPermissiveRepositoryMethod = typeof(RepositoryProvider).GetMethod(nameof(RepositoryProvider.GetPermissiveRepository));
 
-        private static readonly MethodInfo getDataRepositoryMethod;
+        private static readonly MethodInfo getDataRepositoryMethod = typeof(RepositoryProvider).GetMethod(nameof(RepositoryProvider.GetDataRepository));
 
         private const BindingFlags FullAccessBindingFlags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
