@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
@@ -9,7 +10,7 @@ using Telrovik.ReportingDataSource.Helpers;
 using Telrovik.Repository;
 using Telrovik.Utils;
 using Telrovik.Utils.AnonymousTypes;
-using System.Data.SqlClient;
+using Telrovik.DataAccessLayer;
 
 namespace Telrovik.ReportingDataSource
 {
@@ -166,13 +167,22 @@ namespace Telrovik.ReportingDataSource
 
 		/// <summary>
 		/// Runs the table's SQL query with the report parameters as SQL parameters of the same
-		/// names. Each row becomes an object with one property per column of the table.
+		/// names, made by the database connection's provider. Each row becomes an object with one
+		/// property per column of the table.
 		/// </summary>
 		private static IQueryable BuildSqlQuery(DataSourceReader reader, string tableName, IDictionary<string, object> parameters)
 		{
 			var metadata = reader.TablesMetadata[tableName];
 			var rowType = AnonymousTypeUtils.CreateType(metadata.Columns.Where(c => c.Type != null).ToPropertyDefinitions(c => c.Name, c => c.Type), withDefaultConstructor: true);
-			var sqlParameters = (parameters ?? new Dictionary<string, object>()).Select(p => (object)new SqlParameter(p.Key, p.Value ?? DBNull.Value)).ToArray();
+			DbProviderFactory factory;
+			using (var context = new CoreContext()) factory = DbProviderFactories.GetFactory(context.Database.Connection);
+			var sqlParameters = (parameters ?? new Dictionary<string, object>()).Select(p =>
+			{
+				var parameter = factory.CreateParameter();
+				parameter.ParameterName = p.Key;
+				parameter.Value = p.Value ?? DBNull.Value;
+				return (object)parameter;
+			}).ToArray();
 			var rows = (IEnumerable)AssemblyUtils.GetGenericMethod(() => RepositoryHelper.ExecuteSql<object>(null), rowType).Invoke(null, new object[] { metadata.SqlQuery, sqlParameters });
 			return rows.AsQueryable();
 		}

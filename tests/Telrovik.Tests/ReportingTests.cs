@@ -1,18 +1,21 @@
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Security.Principal;
 using CrystalDecisions.Shared;
+using Telrovik.BusinessLogicLayer.Reporting;
+using Telrovik.BusinessObjects.Reporting;
 using Telrovik.Reporting;
+using Telrovik.Reporting.Reports.Rechnung;
 using System.Threading;
 using Telrovik.Utils;
 using Xunit;
 
 // Needs a ProjectReference to 011_Reporting/Telrovik.Reporting.csproj (it brings ReportCreator.exe of 022,
-// CrystalDecisions.dll and Telrovik.Utils.dll into the test's bin folder, which is PathUtils.BinDirectory) and
-// MONO_IOMAP=all (as .ci/run sets it): the report path Reports/Rechnung\Umsatz.rpt keeps the backslash of
-// GetReportPath. "Telrovik.ReportCreator" (022's namespace) hides the class name inside namespace Telrovik.*,
-// so the class is named in full.
+// CrystalDecisions.dll and Telrovik.Utils.dll into the test's bin folder, which is PathUtils.BinDirectory).
+// "Telrovik.ReportCreator" (022's namespace) hides the class name inside namespace Telrovik.*, so the class is
+// named in full.
 namespace Telrovik.Tests
 {
 	public class ReportingTests
@@ -59,6 +62,68 @@ namespace Telrovik.Tests
 					Assert.Contains("R-4711\t119.5", text);
 					// The metadata row that CreateReport writes into the data set before handing it on.
 					Assert.Contains("4711\tControlling\tKammer", text);
+				}
+			}
+			finally
+			{
+				Directory.Delete(reports, true);
+			}
+		}
+
+		/// <summary>
+		/// What RechnungManager.ArchiveRechnungslauf does after a FiBu transfer: the report RechnungslaufBericht, laid out
+		/// by the template embedded in Telrovik.Reporting, exported from the data set Rechnungslauf.
+		/// </summary>
+		[Fact]
+		public void CreateReportToDisk_ExportsRechnungslaufBerichtFromItsEmbeddedTemplate()
+		{
+			var rechnungslauf = new Rechnungslauf();
+			rechnungslauf.Tables["Rechnung"].Rows.Add(4711, 119.5m);
+			string path = Path.GetTempFileName();
+			try
+			{
+				Telrovik.Reporting.ReportCreator.CreateReportToDisk<RechnungslaufBericht>(rechnungslauf, path);
+
+				string text = File.ReadAllText(path);
+				Assert.Contains("Report: RechnungslaufBericht.rpt", text);
+				Assert.Contains("Table Rechnung (1 rows)", text);
+				Assert.Contains("4711\t119.5", text);
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		/// <summary>
+		/// The client's report menu through ReportManager on PostgreSQL: a template below bin/Reports/_TreeMenu is listed
+		/// under its dotted name, and that name runs it; the table of the data source definition beside it (.xsd) is read
+		/// by SQL with the report's parameter. Run by CoreContextTests on its fresh database, where the admin person and
+		/// the tags "Bau 2", "Büro", "Büro 2", "Reise", "Werkstatt" exist.
+		/// </summary>
+		internal static void ReportManager_ListsAndRunsReportWithSqlTable()
+		{
+			string reports = Path.Combine(PathUtils.BinDirectory, "Reports"), treeMenu = Path.Combine(reports, "_TreeMenu");
+			Directory.CreateDirectory(treeMenu);
+			File.WriteAllText(Path.Combine(treeMenu, "Tagliste.rpt"),
+				"<report title=\"Tags\"><parameter name=\"Muster\" kind=\"StringParameter\"/><table name=\"Tags\"/></report>");
+			File.WriteAllText(Path.Combine(treeMenu, "Tagliste.xsd"),
+				"<xs:schema id=\"Tagliste\" xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" xmlns:msdata=\"urn:schemas-microsoft-com:xml-msdata\" xmlns:msprop=\"urn:schemas-microsoft-com:xml-msprop\">"
+				+ "<xs:element name=\"Tagliste\" msdata:IsDataSet=\"true\"><xs:complexType><xs:choice minOccurs=\"0\" maxOccurs=\"unbounded\">"
+				+ "<xs:element name=\"Tags\" msprop:SqlQuery=\"SELECT &quot;Id&quot;, &quot;Name&quot; FROM &quot;Tags&quot; WHERE &quot;Name&quot; LIKE @Muster ORDER BY &quot;Name&quot;\">"
+				+ "<xs:complexType><xs:sequence><xs:element name=\"Id\" type=\"xs:int\"/><xs:element name=\"Name\" type=\"xs:string\" minOccurs=\"0\"/></xs:sequence></xs:complexType></xs:element>"
+				+ "</xs:choice></xs:complexType><xs:unique name=\"Key1\" msdata:PrimaryKey=\"true\"><xs:selector xpath=\".//Tags\"/><xs:field xpath=\"Id\"/></xs:unique></xs:element></xs:schema>");
+			try
+			{
+				ReportDto report = ReportManager.Instance.GetStandaloneReports().Single(r => r.Title == "Tags");
+				Assert.Equal("_TreeMenu.Tagliste", report.Name);
+
+				var muster = new ReportStringParameterDto { Name = "Muster", Object = "B%" };
+				using (var reader = new StreamReader(ReportManager.Instance.GetReportWithParameters(report.Name, ReportExportFormatType.PortableDocFormat, new ReportParameterDto[] { muster })))
+				{
+					string text = reader.ReadToEnd();
+					Assert.Contains("Parameter Muster = B%", text);
+					Assert.Matches("Table Tags \\(3 rows\\)\nId\tName\n\\d+\tBau 2\n\\d+\tBüro\n\\d+\tBüro 2\n", text.Replace("\r", ""));
 				}
 			}
 			finally

@@ -9,11 +9,14 @@
 //                prompt="" allowEditing="true" display="Description">
 //       <default value="2024" description="dieses Jahr"/>
 //     </parameter>
+//     <table name="Rechnung"/>
 //   </report>
 // kind is a ParameterValueKind name, display a DefaultValueDisplayType name; all attributes but name and kind
 // may be left out (defaults as shown; subreport "" is the main report). Default values are written
-// invariantly: 1.5, true, 2024-01-31T00:00:00.
+// invariantly: 1.5, true, 2024-01-31T00:00:00. A table is one the report reads from its data source; as in Crystal
+// Reports, exporting with a data source that lacks it fails.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -31,6 +34,7 @@ namespace CrystalDecisions.CrystalReports.Engine
 		private readonly DataDefinition dataDefinition = new DataDefinition();
 		private readonly ParameterFields parameterFields = new ParameterFields();
 		private readonly SummaryInfo summaryInfo = new SummaryInfo();
+		private readonly List<string> tables = new List<string>();
 		private DataSet dataSource;
 
 		public string FileName { get; private set; }
@@ -78,6 +82,7 @@ namespace CrystalDecisions.CrystalReports.Engine
 			{
 				reportDefinition.Sections.Add(new Section { Name = (string) section.Attribute("name") });
 			}
+			tables.AddRange(root.Elements("table").Select(t => (string) t.Attribute("name")));
 			foreach (XElement parameter in root.Elements("parameter"))
 			{
 				var field = new ParameterField
@@ -123,6 +128,8 @@ namespace CrystalDecisions.CrystalReports.Engine
 			ParameterField missing = parameterFields.FirstOrDefault(f => string.IsNullOrEmpty(f.ReportName) && !f.IsOptionalPrompt
 				&& f.ParameterFieldUsage2.HasFlag(ParameterFieldUsage2.InUse) && f.CurrentValues.Count == 0 && !f.CurrentValues.IsNoValue);
 			if (missing != null) { throw new InvalidOperationException($"Missing parameter values: {missing.Name}"); }
+			string missingTable = tables.FirstOrDefault(t => dataSource != null && !dataSource.Tables.Contains(t));
+			if (missingTable != null) { throw new InvalidOperationException($"Database logon failed: the data source has no table {missingTable}."); }
 
 			var text = new StringBuilder();
 			text.AppendLine("Crystal Reports stand-in export");

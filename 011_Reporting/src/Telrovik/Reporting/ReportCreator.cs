@@ -191,7 +191,7 @@ namespace Telrovik.Reporting
         /// GetReportIdentifier.
         /// </summary>
         public static string GetReportPath(string reportName) =>
-            Path.Combine(ReportDirectory, reportName.Replace('.', '\\') + ".rpt");
+            Path.Combine(ReportDirectory, reportName.Replace('.', Path.DirectorySeparatorChar) + ".rpt");
 
         /// <summary>
         /// Runs only when the set has a "Metadaten" table. The values fill its columns in this
@@ -314,7 +314,7 @@ namespace Telrovik.Reporting
             for (var type = baseType; type != typeof(object); type = type.BaseType)
             {
                 var directory =
-                    Path.Combine(ReportDirectory, type.FullName.Substring( "Telrovik.DataModels.".Length).Replace('.', '\\'));
+                    Path.Combine(ReportDirectory, type.FullName.Substring( "Telrovik.DataModels.".Length).Replace('.', Path.DirectorySeparatorChar));
 
                 if (Directory.Exists(directory))
                 {
@@ -382,7 +382,7 @@ namespace Telrovik.Reporting
         {
             if (path.StartsWith(ReportDirectory))
             {
-                path = path.Substring(ReportDirectory.Length).Trim('\\');
+                path = path.Substring(ReportDirectory.Length).Trim(Path.DirectorySeparatorChar);
 
                 if (path.EndsWith(".rpt"))
                 {
@@ -393,7 +393,7 @@ namespace Telrovik.Reporting
                     throw new ArgumentOutOfRangeException(nameof(path), "Path is not a rpt file");
                 }
 
-                return path.Replace('\\', '.');
+                return path.Replace(Path.DirectorySeparatorChar, '.');
             }
 
             throw new ArgumentOutOfRangeException(nameof(path), "Path is not in Report Directory");
