@@ -6,13 +6,14 @@ using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.BusinessObjects.Staff;
+using Telrovik.Client.Presentation.List;
 
 namespace Telrovik.Client.Business.Rechnung
 {
     /// <summary>
-    /// Row of an Aufteilung below the row of its invoice.
+    /// Row of an Aufteilung below the row of its invoice; as a list row it stands for its invoice.
     /// </summary>
-    internal class AufteilungListItem : ElementListItem
+    internal class AufteilungListItem : ElementListItem, IListItemViewModel<RechnungPreviewDto>
     {
         public AufteilungListItem(RechnungListItem rechnungListItem, AufteilungDto dto)
         {
@@ -23,6 +24,8 @@ namespace Telrovik.Client.Business.Rechnung
         public RechnungListItem RechnungListItem { get; }
 
         public AufteilungDto Dto { get; }
+
+        RechnungPreviewDto IListItemViewModel<RechnungPreviewDto>.Dto => RechnungListItem.Dto;
 
         public override int Id => Dto.Id;
 

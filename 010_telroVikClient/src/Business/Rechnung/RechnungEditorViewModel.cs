@@ -15,6 +15,7 @@ namespace Telrovik.Client.Business.Rechnung
     /// latest invoices of the same Kreditor in the preview.
     /// </summary>
     [HelpPage("Rechnungskopfdaten")]
+    [CorrespondingView(typeof(RechnungEditor))]
     internal sealed class RechnungEditorViewModel : EditorViewModel<RechnungDto, RechnungEditorDto>
     {
         private AufteilungCollection aufteilungCollection;
@@ -31,6 +32,7 @@ namespace Telrovik.Client.Business.Rechnung
             HasProperty(r => r.Abteilung).WithItemsSource(() => EditorDto.Kostenstellen);
             HasProperty(r => r.Verantwortlicher).WithItemsSource(() => EditorDto.People);
             HasProperty(r => r.Aufteilungen).Hidden();
+            SetKreditorCommand = new RelayCommand(_ => SetKreditor(), _ => Id != 0 && !IsChanged);
 
             PropertyChanged += (_, e) =>
             {
@@ -49,6 +51,18 @@ namespace Telrovik.Client.Business.Rechnung
         /// Invoices are not deleted but rejected; the editor reports this as a failed delete.
         /// </summary>
         protected override void Delete() => throw new System.ServiceModel.FaultException("Rechnungen können nicht gelöscht werden. Weisen Sie die Rechnung stattdessen ab.");
+
+        /// <summary>
+        /// Sets another Kreditor in the <see cref="KreditorSetter"/> and loads the invoice again;
+        /// only for a saved invoice without unsaved changes, which the reload would discard.
+        /// </summary>
+        public System.Windows.Input.ICommand SetKreditorCommand { get; }
+
+        private async void SetKreditor()
+        {
+            if (new KreditorSetter(SourceObject).ShowDialog(this) == true)
+                await Common.SafeExecutor.ExecuteAsync(Load);
+        }
 
         public AufteilungCollection AufteilungCollection
         {

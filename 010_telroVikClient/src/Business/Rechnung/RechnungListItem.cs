@@ -6,13 +6,14 @@ using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.Client.ArchivdalmeVio;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
+using Telrovik.Client.Presentation.List;
 
 namespace Telrovik.Client.Business.Rechnung
 {
     /// <summary>
     /// Row of an invoice; its Aufteilungen are rows of their own.
     /// </summary>
-    internal class RechnungListItem : ElementListItem
+    internal class RechnungListItem : ElementListItem, IListItemViewModel<RechnungPreviewDto>
     {
         public static ICommand OpenRechnungCommandDisabled { get; } = new RelayCommand(_ => { }, _ => false);
         public static ICommand OpenRechnungArchiveDocumentDisabled { get; } = new RelayCommand(_ => { }, _ => false);
@@ -50,7 +51,7 @@ namespace Telrovik.Client.Business.Rechnung
         {
             using (new Presentation.WpfHelpers.WaitCursor())
             {
-                await new RechnungEditorViewModel(Id).OpenExisting();
+                await Common.SafeExecutor.ExecuteAsync(() => new RechnungEditorViewModel(Id).Open());
             }
         }
 

@@ -2,12 +2,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Telrovik.Client.Business.Rechnung.Preview.History;
+using Telrovik.Client.Presentation;
 
 namespace Telrovik.Client.Business.Rechnung.Preview
 {
     /// <summary>
     /// Preview tab with the history of the Aufteilung selected in the invoice editor.
     /// </summary>
+    [CorrespondingView(typeof(HistoryTab))]
     class AufteilungHistoryTabViewModel : RechnungPreviewTabBaseViewModel
     {
         private AufteilungCollection aufteilungCollection;

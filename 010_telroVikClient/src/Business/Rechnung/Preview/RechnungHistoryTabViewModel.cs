@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Telrovik.Client.Business.Rechnung.Preview.History;
+using Telrovik.Client.Presentation;
 
 namespace Telrovik.Client.Business.Rechnung.Preview
 {
@@ -8,6 +9,7 @@ namespace Telrovik.Client.Business.Rechnung.Preview
     /// Preview tab with the history of the invoice: changed values, approval results, deferral and
     /// the start of the workflow.
     /// </summary>
+    [CorrespondingView(typeof(HistoryTab))]
     class RechnungHistoryTabViewModel : RechnungPreviewTabBaseViewModel
     {
         private IEnumerable<HistoryItemViewModel> items;
