@@ -2,8 +2,11 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using Npgsql;
 using Telrovik.Agents.AutoImport;
 using Telrovik.Archives.D3One;
@@ -136,11 +139,13 @@ namespace Telrovik.Tests
 				Directory.CreateDirectory(Path.Combine(folder, name));
 			var settings = new AutoImportSettings { ServerUrl = "https://127.0.0.1:1/telrovik/", ImportPath = Path.Combine(folder, "in"), SuccessPath = Path.Combine(folder, "ok"), ErrorPath = Path.Combine(folder, "error") };
 			settings.SetToken("AGENT001" + new string('x', 120));
+			settings.SetMailPassword("geheim");
 			settings.Save(Path.Combine(folder, "AutoImport.config"));
 
 			var loaded = AutoImportSettings.Load(Path.Combine(folder, "AutoImport.config"));
 			Assert.Equal(settings.ImportPath, loaded.ImportPath);
 			Assert.Equal("AGENT001" + new string('x', 120), Encoding.UTF8.GetString(ProtectedData.Unprotect(loaded.Token, loaded.Entropy, DataProtectionScope.LocalMachine)));
+			Assert.Equal("geheim", loaded.GetMailPassword());
 
 			loaded.ErrorPath = null;
 			Assert.Contains("fehlerhafte Importe", Assert.ThrowsAny<Exception>(() => new Importer(loaded)).Message);
@@ -151,6 +156,38 @@ namespace Telrovik.Tests
 			var error = Assert.ThrowsAny<Exception>(() => new Importer(loaded));
 			Assert.Contains("AssertCompatibleServerVersion", error.StackTrace);
 			Assert.Empty(Directory.GetFiles(Path.Combine(folder, "ok")));
+		}
+
+		/// <summary>
+		/// /import as Program runs it: an import that can't run (no server listens) is told to the web hook as an adaptive card.
+		/// </summary>
+		[Fact]
+		public async Task Import_SendsFailureToWebHook()
+		{
+			Directory.CreateDirectory(folder);
+			var free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			var port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			using (var listener = new HttpListener())
+			{
+				listener.Prefixes.Add($"http://127.0.0.1:{port}/hook/");
+				listener.Start();
+				var received = listener.GetContextAsync();
+				var settings = new AutoImportSettings { ServerUrl = "https://127.0.0.1:1/telrovik/", ImportPath = folder, SuccessPath = folder, ErrorPath = folder, UseWebHook = true, WebHookUrl = $"http://127.0.0.1:{port}/hook/" };
+				var import = Task.Run(() => Program.Import(settings, "AGENT001" + new string('x', 120), new Progress<string>()));
+
+				var context = await received;
+				string card;
+				using (var reader = new StreamReader(context.Request.InputStream))
+					card = reader.ReadToEnd();
+				context.Response.Close();
+				Assert.Equal(2, await import);
+				Assert.Equal("application/json", context.Request.ContentType);
+				Assert.Contains("\"type\":\"AdaptiveCard\"", card);
+				Assert.Contains("\"color\":\"Attention\"", card);
+				Assert.Contains("Buchungsimport", card);
+			}
 		}
 	}
 }

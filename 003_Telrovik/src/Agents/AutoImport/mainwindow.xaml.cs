@@ -17,6 +17,9 @@ namespace Telrovik.Agents.AutoImport {
 		void OnPasswordChanged(object sender, RoutedEventArgs e) {
 			if (sender is PasswordBox box)
 				box.Tag = (box.SecurePassword?.Length ?? 0) == 0;
+			ViewModel.MailPassword = MailPasswordBox.Password;
 		}
+
+		void OnTokenChanged(object sender, RoutedEventArgs e) => ViewModel.Token = ((PasswordBox)sender).Password;
 	}
 }
