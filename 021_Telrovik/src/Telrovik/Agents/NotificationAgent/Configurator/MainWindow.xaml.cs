@@ -17,6 +17,10 @@ namespace Telrovik.Agents.NotificationAgent.Configurator
                 return;
             // Tag is true while the box is empty; a null SecurePassword counts as empty.
             passwordBox.Tag = (passwordBox.SecurePassword?.Length ?? 0) == 0;
+            ((MainWindowViewModel) this.DataContext).SmtpPassword = passwordBox.Password;
         }
+
+        // An empty box leaves the stored token as it is.
+        private void OnTokenChanged(object sender, RoutedEventArgs e) => ((MainWindowViewModel) this.DataContext).Token = ((PasswordBox)sender).Password;
     }
 }
