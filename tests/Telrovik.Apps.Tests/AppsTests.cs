@@ -13,6 +13,7 @@ using Telrovik.Archives.D3One;
 using Telrovik.Finance.EvaDiamant;
 using Telrovik.Umberto.Archive;
 using Telrovik.Umberto.FiBu;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Telrovik.Tests
@@ -119,6 +120,44 @@ namespace Telrovik.Tests
 			Assert.Equal("ER", loadedCategory.Prefix);
 			Assert.Equal("11", loadedCategory.Fields[Archives.Common.Field.Rechnungsnummer]);
 			Assert.False(loaded.IsChanged);
+		}
+		/// <summary>
+		/// The Windream node's context menu and connection test as the window runs them, on the Windream stand-in (a
+		/// folder with .schema.xml): the new document type lists the archive's types, the test reports success.
+		/// </summary>
+		[Fact]
+		public void Windream_ContextMenuAndConnectionTest()
+		{
+			var server = Path.Combine(installation, "windream");
+			Directory.CreateDirectory(server);
+			new XElement("Windream", new XElement("Attribute", new XAttribute("Name", "szBelegnummer"), new XAttribute("Type", "String"), new XAttribute("Length", 20)),
+				new XElement("ObjectType", new XAttribute("Id", 3), new XAttribute("Name", "Beleg"), new XElement("Attribute", new XAttribute("Name", "szBelegnummer"))))
+				.Save(Path.Combine(server, ".schema.xml"));
+			var node = new Windream(null, Path.Combine(installation, @"bin\Archive.config"));
+			node.Configuration.ServerName = server;
+			// The stand-in has no COM session of its own (Windream.WMSession): it logs on with the identity.
+			node.UseIdentity = true;
+			node.UserIdentity.ServerName = server;
+			node.UserIdentity.User = "archiv";
+
+			node.ContextMenuCommands.Single(c => c.Header == "Neue Belegart").Execute(null);
+			var docType = (WindreamDocTypeBeleg)node.Children.Single();
+			Assert.Equal(new[] { "Beleg" }, docType.AvailableDocTypes);
+			docType.Name = "Beleg";
+			Assert.Equal(new[] { "szBelegnummer" }, docType.AvailableFields);
+
+			var output = new StringWriter();
+			var console = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				node.TestConfigCommand.Execute(null);
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.Contains("Verbindung erfolgreich", output.ToString());
 		}
 	}
 
