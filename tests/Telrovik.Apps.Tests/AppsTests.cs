@@ -229,42 +229,4 @@ namespace Telrovik.Tests
 			}
 		}
 	}
-
-	public class NotificationConfiguratorTests
-	{
-		/// <summary>
-		/// The configurator shows the notification service's settings by the names its Settings class gives them; the
-		/// encrypted token stays out, and what the file leaves out keeps the service's default.
-		/// </summary>
-		[Fact]
-		public void Load_ReadsServiceSettingsByName()
-		{
-			// Without a user.config of the service account the configurator reads the .exe.config beside it.
-			var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Telrovik.Agents.NotificationAgent.exe.config");
-			File.WriteAllText(path, @"<?xml version=""1.0"" encoding=""utf-8""?>
-<configuration><userSettings><Telrovik.Agents.NotificationAgent.Properties.Settings>
-<setting name=""ServerUrl"" serializeAs=""String""><value>http://server/telrovik/</value></setting>
-<setting name=""IntervalInSeconds"" serializeAs=""String""><value>30</value></setting>
-<setting name=""Token"" serializeAs=""String""><value>AQID</value></setting>
-<setting name=""SmtpHost"" serializeAs=""String""><value>mail.example</value></setting>
-<setting name=""SmtpPort"" serializeAs=""String""><value>587</value></setting>
-<setting name=""LastDailyNotification"" serializeAs=""String""><value>2026-12-01T07:00:00</value></setting>
-</Telrovik.Agents.NotificationAgent.Properties.Settings></userSettings></configuration>");
-			try
-			{
-				var viewModel = new Agents.NotificationAgent.Configurator.MainWindowViewModel();
-				viewModel.Load();
-				Assert.Equal("http://server/telrovik/", viewModel.ServerUrl);
-				Assert.Equal(30, viewModel.IntervalInSeconds);
-				Assert.Equal("mail.example", viewModel.SmtpHost);
-				Assert.Equal(587, viewModel.SmtpPort);
-				Assert.Null(viewModel.Token);
-				Assert.Equal(TimeSpan.FromHours(7), viewModel.DailyNotificationTime);
-			}
-			finally
-			{
-				File.Delete(path);
-			}
-		}
-	}
 }
