@@ -2,14 +2,18 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using Npgsql;
 using Telrovik.Agents.AutoImport;
 using Telrovik.Archives.D3One;
 using Telrovik.Finance.EvaDiamant;
 using Telrovik.Umberto.Archive;
 using Telrovik.Umberto.FiBu;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Telrovik.Tests
@@ -117,6 +121,44 @@ namespace Telrovik.Tests
 			Assert.Equal("11", loadedCategory.Fields[Archives.Common.Field.Rechnungsnummer]);
 			Assert.False(loaded.IsChanged);
 		}
+		/// <summary>
+		/// The Windream node's context menu and connection test as the window runs them, on the Windream stand-in (a
+		/// folder with .schema.xml): the new document type lists the archive's types, the test reports success.
+		/// </summary>
+		[Fact]
+		public void Windream_ContextMenuAndConnectionTest()
+		{
+			var server = Path.Combine(installation, "windream");
+			Directory.CreateDirectory(server);
+			new XElement("Windream", new XElement("Attribute", new XAttribute("Name", "szBelegnummer"), new XAttribute("Type", "String"), new XAttribute("Length", 20)),
+				new XElement("ObjectType", new XAttribute("Id", 3), new XAttribute("Name", "Beleg"), new XElement("Attribute", new XAttribute("Name", "szBelegnummer"))))
+				.Save(Path.Combine(server, ".schema.xml"));
+			var node = new Windream(null, Path.Combine(installation, @"bin\Archive.config"));
+			node.Configuration.ServerName = server;
+			// The stand-in has no COM session of its own (Windream.WMSession): it logs on with the identity.
+			node.UseIdentity = true;
+			node.UserIdentity.ServerName = server;
+			node.UserIdentity.User = "archiv";
+
+			node.ContextMenuCommands.Single(c => c.Header == "Neue Belegart").Execute(null);
+			var docType = (WindreamDocTypeBeleg)node.Children.Single();
+			Assert.Equal(new[] { "Beleg" }, docType.AvailableDocTypes);
+			docType.Name = "Beleg";
+			Assert.Equal(new[] { "szBelegnummer" }, docType.AvailableFields);
+
+			var output = new StringWriter();
+			var console = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				node.TestConfigCommand.Execute(null);
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.Contains("Verbindung erfolgreich", output.ToString());
+		}
 	}
 
 	public class AutoImportTests : IDisposable
@@ -136,11 +178,13 @@ namespace Telrovik.Tests
 				Directory.CreateDirectory(Path.Combine(folder, name));
 			var settings = new AutoImportSettings { ServerUrl = "https://127.0.0.1:1/telrovik/", ImportPath = Path.Combine(folder, "in"), SuccessPath = Path.Combine(folder, "ok"), ErrorPath = Path.Combine(folder, "error") };
 			settings.SetToken("AGENT001" + new string('x', 120));
+			settings.SetMailPassword("geheim");
 			settings.Save(Path.Combine(folder, "AutoImport.config"));
 
 			var loaded = AutoImportSettings.Load(Path.Combine(folder, "AutoImport.config"));
 			Assert.Equal(settings.ImportPath, loaded.ImportPath);
 			Assert.Equal("AGENT001" + new string('x', 120), Encoding.UTF8.GetString(ProtectedData.Unprotect(loaded.Token, loaded.Entropy, DataProtectionScope.LocalMachine)));
+			Assert.Equal("geheim", loaded.GetMailPassword());
 
 			loaded.ErrorPath = null;
 			Assert.Contains("fehlerhafte Importe", Assert.ThrowsAny<Exception>(() => new Importer(loaded)).Message);
@@ -151,6 +195,38 @@ namespace Telrovik.Tests
 			var error = Assert.ThrowsAny<Exception>(() => new Importer(loaded));
 			Assert.Contains("AssertCompatibleServerVersion", error.StackTrace);
 			Assert.Empty(Directory.GetFiles(Path.Combine(folder, "ok")));
+		}
+
+		/// <summary>
+		/// /import as Program runs it: an import that can't run (no server listens) is told to the web hook as an adaptive card.
+		/// </summary>
+		[Fact]
+		public async Task Import_SendsFailureToWebHook()
+		{
+			Directory.CreateDirectory(folder);
+			var free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			var port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			using (var listener = new HttpListener())
+			{
+				listener.Prefixes.Add($"http://127.0.0.1:{port}/hook/");
+				listener.Start();
+				var received = listener.GetContextAsync();
+				var settings = new AutoImportSettings { ServerUrl = "https://127.0.0.1:1/telrovik/", ImportPath = folder, SuccessPath = folder, ErrorPath = folder, UseWebHook = true, WebHookUrl = $"http://127.0.0.1:{port}/hook/" };
+				var import = Task.Run(() => Program.Import(settings, "AGENT001" + new string('x', 120), new Progress<string>()));
+
+				var context = await received;
+				string card;
+				using (var reader = new StreamReader(context.Request.InputStream))
+					card = reader.ReadToEnd();
+				context.Response.Close();
+				Assert.Equal(2, await import);
+				Assert.Equal("application/json", context.Request.ContentType);
+				Assert.Contains("\"type\":\"AdaptiveCard\"", card);
+				Assert.Contains("\"color\":\"Attention\"", card);
+				Assert.Contains("Buchungsimport", card);
+			}
 		}
 	}
 }
