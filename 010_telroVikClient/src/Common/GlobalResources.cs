@@ -34,16 +34,17 @@ namespace Telrovik.Client.Common
         public static bool IsModuleLicensed(LicenseModule licensedModules, LicenseModule module) => (licensedModules & module) == module;
 
         /// <summary>
-        /// The folder of the user's configuration file of the given level.
+        /// The folder of the user's configuration file of the given level; asking does not create
+        /// it, so the start can tell a first run by its absence.
         /// </summary>
-        public static string GetConfigurationDirectoryPath(ConfigurationUserLevel userLevel = ConfigurationUserLevel.PerUserRoamingAndLocal)
-        {
-            string path = Path.GetDirectoryName(ConfigurationManager.OpenExeConfiguration(userLevel).FilePath);
-            Directory.CreateDirectory(path);
-            return path;
-        }
+        public static string GetConfigurationDirectoryPath(ConfigurationUserLevel userLevel = ConfigurationUserLevel.PerUserRoamingAndLocal) =>
+            Path.GetDirectoryName(ConfigurationManager.OpenExeConfiguration(userLevel).FilePath);
 
+        /// <summary>
+        /// A file in the folder of the user's configuration of the given level; the folder is
+        /// created for it.
+        /// </summary>
         public static string GetConfigurationPath(string fileName, ConfigurationUserLevel userLevel = ConfigurationUserLevel.PerUserRoamingAndLocal) =>
-            Path.Combine(GetConfigurationDirectoryPath(userLevel), fileName);
+            Path.Combine(Directory.CreateDirectory(GetConfigurationDirectoryPath(userLevel)).FullName, fileName);
     }
 }

@@ -1,3 +1,7 @@
+using System.Configuration;
+using System.IO;
+using Telrovik.Client.Common;
+
 namespace Telrovik.Client.Settings
 {
     /// <summary>
@@ -9,6 +13,9 @@ namespace Telrovik.Client.Settings
         {
             Properties.Settings.Default.Upgrade();
             Properties.Settings.Default.Save();
+            // The roaming configuration folder marks this version's settings as taken over; the
+            // start runs this only while it is missing.
+            Directory.CreateDirectory(GlobalResources.GetConfigurationDirectoryPath(ConfigurationUserLevel.PerUserRoaming));
         }
     }
 }

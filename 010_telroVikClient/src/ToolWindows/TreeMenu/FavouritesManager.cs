@@ -35,7 +35,7 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
         {
             SaveFavourites();
             Favourites.Clear();
-            fileName = Path.Combine(GlobalResources.GetConfigurationDirectoryPath(), $"Favourites_{GlobalResources.CurrentPerson?.Id}.xml");
+            fileName = GlobalResources.GetConfigurationPath($"Favourites_{GlobalResources.CurrentPerson?.Id}.xml");
             if (!File.Exists(fileName))
                 return;
             var entries = Flatten(menuItems).OfType<IFavouritesDragAndDropItem>().GroupBy(i => i.Identifier).ToDictionary(g => g.Key, g => g.First());

@@ -28,6 +28,13 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
             this.Items = this.LoadItems();
             // On login the favourites and report entries are rebuilt for the new user.
             GlobalEventManager.UserChanged += OnUserChanged;
+            // The menu is built after the login has raised UserChanged, so the logged-in person's
+            // entries are loaded here.
+            if (GlobalResources.CurrentPerson != null)
+            {
+                OnUserChanged(this, GlobalResources.CurrentPerson);
+            }
+
             if (Application.Current != null)
             {
                 // Expanded branches are saved on exit; there is no application at design time.
