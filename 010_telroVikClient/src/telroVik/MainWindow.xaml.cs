@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
+
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Print;
@@ -8,49 +9,57 @@ using Telrovik.Client.ToolWindows.About;
 using Telrovik.Client.ToolWindows.NotificationConfiguration;
 using Telrovik.Client.ToolWindows.TreeMenu;
 
-namespace telroVik
-{
-    /// <summary>
-    /// The shell of the client: the main menu as tool window beside the open documents of the
-    /// <see cref="DockingManagerViewModel"/>.
-    /// </summary>
-    public partial class MainWindow : Window
-    {
-        public MainWindow()
-        {
-            InitializeComponent();
-            DataContext = Docking;
-            Docking.Tools.Add(new TreeMenuViewModel());
-            DefaultLayoutAttribute.ApplyLayout(DockingManager.Layout.RootPanel);
-        }
+namespace telroVik {
 
-        private static DockingManagerViewModel Docking => DockingManagerViewModel.Instance;
+	/// <summary>
+	/// The shell of the client: the main menu as tool window beside the open documents of the
+	/// <see cref="DockingManagerViewModel"/>.
+	/// </summary>
+	public partial class MainWindow : Window {
 
-        /// <summary>
-        /// The view showing the active document.
-        /// </summary>
-        private object ActiveView => Docking.ActiveDocument == null ? null : DockingManager.GetContentFromModel(Docking.ActiveDocument);
+		public MainWindow () {
+			InitializeComponent ();
+			DataContext = Docking;
+			Docking.Tools.Add (new TreeMenuViewModel ());
+			DefaultLayoutAttribute.ApplyLayout (DockingManager.Layout.RootPanel);
+		}
 
-        private void CloseDocument_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = Docking.ActiveDocument != null;
+		private static DockingManagerViewModel Docking => DockingManagerViewModel.Instance;
 
-        private void CloseDocument_Executed(object sender, ExecutedRoutedEventArgs e) => Docking.Close(Docking.ActiveDocument);
+		/// <summary>
+		/// The view showing the active document.
+		/// </summary>
+		private object ActiveView => 
+			Docking.ActiveDocument == null ? null : DockingManager.GetContentFromModel (Docking.ActiveDocument);
 
-        private void Print_CanExecute(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = ActiveView is ICanPrint || ActiveView is IPrintable;
+		private void CloseDocument_CanExecute (object sender, CanExecuteRoutedEventArgs e) => 
+			e.CanExecute = Docking.ActiveDocument != null;
 
-        private void Print_Executed(object sender, ExecutedRoutedEventArgs e)
-        {
-            if (ActiveView is ICanPrint canPrint)
-                canPrint.Print();
-            else if (ActiveView is IPrintable printable)
-                new Printer(printable).ShowDialog(this);
-        }
+		private void CloseDocument_Executed (object sender, ExecutedRoutedEventArgs e) => 
+			Docking.Close (Docking.ActiveDocument);
 
-        private void SystemSettings_Click(object sender, RoutedEventArgs e) => new SystemSettings().ShowDialog(this);
+		private void Print_CanExecute (object sender, CanExecuteRoutedEventArgs e) => 
+			e.CanExecute = ActiveView is ICanPrint || ActiveView is IPrintable;
 
-        private void Notifications_Click(object sender, RoutedEventArgs e) => new NotificationConfigurator().ShowDialog(this);
+		private void Print_Executed (object sender, ExecutedRoutedEventArgs e) {
+			if (ActiveView is ICanPrint canPrint) {
+				canPrint.Print ();
+			}
+			else if (ActiveView is IPrintable printable) {
+				new Printer (printable).ShowDialog (this);
+			}
+		}
 
-        private void About_Click(object sender, RoutedEventArgs e) => new About().ShowDialog(this);
+		private void SystemSettings_Click (object sender, RoutedEventArgs e) => 
+			new SystemSettings ().ShowDialog (this);
 
-        private void ExitMenuItem_Click(object sender, RoutedEventArgs e) => Close();
-    }
+		private void Notifications_Click (object sender, RoutedEventArgs e) => 
+			new NotificationConfigurator ().ShowDialog (this);
+
+		private void About_Click (object sender, RoutedEventArgs e) => 
+			new About ().ShowDialog (this);
+
+		private void ExitMenuItem_Click (object sender, RoutedEventArgs e) => 
+			Close ();
+	}
 }

@@ -2,18 +2,18 @@ using System.Windows;
 
 namespace Telrovik.Client.Presentation.Print
 {
-	/// <summary>
-	/// A column of a table printed for a field.
-	/// </summary>
-	public class TablePrintColumn
-	{
-		public TablePrintColumn(string caption)
-		{
-			Caption = caption;
-		}
+    /// <summary>
+    /// A column of a table printed for a field.
+    /// </summary>
+    public class TablePrintColumn
+    {
+        public TablePrintColumn(string caption)
+        {
+            Caption = caption;
+        }
 
-		public string Caption { get; }
+        public string Caption { get; }
 
-		public TextAlignment TextAlignment { get; set; } = TextAlignment.Left;
-	}
+        public TextAlignment TextAlignment { get; set; } = TextAlignment.Left;
+    }
 }
