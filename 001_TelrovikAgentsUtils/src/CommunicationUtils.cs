@@ -33,9 +33,14 @@ namespace Telrovik.Agents.Utils
             string url = GetCleanServerUrl(baseUrl);
 
             Binding binding;
-            // Any scheme other than net.tcp falls through to WSHttpBinding, with transport
+            // Plain http:// gets a BasicHttpBinding without security (the stand-in for IIS serves
+            // that); any other scheme than net.tcp falls through to WSHttpBinding, with transport
             // security plus a user-name message credential.
-            if (url.StartsWith("net.tcp://"))
+            if (url.StartsWith("http://"))
+            {
+                binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
+            }
+            else if (url.StartsWith("net.tcp://"))
             {
                 NetTcpBinding tcpBinding = new NetTcpBinding(SecurityMode.TransportWithMessageCredential, true);
                 // Lifts the default receive limit so large replies are not rejected.
@@ -63,7 +68,8 @@ namespace Telrovik.Agents.Utils
         }
 
         /// <summary>
-        /// Calls the service on a fresh channel, closed on success and aborted on any failure.
+        /// Calls the service on a fresh channel, closed after the call; only a faulted channel is
+        /// aborted (Mono's Abort also ends the factory's inner channel factory).
         /// </summary>
         public static TResult Call<TResult>(this ChannelFactory<ITelrovikAgentsService> channelFactory, Func<ITelrovikAgentsService, TResult> call)
         {
@@ -77,7 +83,7 @@ namespace Telrovik.Agents.Utils
             }
             catch
             {
-                communicationObject?.Abort();
+                if (communicationObject?.State == CommunicationState.Faulted) communicationObject.Abort(); else communicationObject?.Close();
                 throw;
             }
         }

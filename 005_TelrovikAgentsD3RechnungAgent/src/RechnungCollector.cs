@@ -88,8 +88,8 @@ namespace Telrovik.Agents.D3RechnungAgent
 
 		private void CreateRechnung(RechnungDto rechnungDto)
 		{
-			// A fresh channel per invoice; it is closed on success and aborted on any failure
-			// before rethrowing.
+			// A fresh channel per invoice; it is closed after the call, aborted only when faulted
+			// (under Mono an abort ends the factory too), before rethrowing.
 			var channel = channelFactory.CreateChannel();
 			var communicationObject = channel as IChannel;
 			try
@@ -99,7 +99,7 @@ namespace Telrovik.Agents.D3RechnungAgent
 			}
 			catch
 			{
-				communicationObject?.Abort();
+				if (communicationObject?.State == CommunicationState.Faulted) communicationObject.Abort(); else communicationObject?.Close();
 				throw;
 			}
 		}

@@ -1,11 +1,12 @@
+using System.Configuration;
 using System.Data.Common;
-using System.Data.SqlClient;
 using Telrovik.Utils.Database;
 
 namespace Telrovik.Agents.D3RechnungAgent
 {
 	/// <summary>
-	/// Opens connections to the d.3 database (SQL Server).
+	/// Opens connections to the d.3 database through the ADO.NET provider named by the application
+	/// setting ProviderName, SQL Server where none is set.
 	/// </summary>
 	internal class SqlDbConnectionFactory : IDbConnectionFactory
 	{
@@ -18,7 +19,8 @@ namespace Telrovik.Agents.D3RechnungAgent
 
 		public DbConnection GetConnection()
 		{
-			var connection = new SqlConnection(connectionString);
+			var connection = DbProviderFactories.GetFactory(ConfigurationManager.AppSettings["ProviderName"] ?? "System.Data.SqlClient").CreateConnection();
+			connection.ConnectionString = connectionString;
 			connection.Open();
 			return connection;
 		}

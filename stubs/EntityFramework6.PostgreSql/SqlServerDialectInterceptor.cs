@@ -1,7 +1,8 @@
 // Stand-in for an Entity Framework 6 provider for PostgreSQL: the project sends some raw SQL in SQL Server's dialect
 // (006 DbContextExtensions: INSERT ... SELECT and UPDATE ... FROM ... INNER JOIN). This interceptor turns those
 // forms into PostgreSQL's before Npgsql runs them: [name] becomes "name", a bare table name after INSERT INTO is
-// quoted, and the joined UPDATE becomes UPDATE "t" AS A SET ... FROM (...) B WHERE <join> [AND <condition>].
+// quoted, the joined UPDATE becomes UPDATE "t" AS A SET ... FROM (...) B WHERE <join> [AND <condition>], and
+// SELECT TOP n ... becomes SELECT ... LIMIT n. SqlServerDialectProviderFactory applies the same to plain ADO.NET.
 using System.Data.Common;
 using System.Data.Entity.Infrastructure.Interception;
 using System.Text.RegularExpressions;
@@ -17,11 +18,13 @@ namespace EntityFramework6.PostgreSql
         private static readonly Regex JoinedUpdate = new Regex(
             @"^UPDATE A\s+SET (?<set>.*?)\s+FROM (?<table>\w+) A\s+INNER JOIN \((?<source>.*)\) B\s+ON (?<on>.*?)(?:\s+WHERE (?<where>.*))?$",
             RegexOptions.Singleline);
+        private static readonly Regex SelectTop = new Regex(@"^SELECT TOP (\d+) (?<rest>.*)$", RegexOptions.Singleline);
 
         public static string Translate(string sql)
         {
             sql = Brackets.Replace(sql, m => m.Groups[1].Success ? m.Value : "\"" + m.Groups[2].Value + "\"");
             sql = InsertInto.Replace(sql, "INSERT INTO \"$1\" (");
+            sql = SelectTop.Replace(sql, "SELECT ${rest} LIMIT $1");
             var update = JoinedUpdate.Match(sql);
             if (update.Success)
             {

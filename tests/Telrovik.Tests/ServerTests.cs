@@ -144,7 +144,7 @@ namespace Telrovik.Tests
 			}
 		}
 
-		private static int GetFreePort()
+		internal static int GetFreePort()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();

@@ -14,8 +14,8 @@ namespace Telrovik.Client.ServiceClient
     /// <summary>
     /// The client's connection to the telroVik server: a channel factory for
     /// <see cref="ITelrovikServiceAsync"/> built from the address and login of the client's
-    /// settings. Every request runs on a channel of its own, closed after the call and aborted on
-    /// failure or cancellation.
+    /// settings. Every request runs on a channel of its own, closed after the call and aborted when
+    /// it faulted or on cancellation (under Mono an abort ends the factory too).
     /// </summary>
     internal sealed class Service
     {
@@ -144,13 +144,21 @@ namespace Telrovik.Client.ServiceClient
             }
             catch
             {
-                communicationObject.Abort();
+                CloseOrAbort(communicationObject);
                 throw;
             }
             finally
             {
                 Trace.WriteLine($"{name}: {stopwatch.ElapsedMilliseconds} ms", nameof(Service));
             }
+        }
+
+        private static void CloseOrAbort(ICommunicationObject communicationObject)
+        {
+            if (communicationObject.State == CommunicationState.Faulted)
+                communicationObject.Abort();
+            else
+                communicationObject.Close();
         }
 
         public void ExecuteRequest(string name, Action<ITelrovikServiceAsync> request)
@@ -201,7 +209,7 @@ namespace Telrovik.Client.ServiceClient
                 }
                 catch
                 {
-                    communicationObject.Abort();
+                    CloseOrAbort(communicationObject);
                     throw;
                 }
                 finally
