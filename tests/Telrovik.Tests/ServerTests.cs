@@ -100,7 +100,7 @@ namespace Telrovik.Tests
 			return application;
 		}
 
-		private static int GetFreePort()
+		internal static int GetFreePort()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
