@@ -8,6 +8,7 @@ using System.Reflection;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Extensions;
 using Telrovik.Client.Presentation.Editor.ControlItems;
+using Telrovik.Client.Presentation.List;
 
 namespace Telrovik.Client.Presentation.Editor
 {
@@ -46,11 +47,8 @@ namespace Telrovik.Client.Presentation.Editor
 		public IEnumerable<IGrouping<string, ControlItem>> GetControls(object sourceObject, bool editable = true, bool isDialog = false,
 			bool hideEmptyValues = false, bool hideReadOnlyGroups = false, bool isNew = false)
 		{
-			var groupOrder = sourceObject.GetType().GetCustomAttributes<DisplayGroupAttribute>(true).ToDictionary(g => g.Name, g => g.Order);
-			var groups = CreateControls(sourceObject, editable, hideEmptyValues, isNew)
-				.Where(c => GetGroupName(c) != HeaderGroupName)
-				.GroupBy(c => GetGroupName(c) ?? DefaultGroupName)
-				.OrderBy(g => groupOrder.TryGetValue(g.Key, out int order) ? order : int.MaxValue)
+			var groups = InGroupOrder(sourceObject.GetType(), CreateControls(sourceObject, editable, hideEmptyValues, isNew)
+				.Where(c => GetGroupName(c) != HeaderGroupName), GetGroupName)
 				.ToArray();
 			foreach (var group in groups)
 			{
@@ -84,19 +82,57 @@ namespace Telrovik.Client.Presentation.Editor
 			}
 		}
 
+		/// <summary>
+		/// The columns of a list whose rows show objects of <paramref name="dtoType"/>: the object's
+		/// fields, group by group as the editor orders them, then the further fields of the row
+		/// type. A column shows the row's own property where the row has one, else that of the
+		/// row's Dto.
+		/// </summary>
+		public IEnumerable<ListColumn> GetColumns(Type dtoType, Type rowType)
+		{
+			var rowProperties = new HashSet<string>(rowType.GetProperties().Select(p => p.Name));
+			var dtoProperties = new HashSet<string>(dtoType.GetProperties().Select(p => p.Name));
+			var fields = GetFields(dtoType).Concat(GetFields(rowType).Where(f => !dtoProperties.Contains(f.Property.Name)));
+			return InGroupOrder(dtoType, fields, f => f.Display?.GetGroupName())
+				.SelectMany(g => g)
+				.Select(f => new ListColumn(
+					f.Display?.GetName() ?? f.Property.Name,
+					rowProperties.Contains(f.Property.Name) ? f.Property.Name : "Dto." + f.Property.Name,
+					(f.Configuration?.DisplayFormatAttribute ?? f.Property.GetAttribute<DisplayFormatAttribute>())?.DataFormatString
+						?? ((Nullable.GetUnderlyingType(f.Property.PropertyType) ?? f.Property.PropertyType) == typeof(DateTime) ? "{0:d}" : null),
+					f.Property.PropertyType))
+				.ToArray();
+		}
+
+		/// <summary>
+		/// The items grouped by their group name, the groups in the order of the DisplayGroup
+		/// attributes of the type, the others after them as they first appear.
+		/// </summary>
+		private IEnumerable<IGrouping<string, T>> InGroupOrder<T>(Type type, IEnumerable<T> items, Func<T, string> groupName)
+		{
+			var groupOrder = type.GetCustomAttributes<DisplayGroupAttribute>(true).ToDictionary(g => g.Name, g => g.Order);
+			return items.GroupBy(i => groupName(i) ?? DefaultGroupName)
+				.OrderBy(g => groupOrder.TryGetValue(g.Key, out int order) ? order : int.MaxValue);
+		}
+
+		/// <summary>
+		/// The properties of the type shown as fields, in the order of their Display attributes.
+		/// </summary>
+		private (PropertyInfo Property, ControlItemConfiguration Configuration, DisplayAttribute Display)[] GetFields(Type type) =>
+			type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+				.Where(p => p.GetIndexParameters().Length == 0)
+				.Select(p => (Property: p, Configuration: GetConfiguration(p)))
+				.Where(p => p.Configuration != null || p.Property.GetAttribute<DisplayAttribute>() != null)
+				.Where(p => p.Property.GetAttribute<BrowsableAttribute>()?.Browsable != false)
+				.Select(p => (p.Property, p.Configuration, p.Configuration?.DisplayAttribute ?? p.Property.GetAttribute<DisplayAttribute>()))
+				.OrderBy(p => p.Item3?.GetOrder() ?? int.MaxValue)
+				.ToArray();
+
 		private IEnumerable<ControlItem> CreateControls(object sourceObject, bool editable, bool hideEmptyValues, bool isNew)
 		{
 			if (sourceObject == null)
 				yield break;
-			var properties = sourceObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-				.Where(p => p.GetIndexParameters().Length == 0)
-				.Select(p => new { Property = p, Configuration = GetConfiguration(p) })
-				.Where(p => p.Configuration != null || p.Property.GetAttribute<DisplayAttribute>() != null)
-				.Where(p => p.Property.GetAttribute<BrowsableAttribute>()?.Browsable != false)
-				.Select(p => new { p.Property, p.Configuration, Display = p.Configuration?.DisplayAttribute ?? p.Property.GetAttribute<DisplayAttribute>() })
-				.OrderBy(p => p.Display?.GetOrder() ?? int.MaxValue)
-				.ToArray();
-			foreach (var p in properties)
+			foreach (var p in GetFields(sourceObject.GetType()))
 			{
 				if (p.Configuration?.HideCondition?.Invoke(sourceObject) == true)
 					continue;

@@ -121,6 +121,17 @@ namespace Telrovik.Client.Presentation.Editor
 				.ToArray();
 			controlItemsGenerator.SetFirstInputControlItemOfGroups(Controls);
 			IsChanged = id == 0;
+			RequeryCommands();
+		}
+
+		/// <summary>
+		/// Makes the bound buttons ask again whether the commands can run, after the object or its
+		/// changes changed.
+		/// </summary>
+		private void RequeryCommands()
+		{
+			foreach (UICommand command in new[] { SaveCommand, RevertCommand, RefreshCommand, DeleteCommand })
+				command.Requery();
 		}
 
 		public ControlItemPropertyConfiguration<TDto> HasProperty<TProperty>(Expression<Func<TDto, TProperty>> memberExpression) =>
@@ -170,6 +181,7 @@ namespace Telrovik.Client.Presentation.Editor
 			foreach (ControlItem item in Controls.SelectMany(g => g.Items))
 				item.Revert();
 			IsChanged = false;
+			RequeryCommands();
 		}
 
 		private void OnDelete()
@@ -203,7 +215,10 @@ namespace Telrovik.Client.Presentation.Editor
 		private void OnControlItemChanged(object sender, PropertyChangedEventArgs e)
 		{
 			if (e.PropertyName == nameof(ControlItem.HasChanged))
+			{
 				IsChanged = id == 0 || Controls.SelectMany(g => g.Items).Any(c => c.HasChanged);
+				RequeryCommands();
+			}
 		}
 
 		/// <summary>

@@ -195,6 +195,15 @@ namespace Telrovik.Client.Presentation.List
         }
 
         /// <summary>
+        /// The grid's SelectedItems can't be bound, so the list's view model gets a copy of them
+        /// here (its SelectedObjects, read when several rows are deleted or duplicated).
+        /// </summary>
+        private void FilterDataGridItems_OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            DataContext?.GetType().GetProperty("SelectedObjects")?.SetValue(DataContext, FilterDataGridItems.SelectedItems.Cast<object>().ToArray());
+        }
+
+        /// <summary>
         /// Wheel notches report a Delta of 120, so integer division by three scrolls 40 units per
         /// notch; a positive Delta (wheel up) lowers the offset and scrolls towards the top. The
         /// event is left unhandled, so it still travels on after the offset changes.

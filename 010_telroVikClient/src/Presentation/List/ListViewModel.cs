@@ -18,6 +18,7 @@ using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation.Controls;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.Presentation.Editor.ControlItems;
+using Telrovik.Client.Presentation.ObjectContextActions;
 using Telrovik.Client.Presentation.QuickFilter;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.Settings.ViewModelSettings;
@@ -90,6 +91,17 @@ namespace Telrovik.Client.Presentation.List
 
 		public IEnumerable<SearchMenuItem<TPreviewDto>> SearchMenuItems { get; }
 
+		/// <summary>
+		/// The columns of the list: the fields of the rows, formatted as configured with
+		/// <see cref="HasColumn{TProperty}"/>.
+		/// </summary>
+		public IEnumerable<ListColumn> ListColumns => ColumnsGenerator.GetColumns(typeof(TPreviewDto), ItemViewModelType);
+
+		/// <summary>
+		/// The actions on the selected row offered in its context menu.
+		/// </summary>
+		public IEnumerable<ObjectContextAction> ContextActions { get; } = ObjectContextActionProvider.GetActions<TPreviewDto>();
+
 		public IDataGridAccessor DataGridAccessor { get; set; }
 
 		public ListDto ListDto
@@ -102,6 +114,7 @@ namespace Telrovik.Client.Presentation.List
 				OnPropertyChanged(nameof(ListDto));
 				OnPropertyChanged(nameof(IsLoadingInitialList));
 				OnPropertyChanged(nameof(Subtitle));
+				RequeryCommands();
 			}
 		}
 
@@ -124,6 +137,7 @@ namespace Telrovik.Client.Presentation.List
 				OnPropertyChanged(nameof(SelectedItem));
 				OnPropertyChanged(nameof(PreviewControls));
 				OnSelectionChanged();
+				RequeryCommands();
 			}
 		}
 
@@ -138,6 +152,7 @@ namespace Telrovik.Client.Presentation.List
 				selectedObjects = value ?? new object[0];
 				OnPropertyChanged(nameof(SelectedObjects));
 				OnPropertyChanged(nameof(SelectedDtos));
+				RequeryCommands();
 			}
 		}
 
@@ -332,6 +347,16 @@ namespace Telrovik.Client.Presentation.List
 
 		protected virtual void OnSelectionChanged()
 		{
+		}
+
+		/// <summary>
+		/// Makes the bound buttons and menu items ask again whether the commands can run, after the
+		/// list or the selection changed.
+		/// </summary>
+		private void RequeryCommands()
+		{
+			foreach (UICommand command in new[] { CreateCommand, OpenCommand, DeleteCommand, DuplicateCommand })
+				command?.Requery();
 		}
 
 		protected void Create()
