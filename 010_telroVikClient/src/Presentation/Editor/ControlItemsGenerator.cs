@@ -116,7 +116,8 @@ namespace Telrovik.Client.Presentation.Editor
 		}
 
 		/// <summary>
-		/// The properties of the type shown as fields, in the order of their Display attributes.
+		/// The properties of the type shown as fields, in the order of their Display attributes;
+		/// of equal order, those of a base class first.
 		/// </summary>
 		private (PropertyInfo Property, ControlItemConfiguration Configuration, DisplayAttribute Display)[] GetFields(Type type) =>
 			type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
@@ -126,7 +127,14 @@ namespace Telrovik.Client.Presentation.Editor
 				.Where(p => p.Property.GetAttribute<BrowsableAttribute>()?.Browsable != false)
 				.Select(p => (p.Property, p.Configuration, p.Configuration?.DisplayAttribute ?? p.Property.GetAttribute<DisplayAttribute>()))
 				.OrderBy(p => p.Item3?.GetOrder() ?? int.MaxValue)
+				.ThenBy(p => GetBaseTypes(p.Property.DeclaringType).Count())
 				.ToArray();
+
+		private static IEnumerable<Type> GetBaseTypes(Type type)
+		{
+			for (type = type.BaseType; type != null; type = type.BaseType)
+				yield return type;
+		}
 
 		private IEnumerable<ControlItem> CreateControls(object sourceObject, bool editable, bool hideEmptyValues, bool isNew)
 		{

@@ -36,7 +36,9 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
             comparer = itemsSource?.Comparer;
             sortDescription = itemsSource?.SortDescription;
             AddCommand = new RelayCommand(OnAdd, _ => IsEnabled);
-            EditCommand = new RelayCommand(item => itemsSource?.EditAction?.Invoke(Collection, item), item => IsEnabled && item != null && itemsSource?.EditAction != null);
+            // Opening an entry (double click) runs the edit action, or else the detail action.
+            var editAction = itemsSource?.EditAction ?? itemsSource?.DetailAction;
+            EditCommand = new RelayCommand(item => editAction?.Invoke(Collection, item), item => item != null && editAction != null && (IsEnabled || itemsSource.EditAction == null));
             RemoveCommand = new RelayCommand(items => OnRemove(AsItems(items)), items => CanRemove(AsItems(items)));
             InitializeFromValue();
         }

@@ -334,7 +334,10 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 				return displayFormatAttribute?.NullDisplayText;
 			if (value is Enum enumValue)
 				return enumValue.GetType().GetField(enumValue.ToString())?.GetCustomAttribute<DisplayAttribute>()?.GetName() ?? enumValue.ToString();
-			return shortStringFormat != null ? string.Format(shortStringFormat, value) : value.ToString();
+			// A display format is either composite ("{0:F2}h") or a bare format ("P2").
+			if (shortStringFormat == null)
+				return value.ToString();
+			return string.Format(shortStringFormat.Contains("{") ? shortStringFormat : "{0:" + shortStringFormat + "}", value);
 		}
 
 		private object ConvertFromString(string text)
@@ -355,7 +358,12 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 			if (target.IsEnum)
 				return Enum.Parse(target, text);
 			if (target == typeof(decimal) || target == typeof(double) || target == typeof(float))
-				text = text.Trim().TrimEnd('%', '€', 'h').Trim();
+			{
+				// A percentage ("12,5 %") stands for the hundredth part of its number.
+				bool percent = text.Trim().EndsWith("%");
+				object number = Convert.ChangeType(text.Trim().TrimEnd('%', '€', 'h').Trim(), target, System.Globalization.CultureInfo.CurrentCulture);
+				return percent ? Convert.ChangeType(Convert.ToDecimal(number) / 100, target) : number;
+			}
 			return Convert.ChangeType(text, target, System.Globalization.CultureInfo.CurrentCulture);
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
@@ -8,10 +9,13 @@ using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Extensions;
 using Telrovik.BusinessObjects.Permissions;
 using Telrovik.BusinessObjects.Staff;
+using Telrovik.Client.Business.Extensions;
 using Telrovik.Client.Business.Rechnung.Workflow;
+using Telrovik.Client.Common;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Converter;
+using Telrovik.Client.Presentation.ObjectContextActions;
 using Telrovik.Client.Presentation.QuickFilter;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.Presentation.WpfHelpers;
@@ -308,5 +312,23 @@ namespace Telrovik.Client.Business.Staff.PermissionedObjects.Historization
       SearchText = string.Empty;
       FocusSearch(parameter);
     }
+  }
+
+  /// <summary>
+  /// Context action of a person (in the Personen list and a cost centre's staff): opens the
+  /// person's permission history, for those who manage permissions as for its permissioned
+  /// objects.
+  /// </summary>
+  [DisplayName("Berechtigungsverlauf")]
+  class PermissionHistoryContextAction : ObjectContextAction<PersonListDto>
+  {
+    public PermissionHistoryContextAction()
+    {
+      IconName = "PermissionHistoryIcon";
+    }
+
+    public override bool CanExecute => GlobalResources.CurrentPerson.SatisfiesFunction(Telrovik.Shared.Functions.PersonalverwaltungFunctions.BerechtigungenVerwalten);
+
+    public override async void Execute(PersonListDto obj) => await SafeExecutor.ExecuteAsync(() => new PermissionHistoryViewModel(obj).Open());
   }
 }
