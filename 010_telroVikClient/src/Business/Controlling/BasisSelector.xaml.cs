@@ -22,6 +22,13 @@ namespace Telrovik.Client.Business.Controlling
 	/// </summary>
 	internal class BasisSelectorControl : Control, INotifyPropertyChanged
 	{
+		private static readonly ResourceDictionary resources = new ResourceDictionary { Source = new Uri("/telroVik;component/Business/Controlling/BasisSelector.xaml", UriKind.Relative) };
+
+		public BasisSelectorControl()
+		{
+			Template = (ControlTemplate)resources["BasisSelectorTemplate"];
+		}
+
 		public static readonly DependencyProperty BasisProperty = DependencyProperty.Register(
 			nameof(Basis),
 			typeof(BasisDto),

@@ -1,4 +1,5 @@
 using System;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Umlagen;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.ServiceClient;
@@ -33,7 +34,12 @@ namespace Telrovik.Client.Business.Controlling.Umlagen
             }
         }
 
-        protected override Func<int, UmlageEditorDto> Get => id => Service.Instance.Client.GetUmlage(new UmlagePreviewDto { Id = id, Art = Type });
+        /// <summary>
+        /// The basis of a new allocation; the service needs it to offer the right objects.
+        /// </summary>
+        public BasisDto Basis { get; set; }
+
+        protected override Func<int, UmlageEditorDto> Get => id => Service.Instance.Client.GetUmlage(new UmlagePreviewDto { Id = id, Art = Type, Basis = Basis });
 
         protected override int SaveInternal()
         {

@@ -2,9 +2,26 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
 using Telrovik.BusinessObjects.Business;
+using Telrovik.BusinessObjects.Business.Kostenart;
+using Telrovik.BusinessObjects.Business.Kostenstelle;
+using Telrovik.BusinessObjects.Business.Kostenträger;
+using Telrovik.BusinessObjects.Business.Projekt;
+using Telrovik.BusinessObjects.Controlling;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
+using Telrovik.Client.Business.Controlling.Finanzcontrolling.KommentarColumn;
+using Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows;
+using Telrovik.Client.Business.Controlling.Finanzcontrolling.SteigerungColumn;
+using Telrovik.Client.Business.Controlling.Finanzcontrolling.SumColumn;
+using Telrovik.Client.Common;
 using Telrovik.Client.Presentation;
+using Telrovik.Client.Presentation.WpfHelpers;
+using Telrovik.Client.ServiceClient;
+using Telrovik.Client.ToolWindows.TreeMenu;
+using Telrovik.Shared;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
 {
@@ -12,9 +29,15 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
     /// Finanzcontrolling-Übersicht: eine Spalte je Spaltendefinition über den Zeilen der
     /// Kostenarten, gefiltert nach Basisobjekten und Bilanzgruppen.
     /// </summary>
+    [TreeMenuItem("Übersicht", "Finanzcontrolling", Order = 0, RequiredFunction = FunctionConstants.ControllingFunctions.Finanzcontrolling)]
+    [RequiredModule(LicenseModule.Controlling)]
+    [CorrespondingView(typeof(ControllingView))]
     internal class ControllingViewModel : DocumentViewModel
     {
         private BusinessBaseControllingBilanzgruppeFilter selectedBilanzgruppeFilter;
+        private ControllingGroupType groupType;
+        private bool isNullSaldoHidden;
+        private RowList rows = new RowList();
 
         public ControllingViewModel()
         {
@@ -22,9 +45,92 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
                 .Cast<BusinessBaseControllingBilanzgruppeFilter>()
                 .Select(f => new BilanzgruppeFilterMenuItem(f) { IsChecked = f == selectedBilanzgruppeFilter })
                 .ToArray();
+            RefreshCommand = new UICommand("Aktualisiere_n", _ => Refresh());
+            AddSumColumnCommand = new UICommand("Buchungsspalte", _ => AddColumn(new SumColumnSelector(SystemYear)));
+            AddKommentarColumnCommand = new UICommand("Kommentarspalte", _ => AddColumn(new KommentarColumnSelector(SystemYear)));
+            AddSteigerungColumnCommand = new UICommand("Steigerungsspalte", _ => AddColumn(new SteigerungColumnSelector(SystemYear)));
+            AdjustPeriodCommand = new UICommand("Zeitraum anpassen", _ => AdjustPeriod(), _ => ColumnDefinitions.Any());
+            SetPlanstandCommand = new UICommand("Planstand setzen", _ => SetPlanstand());
+            FullTransferCommand = new UICommand("Planübernahme", _ => new FullTransfer().ShowDialog(this));
+            AnfangsbeständeCommand = new UICommand("Anfangsbestände", _ => ApplyAnfangsbestände());
+            SetKommentarCommand = new RelayCommand(SetKommentar, p => GetKommentarCell(p).Row is KostenartRow);
+            RemoveKommentarCommand = new RelayCommand(RemoveKommentar, p => GetKommentarCell(p).Value?.Kommentar != null);
         }
 
         public override string Title => "Finanzcontrolling";
+
+        public override string Subtitle => SystemYear == 0 ? null : $"Systemjahr {SystemYear}";
+
+        /// <summary>
+        /// The year the columns' year offsets count from; read from the server's settings on load.
+        /// </summary>
+        public int SystemYear { get; private set; }
+
+        /// <summary>
+        /// The rows: one per Kostenart, under a group row per object of the group type.
+        /// </summary>
+        public RowList Rows
+        {
+            get => rows;
+            private set
+            {
+                rows = value;
+                OnPropertyChanged(nameof(Rows));
+            }
+        }
+
+        /// <summary>
+        /// The group types the rows can be grouped by; the value is the server's group type.
+        /// </summary>
+        public IEnumerable<ControllingGroupType> GroupTypes { get; } = new[] { ControllingGroupType.None, ControllingGroupType.Kostenstelle, ControllingGroupType.Kostenträger, ControllingGroupType.Projekt };
+
+        public ControllingGroupType GroupType
+        {
+            get => groupType;
+            set
+            {
+                if (groupType == value)
+                    return;
+                groupType = value;
+                OnPropertyChanged(nameof(GroupType));
+                Refresh();
+            }
+        }
+
+        public bool IsNullSaldoHidden
+        {
+            get => isNullSaldoHidden;
+            set
+            {
+                if (isNullSaldoHidden == value)
+                    return;
+                isNullSaldoHidden = value;
+                OnPropertyChanged(nameof(IsNullSaldoHidden));
+                Refresh();
+            }
+        }
+
+        public UICommand AddSumColumnCommand { get; }
+
+        public UICommand AddKommentarColumnCommand { get; }
+
+        public UICommand AddSteigerungColumnCommand { get; }
+
+        public UICommand AdjustPeriodCommand { get; }
+
+        public UICommand SetPlanstandCommand { get; }
+
+        public UICommand FullTransferCommand { get; }
+
+        public UICommand AnfangsbeständeCommand { get; }
+
+        /// <summary>
+        /// Commands of the comment columns' cells; the parameter is the row and its value of the
+        /// column (see DataGridKommentarColumn).
+        /// </summary>
+        public ICommand SetKommentarCommand { get; }
+
+        public ICommand RemoveKommentarCommand { get; }
 
         /// <summary>
         /// The columns in display order; a column's position is the index of its values in each row.
@@ -64,6 +170,231 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
         public Dictionary<Guid, int> CreateColumnDefinitionIdToColumnIndexMapping()
         {
             return ColumnDefinitions.Select((c, i) => (c.Id, i)).ToDictionary(e => e.Id, e => e.i);
+        }
+
+        /// <summary>
+        /// Reads the system year, starts a new overview with the Ist and Plan columns of that
+        /// year and loads the rows.
+        /// </summary>
+        public override async Task Load()
+        {
+            SystemYear = (await Service.Instance.Client.GetSettingsAsync()).SystemYear;
+            OnPropertyChanged(nameof(Subtitle));
+            if (!ColumnDefinitions.Any())
+            {
+                foreach (var basisType in new[] { BasisDto.BasisType.Ist, BasisDto.BasisType.Plan })
+                {
+                    var column = new SumColumnDefinition { Id = Guid.NewGuid(), BasisType = basisType };
+                    column.Header = column.DefaultHeader;
+                    ColumnDefinitions.Add(column);
+                }
+            }
+            await LoadRows();
+        }
+
+        /// <summary>
+        /// Sums of the booking columns per Kostenart (GetSums), then the comments and increases of
+        /// their columns.
+        /// </summary>
+        private async Task LoadRows()
+        {
+            var columns = ColumnDefinitions.ToArray();
+            var sums = new Dictionary<int, ControllingValueCollection>();
+            foreach (var i in Indices(columns, c => c is SumColumnDefinition))
+            {
+                var column = (SumColumnDefinition)columns[i];
+                sums[i] = await Service.Instance.Client.GetSumsAsync(column.GetBasis(SystemYear), BusinessBaseControllingGroupType.Kostenart,
+                    (BusinessBaseControllingGroupType)(int)GroupType, column.MonthPeriod?.From ?? 1, column.MonthPeriod?.Until ?? 12, null);
+            }
+
+            // Comments and increases are no sums, so their group rows stay empty.
+            var generator = new ControllingRowGenerator(sums, columns.Select(c => c.Id), Indices(columns, c => !(c is SumColumnDefinition)),
+                GetParentType(), columns.Select(c => c.GetUri(SystemYear)).ToArray(), IsNullSaldoHidden, false);
+            generator.GenerateRows();
+
+            var kommentarIndices = Indices(columns, c => c is SumColumnDefinition || c is KommentarColumnDefinition);
+            if (kommentarIndices.Any())
+            {
+                var kommentare = await Service.Instance.Client.GetKommentareAsync(kommentarIndices.Select(i => columns[i].GetBasis(SystemYear)).Distinct().ToArray(), false);
+                generator.SetKommentars(GroupByColumn(columns, kommentarIndices, kommentare));
+            }
+
+            var steigerungIndices = Indices(columns, c => c is SteigerungColumnDefinition);
+            if (steigerungIndices.Any())
+            {
+                var steigerungen = await Service.Instance.Client.GetSteigerungColumnValuesAsync(steigerungIndices.Select(i => columns[i].GetBasis(SystemYear)).Distinct().ToArray());
+                generator.SetSteigerungen(GroupByColumn(columns, steigerungIndices, steigerungen), steigerungIndices);
+            }
+
+            Rows = generator.Rows;
+            AdjustPeriodCommand.Requery();
+        }
+
+        private static int[] Indices(ColumnDefinition[] columns, Func<ColumnDefinition, bool> predicate)
+            => columns.Select((c, i) => (c, i)).Where(e => predicate(e.c)).Select(e => e.i).ToArray();
+
+        /// <summary>
+        /// The values of each column's basis, keyed by the column's index.
+        /// </summary>
+        private IEnumerable<IGrouping<int, T>> GroupByColumn<T>(ColumnDefinition[] columns, IEnumerable<int> indices, Dictionary<BasisDto, IEnumerable<T>> values)
+            => indices.SelectMany(i => values.TryGetValue(columns[i].GetBasis(SystemYear), out var v) ? v.Select(e => (Index: i, Value: e)) : Enumerable.Empty<(int Index, T Value)>())
+                .GroupBy(e => e.Index, e => e.Value)
+                .ToArray();
+
+        private Type GetParentType()
+        {
+            switch (GroupType)
+            {
+                case ControllingGroupType.Kostenstelle:
+                    return typeof(KostenstelleListDto);
+                case ControllingGroupType.Kostenträger:
+                    return typeof(KostenträgerListDto);
+                case ControllingGroupType.Projekt:
+                    return typeof(ProjektListDto);
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// Loads the rows again; before the first load there is no system year to count from.
+        /// </summary>
+        public async void Refresh()
+        {
+            if (SystemYear != 0)
+                await SafeExecutor.ExecuteAsync(LoadRows);
+        }
+
+        /// <summary>
+        /// The total of a column over the Kostenart rows, shown in its header.
+        /// </summary>
+        public decimal? GetColumnSum(int index) => Rows.OfType<KostenartRow>().Sum(r => r.ColumnValues[index].Value);
+
+        private void AddColumn<T>(ColumnSelector<T> selector) where T : ColumnDefinition, new()
+        {
+            if (selector.ShowDialog(this) != true)
+                return;
+            var column = new T { Id = Guid.NewGuid() };
+            selector.ApplyColumnDefinition(column);
+            ColumnDefinitions.Add(column);
+            Refresh();
+        }
+
+        /// <summary>
+        /// Opens the column's dialog, in which it can also be deleted.
+        /// </summary>
+        public void EditColumn(ColumnDefinition column)
+        {
+            switch (column)
+            {
+                case SumColumnDefinition sum:
+                    EditColumn(new SumColumnSelector(SystemYear, sum), sum);
+                    break;
+                case KommentarColumnDefinition kommentar:
+                    EditColumn(new KommentarColumnSelector(SystemYear, kommentar), kommentar);
+                    break;
+                case SteigerungColumnDefinition steigerung:
+                    EditColumn(new SteigerungColumnSelector(SystemYear, steigerung), steigerung);
+                    break;
+            }
+        }
+
+        private void EditColumn<T>(ColumnSelector<T> selector, T column) where T : ColumnDefinition, new()
+        {
+            if (selector.ShowDialog(this) != true)
+                return;
+            if (selector.WasColumnDefinitionDeleted)
+                ColumnDefinitions.Remove(column);
+            else
+                selector.ApplyColumnDefinition(column);
+            Refresh();
+        }
+
+        private void AdjustPeriod()
+        {
+            if (new AdjustPeriod(SystemYear, ColumnDefinitions.ToArray()).ShowDialog(this) == true)
+                Refresh();
+        }
+
+        private void SetPlanstand()
+        {
+            PlanstandSetter setter = null;
+            // The dialog asks the server for its targets when it is created.
+            if (!SafeExecutor.Execute(() => setter = new PlanstandSetter()) || setter.ShowDialog(this) != true)
+                return;
+            if (SafeExecutor.Execute(() => Service.Instance.Client.SetPlanstand(new PlanstandDto { Basis = setter.SelectedTarget, Datum = setter.Date, Name = setter.Name })))
+                Refresh();
+        }
+
+        /// <summary>
+        /// Takes the closing balances of the year before the system year as opening balances of
+        /// the chosen basis; the plan is the next year's, as the dialog shows.
+        /// </summary>
+        private void ApplyAnfangsbestände()
+        {
+            var selector = new AnfangsbeständeSelector(SystemYear);
+            if (selector.ShowDialog(this) != true)
+                return;
+            var target = new BasisDto(selector.Target, selector.IsPlan ? selector.NextYear : selector.CurrentYear);
+            if (SafeExecutor.Execute(() => Service.Instance.Client.ApplyAnfangsbestände(target)))
+                Refresh();
+        }
+
+        private static (Row Row, RowColumnValue Value) GetKommentarCell(object parameter)
+            => parameter is object[] cell && cell.Length == 2 ? (cell[0] as Row, cell[1] as RowColumnValue) : (null, null);
+
+        private void SetKommentar(object parameter)
+        {
+            var (row, value) = GetKommentarCell(parameter);
+            var kommentar = new PlankommentarDto
+            {
+                Basis = ColumnDefinitions[Array.IndexOf(row.ColumnValues, value)].GetBasis(SystemYear),
+                Kostenart = row.RowObject as KostenartListDto,
+                Beschreibung = value.Kommentar?.Beschreibung,
+                Bemerkung = value.Kommentar?.Bemerkung,
+                Monat = value.Kommentar?.Monat
+            };
+            if (new PlankommentarSetter(kommentar).ShowDialog(this) == true
+                && SafeExecutor.Execute(() => Service.Instance.Client.SavePlankommentar(kommentar)))
+                Refresh();
+        }
+
+        private void RemoveKommentar(object parameter)
+        {
+            var (row, value) = GetKommentarCell(parameter);
+            if (SafeExecutor.Execute(() => Service.Instance.Client.DeletePlankommentar((BusinessBaseObjectListDto)row.RowObject, value.Kommentar.Basis)))
+                Refresh();
+        }
+
+        /// <summary>
+        /// A value's link: an increase opens its dialog, a booking sum the bookings behind it,
+        /// limited to the row's Kostenart and the group object above it.
+        /// </summary>
+        public async void OpenCell(Row row, ColumnDefinition column)
+        {
+            if (column is SteigerungColumnDefinition)
+            {
+                if (row is KostenartRow kostenartRow)
+                    EditSteigerung(kostenartRow, column);
+                return;
+            }
+
+            var criteria = BuchungListCriteria.Parse(column.GetUri(SystemYear));
+            if (criteria == null)
+                return;
+            criteria.Kostenart = (row as KostenartRow)?.Kostenart as KostenartListBaseDto;
+            var group = row is KostenartRow ? row.Parent : row;
+            criteria.SetBaseObject((group?.Object as PlaceholderBusinessBaseObjectListDto)?.EmptyObject as BusinessBaseObjectListDto ?? group?.Object as BusinessBaseObjectListDto);
+            await SafeExecutor.ExecuteAsync(() => BuchungListViewModel.Create(criteria).Open());
+        }
+
+        private void EditSteigerung(KostenartRow row, ColumnDefinition column)
+        {
+            SteigerungDto steigerung = null;
+            if (!SafeExecutor.Execute(() => steigerung = Service.Instance.Client.GetSteigerung(row.Kostenart.Id, column.GetBasis(SystemYear).Year)))
+                return;
+            if (new SteigerungSetter(steigerung).ShowDialog(this) == true && SafeExecutor.Execute(() => Service.Instance.Client.SaveSteigerung(steigerung)))
+                Refresh();
         }
     }
 }

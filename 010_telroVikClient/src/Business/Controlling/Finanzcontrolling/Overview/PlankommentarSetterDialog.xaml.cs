@@ -72,6 +72,13 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
 
         public PlankommentarDto PlankommentarDto { get; }
 
+        /// <summary>
+        /// The type and the year of the comment's basis, shown above the comment.
+        /// </summary>
+        public string PlanTyp => PlankommentarDto.Basis?.Type.ToString();
+
+        public int? PlanungsJahr => PlankommentarDto.Basis?.Year;
+
         public string TypeLabel
         {
             get => typeLabel;

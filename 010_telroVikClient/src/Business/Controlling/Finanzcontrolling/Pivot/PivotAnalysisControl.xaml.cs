@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Printing;
 using System.Windows;
+using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Media;
 
@@ -21,6 +22,27 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot
         public PivotAnalysisControl()
         {
             InitializeComponent();
+            DataContextChanged += (_, e) =>
+            {
+                if (e.NewValue is PivotAnalysis pivotAnalysis)
+                    pivotAnalysis.PropertyChanged += (__, p) =>
+                    {
+                        if (p.PropertyName == nameof(PivotAnalysis.Rows))
+                            BuildColumns(pivotAnalysis);
+                    };
+            };
+        }
+
+        /// <summary>
+        /// The Kostenart column, frozen, then one column per column object of the analysis.
+        /// </summary>
+        private void BuildColumns(PivotAnalysis pivotAnalysis)
+        {
+            PivotDataGrid.Columns.Clear();
+            PivotDataGrid.Columns.Add(new System.Windows.Controls.DataGridTextColumn { Header = "Kostenart", Binding = new Binding(nameof(PivotRow.RowObject)) });
+            PivotDataGrid.FrozenColumnCount = 1;
+            for (var i = 0; i < pivotAnalysis.Columns.Length; i++)
+                PivotDataGrid.Columns.Add(new System.Windows.Controls.DataGridTextColumn { Header = pivotAnalysis.Columns[i].ToString(), Binding = new Binding($"{nameof(PivotRow.ColumnValues)}[{i}].Value") { StringFormat = "C2" } });
         }
 
         private void ToolbarButton_OnClick(object sender, RoutedEventArgs e)

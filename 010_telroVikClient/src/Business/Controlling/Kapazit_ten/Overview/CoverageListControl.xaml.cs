@@ -26,7 +26,7 @@ namespace Telrovik.Client.Business.Controlling.Kapazitäten.Overview
                 var vm = lb.DataContext as IPersonEntryStringRowProvider;
                 // Each selected row becomes one list of cells, produced by the view model behind
                 // the list box; the clipboard data is kept after the application exits.
-                Clipboard.SetDataObject(CreateDataObject(lb.SelectedItems.Cast<PersonEntry>().Select(e => vm.ProvideStringRow(e, null))), true);
+                Clipboard.SetDataObject(CreateDataObject(lb.SelectedItems.Cast<PersonEntry>().Select(e => vm.ProvideStringRow(e, v => v.ToString("N2")))), true);
             }
         }
 
