@@ -49,6 +49,9 @@ namespace Telrovik.Tests
 					Assert.Equal(1L, (long)command.ExecuteScalar());
 					command.CommandText = "SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = 'dbo'";
 					Assert.True((long)command.ExecuteScalar() > 50);
+					// The server's model: the booking types of the business layer share Istbuchungs by a discriminator.
+					command.CommandText = "SELECT COUNT(*) FROM information_schema.columns WHERE table_schema = 'dbo' AND table_name = 'Istbuchungs' AND column_name = 'Discriminator'";
+					Assert.Equal(1L, (long)command.ExecuteScalar());
 				}
 			}
 			finally

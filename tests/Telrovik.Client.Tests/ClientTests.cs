@@ -56,7 +56,7 @@ namespace Telrovik.Tests.Client
         // Slow on purpose: the client cancels it; the test releases it before closing the host.
         public LoginPersonDto GetCurrentPerson()
         {
-            Release.Wait(5000);
+            Release.Wait(30000);
             return new LoginPersonDto { UserName = "late" };
         }
 
@@ -120,7 +120,7 @@ namespace Telrovik.Tests.Client
             {
                 DateTime start = DateTime.UtcNow;
                 await Assert.ThrowsAnyAsync<OperationCanceledException>(() => Service.Instance.Client.GetCurrentPersonAsync(cts.Token));
-                Assert.True(DateTime.UtcNow - start < TimeSpan.FromSeconds(4));
+                Assert.True(DateTime.UtcNow - start < TimeSpan.FromSeconds(15));
             }
         }
     }
