@@ -21,7 +21,8 @@ namespace IisHost
             var domain = AppDomain.CreateDomain("web", null, new AppDomainSetup
             {
                 ApplicationBase = folder,
-                PrivateBinPath = "bin",
+                // As under ASP.NET, RelativeSearchPath (the code's bin directory) is the full path of bin.
+                PrivateBinPath = Path.Combine(folder, "bin"),
                 ConfigurationFile = Path.Combine(folder, "web.config"),
             });
             var application = (WebApplication)domain.CreateInstanceFromAndUnwrap(typeof(WebApplication).Assembly.Location, typeof(WebApplication).FullName);
