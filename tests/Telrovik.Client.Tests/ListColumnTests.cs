@@ -54,10 +54,11 @@ namespace Telrovik.Tests.Client
         {
             var columns = new ControlItemsGenerator().GetColumns(typeof(KostenstellePreviewBaseDto), typeof(GeneratedRow)).ToArray();
 
+            Column("Nummer", "Dto.Nummer");
             Column("Kurzbezeichnung", "Kurzbezeichnung");
             Column("Verantwortlich", "Verantwortlicher");
             Column("Beschreibung", "Dto.Beschreibung");
-            Assert.Equal(4, columns.Length);
+            Assert.Equal(6, columns.Length);
 
             void Column(string header, string path) => Assert.Equal(path, columns.Single(c => c.Header == header).Path);
         }

@@ -55,6 +55,7 @@ namespace Telrovik.Tests
 
 			var admin = new Person { Vorname = "Ada", Nachname = "Admin", PN = "1" };
 			admin.LoginInformations = new List<LoginInformation> { new LoginInformation { Username = "admin", Person = admin } };
+			admin.AddAllowedFunction(Telrovik.Shared.Functions.Personalverwaltung);
 			new PermissiveRepository<Person> { WriteChangeData = false }.Save(admin);
 
 			var repository = new PermissiveRepository<Tag>();

@@ -52,9 +52,10 @@ namespace Telrovik.Tests
 		/// <summary>
 		/// The client's Stammdaten job through TelrovikService: the tags are read, one is added and
 		/// one left out, and saved; the read-back shows the new one and no longer the left-out one.
-		/// A group without a name is refused with the validation fault.
-		/// Run by CoreContextTests on its fresh database, where the admin person and the tags
-		/// "Bau 2", "Büro", "Büro 2", "Reise", "Reise 2" exist.
+		/// A new person, as the client's Neu creates it, is the empty editable one of id 0, filled
+		/// and saved. A group without a name is refused with the validation fault.
+		/// Run by CoreContextTests on its fresh database, where the admin person (with
+		/// Personalverwaltung) and the tags "Bau 2", "Büro", "Büro 2", "Reise", "Reise 2" exist.
 		/// </summary>
 		internal static void TelrovikService_SavesAndReadsTags(string user)
 		{
@@ -77,6 +78,11 @@ namespace Telrovik.Tests
 				Assert.Equal(new[] { "Bau 2", "Büro", "Büro 2", "Reise", "Werkstatt" }, saved.Select(t => t.Name).OrderBy(n => n));
 				Assert.NotEqual(0, saved.Single(t => t.Name == "Werkstatt").Id);
 				Assert.Equal(tags.Single(t => t.Name == "Büro").Id, saved.Single(t => t.Name == "Büro").Id);
+
+				var person = channel.GetPerson(0).Dto;
+				Assert.True(person.IsWritable);
+				(person.Vorname, person.Nachname, person.PN) = ("Nora", "Neu", "2");
+				Assert.Equal("Nora Neu", channel.GetPerson(channel.SavePerson(person)).Dto.Name);
 
 				var fault = Assert.Throws<FaultException<ValidationFault>>(() => channel.SaveGroup(new GroupDto { Name = "" }));
 				Assert.Equal(nameof(GroupDto.Name), fault.Detail.Errors.Single().PropertyName);

@@ -297,6 +297,10 @@ public class BusinessBaseObjectManager(
         dto.SetParents(entity.AllParents);
         SetWritePermissions(dto);
         dto.People = staffManager.GetAllPersons();
+        // Its staff: the persons with a part-time block on it, active while their current one is.
+        if (dto.Dto is KostenstelleDto kostenstelle)
+            kostenstelle.Mitarbeiter = staffManager.People.Where(p => p.Zeiträume.OfType<Teilzeitblock>().Any(t => t.AbteilungId == id)).ToList()
+                .Select(p => (Mapper.Map<PersonListDto>(p), p.CurrentTeilzeitblock?.AbteilungId == id)).ToArray();
         return dto;
     }
 

@@ -29,18 +29,22 @@ namespace Telrovik.BusinessLogicLayer.Staff
 
         /// <summary>
         /// The person with the preview data of its current part-time block and the functions it
-        /// inherits from its groups; deleted persons can be opened as well.
+        /// inherits from its groups; deleted persons can be opened as well. Id 0 gives an empty
+        /// editable person, which SavePerson creates.
         /// </summary>
         public PersonEditorDto GetPerson(int id)
         {
-            var person = personRepository.All(DeletedScope.All).WithId(id).SingleOrDefault()
+            var person = id == 0 ? null : personRepository.All(DeletedScope.All).WithId(id).SingleOrDefault()
                 ?? throw new EntityNotFoundException(typeof(Person), id);
             var editorDto = new PersonEditorDto
             {
                 Groups = groupRepository.All().ToList<GroupListDto>().ToArray(),
-                Personalkategorien = new PermissiveRepository<Personalkategorie>().All().OrderBy(k => k.Sortierung).ToList<PersonalkategorieDto>().ToArray()
+                Personalkategorien = new PermissiveRepository<Personalkategorie>().All().OrderBy(k => k.Sortierung).ToList<PersonalkategorieDto>().ToArray(),
+                Dto = new PersonDto { IsWritable = true, Groups = new GroupListDto[0], FunctionAllocations = new FunctionAllocationDto[0], Zeitabschnitte = new TeilzeitblockWithKategorieDto[0] }
             };
             editorDto.With<PersonEditorDto, PersonDto, Person>(person);
+            if (person == null)
+                return editorDto;
             // The PersonDto map leaves the preview data of the current part-time block out.
             var preview = Mapper.Map<PersonPreviewDto>(person);
             editorDto.Dto.Abteilung = preview.Abteilung;
@@ -88,18 +92,21 @@ namespace Telrovik.BusinessLogicLayer.Staff
 
         /// <summary>
         /// The group with the functions it inherits from its parent groups, and the groups and
-        /// persons to choose its subgroups and members from.
+        /// persons to choose its subgroups and members from; id 0 gives an empty editable group.
         /// </summary>
         public GroupEditorDto GetGroup(int id)
         {
-            var group = groupRepository.All().WithId(id).SingleOrDefault()
+            var group = id == 0 ? null : groupRepository.All().WithId(id).SingleOrDefault()
                 ?? throw new EntityNotFoundException(typeof(Group), id);
             var editorDto = new GroupEditorDto
             {
                 AllGroups = groupRepository.All().ToList<GroupListDto>().ToArray(),
-                AllPersons = People.ToList<PersonListDto>().ToArray()
+                AllPersons = People.ToList<PersonListDto>().ToArray(),
+                Dto = new GroupDto { IsWritable = true, Children = new GroupListDto[0], Persons = new PersonListDto[0], FunctionAllocations = new FunctionAllocationDto[0] }
             };
             editorDto.With<GroupEditorDto, GroupDto, Group>(group);
+            if (group == null)
+                return editorDto;
             editorDto.Dto.ImplicitAllowedFunctions = GetImplicitFunctions(group.ImplicitFunctionAllocations);
             return editorDto;
         }

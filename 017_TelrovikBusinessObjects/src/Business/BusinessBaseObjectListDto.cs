@@ -1,5 +1,6 @@
 namespace Telrovik.BusinessObjects.Business {
     using System;
+    using System.ComponentModel.DataAnnotations;
     using System.Runtime.Serialization;
     using Telrovik.BusinessObjects.Common;
 
@@ -11,8 +12,10 @@ namespace Telrovik.BusinessObjects.Business {
     [DataContract]
     public class BusinessBaseObjectListDto : Dto, IHasParentDto {
         [DataMember]
+        [Display(GroupName = "Stammdaten", Order = 0)]
         public string Nummer { get; set; }
         [DataMember]
+        [Display(GroupName = "Stammdaten", Order = 1)]
         public string Name { get; set; }
         [DataMember]
         public int? ParentId { get; set; }

@@ -102,9 +102,12 @@ namespace Telrovik.BusinessObjects.Business.Kostenstelle
         [DataMember]
         [Display(GroupName = "Steuerung", Order = 2)]
         public bool Planungssperre { get; set; }
+        /// <summary>
+        /// The persons with a part-time block on the Kostenstelle, each with whether it works there now.
+        /// </summary>
         [DataMember]
         [ReadOnly(true)]
-        public IEnumerable<PersonListDto> Mitarbeiter { get; set; }
+        public IEnumerable<(PersonListDto, bool)> Mitarbeiter { get; set; }
         [DataMember]
         [ReadOnly(true)]
         public IEnumerable<Telrovik.BusinessObjects.Business.Kostenträger.KostenträgerListDto> Kostenträger { get; set; }

@@ -40,6 +40,7 @@ namespace Telrovik.BusinessObjects.Business.Kostenträger
         }
 
         [Serializable]
+        [DataContract]
         public sealed class EmptyKostenträgerListBaseDto : KostenträgerListBaseDto, IEmptyObject
         {
             public EmptyKostenträgerListBaseDto()

@@ -64,6 +64,11 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
 		public abstract void Transfer();
 
 		/// <summary>
+		/// The rows are the bookings themselves.
+		/// </summary>
+		protected override Type ItemViewModelType => typeof(PlanungsbuchungDto);
+
+		/// <summary>
 		/// With IgnoreKTr set, rows are hidden whose only error applies to a booking with a cost
 		/// unit whose cost type is planned concretisation; all other rows stay.
 		/// </summary>
