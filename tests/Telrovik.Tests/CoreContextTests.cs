@@ -73,6 +73,7 @@ namespace Telrovik.Tests
 			ServerTests.TelrovikService_SavesAndReadsTags(Thread.CurrentPrincipal.Identity.Name);
 			ReportingTests.ReportManager_ListsAndRunsReportWithSqlTable();
 			BuchungenTests.IstbuchungImport_ReadsDiamantWorkbookIntoImportList();
+			AttachmentsTests.TelrovikService_GetOwnTasksReturnsTaskWithBuchung();
 		}
 	}
 }

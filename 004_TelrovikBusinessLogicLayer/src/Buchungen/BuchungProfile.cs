@@ -274,7 +274,9 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 .ForMember(m => m.ArtikelDoesNotMatchKArtKSt, o => o.MapFrom(b => b is Artikelplanbuchung ? ((b as Artikelplanbuchung).Artikel.Kostenart != b.Kostenart || (b as Artikelplanbuchung).Artikel.Kostenstelle != b.Kostenstelle) : (bool?)null))
                 .ForMember(m => m.IsWritable, o => o.MapFrom(_ => false))
                 .ForMember(m => m.ProjektProjektbeginn, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektbeginn : null))
-                .ForMember(m => m.ProjektProjektende, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektende : null));
+                .ForMember(m => m.ProjektProjektende, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektende : null))
+                .ForMember(m => m.AttachedFiles, o => o.Ignore())
+                .ForMember(m => m.AttachedTasks, o => o.Ignore());
 
             this.CreateMap<TransferPlanbuchung, PlanbuchungDto>();
 
@@ -284,7 +286,9 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 .ForMember(m => m.ArtikelDoesNotMatchKArtKSt, o => o.MapFrom(b => b is Artikelforecastbuchung ? ((b as Artikelforecastbuchung).Artikel.Kostenart != b.Kostenart || (b as Artikelforecastbuchung).Artikel.Kostenstelle != b.Kostenstelle) : (bool?)null))
                 .ForMember(m => m.IsWritable, o => o.MapFrom(_ => false))
                 .ForMember(m => m.ProjektProjektbeginn, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektbeginn : null))
-                .ForMember(m => m.ProjektProjektende, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektende : null));
+                .ForMember(m => m.ProjektProjektende, o => o.MapFrom(b => b.Projekt != null ? b.Projekt.Projektende : null))
+                .ForMember(m => m.AttachedFiles, o => o.Ignore())
+                .ForMember(m => m.AttachedTasks, o => o.Ignore());
 
             this.CreateMap<TransferForecastbuchung, ForecastbuchungDto>();
 

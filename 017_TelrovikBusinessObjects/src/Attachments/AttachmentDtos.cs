@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.ServiceModel;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Staff;
@@ -77,21 +78,25 @@ namespace Telrovik.BusinessObjects.Attachments
         public string Comment { get; set; }
     }
 
+    /// <summary>
+    /// The mapping casts the entity's TaskStatus by number: Neu is offen, Pausiert zurückgestellt, InBearbeitung
+    /// geblockt (the three active ones), Erledigt erledigt, Abgebrochen abgebrochen.
+    /// </summary>
     [DataContract]
     public enum TaskStatus
     {
         [EnumMember]
-        Neu,
+        Neu = 0,
         [EnumMember]
-        InBearbeitung,
+        InBearbeitung = 2,
         [EnumMember]
-        Erledigt,
+        Erledigt = 3,
         [EnumMember]
-        Abgebrochen,
+        Abgebrochen = 4,
         [EnumMember]
-        Hinfällig,
+        Hinfällig = 5,
         [EnumMember]
-        Pausiert,
+        Pausiert = 1,
     }
 
     /// <summary>
@@ -111,44 +116,44 @@ namespace Telrovik.BusinessObjects.Attachments
         public PersonListDto UploadedBy { get; set; }
     }
 
-    [Serializable]
-    [DataContract]
+    [MessageContract]
     public class AttachedFileInfo
     {
-        [DataMember]
+        [MessageBodyMember]
         public int Id { get; set; }
-        [DataMember]
+        [MessageBodyMember]
         public string FileName { get; set; }
-        [DataMember]
+        [MessageBodyMember]
         public long Length { get; set; }
     }
 
     /// <summary>
     /// Asks for the content of an attached file.
     /// </summary>
-    [Serializable]
-    [DataContract]
+    [MessageContract]
     public class AttachmentDownloadRequest
     {
-        [DataMember]
+        [MessageBodyMember]
         public int FileId { get; set; }
-        [DataMember]
+        [MessageBodyMember]
         public Dto EntityDto { get; set; }
     }
 
-    [Serializable]
-    [DataContract]
+    /// <summary>
+    /// An attached file as a stream, the message's body; name, description and object travel as headers.
+    /// </summary>
+    [MessageContract]
     public class AttachmentRemoteFileInfo
     {
-        [DataMember]
+        [MessageHeader]
         public string FileName { get; set; }
-        [DataMember]
+        [MessageHeader]
         public string Description { get; set; }
-        [DataMember]
+        [MessageHeader]
         public long Length { get; set; }
-        [DataMember]
+        [MessageHeader]
         public Dto EntityDto { get; set; }
-        [IgnoreDataMember]
+        [MessageBodyMember]
         public System.IO.Stream FileByteStream { get; set; }
     }
 }

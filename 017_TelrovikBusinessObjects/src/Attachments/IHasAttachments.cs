@@ -5,8 +5,8 @@ namespace Telrovik.BusinessObjects.Attachments
     /// </summary>
     public interface IHasAttachments
     {
-        System.Collections.Generic.IEnumerable<FileDto> Files { get; }
+        System.Collections.Generic.IEnumerable<FileDto> AttachedFiles { get; }
 
-        System.Collections.Generic.IEnumerable<TaskDto> Tasks { get; }
+        System.Collections.Generic.IEnumerable<TaskDto> AttachedTasks { get; }
     }
 }

@@ -3,13 +3,11 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Telrovik.BusinessObjects.Attachments;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Rechnung;
 using Telrovik.Client.Common;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.List;
-using Telrovik.Client.Presentation.List.Preview;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
 using Telrovik.Client.ToolWindows.TreeMenu;
@@ -27,7 +25,6 @@ namespace Telrovik.Client.Business.Rechnung
     internal class RechnungListViewModel : ListViewModel<RechnungPreviewDto>
     {
         private KreditorItem kreditor;
-        private PreviewTabControlViewModel previewTabControl;
 
         public RechnungListViewModel()
         {
@@ -45,11 +42,6 @@ namespace Telrovik.Client.Business.Rechnung
 
         public override string SearchCriteriaText => kreditor == null ? base.SearchCriteriaText : "Kreditor: " + kreditor;
 
-        /// <summary>
-        /// The preview of the selected invoice: its fields, and its files and tasks where it has any.
-        /// </summary>
-        public PreviewTabControlViewModel PreviewTabControl => previewTabControl;
-
         private RechnungListItem SelectedRechnung => SelectedObject as RechnungListItem ?? (SelectedObject as AufteilungListItem)?.RechnungListItem;
 
         public override async Task<ListDto> GetListDto(CancellationToken cancellationToken) =>
@@ -63,8 +55,6 @@ namespace Telrovik.Client.Business.Rechnung
         protected override void OnSelectionChanged()
         {
             OpenCommand.Requery();
-            previewTabControl = SelectedItem == null ? null : new PreviewTabControlViewModel(PreviewControls, SelectedItem as IHasAttachments, SelectedDtos.ToArray<MinimalDto>());
-            OnPropertyChanged(nameof(PreviewTabControl));
         }
 
         /// <summary>

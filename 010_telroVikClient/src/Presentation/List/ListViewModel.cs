@@ -11,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Data;
 using System.Windows.Input;
+using Telrovik.BusinessObjects.Attachments;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Extensions;
@@ -18,6 +19,7 @@ using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation.Controls;
 using Telrovik.Client.Presentation.Editor;
 using Telrovik.Client.Presentation.Editor.ControlItems;
+using Telrovik.Client.Presentation.List.Preview;
 using Telrovik.Client.Presentation.ObjectContextActions;
 using Telrovik.Client.Presentation.QuickFilter;
 using Telrovik.Client.Presentation.WpfHelpers;
@@ -136,6 +138,7 @@ namespace Telrovik.Client.Presentation.List
 				OnPropertyChanged(nameof(SelectedObject));
 				OnPropertyChanged(nameof(SelectedItem));
 				OnPropertyChanged(nameof(PreviewControls));
+				OnPropertyChanged(nameof(PreviewTabControl));
 				OnSelectionChanged();
 				RequeryCommands();
 			}
@@ -152,6 +155,7 @@ namespace Telrovik.Client.Presentation.List
 				selectedObjects = value ?? new object[0];
 				OnPropertyChanged(nameof(SelectedObjects));
 				OnPropertyChanged(nameof(SelectedDtos));
+				OnPropertyChanged(nameof(PreviewTabControl));
 				RequeryCommands();
 			}
 		}
@@ -174,6 +178,13 @@ namespace Telrovik.Client.Presentation.List
 			? Enumerable.Empty<GroupItem>()
 			: PreviewControlsGenerator.GetControls(SelectedItem, true, false, true, false, false)
 				.Select(g => new GroupItem { Header = g.Key, Items = g.ToList() }).ToArray();
+
+		/// <summary>
+		/// The preview as tabs: the fields, and the files and tasks of one selected row whose DTO has them.
+		/// </summary>
+		public PreviewTabControlViewModel PreviewTabControl => SelectedItem == null
+			? null
+			: new PreviewTabControlViewModel(PreviewControls, SelectedItem as IHasAttachments, SelectedDtos.ToArray<MinimalDto>());
 
 		public bool IsPreviewVisible
 		{

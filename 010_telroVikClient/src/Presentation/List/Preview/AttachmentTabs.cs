@@ -32,7 +32,7 @@ namespace Telrovik.Client.Presentation.List.Preview
 
 		public Type DtoType { get; }
 
-		public IEnumerable<FileDto> Files => attachedObject.Files ?? Enumerable.Empty<FileDto>();
+		public IEnumerable<FileDto> Files => attachedObject.AttachedFiles ?? Enumerable.Empty<FileDto>();
 
 		public ICommand OpenCommand { get; }
 
@@ -76,7 +76,7 @@ namespace Telrovik.Client.Presentation.List.Preview
 		}
 
 		public IEnumerable<TaskListItem> Tasks =>
-			(attachedObject.Tasks ?? Enumerable.Empty<TaskDto>()).Select(t => new TaskListItem(new TaskListItemDto { Task = t, Object = dto })).ToArray();
+			(attachedObject.AttachedTasks ?? Enumerable.Empty<TaskDto>()).Select(t => new TaskListItem(new TaskListItemDto { Task = t, Object = dto })).ToArray();
 
 		public ICommand OpenCommand { get; }
 
@@ -84,6 +84,6 @@ namespace Telrovik.Client.Presentation.List.Preview
 
 		public override string Header => "Aufgaben";
 
-		public override int ItemsCount => attachedObject.Tasks?.Count() ?? 0;
+		public override int ItemsCount => attachedObject.AttachedTasks?.Count() ?? 0;
 	}
 }

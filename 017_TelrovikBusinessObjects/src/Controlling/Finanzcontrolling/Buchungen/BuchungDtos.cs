@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using Telrovik.BusinessObjects.Attachments;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Business.Kostenart;
@@ -22,7 +23,7 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
     /// </summary>
     [Serializable]
     [DataContract]
-    public abstract class BuchungDto : Dto, IHasChangeData
+    public abstract class BuchungDto : Dto, IPreviewDto, IHasAttachments
     {
         [DataMember]
         [Required]
@@ -66,6 +67,10 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
         public DateTime ModifiedAt { get; set; }
         [DataMember]
         public PersonListDto ModifiedBy { get; set; }
+        [DataMember]
+        public IEnumerable<FileDto> AttachedFiles { get; set; }
+        [DataMember]
+        public IEnumerable<TaskDto> AttachedTasks { get; set; }
     }
 
     /// <summary>
