@@ -74,6 +74,7 @@ namespace Telrovik.Tests
 			ServerTests.TelrovikService_SavesAndReadsTags(Thread.CurrentPrincipal.Identity.Name);
 			ReportingTests.ReportManager_ListsAndRunsReportWithSqlTable();
 			BuchungenTests.IstbuchungImport_ReadsDiamantWorkbookIntoImportList();
+			AttachmentsTests.TelrovikService_GetOwnTasksReturnsTaskWithBuchung();
 		}
 	}
 }
