@@ -26,7 +26,7 @@ namespace Telrovik.Tests
 		internal static void TelrovikService_GetOwnTasksReturnsTaskWithBuchung()
 		{
 			// The person administers (as the README's first person), so it may write the booking.
-			var person = new PermissiveRepository<Person>().All().Single();
+			var person = new PermissiveRepository<Person>().All().Single(p => p.PN == "1");
 			new PermissiveRepository<PersonFunctionAllocation>().Save(new PersonFunctionAllocation { PrincipalId = person.Id, Permission = FunctionPermission.Allow, Number = (int)Functions.Administration.Value });
 			PersonProvider.Reset();
 			var buchung = new Istbuchung
@@ -40,7 +40,7 @@ namespace Telrovik.Tests
 			var service = new TelrovikService();
 			var entityDto = new IstbuchungDto { Id = buchung.Id };
 			int fileId = service.UploadFile(new AttachmentRemoteFileInfo { FileName = "beleg.txt", EntityDto = entityDto, FileByteStream = new MemoryStream(Encoding.UTF8.GetBytes("Rechnung 4711")) }).Id;
-			var task = service.AddTask(new TaskDto { Beschreibung = "Beleg prüfen", Verantwortlicher = service.GetTask(0).People.Single() }, entityDto);
+			var task = service.AddTask(new TaskDto { Beschreibung = "Beleg prüfen", Verantwortlicher = service.GetTask(0).People.Single(p => p.Id == person.Id) }, entityDto);
 
 			var own = service.GetOwnTasks(false, false).Single();
 			Assert.Equal(task.Id, own.Task.Id);
