@@ -57,6 +57,7 @@ namespace Telrovik.Tests
 			admin.LoginInformations = new List<LoginInformation> { new LoginInformation { Username = "admin", Person = admin } };
 			admin.AddAllowedFunction(Telrovik.Shared.Functions.Personalverwaltung);
 			new PermissiveRepository<Person> { WriteChangeData = false }.Save(admin);
+			new PermissiveRepository<KostenstelleBase>().Save(new Kostenstelle { Nummer = "100", Name = "Abteilung 100", Verantwortlicher = admin });
 
 			var repository = new PermissiveRepository<Tag>();
 			repository.Save(new Tag { Name = "Büro", Scope = TagScope.Rechnung }, new Tag { Name = "Bau", Scope = TagScope.Buchung }, new Tag { Name = "Reise", Scope = TagScope.Rechnung });

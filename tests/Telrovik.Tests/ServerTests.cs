@@ -53,9 +53,11 @@ namespace Telrovik.Tests
 		/// The client's Stammdaten job through TelrovikService: the tags are read, one is added and
 		/// one left out, and saved; the read-back shows the new one and no longer the left-out one.
 		/// A new person, as the client's Neu creates it, is the empty editable one of id 0, filled
-		/// and saved. A group without a name is refused with the validation fault.
+		/// with a part-time block in the Kostenstelle offered and a new Personalkategorie, saved and
+		/// read back. A group without a name is refused with the validation fault.
 		/// Run by CoreContextTests on its fresh database, where the admin person (with
-		/// Personalverwaltung) and the tags "Bau 2", "Büro", "Büro 2", "Reise", "Reise 2" exist.
+		/// Personalverwaltung), the Kostenstelle "100" and the tags "Bau 2", "Büro", "Büro 2",
+		/// "Reise", "Reise 2" exist.
 		/// </summary>
 		internal static void TelrovikService_SavesAndReadsTags(string user)
 		{
@@ -79,10 +81,16 @@ namespace Telrovik.Tests
 				Assert.NotEqual(0, saved.Single(t => t.Name == "Werkstatt").Id);
 				Assert.Equal(tags.Single(t => t.Name == "Büro").Id, saved.Single(t => t.Name == "Büro").Id);
 
-				var person = channel.GetPerson(0).Dto;
+				var editor = channel.GetPerson(0);
+				var person = editor.Dto;
 				Assert.True(person.IsWritable);
 				(person.Vorname, person.Nachname, person.PN) = ("Nora", "Neu", "2");
-				Assert.Equal("Nora Neu", channel.GetPerson(channel.SavePerson(person)).Dto.Name);
+				channel.SavePersonalkategories(new[] { new PersonalkategorieDto { Name = "Wissenschaft", Verteilung = 1m } });
+				person.Teilzeitblöcke = new[] { new TeilzeitblockWithKategorieDto { Beginn = new DateTime(2024, 1, 1), HoursPerWeek = 20m, Abteilung = editor.Kostenstellen.Single(), Kategorie = channel.GetPersonalkategories().Single() } };
+				var read = channel.GetPerson(channel.SavePerson(person)).Dto;
+				Assert.Equal("Nora Neu", read.Name);
+				var block = read.Teilzeitblöcke.Single();
+				Assert.Equal((new DateTime(2024, 1, 1), 20m, "100", "Wissenschaft"), (block.Beginn, block.HoursPerWeek, block.Abteilung.Nummer, block.Kategorie.Name));
 
 				var fault = Assert.Throws<FaultException<ValidationFault>>(() => channel.SaveGroup(new GroupDto { Name = "" }));
 				Assert.Equal(nameof(GroupDto.Name), fault.Detail.Errors.Single().PropertyName);

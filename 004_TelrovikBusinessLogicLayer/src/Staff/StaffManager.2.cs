@@ -1,15 +1,20 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.Helpers;
 using Telrovik.BusinessLogicLayer.Mapper;
+using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.DataModels;
+using Telrovik.DataModels.Business;
+using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
+using Telrovik.Utils;
 
 namespace Telrovik.BusinessLogicLayer.Staff
 {
@@ -40,7 +45,8 @@ namespace Telrovik.BusinessLogicLayer.Staff
             {
                 Groups = groupRepository.All().ToList<GroupListDto>().ToArray(),
                 Personalkategorien = new PermissiveRepository<Personalkategorie>().All().OrderBy(k => k.Sortierung).ToList<PersonalkategorieDto>().ToArray(),
-                Dto = new PersonDto { IsWritable = true, Groups = new GroupListDto[0], FunctionAllocations = new FunctionAllocationDto[0], Zeitabschnitte = new TeilzeitblockWithKategorieDto[0] }
+                Kostenstellen = new PermissiveRepository<Kostenstelle>().All().ToList<KostenstelleListDto>().ToArray(),
+                Dto = new PersonDto { IsWritable = true, Groups = new GroupListDto[0], FunctionAllocations = new FunctionAllocationDto[0], Teilzeitblöcke = new TeilzeitblockWithKategorieDto[0] }
             };
             editorDto.With<PersonEditorDto, PersonDto, Person>(person);
             if (person == null)
@@ -59,9 +65,28 @@ namespace Telrovik.BusinessLogicLayer.Staff
             return editorDto;
         }
 
+        /// <summary>
+        /// The part-time blocks and leaving dates sent are the person's Zeiträume: a block with a
+        /// stored id updates it, one with id 0 is added, and stored ones not sent are removed.
+        /// </summary>
         public int SavePerson(PersonDto dto)
         {
-            return SaveEntity(dto, personRepository).Id;
+            return SaveEntity(dto, personRepository, (person, d) =>
+            {
+                person.Zeiträume ??= new List<TeilzeitblockBase>();
+                var zeiträume = (d.Teilzeitblöcke ?? new TeilzeitblockWithKategorieDto[0])
+                    .Select(t => (TeilzeitblockBase)Mapper.Map(t, person.Teilzeitblöcke.SingleOrDefault(e => t.Id != 0 && e.Id == t.Id) ?? new Teilzeitblock()))
+                    .Concat((d.Austritt ?? new Dictionary<BasisDto.BasisType, DateTime>()).Select(a =>
+                    {
+                        var austritt = person.Zeiträume.OfType<Austritt>().SingleOrDefault(e => (BasisDto.BasisType)e.BasisType == a.Key) ?? new Austritt { BasisType = (BasisType)a.Key };
+                        austritt.Beginn = a.Value;
+                        return austritt;
+                    }))
+                    .ToList();
+                foreach (var removed in person.Zeiträume.Except(zeiträume).ToList())
+                    person.Zeiträume.Remove(removed);
+                person.Zeiträume.AddRange(zeiträume.Except(person.Zeiträume).ToList());
+            }).Id;
         }
 
         public void DeletePerson(int id)

@@ -54,6 +54,7 @@ namespace Telrovik.BusinessObjects.Business {
         public override string ToString() => Name;
 
         [Serializable]
+        [DataContract]
         public sealed class EmptyLeistungsgruppeListDto : LeistungsgruppeListDto, IEmptyObject {
             public EmptyLeistungsgruppeListDto() {
                 Name = "(Ohne Leistungsgruppe)";

@@ -142,7 +142,7 @@ namespace Telrovik.BusinessObjects.Staff
         public Dictionary<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto.BasisType, DateTime> Austritt { get; set; }
         [DataMember]
         [Display(Name = "Zeitabschnitte", GroupName = "Arbeitszeit")]
-        public IEnumerable<TeilzeitblockWithKategorieDto> Zeitabschnitte { get; set; }
+        public IEnumerable<TeilzeitblockWithKategorieDto> Teilzeitblöcke { get; set; }
     }
 
     [DataContract]

@@ -22,7 +22,7 @@ namespace Telrovik.Client.Business.Staff
             HasProperty(p => p.Kategorie).WithItemsSource(() => EditorDto.Personalkategorien);
             HasProperty(p => p.Groups).WithItemsSource(() => EditorDto.Groups).OnEdit(ShowGroup);
             HasProperty(p => p.FunctionAllocations).As<FunctionTreeViewItem>();
-            HasProperty(p => p.Zeitabschnitte).As<TeilzeitblöckeItem>((sourceObject, property, display, _) =>
+            HasProperty(p => p.Teilzeitblöcke).As<TeilzeitblöckeItem>((sourceObject, property, display, _) =>
                 new TeilzeitblöckeItem(sourceObject, property, display, EditorDto.Personalkategorien, EditorDto.Kostenstellen));
         }
 

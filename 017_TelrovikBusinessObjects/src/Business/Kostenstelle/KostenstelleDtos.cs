@@ -26,6 +26,10 @@ namespace Telrovik.BusinessObjects.Business.Kostenstelle
         public bool Buchungssperre { get; set; }
         [DataMember]
         public bool Planungssperre { get; set; }
+        /// <summary>
+        /// "Nummer Name", as the part-time block editor lists the Abteilungen.
+        /// </summary>
+        public string Fullname => ToString();
     }
 
     /// <summary>
