@@ -1,5 +1,9 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
+using System.IO;
+using System.IO.MemoryMappedFiles;
+using System.Security.Cryptography;
 using System.ServiceProcess;
 using System.Threading;
 
@@ -33,6 +37,33 @@ namespace Telrovik.Agents.Utils
         {
             stopEvent.Set();
             thread.Join();
+        }
+
+        /// <summary>
+        /// Takes the settings that the configurator left in the shared memory mapName, if it left any:
+        /// each "k:value" line goes to apply, then the memory is cleared, the protected settings are
+        /// encrypted and the settings saved.
+        /// </summary>
+        protected static void ApplyNewConfiguration(string mapName, ApplicationSettingsBase settings, DataProtectionScope protectionScope, string[] protectedKeys, Action<char, string, ProtectedConfigurationHelper> apply)
+        {
+            MemoryMappedFile mmf;
+            try
+            {
+                mmf = MemoryMappedFile.OpenExisting(mapName);
+            }
+            catch (FileNotFoundException)
+            {
+                return;
+            }
+
+            using (mmf)
+            {
+                var protectedConfiguration = new ProtectedConfigurationHelper(settings, protectionScope, protectedKeys);
+                ConfigurationUtils.ReadConfiguration(mmf, (key, value) => apply(key, value, protectedConfiguration));
+                ConfigurationUtils.Clear(mmf);
+                protectedConfiguration.Apply();
+                settings.Save();
+            }
         }
 
         private void Run()

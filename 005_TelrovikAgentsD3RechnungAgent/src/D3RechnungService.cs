@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
-using System.IO.MemoryMappedFiles;
 using System.Security.Cryptography;
 using Telrovik.Agents.D3RechnungAgent.Properties;
 using Telrovik.Agents.Utils;
@@ -37,42 +35,25 @@ namespace Telrovik.Agents.D3RechnungAgent
 
 		private static void ApplyNewConfiguration()
 		{
-			MemoryMappedFile mmf;
-			try
+			var settings = Settings.Default;
+			ApplyNewConfiguration(ConfigurationMapName, settings, ProtectionScope, new[] { nameof(Settings.Token), nameof(Settings.ConnectionString) }, (key, value, protectedConfiguration) =>
 			{
-				mmf = MemoryMappedFile.OpenExisting(ConfigurationMapName);
-			}
-			catch (FileNotFoundException)
-			{
-				return;
-			}
-
-			using (mmf)
-			{
-				var settings = Settings.Default;
-				var protectedConfiguration = new ProtectedConfigurationHelper(settings, ProtectionScope, nameof(Settings.Token), nameof(Settings.ConnectionString));
-				ConfigurationUtils.ReadConfiguration(mmf, (key, value) =>
+				switch (key)
 				{
-					switch (key)
-					{
-						case 'u':
-							settings.ServerUrl = value;
-							break;
-						case 'i':
-							settings.IntervalInSeconds = int.Parse(value);
-							break;
-						case 't':
-							protectedConfiguration.SetNewProtectedSetting(nameof(Settings.Token), value);
-							break;
-						case 'c':
-							protectedConfiguration.SetNewProtectedSetting(nameof(Settings.ConnectionString), value);
-							break;
-					}
-				});
-				ConfigurationUtils.Clear(mmf);
-				protectedConfiguration.Apply();
-				settings.Save();
-			}
+					case 'u':
+						settings.ServerUrl = value;
+						break;
+					case 'i':
+						settings.IntervalInSeconds = int.Parse(value);
+						break;
+					case 't':
+						protectedConfiguration.SetNewProtectedSetting(nameof(Settings.Token), value);
+						break;
+					case 'c':
+						protectedConfiguration.SetNewProtectedSetting(nameof(Settings.ConnectionString), value);
+						break;
+				}
+			});
 		}
 
 

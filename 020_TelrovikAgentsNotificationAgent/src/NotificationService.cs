@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.IO.MemoryMappedFiles;
 using System.Security.Cryptography;
 using Telrovik.Agents.NotificationAgent.Properties;
 using Telrovik.Agents.Utils;
@@ -36,57 +34,40 @@ public class NotificationService : AgentService
 
     private static void ApplyNewConfiguration()
     {
-        MemoryMappedFile mmf;
-        try
+        var settings = Settings.Default;
+        ApplyNewConfiguration(ConfigurationMapName, settings, ProtectionScope, new[] { nameof(Settings.Token), nameof(Settings.SmtpPassword) }, (key, value, protectedConfiguration) =>
         {
-            mmf = MemoryMappedFile.OpenExisting(ConfigurationMapName);
-        }
-        catch (FileNotFoundException)
-        {
-            return;
-        }
-
-        using (mmf)
-        {
-            var settings = Settings.Default;
-            var protectedConfiguration = new ProtectedConfigurationHelper(settings, ProtectionScope, nameof(Settings.Token), nameof(Settings.SmtpPassword));
-            ConfigurationUtils.ReadConfiguration(mmf, (key, value) =>
+            switch (key)
             {
-                switch (key)
-                {
-                    case 'u':
-                        settings.ServerUrl = value;
-                        break;
-                    case 'i':
-                        settings.IntervalInSeconds = int.Parse(value);
-                        break;
-                    case 't':
-                        protectedConfiguration.SetNewProtectedSetting(nameof(Settings.Token), value);
-                        break;
-                    case 'h':
-                        settings.SmtpHost = value;
-                        break;
-                    case 'o':
-                        settings.SmtpPort = int.Parse(value);
-                        break;
-                    case 'n':
-                        settings.SmtpUser = value;
-                        break;
-                    case 'p':
-                        protectedConfiguration.SetNewProtectedSetting(nameof(Settings.SmtpPassword), value);
-                        break;
-                    case 's':
-                        settings.Sender = value;
-                        break;
-                    case 'd':
-                        settings.DailyNotificationTime = TimeSpan.Parse(value);
-                        break;
-                }
-            });
-            ConfigurationUtils.Clear(mmf);
-            protectedConfiguration.Apply();
-            settings.Save();
-        }
+                case 'u':
+                    settings.ServerUrl = value;
+                    break;
+                case 'i':
+                    settings.IntervalInSeconds = int.Parse(value);
+                    break;
+                case 't':
+                    protectedConfiguration.SetNewProtectedSetting(nameof(Settings.Token), value);
+                    break;
+                case 'h':
+                    settings.SmtpHost = value;
+                    break;
+                case 'o':
+                    settings.SmtpPort = int.Parse(value);
+                    break;
+                case 'n':
+                    settings.SmtpUser = value;
+                    break;
+                case 'p':
+                    protectedConfiguration.SetNewProtectedSetting(nameof(Settings.SmtpPassword), value);
+                    break;
+                case 's':
+                    settings.Sender = value;
+                    break;
+                case 'd':
+                    settings.DailyNotificationTime = TimeSpan.Parse(value);
+                    break;
+            }
+        });
     }
 
 
