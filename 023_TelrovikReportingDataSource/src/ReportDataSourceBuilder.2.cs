@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
@@ -11,6 +10,7 @@ using Telrovik.Repository;
 using Telrovik.Utils;
 using Telrovik.Utils.AnonymousTypes;
 using Telrovik.DataAccessLayer;
+using Telrovik.DataAccessLayer.Helpers;
 
 namespace Telrovik.ReportingDataSource
 {
@@ -174,15 +174,9 @@ namespace Telrovik.ReportingDataSource
 		{
 			var metadata = reader.TablesMetadata[tableName];
 			var rowType = AnonymousTypeUtils.CreateType(metadata.Columns.Where(c => c.Type != null).ToPropertyDefinitions(c => c.Name, c => c.Type), withDefaultConstructor: true);
-			DbProviderFactory factory;
-			using (var context = new CoreContext()) factory = DbProviderFactories.GetFactory(context.Database.Connection);
-			var sqlParameters = (parameters ?? new Dictionary<string, object>()).Select(p =>
-			{
-				var parameter = factory.CreateParameter();
-				parameter.ParameterName = p.Key;
-				parameter.Value = p.Value ?? DBNull.Value;
-				return (object)parameter;
-			}).ToArray();
+			object[] sqlParameters;
+			using (var context = new CoreContext())
+				sqlParameters = (parameters ?? new Dictionary<string, object>()).Select(p => (object)context.CreateParameter(p.Key, p.Value)).ToArray();
 			var rows = (IEnumerable)AssemblyUtils.GetGenericMethod(() => RepositoryHelper.ExecuteSql<object>(null), rowType).Invoke(null, new object[] { metadata.SqlQuery, sqlParameters });
 			return rows.AsQueryable();
 		}

@@ -450,7 +450,7 @@ namespace Telrovik.DataAccessLayer.Helpers
             return (string)property.MetadataProperties["PreferredName"].Value ?? property.Name;
         }
 
-        private static DbParameter CreateParameter(this DbContext context, string name, object value)
+        public static DbParameter CreateParameter(this DbContext context, string name, object value)
         {
             var parameter = context.Database.Connection.CreateCommand().CreateParameter();
             parameter.ParameterName = name;
