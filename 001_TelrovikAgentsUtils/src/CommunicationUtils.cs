@@ -83,7 +83,10 @@ namespace Telrovik.Agents.Utils
             }
             catch
             {
-                if (communicationObject?.State == CommunicationState.Faulted) communicationObject.Abort(); else communicationObject?.Close();
+                if (communicationObject?.State == CommunicationState.Faulted)
+                    communicationObject.Abort();
+                else
+                    communicationObject?.Close();
                 throw;
             }
         }

@@ -99,7 +99,14 @@ namespace Telrovik.Agents.D3RechnungAgent
 			}
 			catch
 			{
-				if (communicationObject?.State == CommunicationState.Faulted) communicationObject.Abort(); else communicationObject?.Close();
+				if (communicationObject?.State == CommunicationState.Faulted)
+				{
+					communicationObject.Abort();
+				}
+				else
+				{
+					communicationObject?.Close();
+				}
 				throw;
 			}
 		}

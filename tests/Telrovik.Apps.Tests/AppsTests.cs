@@ -7,13 +7,13 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Npgsql;
 using Telrovik.Agents.AutoImport;
 using Telrovik.Archives.D3One;
 using Telrovik.Finance.EvaDiamant;
 using Telrovik.Umberto.Archive;
 using Telrovik.Umberto.FiBu;
-using System.Xml.Linq;
 using Xunit;
 
 namespace Telrovik.Tests
@@ -124,6 +124,7 @@ namespace Telrovik.Tests
 			Assert.Equal("11", loadedCategory.Fields[Archives.Common.Field.Rechnungsnummer]);
 			Assert.False(loaded.IsChanged);
 		}
+
 		/// <summary>
 		/// The Windream node's context menu and connection test as the window runs them, on the Windream stand-in (a
 		/// folder with .schema.xml): the new document type lists the archive's types, the test reports success.

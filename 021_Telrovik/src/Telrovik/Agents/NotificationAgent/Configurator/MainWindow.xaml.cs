@@ -20,7 +20,9 @@ namespace Telrovik.Agents.NotificationAgent.Configurator
             ((MainWindowViewModel) this.DataContext).SmtpPassword = passwordBox.Password;
         }
 
-        // An empty box leaves the stored token as it is.
+        /// <summary>
+        /// An empty box leaves the stored token as it is.
+        /// </summary>
         private void OnTokenChanged(object sender, RoutedEventArgs e) => ((MainWindowViewModel) this.DataContext).Token = ((PasswordBox)sender).Password;
     }
 }
