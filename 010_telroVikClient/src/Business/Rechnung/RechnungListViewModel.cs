@@ -52,11 +52,6 @@ namespace Telrovik.Client.Business.Rechnung
 
         protected override void OpenEditor() => SelectedRechnung?.OpenRechnungCommand.Execute(null);
 
-        protected override void OnSelectionChanged()
-        {
-            OpenCommand.Requery();
-        }
-
         /// <summary>
         /// An Aufteilung row is audited alone; an invoice row in an Aufteilungsprüfung audits all
         /// its Aufteilungen at once.
