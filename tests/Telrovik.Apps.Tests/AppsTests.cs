@@ -16,6 +16,9 @@ using Telrovik.Umberto.Archive;
 using Telrovik.Umberto.FiBu;
 using Xunit;
 
+// Mono's loader once crashed when test collections loaded assemblies side by side: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Telrovik.Tests
 {
 	/// <summary>

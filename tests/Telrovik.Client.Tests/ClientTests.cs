@@ -19,6 +19,9 @@ using Telrovik.Client.ServiceClient;
 using Telrovik.Client.Settings;
 using Xunit;
 
+// Mono's loader once crashed when test collections loaded assemblies side by side: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Telrovik.Tests.Client
 {
     /// <summary>The part of the server's contract these tests answer; same name and namespace as ITelrovikService.</summary>
