@@ -45,7 +45,8 @@ namespace Telrovik.Tests
 					Assert.True(process.ExitCode == 0, output);
 				}
 
-				using (var connection = new NpgsqlConnection(target))
+				// Enlist=false: after AutoImportTests' failed https call, Mono's WCF leaves its transaction ambient on the thread.
+				using (var connection = new NpgsqlConnection(target + ";Enlist=false"))
 				using (var command = new NpgsqlCommand("SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = 'dbo' AND table_name = '__MigrationHistory'", connection))
 				{
 					connection.Open();
@@ -60,7 +61,7 @@ namespace Telrovik.Tests
 			finally
 			{
 				NpgsqlConnection.ClearAllPools();
-				using (var connection = new NpgsqlConnection($"{Server};Database=postgres"))
+				using (var connection = new NpgsqlConnection($"{Server};Database=postgres;Enlist=false"))
 				using (var command = new NpgsqlCommand($"DROP DATABASE IF EXISTS \"{database}\"", connection))
 				{
 					connection.Open();
