@@ -49,6 +49,8 @@ namespace Telrovik.Tests.Client
     {
         public int Calls;
         public readonly ManualResetEventSlim Release = new ManualResetEventSlim();
+        public readonly TaskCompletionSource<bool> Entered = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+        public volatile bool Answered;
 
         public ServerInfo GetServerInfo()
         {
@@ -56,10 +58,12 @@ namespace Telrovik.Tests.Client
             return new ServerInfo { Name = "Testserver", VFileVersion = new Version(1, 2, 3, 4) };
         }
 
-        // Slow on purpose: the client cancels it; the test releases it before closing the host.
+        // Held until the test ends: the client cancels it; the test releases it before closing the host.
         public LoginPersonDto GetCurrentPerson()
         {
-            Release.Wait(30000);
+            Entered.TrySetResult(true);
+            Release.Wait(TimeSpan.FromMinutes(1));
+            Answered = true;
             return new LoginPersonDto { UserName = "late" };
         }
 
@@ -90,6 +94,8 @@ namespace Telrovik.Tests.Client
             // A reply sent after the host is gone kills the process under Mono: let the slow
             // operation answer first.
             fake.Release.Set();
+            if (fake.Entered.Task.IsCompleted)
+                SpinWait.SpinUntil(() => fake.Answered, TimeSpan.FromMinutes(1));
             Thread.Sleep(500);
             try { host.Close(TimeSpan.FromSeconds(5)); } catch (CommunicationException) { host.Abort(); } catch (TimeoutException) { host.Abort(); }
         }
@@ -116,14 +122,21 @@ namespace Telrovik.Tests.Client
             Assert.Equal(2, fake.Calls);
         }
 
+        /// <summary>
+        /// Cancelled once the server holds the call, which it answers only when the test ends: the call
+        /// has to end before that answer.
+        /// </summary>
         [Fact]
         public async Task CancellingARequestEndsItAtOnce()
         {
-            using (var cts = new CancellationTokenSource(300))
+            using (var cts = new CancellationTokenSource())
             {
-                DateTime start = DateTime.UtcNow;
-                await Assert.ThrowsAnyAsync<OperationCanceledException>(() => Service.Instance.Client.GetCurrentPersonAsync(cts.Token));
-                Assert.True(DateTime.UtcNow - start < TimeSpan.FromSeconds(15));
+                Task<LoginPersonDto> call = Service.Instance.Client.GetCurrentPersonAsync(cts.Token);
+                await Task.WhenAny(call, fake.Entered.Task);
+                cts.Cancel();
+
+                await Assert.ThrowsAnyAsync<OperationCanceledException>(() => call);
+                Assert.False(fake.Answered, "The call ended only with the server's answer.");
             }
         }
     }

@@ -181,16 +181,19 @@ namespace Telrovik.Client.ServiceClient
             ITelrovikServiceAsync channel = ChannelFactory.CreateChannel();
             var communicationObject = (ICommunicationObject)channel;
             Stopwatch stopwatch = Stopwatch.StartNew();
-            var cancelled = new TaskCompletionSource<bool>();
+            var cancelled = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             using (token.Register(() =>
             {
-                communicationObject.Abort();
                 cancelled.TrySetResult(true);
+                communicationObject.Abort();
             }))
             {
                 try
                 {
-                    Task<T> requestTask = request(channel);
+                    // Started off the caller's thread: Mono's WCF runs a Task-returning operation
+                    // synchronously, and an abort that comes before its HTTP request is sent does
+                    // not end it, so the wait below could only begin with the server's answer.
+                    Task<T> requestTask = Task.Run(() => request(channel));
                     // The cancellation ends the wait at once, even where the aborted channel is
                     // slow to fail its task; that task's late error is observed and dropped.
                     if (token.CanBeCanceled && await Task.WhenAny(requestTask, cancelled.Task).ConfigureAwait(true) != requestTask)
