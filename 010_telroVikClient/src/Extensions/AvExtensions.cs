@@ -47,12 +47,9 @@ namespace Telrovik.Client.Extensions
             return null;
         }
 
-        /// <summary>
-        /// Loads the document and shows it, or activates the equal document already open.
-        /// </summary>
         public static async Task OpenExisting<T>(this T document) where T : DocumentViewModel
         {
-            await document.Open();
+            await DockingManagerViewModel.Instance.OpenExistingDocument(document);
         }
     }
 }

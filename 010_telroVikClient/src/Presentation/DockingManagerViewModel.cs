@@ -37,20 +37,21 @@ namespace Telrovik.Client.Presentation
         }
 
         /// <summary>
-        /// Activates the open document equal to the given one; opens the given one when there is
-        /// none. Returns true when an open document was activated.
+        /// Activates the open document equal to the given one; loads and opens the given one when
+        /// there is none. Returns true when an open document was activated.
         /// </summary>
-        public Task<bool> OpenExistingDocument(DocumentViewModel document)
+        public async Task<bool> OpenExistingDocument(DocumentViewModel document)
         {
             DocumentViewModel existing = Documents.Concat(RightDocuments).FirstOrDefault(d => d.Equals(document));
             if (existing != null)
             {
                 ActiveDocument = existing;
-                return Task.FromResult(true);
+                return true;
             }
+            await document.Load();
             Documents.Add(document);
             ActiveDocument = document;
-            return Task.FromResult(false);
+            return false;
         }
 
         /// <summary>

@@ -41,7 +41,6 @@ namespace Telrovik.Client.Presentation
 
         public virtual async Task Open()
         {
-            await Load();
             await DockingManagerViewModel.Instance.OpenExistingDocument(this);
         }
 
