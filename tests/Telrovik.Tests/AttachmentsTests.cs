@@ -45,7 +45,7 @@ namespace Telrovik.Tests
 			var own = service.GetOwnTasks(false, false).Single();
 			Assert.Equal(task.Id, own.Task.Id);
 			Assert.Equal(TaskStatus.Neu, own.Task.LatestStatus.Status);
-			var buchungDto = Assert.IsAssignableFrom<IstbuchungDto>(own.Object);
+			var buchungDto = Assert.IsType<IstbuchungDto>(own.Object);
 			Assert.Equal(buchung.Id, buchungDto.Id);
 			Assert.Equal(new[] { fileId }, buchungDto.AttachedFiles.Select(f => f.Id));
 			Assert.Equal(new[] { task.Id }, buchungDto.AttachedTasks.Select(t => t.Id));

@@ -223,7 +223,7 @@ namespace Telrovik.BusinessLogicLayer.Attachments
         private Dto CreateAttachedObjectDto<T>(T entity)
             where T : EntityBase, IHasAttachments
         {
-            return (Dto)Mapper.Map(entity, entity.GetType(), entity.GetType().GetDtoType(new[] { typeof(IPreviewDto), typeof(Telrovik.BusinessObjects.Attachments.IHasAttachments) }));
+            return (Dto)Mapper.Map(entity, entity.GetType(), entity.GetType().GetDtoType(typeof(IPreviewDto), typeof(Telrovik.BusinessObjects.Attachments.IHasAttachments)));
         }
 
         #endregion

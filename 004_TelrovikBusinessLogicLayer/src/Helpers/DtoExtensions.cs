@@ -66,6 +66,15 @@ namespace Telrovik.BusinessLogicLayer.Helpers
         }
 
         /// <summary>
+        /// The base Dto type among the maps of the type that carry all the interfaces (an Istbuchung
+        /// gives BuchungDto, which the mapper maps as IstbuchungDto).
+        /// </summary>
+        public static Type GetDtoType(this Type type, Type interfaceType, params Type[] additionalInterfaceTypes)
+        {
+            return MapperFactory.Instance.GetFirstDtoTypeWithInterface(type, interfaceType, additionalInterfaceTypes);
+        }
+
+        /// <summary>
         /// Returns the first matching Dto type, so with several matches the order MapperFactory
         /// uses decides the result.
         /// </summary>
