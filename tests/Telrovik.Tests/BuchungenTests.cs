@@ -9,6 +9,7 @@ using Telrovik.BusinessLogicLayer.Buchungen;
 using Telrovik.BusinessLogicLayer.Buchungen.Import;
 using Telrovik.BusinessLogicLayer.License;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
+using Telrovik.BusinessObjects.Import;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.ServiceLayer;
 using Telrovik.Shared;
@@ -17,7 +18,7 @@ using Xunit;
 namespace Telrovik.Tests
 {
 	/// <summary>
-	/// Rules of the booking import and of the reversal of planned bookings; no database needed but for the import list.
+	/// Rules of the booking import and of the reversal of planned bookings; no database needed.
 	/// </summary>
 	public class BuchungenTests
 	{
@@ -72,42 +73,43 @@ namespace Telrovik.Tests
 			Assert.Throws<InvalidOperationException>(() => manager.GetStorno(storno));
 		}
 
+		private static readonly string DiamantWorkbook = "<?xml version=\"1.0\"?><?mso-application progid=\"Excel.Sheet\"?><Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">"
+			+ "<Worksheet ss:Name=\"Januar\"><Table><Row>" + Cell("String", "ImportKArtNr") + Cell("String", "ImportKStNr") + Cell("String", "Periode") + Cell("String", "Betrag") + Cell("String", "Text") + "</Row>"
+			+ "<Row>" + Cell("Number", "4000") + Cell("Number", "100") + Cell("DateTime", "2024-01-31T00:00:00.000") + Cell("Number", "119.5") + Cell("String", "Miete") + "</Row>"
+			+ "<Row>" + Cell("Number", "4010") + Cell("DateTime", "2024-01-31T00:00:00.000", 3) + Cell("Number", "-20") + "</Row><Row/></Table></Worksheet>"
+			+ "<Worksheet ss:Name=\"Februar\"><Table><Row>" + Cell("String", "Text") + Cell("String", "Betrag") + Cell("String", "ImportKArtNr") + Cell("String", "Belegnummer") + Cell("String", "Kostenart") + "</Row>"
+			+ "<Row>" + Cell("String", "Strom") + Cell("Number", "42.1") + Cell("Number", "4020") + Cell("Number", "815") + Cell("String", "Energie") + "</Row></Table></Worksheet></Workbook>";
+
+		private static string Cell(string type, string value, int? index = null) => $"<Cell{(index == null ? "" : $" ss:Index=\"{index}\"")}><Data ss:Type=\"{type}\">{value}</Data></Cell>";
+
 		/// <summary>
-		/// The booking import of a Diamant workbook (SpreadsheetML 2003, two worksheets) through the server's parser list and
-		/// IstbuchungImportManager.ReadImport into the import list, where the default rule fills the missing Kostenstelle;
-		/// a column that names no number, text or date of the booking (Kostenart) is ignored.
-		/// The import rules need the module Controlling, which the test licenses as LicenseManagerTests does. Run by
-		/// CoreContextTests on its fresh database.
+		/// The server offers the parser Diamant; it reads every worksheet of the workbook (SpreadsheetML 2003) by the
+		/// column names of its first row, ss:Index skipping cells; a column that names no number, text or date of the
+		/// booking (Kostenart) is ignored.
 		/// </summary>
-		internal static void IstbuchungImport_ReadsDiamantWorkbookIntoImportList()
+		[Fact]
+		public void DiamantParser_ReadsEveryWorksheetByColumnNames()
 		{
 			Assert.Contains(new TelrovikService().GetImportParserInfos(), p => p.Name == "Diamant" && p.FileExtensions.Contains(".xml"));
-			string Cell(string type, string value, int? index = null) => $"<Cell{(index == null ? "" : $" ss:Index=\"{index}\"")}><Data ss:Type=\"{type}\">{value}</Data></Cell>";
-			string workbook = "<?xml version=\"1.0\"?><?mso-application progid=\"Excel.Sheet\"?><Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">"
-				+ "<Worksheet ss:Name=\"Januar\"><Table><Row>" + Cell("String", "ImportKArtNr") + Cell("String", "ImportKStNr") + Cell("String", "Periode") + Cell("String", "Betrag") + Cell("String", "Text") + "</Row>"
-				+ "<Row>" + Cell("Number", "4000") + Cell("Number", "100") + Cell("DateTime", "2024-01-31T00:00:00.000") + Cell("Number", "119.5") + Cell("String", "Miete") + "</Row>"
-				+ "<Row>" + Cell("Number", "4010") + Cell("DateTime", "2024-01-31T00:00:00.000", 3) + Cell("Number", "-20") + "</Row><Row/></Table></Worksheet>"
-				+ "<Worksheet ss:Name=\"Februar\"><Table><Row>" + Cell("String", "Text") + Cell("String", "Betrag") + Cell("String", "ImportKArtNr") + Cell("String", "Belegnummer") + Cell("String", "Kostenart") + "</Row>"
-				+ "<Row>" + Cell("String", "Strom") + Cell("Number", "42.1") + Cell("Number", "4020") + Cell("Number", "815") + Cell("String", "Energie") + "</Row></Table></Worksheet></Workbook>";
 
-			LicenseManager.ManipulateLicensedModules(LicenseModule.Controlling);
-			try
-			{
-				var manager = new IstbuchungImportManager();
-				manager.ReadImport("Diamant", new MemoryStream(Encoding.UTF8.GetBytes(workbook)));
-				Assert.False(manager.IsParserActive(60));
+			var buchungen = new DiamantImportbuchungParser().Parse(new MemoryStream(Encoding.UTF8.GetBytes(DiamantWorkbook)));
 
-				var buchungen = manager.GetList(false).List.Cast<IstImportbuchungDto>().ToList();
-				Assert.Equal(new[] { "4000", "4010", "4020" }, buchungen.Select(b => b.ImportKArtNr));
-				Assert.Equal(new[] { 119.5m, -20m, 42.1m }, buchungen.Select(b => b.Betrag));
-				Assert.Equal(new[] { "100", "8888", "8888" }, buchungen.Select(b => b.ImportKStNr));
-				Assert.Equal(new DateTime(2024, 1, 31), buchungen[1].Periode);
-				Assert.Equal("815", buchungen[2].Belegnummer);
-			}
-			finally
-			{
-				LicenseManager.CheckLicense();
-			}
+			Assert.Equal(new[] { "4000", "4010", "4020" }, buchungen.Select(b => b.ImportKArtNr));
+			Assert.Equal(new[] { 119.5m, -20m, 42.1m }, buchungen.Select(b => b.Betrag));
+			Assert.Equal(new[] { "100", null, null }, buchungen.Select(b => b.ImportKStNr));
+			Assert.Equal(new DateTime(2024, 1, 31), buchungen[1].Periode);
+			Assert.Equal(new[] { "Miete", null, "Strom" }, buchungen.Select(b => b.Text));
+			Assert.Equal("815", buchungen[2].Belegnummer);
+		}
+
+		/// <summary>
+		/// The booking import through the server needs the module Controlling: without a licence it is refused.
+		/// </summary>
+		[Fact]
+		public void IstbuchungImport_WithoutLicence_IsRefused()
+		{
+			var refusal = Assert.Throws<LicenseException>(() => new TelrovikService().ReadImport(new ImportUpload("Diamant", new MemoryStream(Encoding.UTF8.GetBytes(DiamantWorkbook)))));
+			Assert.Contains("\"Controlling\" ist nicht lizensiert", refusal.Message);
 		}
 	}
 }

@@ -50,23 +50,14 @@ namespace Telrovik.Tests
 		}
 
 		/// <summary>
-		/// The client's Stammdaten job through TelrovikService: the tags are read, one is added and
-		/// one left out, and saved; the read-back shows the new one and no longer the left-out one.
-		/// A new person, as the client's Neu creates it, is the empty editable one of id 0, filled
-		/// with a part-time block in the Kostenstelle offered and a new Personalkategorie, saved and
-		/// read back. A group without a name is refused with the validation fault.
-		/// Run by CoreContextTests on its fresh database, where the admin person (with
-		/// Personalverwaltung), the Kostenstelle "100" and the tags "Bau 2", "Büro", "Büro 2",
-		/// "Reise", "Reise 2" exist.
+		/// The client's tag list through TelrovikService: the tags are read, one is added and one left out, and saved;
+		/// the read-back shows the new one and no longer the left-out one.
+		/// Run by CoreContextTests on its fresh database, where the tags "Bau 2", "Büro", "Büro 2", "Reise", "Reise 2" exist.
 		/// </summary>
 		internal static void TelrovikService_SavesAndReadsTags(string user)
 		{
-			var application = OpenWebApplication(user, out var baseUrl);
-			try
+			OnTelrovikService(user, channel =>
 			{
-				var channelFactory = new ChannelFactory<ITelrovikService>(new BasicHttpBinding(), baseUrl + "TelrovikService.svc");
-				var channel = channelFactory.CreateChannel();
-
 				var tags = channel.GetTags().ToList();
 				Assert.Equal(new[] { "Bau 2", "Büro", "Büro 2", "Reise", "Reise 2" }, tags.Select(t => t.Name).OrderBy(n => n));
 				// InRechnung needs the module Rechnung; without a licence the mapper leaves it unset.
@@ -80,7 +71,19 @@ namespace Telrovik.Tests
 				Assert.Equal(new[] { "Bau 2", "Büro", "Büro 2", "Reise", "Werkstatt" }, saved.Select(t => t.Name).OrderBy(n => n));
 				Assert.NotEqual(0, saved.Single(t => t.Name == "Werkstatt").Id);
 				Assert.Equal(tags.Single(t => t.Name == "Büro").Id, saved.Single(t => t.Name == "Büro").Id);
+			});
+		}
 
+		/// <summary>
+		/// A new person through TelrovikService, as the client's Neu creates it: the empty editable one of id 0, filled
+		/// with a part-time block in the Kostenstelle offered and a new Personalkategorie, saved and read back.
+		/// Run by CoreContextTests on its fresh database, where the admin person (with Personalverwaltung) and the
+		/// Kostenstelle "100" exist.
+		/// </summary>
+		internal static void TelrovikService_SavesPersonWithTeilzeitblock(string user)
+		{
+			OnTelrovikService(user, channel =>
+			{
 				var editor = channel.GetPerson(0);
 				var person = editor.Dto;
 				Assert.True(person.IsWritable);
@@ -91,9 +94,29 @@ namespace Telrovik.Tests
 				Assert.Equal("Nora Neu", read.Name);
 				var block = read.Teilzeitblöcke.Single();
 				Assert.Equal((new DateTime(2024, 1, 1), 20m, "100", "Wissenschaft"), (block.Beginn, block.HoursPerWeek, block.Abteilung.Nummer, block.Kategorie.Name));
+			});
+		}
 
+		/// <summary>
+		/// A group without a name is refused through TelrovikService with the validation fault naming the field.
+		/// Run by CoreContextTests on its fresh database, where the admin person (with Personalverwaltung) exists.
+		/// </summary>
+		internal static void TelrovikService_RefusesGroupWithoutName(string user)
+		{
+			OnTelrovikService(user, channel =>
+			{
 				var fault = Assert.Throws<FaultException<ValidationFault>>(() => channel.SaveGroup(new GroupDto { Name = "" }));
 				Assert.Equal(nameof(GroupDto.Name), fault.Detail.Errors.Single().PropertyName);
+			});
+		}
+
+		private static void OnTelrovikService(string user, Action<ITelrovikService> calls)
+		{
+			var application = OpenWebApplication(user, out var baseUrl);
+			try
+			{
+				var channel = new ChannelFactory<ITelrovikService>(new BasicHttpBinding(), baseUrl + "TelrovikService.svc").CreateChannel();
+				calls(channel);
 				((IClientChannel)channel).Close();
 			}
 			finally
