@@ -1,11 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
 using Telrovik.BusinessObjects.Rechnung;
+using Telrovik.Client.Business.Rechnung.Controls;
+using Telrovik.Client.Business.Rechnung.Controls.WorkflowStatus;
 using Telrovik.Client.Business.Rechnung.Preview;
+using Telrovik.Client.Common;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Editor;
+using Telrovik.Client.Presentation.Prompt;
 using Telrovik.Client.Presentation.Windows;
+using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
 
 namespace Telrovik.Client.Business.Rechnung
@@ -22,6 +28,7 @@ namespace Telrovik.Client.Business.Rechnung
         private RechnungPreviewTabControlViewModel previewTabControl;
         private bool isRechnungElementFocused = true;
         private bool isAuteilungElementFocused;
+        private IEnumerable<Annotation> annotations = Enumerable.Empty<Annotation>();
 
         public RechnungEditorViewModel(int id) : base(id)
         {
@@ -33,12 +40,18 @@ namespace Telrovik.Client.Business.Rechnung
             HasProperty(r => r.Verantwortlicher).WithItemsSource(() => EditorDto.People);
             HasProperty(r => r.Aufteilungen).Hidden();
             SetKreditorCommand = new RelayCommand(_ => SetKreditor(), _ => Id != 0 && !IsChanged);
+            DeferCommand = new RelayCommand(_ => Defer(), _ => CanRunWorkflowAction && RechnungWorkflowActions.CanDefer(SourceObject, GlobalResources.CurrentPerson.Id));
+            RevertDeferCommand = new RelayCommand(_ => RunWorkflowAction(() => Service.Instance.Client.RevertDeferRechnung(Id)),
+                _ => Id != 0 && SourceObject != null && RechnungWorkflowActions.CanRevertDefer(SourceObject, GlobalResources.CurrentPerson));
+            RejectCommand = new RelayCommand(_ => Reject(), _ => CanRunWorkflowAction && RechnungWorkflowActions.CanReject(SourceObject));
+            RestartCommand = new RelayCommand(_ => Restart(), _ => CanRunWorkflowAction && RechnungWorkflowActions.CanRestart(SourceObject));
 
             PropertyChanged += (_, e) =>
             {
                 if (e.PropertyName == nameof(SourceObject))
                 {
                     AufteilungCollection = SourceObject == null ? null : new AufteilungCollection(this);
+                    Annotations = SourceObject == null ? Enumerable.Empty<Annotation>() : CreateAnnotations();
                 }
             };
         }
@@ -62,6 +75,126 @@ namespace Telrovik.Client.Business.Rechnung
         {
             if (new KreditorSetter(SourceObject).ShowDialog(this) == true)
                 await Common.SafeExecutor.ExecuteAsync(Load);
+        }
+
+        /// <summary>
+        /// Defers the invoice with a comment and an optional date up to 90 days ahead.
+        /// </summary>
+        public ICommand DeferCommand { get; }
+
+        public ICommand RevertDeferCommand { get; }
+
+        /// <summary>
+        /// Rejects the invoice with a comment; invoices are rejected instead of deleted.
+        /// </summary>
+        public ICommand RejectCommand { get; }
+
+        /// <summary>
+        /// Sends a falsely checked invoice back to the start of the workflow.
+        /// </summary>
+        public ICommand RestartCommand { get; }
+
+        /// <summary>
+        /// The notes on the invoice's state in the workflow and on its duplicates, shown above the
+        /// Aufteilungen.
+        /// </summary>
+        public IEnumerable<Annotation> Annotations
+        {
+            get => annotations;
+            private set
+            {
+                annotations = value;
+                OnPropertyChanged(nameof(Annotations));
+            }
+        }
+
+        private IEnumerable<Annotation> CreateAnnotations()
+        {
+            var rechnung = SourceObject;
+            var result = new List<Annotation>();
+            switch (RechnungWorkflowActions.GetStatus(rechnung))
+            {
+                case WorkflowStatusType.RechnungAbgewiesen:
+                    result.Add(new AnnotationAbgewiesen(rechnung.RejectedInfo));
+                    break;
+                case WorkflowStatusType.RechnungAnFiBuÜbermittelt:
+                    result.Add(new AnnotationCompleted(rechnung));
+                    break;
+                case WorkflowStatusType.RechnungFalschGeprüft:
+                    result.Add(new AnnotationFalschGeprüft(RechnungWorkflowActions.GetFalschGeprüftMessage(rechnung))
+                    {
+                        CanRestartOrRejectRechnung = RechnungWorkflowActions.CanReject(rechnung),
+                        RestartRechnungCommand = RestartCommand,
+                        RejectRechnungCommand = RejectCommand
+                    });
+                    break;
+                case WorkflowStatusType.RechnungZurückgestellt:
+                    result.Add(new AnnotationZurückgestellt(rechnung.RückstellungInfo, RevertDeferCommand));
+                    break;
+            }
+            // A duplicate that was rejected tells by whom, when and why.
+            foreach (var duplicate in EditorDto.Duplicates ?? Enumerable.Empty<RechnungPreviewDto>())
+                result.Add(new AnnotationDuplicate($"Die Rechnung {duplicate.Sequenznummer} vom {duplicate.Rechnungsdatum:d} hat dieselbe Rechnungsnummer und denselben Kreditor.",
+                    duplicate.RejectedInfo == null ? null : $"Abgewiesen von {duplicate.RejectedInfo.Person} am {duplicate.RejectedInfo.Datum:d}: {duplicate.RejectedInfo.Kommentar}"));
+            return result;
+        }
+
+        /// <summary>
+        /// The workflow actions change the saved invoice and load it again, so unsaved changes
+        /// would be lost.
+        /// </summary>
+        private bool CanRunWorkflowAction => Id != 0 && !IsChanged && SourceObject != null;
+
+        private void Defer()
+        {
+            var frist = new PromptDialogDatePicker { Label = "Zurückstellen bis (optional):", MinDate = DateTime.Today.AddDays(1), MaxDate = DateTime.Today.AddDays(90) };
+            var dialog = new RechnungPromptDialog
+            {
+                Caption = "Zurückstellen",
+                InstructionText = "Rechnung zurückstellen",
+                Text = "Die Rechnung wird bis zum angegebenen Datum, höchstens 90 Tage, oder bis zur Aufhebung der Rückstellung aus der Bearbeitung genommen.",
+                ActionText = "Zurückstellen",
+                Controls = new PromptDialogControl[] { frist }
+            }.WithKommentar(true, out var kommentar);
+            if (dialog.ShowDialog(this) == true)
+                RunWorkflowAction(() => Service.Instance.Client.DeferRechnung(Id, kommentar.Value, frist.Value));
+        }
+
+        private void Reject()
+        {
+            var dialog = new RechnungPromptDialog
+            {
+                Caption = "Abweisen",
+                InstructionText = "Rechnung abweisen",
+                Text = "Die Rechnung wird abgewiesen und ihr Rechnungslauf abgeschlossen.",
+                ActionText = "Abweisen"
+            }.WithKommentar(true, out var kommentar);
+            if (dialog.ShowDialog(this) == true)
+                RunWorkflowAction(() => Service.Instance.Client.RejectRechnung(Id, kommentar.Value));
+        }
+
+        private void Restart()
+        {
+            var dialog = new RechnungPromptDialog
+            {
+                Caption = "Neu starten",
+                InstructionText = "Rechnung neu starten",
+                Text = "Die Prüfungsergebnisse werden aufgehoben und die Rechnung beginnt den Workflow von vorn.",
+                ActionText = "Neu starten"
+            }.WithKommentar(false, out var kommentar);
+            if (dialog.ShowDialog(this) == true)
+                RunWorkflowAction(() => Service.Instance.Client.RestartRechnung(Id, kommentar.Value));
+        }
+
+        /// <summary>
+        /// Runs the server's workflow action and loads the invoice again, also after a failure,
+        /// which may have changed part of it.
+        /// </summary>
+        private async void RunWorkflowAction(Action action)
+        {
+            using (new WaitCursor())
+                SafeExecutor.Execute(action);
+            await SafeExecutor.ExecuteAsync(Load);
         }
 
         public AufteilungCollection AufteilungCollection

@@ -25,6 +25,7 @@ namespace Telrovik.Client.Business.Rechnung
     internal class RechnungListViewModel : ListViewModel<RechnungPreviewDto>
     {
         private KreditorItem kreditor;
+        private CollectionFailedAnnotation importErrorAnnotation;
 
         public RechnungListViewModel()
         {
@@ -39,6 +40,26 @@ namespace Telrovik.Client.Business.Rechnung
         /// Kreditor set, it shows all invoices again.
         /// </summary>
         public ICommand KreditorFilterCommand { get; }
+
+        /// <summary>
+        /// The warning of the server's last failed import of new invoices, which only persons who
+        /// may start invoices are sent; null while imports succeed.
+        /// </summary>
+        public CollectionFailedAnnotation ImportErrorAnnotation
+        {
+            get => importErrorAnnotation;
+            private set
+            {
+                importErrorAnnotation = value;
+                OnPropertyChanged(nameof(ImportErrorAnnotation));
+            }
+        }
+
+        protected override void OnListDtoChanged()
+        {
+            base.OnListDtoChanged();
+            ImportErrorAnnotation = (ListDto as RechnungListDto)?.ImportError is { } error ? new CollectionFailedAnnotation(error) : null;
+        }
 
         public override string SearchCriteriaText => kreditor == null ? base.SearchCriteriaText : "Kreditor: " + kreditor;
 
