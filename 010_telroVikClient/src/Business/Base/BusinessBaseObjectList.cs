@@ -177,6 +177,9 @@ namespace Telrovik.Client.Business.Base
                     return;
                 isTreeViewEnabled = value;
                 OnPropertyChanged(nameof(IsTreeViewEnabled));
+                // The tree level commands can run in tree mode only.
+                foreach (var command in new[] { expandSingleTreeLevelCommand, expandAllTreeLevelCommand, collapseSingleTreeLevelCommand, collapseAllTreeLevelCommand })
+                    command.Requery();
                 // Before the list has loaded, SourceObjects is null and only the flag is stored.
                 // After loading, the wrappers are regenerated so the parent/child links match the
                 // new mode.

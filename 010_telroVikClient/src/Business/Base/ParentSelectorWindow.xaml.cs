@@ -11,5 +11,13 @@ namespace Telrovik.Client.Business.Base
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// A tree's selection can't be bound; it is pushed into the selector's SelectedItem.
+        /// </summary>
+        private void ParentTree_SelectedItemChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
+        {
+            DataContext?.GetType().GetProperty("SelectedItem")?.SetValue(DataContext, e.NewValue);
+        }
     }
 }
