@@ -54,6 +54,19 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
       }
     }
 
+    /// <summary>
+    /// A favourite opens as its menu entry does; the double click reaches the groups around it
+    /// too, so only the selected entry opens.
+    /// </summary>
+    private async void OpenOnDoubleClick(object sender, MouseButtonEventArgs e)
+    {
+      if (!(sender is TreeViewItem item) || !item.IsSelected)
+        return;
+      e.Handled = true;
+      if (item.DataContext is IFavouritesDragAndDropItem entry)
+        await entry.OpenAsync(true);
+    }
+
     private void SelectOnRightClick(object sender, MouseButtonEventArgs e)
     {
       if (sender is TreeViewItem tvi)
