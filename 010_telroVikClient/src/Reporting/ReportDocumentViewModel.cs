@@ -7,15 +7,50 @@ using Telrovik.Client.Common.PdfViewer;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
+using CrystalReportDocument = CrystalDecisions.CrystalReports.Engine.ReportDocument;
 
 namespace Telrovik.Client.Reporting
 {
     /// <summary>
-    /// Creates a report on the server: asks for its parameters and format, then shows the created
-    /// document (a PDF in the PDF viewer, other formats in their program).
+    /// A report created on the server, shown in the report viewer (<see cref="ReportDocument"/>),
+    /// which zooms and prints it. <see cref="Open"/> asks for the report's parameters and format:
+    /// the format CrystalReport opens this document, a PDF opens in the PDF viewer, other formats
+    /// in their program.
     /// </summary>
-    internal static class ReportDocumentViewModel
+    [CorrespondingView(typeof(ReportDocument))]
+    internal class ReportDocumentViewModel : DocumentViewModel
     {
+        private readonly ReportDto reportDto;
+        private readonly string path;
+
+        private ReportDocumentViewModel(ReportDto reportDto, string path)
+        {
+            this.reportDto = reportDto;
+            this.path = path;
+            Report = new CrystalReportDocument();
+            Report.Load(path);
+        }
+
+        /// <summary>
+        /// The report with its data, as the viewer shows it.
+        /// </summary>
+        public CrystalReportDocument Report { get; }
+
+        public override string Title => reportDto.Title ?? reportDto.Name;
+
+        public override void OnClosed()
+        {
+            base.OnClosed();
+            Report.Dispose();
+            try
+            {
+                File.Delete(path);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
         public static void Open(ReportDto report)
         {
             var parameters = (report.Parameters ?? Enumerable.Empty<ReportParameterDto>()).ToList();
@@ -30,6 +65,11 @@ namespace Telrovik.Client.Reporting
             using (Stream file = File.Create(path))
                 content.CopyTo(file);
 
+            if (dialog.Format == ReportExportFormatType.CrystalReport)
+            {
+                _ = new ReportDocumentViewModel(report, path).Open();
+                return;
+            }
             PdfViewer viewer = dialog.Format == ReportExportFormatType.PortableDocFormat ? PdfViewer.GetViewer(report.Name, report.Title ?? report.Name, path) : null;
             if (viewer != null)
                 _ = viewer.Open();
@@ -47,6 +87,8 @@ namespace Telrovik.Client.Reporting
                     return ".xls";
                 case ReportExportFormatType.WordForWindows:
                     return ".doc";
+                case ReportExportFormatType.CrystalReport:
+                    return ".rpt";
                 default:
                     return ".rtf";
             }

@@ -1,5 +1,5 @@
 using System.Windows;
-using CrystalDecisions.CrystalReports.Engine;
+using CrystalReportDocument = CrystalDecisions.CrystalReports.Engine.ReportDocument;
 using SAPBusinessObjects.WPF.Viewer;
 
 namespace Telrovik.Client.Reporting
@@ -7,22 +7,23 @@ namespace Telrovik.Client.Reporting
     internal static class ReportHostHelper
     {
         /// <summary>
-        /// Attached property that lets a report be bound in XAML; the viewer's own report source is
-        /// set through ViewerCore, so a plain binding cannot reach it.
+        /// Attached property that lets a report (Crystal's ReportDocument, not the view of that name
+        /// in this namespace) be bound in XAML; the viewer's own report source is set through
+        /// ViewerCore, so a plain binding cannot reach it.
         /// </summary>
         public static readonly DependencyProperty ReportSourceProperty =
             DependencyProperty.RegisterAttached(
             "ReportSource",
-            typeof(ReportDocument),
+            typeof(CrystalReportDocument),
             typeof(ReportHostHelper),
             new PropertyMetadata(new PropertyChangedCallback(OnReportSourceChanged)));
 
-        public static ReportDocument GetReportSource(DependencyObject d)
+        public static CrystalReportDocument GetReportSource(DependencyObject d)
         {
-            return d.GetValue(ReportSourceProperty) as ReportDocument;
+            return d.GetValue(ReportSourceProperty) as CrystalReportDocument;
         }
 
-        public static void SetReportSource(DependencyObject d, ReportDocument value)
+        public static void SetReportSource(DependencyObject d, CrystalReportDocument value)
         {
             d.SetValue(ReportSourceProperty, value);
         }

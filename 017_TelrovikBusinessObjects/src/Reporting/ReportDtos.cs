@@ -171,5 +171,10 @@ namespace Telrovik.BusinessObjects.Reporting
         WordForWindows,
         [EnumMember]
         RichText,
+        /// <summary>
+        /// The report with its data, shown in the client's report viewer.
+        /// </summary>
+        [EnumMember]
+        CrystalReport,
     }
 }

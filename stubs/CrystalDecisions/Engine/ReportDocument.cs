@@ -14,7 +14,8 @@
 // kind is a ParameterValueKind name, display a DefaultValueDisplayType name; all attributes but name and kind
 // may be left out (defaults as shown; subreport "" is the main report). Default values are written
 // invariantly: 1.5, true, 2024-01-31T00:00:00. A table is one the report reads from its data source; as in Crystal
-// Reports, exporting with a data source that lacks it fails.
+// Reports, exporting with a data source that lacks it fails. The export in the format CrystalReport is the report
+// file with its data saved in it (<saved>, the text export); such a report, loaded, exports its saved data.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -36,6 +37,8 @@ namespace CrystalDecisions.CrystalReports.Engine
 		private readonly SummaryInfo summaryInfo = new SummaryInfo();
 		private readonly List<string> tables = new List<string>();
 		private DataSet dataSource;
+		private XDocument source;
+		private string saved;
 
 		public string FileName { get; private set; }
 		public string Name { get; private set; }
@@ -73,7 +76,9 @@ namespace CrystalDecisions.CrystalReports.Engine
 		{
 			FileName = fileName;
 			Name = Path.GetFileNameWithoutExtension(fileName);
+			source = document;
 			XElement root = document.Root;
+			saved = (string) root.Element("saved");
 			summaryInfo.ReportTitle = (string) root.Attribute("title");
 			summaryInfo.ReportSubject = (string) root.Attribute("subject");
 			summaryInfo.KeywordsInReport = (string) root.Attribute("keywords");
@@ -125,6 +130,7 @@ namespace CrystalDecisions.CrystalReports.Engine
 		private string Export(ExportFormatType formatType)
 		{
 			EnsureLoaded();
+			if (saved != null) { return formatType == ExportFormatType.CrystalReport ? source.ToString() : saved; }
 			ParameterField missing = parameterFields.FirstOrDefault(f => string.IsNullOrEmpty(f.ReportName) && !f.IsOptionalPrompt
 				&& f.ParameterFieldUsage2.HasFlag(ParameterFieldUsage2.InUse) && f.CurrentValues.Count == 0 && !f.CurrentValues.IsNoValue);
 			if (missing != null) { throw new InvalidOperationException($"Missing parameter values: {missing.Name}"); }
@@ -151,6 +157,12 @@ namespace CrystalDecisions.CrystalReports.Engine
 					text.AppendLine(string.Join("\t", table.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
 					foreach (DataRow row in table.Rows) { text.AppendLine(string.Join("\t", row.ItemArray.Select(Format))); }
 				}
+			}
+			if (formatType == ExportFormatType.CrystalReport)
+			{
+				var report = new XDocument(source);
+				report.Root.SetElementValue("saved", text.ToString());
+				return report.ToString();
 			}
 			return text.ToString();
 		}
