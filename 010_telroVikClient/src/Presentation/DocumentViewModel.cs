@@ -5,8 +5,10 @@ namespace Telrovik.Client.Presentation
 {
     /// <summary>
     /// View model of a document shown as a tab of the docking shell. Opening loads it and shows it,
-    /// or activates an equal document that is already open.
+    /// or activates an equal document that is already open. The saved views of a document that
+    /// has settings are offered under its menu entry.
     /// </summary>
+    [SettingsTreeMenuItemsProvider]
     internal abstract class DocumentViewModel : ViewModel, IOpenable
     {
         public virtual string Title => GetType().Name;

@@ -4,7 +4,9 @@ using System.Windows.Input;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Print;
+using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.Settings.SystemSettings;
+using Telrovik.Client.Settings.ViewModelSettings;
 using Telrovik.Client.ToolWindows.About;
 using Telrovik.Client.ToolWindows.NotificationConfiguration;
 using Telrovik.Client.ToolWindows.TreeMenu;
@@ -23,6 +25,13 @@ namespace telroVik {
 			Docking.Tools.Add (new TreeMenuViewModel ());
 			DefaultLayoutAttribute.ApplyLayout (DockingManager.Layout.RootPanel);
 		}
+
+		/// <summary>
+		/// Saves the view of the active document under a name (documents with settings only).
+		/// </summary>
+		public static readonly RoutedUICommand SaveViewCommand = new RoutedUICommand ("Ansicht _speichern …", "SaveView", typeof (MainWindow));
+
+		public static readonly RoutedUICommand ManageViewsCommand = new RoutedUICommand ("Ansichten _verwalten …", "ManageViews", typeof (MainWindow));
 
 		private static DockingManagerViewModel Docking => DockingManagerViewModel.Instance;
 
@@ -49,6 +58,24 @@ namespace telroVik {
 				new Printer (printable).ShowDialog (this);
 			}
 		}
+
+		/// <summary>
+		/// F1: the help page of the active document or, without one, of its view.
+		/// </summary>
+		private void Help_CanExecute (object sender, CanExecuteRoutedEventArgs e) => 
+			e.CanExecute = HelpProvider.GetHelpAttribute (Docking.ActiveDocument, ActiveView) != null;
+
+		private async void Help_Executed (object sender, ExecutedRoutedEventArgs e) => 
+			await HelpProvider.OpenHelp (HelpProvider.GetHelpAttribute (Docking.ActiveDocument, ActiveView));
+
+		private void View_CanExecute (object sender, CanExecuteRoutedEventArgs e) => 
+			e.CanExecute = Docking.ActiveDocument is IHasSettings;
+
+		private void SaveView_Executed (object sender, ExecutedRoutedEventArgs e) => 
+			ViewModelSettingsManager.SaveSettings ((IHasSettings) Docking.ActiveDocument, Docking.ActiveDocument);
+
+		private void ManageViews_Executed (object sender, ExecutedRoutedEventArgs e) => 
+			new ViewModelSettingsManager (Docking.ActiveDocument.GetType ().FullName, Docking.ActiveDocument.Title).ShowDialog (this);
 
 		private void SystemSettings_Click (object sender, RoutedEventArgs e) => 
 			new SystemSettings ().ShowDialog (this);

@@ -47,6 +47,8 @@ namespace Telrovik.Client.Presentation.List
 		private bool showDeletedItems;
 		private bool isPreviewVisible;
 		private bool isLoading;
+		private IDataGridAccessor dataGridAccessor;
+		private DataGridLayoutInfo pendingLayoutInfo;
 
 		protected ListViewModel()
 		{
@@ -104,7 +106,20 @@ namespace Telrovik.Client.Presentation.List
 		/// </summary>
 		public IEnumerable<ObjectContextAction> ContextActions { get; } = ObjectContextActionProvider.GetActions<TPreviewDto>();
 
-		public IDataGridAccessor DataGridAccessor { get; set; }
+		public IDataGridAccessor DataGridAccessor
+		{
+			get => dataGridAccessor;
+			set
+			{
+				dataGridAccessor = value;
+				// A view restored before its grid was shown gets the saved layout when the grid comes.
+				if (pendingLayoutInfo != null && value is IDataGridLayoutStore layoutStore)
+				{
+					layoutStore.DataGridLayoutInfo = pendingLayoutInfo;
+					pendingLayoutInfo = null;
+				}
+			}
+		}
 
 		public ListDto ListDto
 		{
@@ -523,13 +538,17 @@ namespace Telrovik.Client.Presentation.List
 		public void ApplySettings(ViewModelSettings settings)
 		{
 			RestoreSettings(settings);
-			RefreshLists();
+			// Before the first load (a saved view opened from the menu) Open loads the list.
+			if (ListDto != null)
+				RefreshLists();
 		}
 
 		protected virtual void RestoreSettings(ViewModelSettings viewModelSettings)
 		{
 			if (viewModelSettings.DataGridLayoutInfo != null && DataGridAccessor is IDataGridLayoutStore layoutStore)
 				layoutStore.DataGridLayoutInfo = viewModelSettings.DataGridLayoutInfo;
+			else
+				pendingLayoutInfo = viewModelSettings.DataGridLayoutInfo;
 			foreach (var (get, set) in criteria)
 			{
 				object values = get();

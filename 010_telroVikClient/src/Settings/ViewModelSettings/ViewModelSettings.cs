@@ -76,12 +76,23 @@ namespace Telrovik.Client.Settings.ViewModelSettings
     }
 
     /// <summary>
-    /// A view model whose view can be saved and restored.
+    /// A view model whose view can be saved under a name and restored. A document of the main menu
+    /// (with a public parameterless constructor) that implements it gets its saved views as child
+    /// entries of its menu entry, and Ansicht speichern and Ansichten verwalten of the main window.
     /// </summary>
     internal interface IHasSettings
     {
+        /// <summary>
+        /// The current view, as a public type that XmlSerializer writes; criterion values are
+        /// numbers, texts, truth values or dates (enumerations as int). The caller sets Name and
+        /// ViewModelType.
+        /// </summary>
         ViewModelSettings GetSettings();
 
+        /// <summary>
+        /// Restores a saved view; a view opened from the menu is applied to a new instance before
+        /// it is opened (and loaded).
+        /// </summary>
         void ApplySettings(ViewModelSettings settings);
     }
 }

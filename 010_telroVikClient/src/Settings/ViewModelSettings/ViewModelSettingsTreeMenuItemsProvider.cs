@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
-using System.Xml.Linq;
-using System.Xml.Serialization;
-using Telrovik.Client.Common;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.ToolWindows.TreeMenu;
 
@@ -18,35 +13,19 @@ namespace Telrovik.Client.Settings.ViewModelSettings
     internal class ViewModelSettingsTreeMenuItemsProvider<T> : ITreeMenuItemsProvider
         where T : IHasSettings, IOpenable, new()
     {
+        public ViewModelSettingsTreeMenuItemsProvider()
+        {
+            ViewModelSettingsStore.Changed += (_, viewModelType) =>
+            {
+                if (viewModelType == typeof(T).FullName)
+                    ItemsChanged?.Invoke(this, EventArgs.Empty);
+            };
+        }
+
         public event EventHandler ItemsChanged;
 
-        public static string Directory => Path.Combine(GlobalResources.GetConfigurationDirectoryPath(), "ViewModelSettings", typeof(T).FullName);
-
         public IEnumerable<TreeMenuItem> Items =>
-            System.IO.Directory.Exists(Directory)
-                ? System.IO.Directory.GetFiles(Directory, "*.xml").Select(Load).Where(s => s != null).Select(s => new SettingsItem(s)).ToArray()
-                : Enumerable.Empty<TreeMenuItem>();
-
-        /// <summary>
-        /// Saves the settings under their name and updates the entries.
-        /// </summary>
-        public void Save(ViewModelSettings settings)
-        {
-            System.IO.Directory.CreateDirectory(Directory);
-            using (var stream = File.Create(Path.Combine(Directory, string.Concat(settings.Name.Split(Path.GetInvalidFileNameChars())) + ".xml")))
-                new XmlSerializer(settings.GetType()).Serialize(stream, settings);
-            ItemsChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        private static ViewModelSettings Load(string fileName)
-        {
-            string rootName = XDocument.Load(fileName).Root?.Name.LocalName;
-            Type type = typeof(ViewModelSettings).Assembly.GetTypes().FirstOrDefault(t => t.Name == rootName && typeof(ViewModelSettings).IsAssignableFrom(t));
-            if (type == null)
-                return null;
-            using (var stream = File.OpenRead(fileName))
-                return (ViewModelSettings)new XmlSerializer(type).Deserialize(stream);
-        }
+            ViewModelSettingsStore.Load(typeof(T).FullName).Select(s => new SettingsItem(s)).ToArray();
 
         private sealed class SettingsItem : TreeMenuObject
         {
