@@ -8,10 +8,15 @@ using Telrovik.Client.Presentation.Converter;
 namespace Telrovik.Client.Business.Controlling
 {
 	/// <summary>
-	/// Formats an amount as currency; the second bound value shows it in thousands (T€).
+	/// Formats an amount as currency; the second bound value (or the parameter of a single
+	/// binding) shows it in thousands (T€).
 	/// </summary>
-	internal class CurrencyConverter : IMultiValueConverter
+	internal class CurrencyConverter : IMultiValueConverter, IValueConverter
 	{
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => Format(value as decimal?, parameter is true, culture);
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+
 		public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
 		{
 			var isThousand = values.Length > 1 && values[1] is bool thousand && thousand;

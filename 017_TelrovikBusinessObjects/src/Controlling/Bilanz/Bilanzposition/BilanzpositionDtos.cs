@@ -29,7 +29,11 @@ namespace Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzposition
         {
             Aktiva,
             Passiva,
-            GuV
+            GuV,
+            Umlage,
+            Aufwand,
+            Ertrag,
+            Neutral
         }
     }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -12,7 +14,9 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.DeltaColumn
     /// Column comparing two other columns by their ids; a difference outside Minimum..Maximum is
     /// marked.
     /// </summary>
-    public class DeltaColumnDefinition
+    [DisplayName("Deltaspalte")]
+    [DefaultHeader("Delta")]
+    public class DeltaColumnDefinition : IOverviewColumn
     {
         public Guid Id { get; set; }
         public string Header { get; set; }
@@ -27,6 +31,8 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.DeltaColumn
         /// </summary>
         [XmlIgnore]
         internal Overview.ColumnDefinition FromColumnDefinition { get; set; }
+
+        public string GetFormattedHeader(int systemYear, IDictionary<string, object> additionalData) => Header;
 
         public override bool Equals(object obj) => obj is DeltaColumnDefinition other && Id == other.Id && Header == other.Header
                                                    && FromColumnDefinitionId == other.FromColumnDefinitionId && ToColumnDefinitionId == other.ToColumnDefinitionId

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 
@@ -62,6 +64,11 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
         protected MonthColumnSelector(int systemYear, bool editMode = false) : base(systemYear, editMode)
         {
         }
+
+        /// <summary>
+        /// The months the period can start and end with.
+        /// </summary>
+        public IEnumerable<AdjustPeriod.MonthItem> MonthItems { get; } = Enumerable.Range(1, 12).Select(m => new AdjustPeriod.MonthItem(m)).ToArray();
 
         public bool IsEntireYear
         {

@@ -36,7 +36,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
         private readonly bool printComments;
         private Dictionary<PlankommentarDto, int> kommentareWithNumbers;
 
-        public ControllingFlowDocumentProvider(ControllingViewModel controllingViewModel, IEnumerable<DataGridColumn> columns, object itemsSource, IEnumerable<PrintOption> printOptions, Size pageSize) : base(columns, itemsSource, string.Empty)
+        public ControllingFlowDocumentProvider(ControllingViewModel controllingViewModel, IEnumerable<DataGridColumn> columns, object itemsSource, IEnumerable<PrintOption> printOptions, Size pageSize) : base(columns, itemsSource, controllingViewModel.PrintTitle)
         {
             this.controllingViewModel = controllingViewModel;
             this.itemsSource = itemsSource;
@@ -202,7 +202,17 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
                 headerGridRowItems.Add(new ListFlowDocumentProvider.HeaderGridRowItem("Bilanzgruppe", controllingViewModel.SelectedBilanzgruppeFiltersText));
             }
 
-            return GenerateHeaderGrid(headerGridRowItems);
+            var headerGrid = GenerateHeaderGrid(headerGridRowItems);
+            if (string.IsNullOrEmpty(controllingViewModel.PrintTitleRight))
+            {
+                return headerGrid;
+            }
+
+            // The title right of the printout's own stands above the header lines.
+            return new Section(new Paragraph(new Run(controllingViewModel.PrintTitleRight)) { TextAlignment = TextAlignment.Right, FontSize = 16, FontWeight = FontWeights.Bold })
+            {
+                Blocks = { headerGrid }
+            };
         }
 
         protected override Block GenerateLastPageFooterBlock(IEnumerable<PrintOption> printOptions, IEnumerable<DataGridColumn> printColumns)

@@ -379,6 +379,29 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
                 }
             }
         }
+
+        /// <summary>
+        /// Capacities (GetKapazitätenSums, grouped like the rows) belong to the group rows: a row
+        /// takes the values of its object, the placeholder row those without an object, and a row
+        /// above other group rows their sum. Rows that cannot have capacities stay empty.
+        /// </summary>
+        public void SetKapazitäten(int columnIndex, ControllingValueCollection kapazitäten)
+        {
+            var groupRows = this.Rows.OfType<GroupRow>().Where(r => r is not ICannotHaveKapazitäten).ToArray();
+            ForEachItemInGroupRowTreeReverse(groupRows.Where(r => r.Parent is null), row =>
+            {
+                if (row is ICannotHaveKapazitäten)
+                {
+                    return;
+                }
+                var children = row.Children.OfType<GroupRow>().Where(r => r is not ICannotHaveKapazitäten).ToArray();
+                int? id = row is PlaceholderGroupRow ? null : row.RowObject?.Id;
+                var values = children.Any()
+                    ? children.Select(r => r.ColumnValues[columnIndex].Value).Where(v => v.HasValue).Select(v => v.Value).ToArray()
+                    : kapazitäten.Values.Where(v => v.AGroupId == id).Select(v => v.Value).ToArray();
+                row.ColumnValues[columnIndex].Value = values.Any() ? values.Sum() : null;
+            });
+        }
         #endregion
     }
 }

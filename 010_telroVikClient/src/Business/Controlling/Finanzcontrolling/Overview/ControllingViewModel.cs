@@ -9,9 +9,11 @@ using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Business.Kostenträger;
 using Telrovik.BusinessObjects.Business.Projekt;
+using Telrovik.BusinessObjects.Controlling.Bilanz.Bilanzposition;
 using Telrovik.BusinessObjects.Controlling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
+using Telrovik.Client.Business.Controlling.Finanzcontrolling.DeltaColumn;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.KommentarColumn;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.SteigerungColumn;
@@ -20,6 +22,7 @@ using Telrovik.Client.Common;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
+using Telrovik.Client.Settings.ViewModelSettings;
 using Telrovik.Client.ToolWindows.TreeMenu;
 using Telrovik.Shared;
 
@@ -27,28 +30,40 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
 {
     /// <summary>
     /// Finanzcontrolling-Übersicht: eine Spalte je Spaltendefinition über den Zeilen der
-    /// Kostenarten, gefiltert nach Basisobjekten und Bilanzgruppen.
+    /// Kostenarten, gefiltert nach Basisobjekten und Bilanzgruppen. Die Anordnung lässt sich als
+    /// Ansicht speichern (ControllingViewModelSettings).
     /// </summary>
     [TreeMenuItem("Übersicht", "Finanzcontrolling", Order = 0, RequiredFunction = FunctionConstants.ControllingFunctions.Finanzcontrolling)]
     [RequiredModule(LicenseModule.Controlling)]
     [CorrespondingView(typeof(ControllingView))]
-    internal class ControllingViewModel : DocumentViewModel
+    internal class ControllingViewModel : DocumentViewModel, IHasSettings
     {
         private BusinessBaseControllingBilanzgruppeFilter selectedBilanzgruppeFilter;
         private ControllingGroupType groupType;
         private bool isNullSaldoHidden;
+        private bool isThousand;
+        private string printTitle;
+        private string printTitleRight;
         private RowList rows = new RowList();
+        /// <summary>
+        /// The rows of a restored view to collapse once they are loaded.
+        /// </summary>
+        private HashSet<RowId> collapsedRowIds;
 
         public ControllingViewModel()
         {
-            BilanzgruppeFilterMenuItems = Enum.GetValues(typeof(BusinessBaseControllingBilanzgruppeFilter))
-                .Cast<BusinessBaseControllingBilanzgruppeFilter>()
+            // PlanlagerhandelUndBestand is named by the printout only; no code says which
+            // Kostenarten it holds, so it is not offered.
+            BilanzgruppeFilterMenuItems = new[] { BusinessBaseControllingBilanzgruppeFilter.Alle, BusinessBaseControllingBilanzgruppeFilter.Bilanz, BusinessBaseControllingBilanzgruppeFilter.GuV }
                 .Select(f => new BilanzgruppeFilterMenuItem(f) { IsChecked = f == selectedBilanzgruppeFilter })
                 .ToArray();
             RefreshCommand = new UICommand("Aktualisiere_n", _ => Refresh());
             AddSumColumnCommand = new UICommand("Buchungsspalte", _ => AddColumn(new SumColumnSelector(SystemYear)));
             AddKommentarColumnCommand = new UICommand("Kommentarspalte", _ => AddColumn(new KommentarColumnSelector(SystemYear)));
             AddSteigerungColumnCommand = new UICommand("Steigerungsspalte", _ => AddColumn(new SteigerungColumnSelector(SystemYear)));
+            AddKapazitätColumnCommand = new UICommand("Kapazitätsspalte", _ => AddColumn(new KapazitätColumn.ColumnSelector(SystemYear)));
+            AddDeltaColumnCommand = new UICommand("Deltaspalte", _ => AddDeltaColumn(), _ => ValueColumns.Skip(1).Any());
+            AddRowSumColumnCommand = new UICommand("Zeilensumme", _ => AddRowSumColumn());
             AdjustPeriodCommand = new UICommand("Zeitraum anpassen", _ => AdjustPeriod(), _ => ColumnDefinitions.Any());
             SetPlanstandCommand = new UICommand("Planstand setzen", _ => SetPlanstand());
             FullTransferCommand = new UICommand("Planübernahme", _ => new FullTransfer().ShowDialog(this));
@@ -116,6 +131,12 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
 
         public UICommand AddSteigerungColumnCommand { get; }
 
+        public UICommand AddKapazitätColumnCommand { get; }
+
+        public UICommand AddDeltaColumnCommand { get; }
+
+        public UICommand AddRowSumColumnCommand { get; }
+
         public UICommand AdjustPeriodCommand { get; }
 
         public UICommand SetPlanstandCommand { get; }
@@ -138,6 +159,74 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
         public ObservableCollection<ColumnDefinition> ColumnDefinitions { get; } = new ObservableCollection<ColumnDefinition>();
 
         /// <summary>
+        /// Columns comparing two booking or capacity columns; shown after the columns.
+        /// </summary>
+        public ObservableCollection<DeltaColumnDefinition> DeltaColumnDefinitions { get; } = new ObservableCollection<DeltaColumnDefinition>();
+
+        /// <summary>
+        /// Columns summing a row's booking (or capacity) columns; shown last.
+        /// </summary>
+        public ObservableCollection<RowSumColumn.ColumnDefinition> RowSumColumnDefinitions { get; } = new ObservableCollection<RowSumColumn.ColumnDefinition>();
+
+        /// <summary>
+        /// The columns with amounts or capacities, which delta columns compare.
+        /// </summary>
+        public IEnumerable<ColumnDefinition> ValueColumns => ColumnDefinitions.Where(c => c is SumColumnDefinition || c is KapazitätColumn.ColumnDefinition);
+
+        /// <summary>
+        /// Amounts in thousands (T€).
+        /// </summary>
+        public bool IsThousand
+        {
+            get => isThousand;
+            set
+            {
+                if (isThousand == value)
+                    return;
+                isThousand = value;
+                OnPropertyChanged(nameof(IsThousand));
+            }
+        }
+
+        /// <summary>
+        /// The printout's title and the text printed right of it.
+        /// </summary>
+        public string PrintTitle
+        {
+            get => printTitle;
+            set
+            {
+                if (printTitle == value)
+                    return;
+                printTitle = value;
+                OnPropertyChanged(nameof(PrintTitle));
+            }
+        }
+
+        public string PrintTitleRight
+        {
+            get => printTitleRight;
+            set
+            {
+                if (printTitleRight == value)
+                    return;
+                printTitleRight = value;
+                OnPropertyChanged(nameof(PrintTitleRight));
+            }
+        }
+
+        /// <summary>
+        /// What the headers' placeholders need besides the column: the last import's date
+        /// (&lt;LetzterImportDatum&gt;) and the Planstände (&lt;Planstand&gt;, &lt;Planstandsdatum&gt;).
+        /// </summary>
+        public IDictionary<string, object> HeaderData { get; private set; }
+
+        /// <summary>
+        /// The hours of a full-time position in a year, for capacities in hours.
+        /// </summary>
+        public decimal KapazitätHours { get; private set; }
+
+        /// <summary>
         /// The objects the overview is filtered by, e.g. the chosen Kostenstelle; they head the
         /// printout.
         /// </summary>
@@ -157,6 +246,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
                     menuItem.IsChecked = menuItem.BilanzgruppeFilter == value;
                 OnPropertyChanged(nameof(SelectedBilanzgruppeFilter));
                 OnPropertyChanged(nameof(SelectedBilanzgruppeFiltersText));
+                Refresh();
             }
         }
 
@@ -178,7 +268,9 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
         /// </summary>
         public override async Task Load()
         {
-            SystemYear = (await Service.Instance.Client.GetSettingsAsync()).SystemYear;
+            var settings = await Service.Instance.Client.GetSettingsAsync();
+            SystemYear = settings.SystemYear;
+            KapazitätHours = settings.WorkDaysPerYear * settings.WorkHoursPerDay;
             OnPropertyChanged(nameof(Subtitle));
             if (!ColumnDefinitions.Any())
             {
@@ -193,23 +285,40 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
         }
 
         /// <summary>
-        /// Sums of the booking columns per Kostenart (GetSums), then the comments and increases of
-        /// their columns.
+        /// Sums of the booking columns per Kostenart (GetSums) of the chosen Bilanzgruppe, then the
+        /// comments and increases of their columns and the capacities of the group rows.
         /// </summary>
         private async Task LoadRows()
         {
             var columns = ColumnDefinitions.ToArray();
+            var collapsed = collapsedRowIds ?? Finanzcontrolling.ControllingTreeExpandedStates.GetCollapsedRowIds(Rows);
+            collapsedRowIds = null;
+            var gruppen = SelectedBilanzgruppeFilter == BusinessBaseControllingBilanzgruppeFilter.Alle ? null
+                : (await Service.Instance.Client.GetKostenartPreviewListAsync(true)).Objects.OfType<KostenartPreviewDto>()
+                    .ToDictionary(k => k.Id, k => k.Bilanzposition?.Gruppe);
             var sums = new Dictionary<int, ControllingValueCollection>();
             foreach (var i in Indices(columns, c => c is SumColumnDefinition))
             {
                 var column = (SumColumnDefinition)columns[i];
-                sums[i] = await Service.Instance.Client.GetSumsAsync(column.GetBasis(SystemYear), BusinessBaseControllingGroupType.Kostenart,
+                var columnSums = await Service.Instance.Client.GetSumsAsync(column.GetBasis(SystemYear), BusinessBaseControllingGroupType.Kostenart,
                     (BusinessBaseControllingGroupType)(int)GroupType, column.MonthPeriod?.From ?? 1, column.MonthPeriod?.Until ?? 12, null);
+                sums[i] = gruppen == null ? columnSums : SelectedBilanzgruppeFilter.Apply(columnSums, gruppen);
             }
 
-            // Comments and increases are no sums, so their group rows stay empty.
+            if (columns.OfType<SumColumnDefinition>().Any())
+            {
+                HeaderData = new Dictionary<string, object>
+                {
+                    ["LastImportDate"] = await Service.Instance.Client.GetLastImportDateAsync(),
+                    ["Planstände"] = (await Service.Instance.Client.GetPlanstandListAsync()).Objects.ToArray()
+                };
+            }
+
+            // Comments, increases and capacities are no sums, so their group rows stay empty; the
+            // capacities of an object are set on its group row below.
+            var kapazitätIndices = GroupType == ControllingGroupType.None ? new int[0] : Indices(columns, c => c is KapazitätColumn.ColumnDefinition);
             var generator = new ControllingRowGenerator(sums, columns.Select(c => c.Id), Indices(columns, c => !(c is SumColumnDefinition)),
-                GetParentType(), columns.Select(c => c.GetUri(SystemYear)).ToArray(), IsNullSaldoHidden, false);
+                GetParentType(), columns.Select(c => c.GetUri(SystemYear)).ToArray(), IsNullSaldoHidden, kapazitätIndices.Any());
             generator.GenerateRows();
 
             var kommentarIndices = Indices(columns, c => c is SumColumnDefinition || c is KommentarColumnDefinition);
@@ -226,8 +335,13 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
                 generator.SetSteigerungen(GroupByColumn(columns, steigerungIndices, steigerungen), steigerungIndices);
             }
 
+            foreach (var i in kapazitätIndices)
+                generator.SetKapazitäten(i, await Service.Instance.Client.GetKapazitätenSumsAsync((BusinessBaseControllingGroupType)(int)GroupType, columns[i].GetBasis(SystemYear)));
+
+            Finanzcontrolling.ControllingTreeExpandedStates.RestoreCollapsedRowIds(generator.Rows, collapsed);
             Rows = generator.Rows;
             AdjustPeriodCommand.Requery();
+            AddDeltaColumnCommand.Requery();
         }
 
         private static int[] Indices(ColumnDefinition[] columns, Func<ColumnDefinition, bool> predicate)
@@ -266,9 +380,12 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
         }
 
         /// <summary>
-        /// The total of a column over the Kostenart rows, shown in its header.
+        /// The total of a column over the Kostenart rows, shown in its header; capacities, which
+        /// the group rows hold, over the topmost rows.
         /// </summary>
-        public decimal? GetColumnSum(int index) => Rows.OfType<KostenartRow>().Sum(r => r.ColumnValues[index].Value);
+        public decimal? GetColumnSum(int index) => ColumnDefinitions[index] is KapazitätColumn.ColumnDefinition
+            ? Rows.OfType<GroupRow>().Where(r => r.Parent == null).Sum(r => r.ColumnValues[index].Value)
+            : Rows.OfType<KostenartRow>().Sum(r => r.ColumnValues[index].Value);
 
         private void AddColumn<T>(ColumnSelector<T> selector) where T : ColumnDefinition, new()
         {
@@ -280,13 +397,69 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
             Refresh();
         }
 
+        private IEnumerable<KeyValuePair<Guid, string>> GetValueColumnHeaders()
+            => ValueColumns.Select(c => new KeyValuePair<Guid, string>(c.Id, c.GetFormattedHeader(SystemYear, HeaderData))).ToArray();
+
+        private void AddDeltaColumn()
+        {
+            var selector = new DeltaColumnSelector(SystemYear, GetValueColumnHeaders());
+            if (selector.ShowDialog(this) != true)
+                return;
+            var column = new DeltaColumnDefinition { Id = Guid.NewGuid() };
+            selector.ApplyColumnDefinition(column);
+            DeltaColumnDefinitions.Add(column);
+            Refresh();
+        }
+
+        private void AddRowSumColumn()
+        {
+            var selector = new RowSumColumn.ColumnSelector(SystemYear);
+            if (selector.ShowDialog(this) != true)
+                return;
+            var column = new RowSumColumn.ColumnDefinition { Id = Guid.NewGuid() };
+            selector.ApplyColumnDefinition(column);
+            RowSumColumnDefinitions.Add(column);
+            Refresh();
+        }
+
         /// <summary>
-        /// Opens the column's dialog, in which it can also be deleted.
+        /// Removes a column of any kind; the delta columns comparing a removed column go with it.
         /// </summary>
-        public void EditColumn(ColumnDefinition column)
+        public void DeleteColumn(object column)
         {
             switch (column)
             {
+                case DeltaColumnDefinition delta:
+                    DeltaColumnDefinitions.Remove(delta);
+                    break;
+                case RowSumColumn.ColumnDefinition rowSum:
+                    RowSumColumnDefinitions.Remove(rowSum);
+                    break;
+                case ColumnDefinition definition:
+                    ColumnDefinitions.Remove(definition);
+                    foreach (var delta in DeltaColumnDefinitions.Where(d => d.FromColumnDefinitionId == definition.Id || d.ToColumnDefinitionId == definition.Id).ToArray())
+                        DeltaColumnDefinitions.Remove(delta);
+                    break;
+            }
+            Refresh();
+        }
+
+        /// <summary>
+        /// Opens the column's dialog, in which it can also be deleted.
+        /// </summary>
+        public void EditColumn(object column)
+        {
+            switch (column)
+            {
+                case KapazitätColumn.ColumnDefinition kapazität:
+                    EditColumn(new KapazitätColumn.ColumnSelector(SystemYear, kapazität), kapazität);
+                    break;
+                case DeltaColumnDefinition delta:
+                    EditColumn(new DeltaColumnSelector(SystemYear, GetValueColumnHeaders(), delta), delta);
+                    break;
+                case RowSumColumn.ColumnDefinition rowSum:
+                    EditColumn(new RowSumColumn.ColumnSelector(SystemYear, rowSum), rowSum);
+                    break;
                 case SumColumnDefinition sum:
                     EditColumn(new SumColumnSelector(SystemYear, sum), sum);
                     break;
@@ -299,14 +472,16 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
             }
         }
 
-        private void EditColumn<T>(ColumnSelector<T> selector, T column) where T : ColumnDefinition, new()
+        private void EditColumn<T>(ColumnSelector<T> selector, T column) where T : IOverviewColumn, new()
         {
             if (selector.ShowDialog(this) != true)
                 return;
             if (selector.WasColumnDefinitionDeleted)
-                ColumnDefinitions.Remove(column);
-            else
-                selector.ApplyColumnDefinition(column);
+            {
+                DeleteColumn(column);
+                return;
+            }
+            selector.ApplyColumnDefinition(column);
             Refresh();
         }
 
@@ -395,6 +570,83 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
                 return;
             if (new SteigerungSetter(steigerung).ShowDialog(this) == true && SafeExecutor.Execute(() => Service.Instance.Client.SaveSteigerung(steigerung)))
                 Refresh();
+        }
+
+        /// <summary>
+        /// The view as ControllingViewModelSettings; the grouping and the Bilanzgruppe filter go
+        /// into the criteria.
+        /// </summary>
+        public ViewModelSettings GetSettings()
+        {
+            var settings = new ControllingViewModelSettings
+            {
+                ViewModelType = GetType().FullName,
+                IsThousand = IsThousand,
+                IsNullSaldoHidden = IsNullSaldoHidden,
+                PrintTitle = PrintTitle,
+                PrintTitleRight = PrintTitleRight
+            };
+            settings.ColumnDefinitionItems.AddRange(ColumnDefinitions.Select(c => c.GetSettingsItem()));
+            settings.DeltaColumnDefinitions.AddRange(DeltaColumnDefinitions);
+            settings.SumColumnDefinitions.AddRange(RowSumColumnDefinitions);
+            settings.CollapsedRowIds.AddRange(Finanzcontrolling.ControllingTreeExpandedStates.GetCollapsedRowIds(Rows));
+            settings.CriteriaPropertyValues.Add(new ViewModelSettingsPropertyValue { PropertyName = nameof(GroupType), Value = (int)GroupType });
+            settings.CriteriaPropertyValues.Add(new ViewModelSettingsPropertyValue { PropertyName = nameof(SelectedBilanzgruppeFilter), Value = (int)SelectedBilanzgruppeFilter });
+            return settings;
+        }
+
+        /// <summary>
+        /// Takes over a saved view; before the first load (a view opened from the menu) the
+        /// columns are kept by Load, later the rows are loaded again.
+        /// </summary>
+        public void ApplySettings(ViewModelSettings viewModelSettings)
+        {
+            if (!(viewModelSettings is ControllingViewModelSettings settings))
+                return;
+            isThousand = settings.IsThousand;
+            isNullSaldoHidden = settings.IsNullSaldoHidden;
+            printTitle = settings.PrintTitle;
+            printTitleRight = settings.PrintTitleRight;
+            if (settings.TryGetCriteriaPropertyValue(nameof(GroupType), out ControllingGroupType savedGroupType))
+                groupType = savedGroupType;
+            if (settings.TryGetCriteriaPropertyValue(nameof(SelectedBilanzgruppeFilter), out BusinessBaseControllingBilanzgruppeFilter filter))
+            {
+                selectedBilanzgruppeFilter = filter;
+                foreach (var menuItem in BilanzgruppeFilterMenuItems)
+                    menuItem.IsChecked = menuItem.BilanzgruppeFilter == filter;
+            }
+
+            ColumnDefinitions.Clear();
+            foreach (var item in settings.ColumnDefinitionItems)
+            {
+                switch (item)
+                {
+                    case ColumnDefinitionSettingsItem sum:
+                        ColumnDefinitions.Add(new SumColumnDefinition(sum));
+                        break;
+                    case ColumnKommentarDefinitionSettingsItem kommentar:
+                        ColumnDefinitions.Add(new KommentarColumnDefinition(kommentar));
+                        break;
+                    case ColumnSteigerungDefinitionSettingsItem steigerung:
+                        ColumnDefinitions.Add(new SteigerungColumnDefinition(steigerung));
+                        break;
+                    case KapazitätColumn.SettingsItem kapazität:
+                        ColumnDefinitions.Add(new KapazitätColumn.ColumnDefinition(kapazität));
+                        break;
+                }
+            }
+            DeltaColumnDefinitions.Clear();
+            var ids = new HashSet<Guid>(ColumnDefinitions.Select(c => c.Id));
+            foreach (var delta in settings.DeltaColumnDefinitions.Where(d => ids.Contains(d.FromColumnDefinitionId) && ids.Contains(d.ToColumnDefinitionId)))
+                DeltaColumnDefinitions.Add(delta);
+            RowSumColumnDefinitions.Clear();
+            foreach (var rowSum in settings.SumColumnDefinitions)
+                RowSumColumnDefinitions.Add(rowSum);
+            collapsedRowIds = new HashSet<RowId>(settings.CollapsedRowIds);
+
+            OnPropertyChanged(nameof(IsThousand), nameof(IsNullSaldoHidden), nameof(PrintTitle), nameof(PrintTitleRight), nameof(GroupType),
+                nameof(SelectedBilanzgruppeFilter), nameof(SelectedBilanzgruppeFiltersText));
+            Refresh();
         }
     }
 }

@@ -12,5 +12,11 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.SumColumn
         {
             InitializeComponent();
         }
+
+        private void OnPlaceholderLinkClick(object sender, RoutedEventArgs e)
+        {
+            PlaceholderLink.ContextMenu.PlacementTarget = PlaceholderLink;
+            PlaceholderLink.ContextMenu.IsOpen = true;
+        }
     }
 }

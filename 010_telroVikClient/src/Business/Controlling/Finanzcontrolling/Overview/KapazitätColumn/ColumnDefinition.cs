@@ -1,5 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using Telrovik.Client.Business.Controlling.Finanzcontrolling.Rows;
 using static Telrovik.BusinessObjects.Controlling.Finanzcontrolling.BasisDto;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.KapazitätColumn
@@ -61,10 +64,13 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.Kapazi
     }
 
     /// <summary>
-    /// Grid column of a capacity column definition.
+    /// Grid column of a capacity column definition; rows that cannot have capacities show an
+    /// empty cell, as in the printout.
     /// </summary>
     internal class DataGridKapazitätColumn : DataGridControllingBaseColumn
     {
+        protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem)
+            => dataItem is ICannotHaveKapazitäten ? new TextBlock() : base.GenerateElement(cell, dataItem);
     }
 
     /// <summary>

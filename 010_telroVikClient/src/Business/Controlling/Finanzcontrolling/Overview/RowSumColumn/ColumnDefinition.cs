@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Controls;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.RowSumColumn
@@ -6,11 +8,15 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.RowSum
     /// <summary>
     /// Column that sums the values of a row; a unit marks it as a sum of capacities.
     /// </summary>
-    public class ColumnDefinition
+    [DisplayName("Zeilensumme")]
+    [DefaultHeader("Summe")]
+    public class ColumnDefinition : IOverviewColumn
     {
         public Guid Id { get; set; }
         public string Header { get; set; }
         public KapazitätUnit? Unit { get; set; }
+
+        public string GetFormattedHeader(int systemYear, IDictionary<string, object> additionalData) => Header;
     }
 
     internal class DataGridRowSumColumn : DataGridTextColumn
