@@ -14,7 +14,7 @@ namespace Telrovik.BusinessObjects.Archive
     [KnownType(typeof(D3ArchiveData))]
     [KnownType(typeof(D3OneArchiveData))]
     [KnownType(typeof(WindreamArchiveData))]
-    public abstract class ArchiveData
+    public class ArchiveData
     {
     }
 

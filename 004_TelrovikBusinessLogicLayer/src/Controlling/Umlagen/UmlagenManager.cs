@@ -92,19 +92,19 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
             if (basis.Type == BasisDto.BasisType.Plan)
             {
-                availableBasis.Concat(new[]
+                availableBasis = availableBasis.Union(new[]
                 {
                     new BasisDto(BasisDto.BasisType.Ist, basis.Year - 2),
                     new BasisDto(BasisDto.BasisType.Plan, basis.Year - 1),
-                });
+                }).ToArray();
             }
             else
             {
-                availableBasis.Concat(new[]
+                availableBasis = availableBasis.Union(new[]
                 {
                     new BasisDto(BasisDto.BasisType.Ist, basis.Year - 1),
                     new BasisDto(BasisDto.BasisType.Plan, basis.Year)
-                });
+                }).ToArray();
             }
 
             var result = new UmlagePreviewListDto

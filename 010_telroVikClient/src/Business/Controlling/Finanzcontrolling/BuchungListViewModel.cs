@@ -11,10 +11,17 @@ using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
+using Telrovik.Client.ArchivdalmeVio;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview;
+using Telrovik.Client.Common;
+using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
+using Telrovik.Client.Presentation.Editor;
+using Telrovik.Client.Presentation.Editor.ControlItems;
 using Telrovik.Client.Presentation.List;
+using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
+using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
 {
@@ -101,12 +108,16 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
     }
 
     /// <summary>
-    /// The bookings behind a value of the controlling overview; they are shown, not edited.
+    /// The bookings behind a value of the controlling overview. A booking opens in the editor
+    /// dialog and is saved there; one of a Planstand, which the server no longer changes, is
+    /// duplicated, replaced or cancelled instead (<see cref="Buchungsaktionen"/>).
     /// </summary>
     [CorrespondingView(typeof(BuchungList))]
     internal abstract class BuchungListViewModel<T> : ListViewModel<T>, IBuchungListPrintViewModel
         where T : BuchungDto
     {
+        private readonly ControlItemsGenerator editorControlsGenerator = CreateEditorControlsGenerator();
+
         protected BuchungListViewModel(BuchungListCriteria criteria)
         {
             Criteria = criteria;
@@ -133,14 +144,202 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
 
         public IEnumerable<string> FilterTags => Enumerable.Empty<string>();
 
+        /// <summary>
+        /// The Übernahme into the other basis (plan and forecast lists), else null.
+        /// </summary>
+        public UICommand TransferCommand { get; protected set; }
+
+        /// <summary>
+        /// The archived document of the selected booking (Istbuchungen), else null.
+        /// </summary>
+        public UICommand ArchiveCommand { get; protected set; }
+
         public override bool CanCreate(object parameter) => false;
 
-        protected override bool CanDelete(object parameter) => false;
+        protected override bool CanDelete(object parameter) => SelectedDtos.Any() && !SelectedDtos.Any(Buchungsaktionen.IsShownOnly);
+
+        public override bool CanDuplicate() => SelectedItem != null && !Buchungsaktionen.IsShownOnly(SelectedItem);
+
+        public override void Duplicate()
+        {
+            Edit(Buchungsaktionen.CopyAsNew(SelectedItem));
+        }
+
+        protected override void OnListDtoChanged()
+        {
+            base.OnListDtoChanged();
+            TransferCommand?.Requery();
+        }
+
+        protected override void OnSelectionChanged()
+        {
+            ArchiveCommand?.Requery();
+        }
 
         protected override void OpenEditor()
         {
-            IsPreviewVisible = true;
+            T buchung = SelectedItem;
+            if (buchung == null)
+                return;
+            if (Buchungsaktionen.IsShownOnly(buchung))
+            {
+                IsPreviewVisible = true;
+                return;
+            }
+            if (!Buchungsaktionen.IsFrozen(buchung))
+            {
+                Edit(buchung);
+                return;
+            }
+
+            var action = AskAction(buchung);
+            string beschreibung = null;
+            if (action == null || action != BuchungEditorDialogAction.Duplicate && !AskStornoBeschreibung(1, out beschreibung))
+                return;
+            var neu = Buchungsaktionen.CopyAsNew(buchung);
+            bool Apply() => SafeExecutor.Execute(() => Buchungsaktionen.Apply(action.Value, buchung, neu, beschreibung, b => Buchungsaktionen.Save(b), Buchungsaktionen.Delete));
+            if (action == BuchungEditorDialogAction.Storno)
+            {
+                Apply();
+                RefreshLists();
+            }
+            else
+            {
+                Edit(neu, Apply);
+            }
         }
+
+        /// <summary>
+        /// Edits the booking in a dialog that saves it on OK; one the person may not change is
+        /// shown read-only.
+        /// </summary>
+        private void Edit(T buchung, Func<bool> save = null)
+        {
+            new EditorDialogViewModel<T>(buchung, editorControlsGenerator,
+                save ?? (() => !buchung.IsWritable || SafeExecutor.Execute(() => buchung.Id = Buchungsaktionen.Save(buchung)))).ShowDialog(this);
+            RefreshLists();
+        }
+
+        private BuchungEditorDialogAction? AskAction(T buchung)
+        {
+            BuchungEditorDialogAction? action = null;
+            var dialog = new TaskDialog
+            {
+                Caption = "Buchung eines Planstands",
+                InstructionText = $"Die Buchung gehört zum Planstand vom {((PlanungsbuchungDto)(BuchungDto)buchung).PlanstandDatum:d} und kann nicht mehr geändert werden.",
+                Text = "Was möchten Sie tun?",
+                StandardButtons = TaskDialogStandardButtons.Cancel
+            };
+            foreach (var (value, text, instruction) in new[]
+            {
+                (BuchungEditorDialogAction.Duplicate, "Duplizieren", "Eine neue Buchung mit ihren Werten anlegen"),
+                (BuchungEditorDialogAction.Replace, "Ersetzen", "Die Buchung stornieren und eine neue mit geänderten Werten anlegen"),
+                (BuchungEditorDialogAction.Storno, "Stornieren", "Die Buchung durch eine Gegenbuchung aufheben")
+            })
+                dialog.WithButton(new TaskDialogCommandLink(value.ToString(), text, instruction), d =>
+                {
+                    action = value;
+                    d.Close(TaskDialogResult.Ok);
+                });
+            return ShowDialog(dialog) == TaskDialogResult.Ok ? action : null;
+        }
+
+        /// <summary>
+        /// Asks for the description of the Storno of the given number of bookings.
+        /// </summary>
+        private bool AskStornoBeschreibung(int count, out string beschreibung)
+        {
+            var storno = new StornoDto();
+            var dialog = new EditorDialogViewModel<StornoDto>(storno, new ControlItemsGenerator(), () => true)
+            {
+                Title = count == 1 ? "Buchung stornieren" : $"{count} Buchungen stornieren"
+            };
+            bool confirmed = dialog.ShowDialog(this) == true;
+            beschreibung = storno.Beschreibung;
+            return confirmed;
+        }
+
+        /// <summary>
+        /// Bookings of a Planstand are cancelled with a Storno, for which a description is asked;
+        /// the others are deleted after the usual question.
+        /// </summary>
+        protected override void Delete()
+        {
+            T[] buchungen = SelectedDtos.ToArray();
+            int frozen = buchungen.Count(Buchungsaktionen.IsFrozen);
+            if (frozen == 0)
+            {
+                base.Delete();
+                return;
+            }
+            if (!AskStornoBeschreibung(frozen, out var beschreibung))
+                return;
+            using (new WaitCursor())
+                SafeExecutor.Execute(() =>
+                {
+                    foreach (T buchung in buchungen)
+                        Buchungsaktionen.Delete(buchung, beschreibung);
+                });
+            RefreshLists();
+        }
+
+        protected override void DeleteItem(int id)
+        {
+            Buchungsaktionen.Delete(SourceDtos.First(b => b.Id == id), null);
+        }
+
+        /// <summary>
+        /// The fields of the editor dialog: the base objects chosen from those of the person, an
+        /// Istbuchung's Belegnummer with its invoice and related bookings.
+        /// </summary>
+        private static ControlItemsGenerator CreateEditorControlsGenerator()
+        {
+            var generator = new ControlItemsGenerator();
+            ControlItemPropertyConfiguration<BuchungDto>.ForProperty(generator, b => b.Kostenart)
+                .WithItemsSource(() => BaseObjectsProvider.Current.GetBaseObjects().Kostenarten.OfType<KostenartListDto>());
+            ControlItemPropertyConfiguration<BuchungDto>.ForProperty(generator, b => b.Kostenstelle)
+                .WithItemsSource(() => BaseObjectsProvider.Current.GetBaseObjects().Kostenstellen.OfType<KostenstelleListDto>());
+            ControlItemPropertyConfiguration<BuchungDto>.ForProperty(generator, b => b.Kostenträger)
+                .WithItemsSource(() => BaseObjectsProvider.Current.GetBaseObjects().Kostenträger.OfType<KostenträgerListDto>());
+            ControlItemPropertyConfiguration<BuchungDto>.ForProperty(generator, b => b.Projekt)
+                .WithItemsSource(() => BaseObjectsProvider.Current.GetBaseObjects().Projekte.OfType<ProjektListDto>());
+            ControlItemPropertyConfiguration<BuchungDto>.ForProperty(generator, b => b.Tags).ReadOnly();
+            ControlItemPropertyConfiguration<PlanungsbuchungDto>.ForProperty(generator, b => b.PlanstandDatum).ReadOnly();
+            ControlItemPropertyConfiguration<IstbuchungDto>.ForProperty(generator, b => b.Belegnummer).As<SequenznummerControlItem>();
+            foreach (string group in new[] { "Stammdaten", "Beleg" })
+                generator.DisplayGroupConfigurations[group] = new DisplayGroupAttributeConfiguration { ReadOnlyCondition = o => !((Dto)o).IsWritable };
+            return generator;
+        }
+    }
+
+    /// <summary>
+    /// A list of plan or forecast bookings, whose bookings are carried into the other basis with
+    /// <see cref="Transfer"/>; the list has to be limited to a Kostenart.
+    /// </summary>
+    internal abstract class PlanungsbuchungList<T> : BuchungListViewModel<T>, ITransferableViewModel
+        where T : PlanungsbuchungDto
+    {
+        protected PlanungsbuchungList(BuchungListCriteria criteria) : base(criteria)
+        {
+            TransferCommand = new UICommand($"In {(IsForecast ? "den Plan" : "den Forecast")} übernehmen",
+                _ => new Transfer(this, SelectedDtos.Select(b => b.Id)).ShowDialog(this), _ => CurrentKostenart != null && SourceDtos.Any());
+        }
+
+        public KostenartListDto CurrentKostenart => Criteria.Kostenart as KostenartListDto;
+
+        public KostenstelleListBaseDto CurrentKostenstelle => Criteria.Kostenstelle;
+
+        public KostenträgerListBaseDto CurrentKostenträger => Criteria.Kostenträger;
+
+        public ProjektListBaseDto CurrentProjekt => Criteria.Projekt;
+
+        public DateTime From => Criteria.ZeitraumVon;
+
+        public DateTime Until => Criteria.ZeitraumBis;
+
+        public abstract bool IsForecast { get; }
+
+        public PlanungsbuchungListDto PlanungsbuchungListDto => ListDto as PlanungsbuchungListDto;
     }
 
     internal static class BuchungListViewModel
@@ -168,6 +367,13 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
     {
         public IstbuchungList(BuchungListCriteria criteria) : base(criteria)
         {
+            ArchiveCommand = new UICommand("Archivdokument öffnen", _ => OpenArchivdokument(), _ => SelectedItem != null);
+        }
+
+        private void OpenArchivdokument()
+        {
+            IstbuchungDto buchung = SelectedItem;
+            ArchiveClient.SafeOpen(() => Service.Instance.Client.GetArchiveDataForIstbuchung(buchung));
         }
 
         public override async Task<ListDto> GetListDto(CancellationToken cancellationToken)
@@ -178,11 +384,13 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         }
     }
 
-    internal class PlanbuchungList : BuchungListViewModel<PlanbuchungDto>
+    internal class PlanbuchungList : PlanungsbuchungList<PlanbuchungDto>
     {
         public PlanbuchungList(BuchungListCriteria criteria) : base(criteria)
         {
         }
+
+        public override bool IsForecast => false;
 
         public override async Task<ListDto> GetListDto(CancellationToken cancellationToken)
         {
@@ -192,11 +400,13 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         }
     }
 
-    internal class ForecastbuchungList : BuchungListViewModel<ForecastbuchungDto>
+    internal class ForecastbuchungList : PlanungsbuchungList<ForecastbuchungDto>
     {
         public ForecastbuchungList(BuchungListCriteria criteria) : base(criteria)
         {
         }
+
+        public override bool IsForecast => true;
 
         public override async Task<ListDto> GetListDto(CancellationToken cancellationToken)
         {

@@ -27,7 +27,7 @@ namespace Telrovik.Client.Business.Controlling.Umlagen
         {
             switch (art)
             {
-                case UmlagePreviewDto.UmlageArt.VariableKstKst:
+                case UmlagePreviewDto.UmlageArt.KoppelumlageResUmlageMat:
                     return new VariableKStKStUmlageEditor(id);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(art), art, "Für diese Umlageart gibt es keinen Editor.");

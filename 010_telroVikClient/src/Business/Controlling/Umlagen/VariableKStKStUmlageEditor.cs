@@ -25,6 +25,6 @@ namespace Telrovik.Client.Business.Controlling.Umlagen
         /// <summary>
         /// Ties this editor to the variable cost-centre-to-cost-centre allocation type.
         /// </summary>
-        protected override UmlagePreviewDto.UmlageArt Type => UmlagePreviewDto.UmlageArt.VariableKstKst;
+        protected override UmlagePreviewDto.UmlageArt Type => UmlagePreviewDto.UmlageArt.KoppelumlageResUmlageMat;
     }
 }
