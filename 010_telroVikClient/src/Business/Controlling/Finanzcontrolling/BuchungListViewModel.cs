@@ -283,6 +283,10 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
             RefreshLists();
         }
 
+        protected override string GetDeleteDialogText(IEnumerable<T> itemsToDelete) => itemsToDelete.Count() == 1
+            ? $"Möchten Sie die Buchung „{itemsToDelete.First().Text}“ über {itemsToDelete.First().Betrag:c} wirklich löschen?"
+            : base.GetDeleteDialogText(itemsToDelete);
+
         protected override void DeleteItem(int id)
         {
             Buchungsaktionen.Delete(SourceDtos.First(b => b.Id == id), null);
