@@ -104,7 +104,7 @@ namespace weldavik.Common.D3.Remote {
                 throw new InvalidOperationException("You must set both the hostname to connect to and the port to connect on.");
 
             netClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            netClient.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Linger, true);
+            netClient.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Linger, new LingerOption(true, 0));
             netClient.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendBuffer, 1024 * 128 + 1);
             netClient.Connect(Host, Port);
             netClient.SendTimeout = Timeout * 1000;

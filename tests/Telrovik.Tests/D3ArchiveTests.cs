@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Telrovik.Archives.Common;
+using Telrovik.Archives.D3;
+using Telrovik.Archives.Store;
+using Telrovik.BusinessObjects.Archive;
+using Telrovik.DataModels.Controlling.Finanzcontrolling;
+using Telrovik.DataModels.Rechnung;
+using Xunit;
+
+namespace Telrovik.Tests
+{
+    /// <summary>
+    /// The d.3 archive through ArchiveUtils.GetArchive, over 019's ApiConnector, on the d.3 stand-in
+    /// (stubs/D3Server) that the test starts on a free port of this machine: its archive is a folder
+    /// holding each document's file and its attributes (&lt;doc_id&gt;.d3).
+    /// </summary>
+    public class D3ArchiveTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "telrovik-d3-" + Guid.NewGuid().ToString("N"));
+        private readonly D3Server.Server server;
+
+        public D3ArchiveTests()
+        {
+            Directory.CreateDirectory(folder);
+            server = new D3Server.Server(folder, 0, "telrovik", "geheim");
+
+            // Two receipts with the same number in different years, and an invoice.
+            PutDocument("P000001", ("doc_type_short", "BELG"), ("doc_field[1]", "B-100"), ("doc_field[50]", "02.05.2023"));
+            PutDocument("P000002", ("doc_type_short", "BELG"), ("doc_field[1]", "B-100"), ("doc_field[50]", "04.03.2024"));
+            PutDocument("P000003", ("doc_type_short", "ERE"), ("doc_field[1]", "R-7"), ("doc_field[50]", "15.03.2024"));
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        private void PutDocument(string id, params (string Name, string Value)[] attributes)
+        {
+            File.WriteAllText(Path.Combine(folder, id + ".pdf"), id);
+            new XElement("Document", attributes.Select(a => new XElement("Attribute", new XAttribute("Name", a.Name), a.Value)))
+                .Save(Path.Combine(folder, id + ".d3"));
+        }
+
+        private Dictionary<string, string> Attributes(string id) =>
+            XElement.Load(Path.Combine(folder, id + ".d3")).Elements("Attribute").ToDictionary(a => (string)a.Attribute("Name"), a => a.Value);
+
+        private D3ArchiveConfiguration CreateConfiguration(string password = "geheim") => new D3ArchiveConfiguration
+        {
+            Host = server.EndPoint.Address.ToString(),
+            Port = server.EndPoint.Port,
+            Archive = "T",
+            User = "telrovik",
+            Password = password,
+            CodePage = 65001,
+            IncludeYear = true,
+            DocumentTypes =
+            {
+                new BelegDocumentType
+                {
+                    Prefix = "B",
+                    Fields = new Dictionary<SearchField, int> { [SearchField.Belegnummer] = 1, [SearchField.Belegdatum] = 50 },
+                    FixedValues = new Dictionary<SearchField, string> { [SearchField.DokumentTypKurz] = "BELG" },
+                },
+                new RechnungDocumentType
+                {
+                    Prefix = "R",
+                    Fields = new Dictionary<SearchField, int>
+                    {
+                        [SearchField.Belegnummer] = 1, [SearchField.KreditorName] = 2, [SearchField.Discriminator] = 3,
+                        [SearchField.Belegdatum] = 50, [SearchField.Betrag] = 70, [SearchField.Beträge] = 71,
+                    },
+                    FixedValues = new Dictionary<SearchField, string> { [SearchField.DokumentTypKurz] = "ERE" },
+                },
+                new RechnungslaufDocumentType
+                {
+                    Fields = new Dictionary<SearchField, int> { [SearchField.Belegnummer] = 1 },
+                    FixedValues = new Dictionary<SearchField, string> { [SearchField.DokumentTypKurz] = "RLAU" },
+                },
+            },
+        };
+
+        /// <summary>
+        /// The configuration goes through Archive.config like the server reads it.
+        /// </summary>
+        private IArchive GetArchive(D3ArchiveConfiguration configuration)
+        {
+            var path = Path.Combine(folder, "Archive.config");
+            ArchiveConfiguration.SaveConfiguration(path, configuration);
+            return ArchiveUtils.GetArchive(ArchiveConfiguration.GetConfiguration(path), new DocumentStore());
+        }
+
+        private static Rechnung CreateRechnung(object archiveData) => new Rechnung
+        {
+            Sequenznummer = "R-7",
+            Rechnungsdatum = new DateTime(2024, 3, 15),
+            Name = "Müller GmbH",
+            Betrag = -120.50m,
+            ArchiveData = archiveData,
+            Aufteilungen = new List<Aufteilung> { new Aufteilung { Id = 2, Betrag = -20.50m }, new Aufteilung { Id = 1, Betrag = -100m }, new Aufteilung { Id = 3, Betrag = 5m, IsDeleted = true } },
+        };
+
+        [Fact]
+        public void GetData_FindsTheDocumentOfTheBookingInItsYear()
+        {
+            var archive = GetArchive(CreateConfiguration());
+            Assert.IsType<D3Archive>(archive);
+
+            var data = archive.GetData(new Istbuchung { Belegnummer = "B-100", Belegdatum = new DateTime(2024, 3, 4), Periode = new DateTime(2024, 3, 1) });
+
+            Assert.Equal(new[] { "P000002" }, Assert.IsType<D3ArchiveData>(data).DocumentIds);
+            Assert.Throws<ArchiveDocumentNotFoundException>(() => archive.GetData(new Istbuchung { Belegnummer = "B-100", Periode = new DateTime(2022, 1, 1) }));
+        }
+
+        /// <summary>
+        /// Without archive data the invoice's document is found by its Sequenznummer; a credit note's
+        /// amount goes unsigned beside the Discriminator, the Aufteilungen in the order of their ids.
+        /// </summary>
+        [Fact]
+        public void SetData_WritesTheInvoiceToItsDocument()
+        {
+            var archive = GetArchive(CreateConfiguration());
+
+            archive.SetData(CreateRechnung(null));
+
+            var attributes = Attributes("P000003");
+            Assert.Equal("Müller GmbH", attributes["doc_field[2]"]);
+            Assert.Equal("Gutschrift", attributes["doc_field[3]"]);
+            Assert.Equal("120.50", attributes["doc_field[70]"]);
+            Assert.Equal("-100", attributes["doc_field_array_71[1]"]);
+            Assert.Equal("-20.50", attributes["doc_field_array_71[2]"]);
+            Assert.False(attributes.ContainsKey("doc_field_array_71[3]"));
+            Assert.Equal("ERE", attributes["doc_type_short"]);
+        }
+
+        [Fact]
+        public void ImportRechnungslauf_FilesTheRunAndLinksItToTheInvoice()
+        {
+            var archive = GetArchive(CreateConfiguration());
+            var path = Path.Combine(folder, "lauf.txt");
+            File.WriteAllText(path, "Rechnungslauf R-7");
+
+            archive.ImportRechnungslauf(CreateRechnung(new[] { "P000003" }), path);
+
+            Assert.Equal("Rechnungslauf R-7", File.ReadAllText(Path.Combine(folder, "P000004.txt")));
+            var attributes = Attributes("P000004");
+            Assert.Equal("RLAU", attributes["doc_type_short"]);
+            Assert.Equal("Rechnungslauf", attributes["doc_filename"]);
+            Assert.Equal("R-7", attributes["doc_field[1]"]);
+            Assert.Equal("P000004", (string)XElement.Load(Path.Combine(folder, "P000003.d3")).Element("Link").Attribute("Child"));
+
+            // A document the archive doesn't hold can't be linked: the d.3 server's code of LinkDocuments is reported.
+            var exception = Assert.Throws<D3ArchiveException>(() => archive.ImportRechnungslauf(CreateRechnung(new[] { "P000099" }), path));
+            Assert.StartsWith("Ungültiges Verknüpfungspaar", exception.Message);
+        }
+
+        [Fact]
+        public void WrongPassword_IsReportedAsInvalidLogin()
+        {
+            var archive = GetArchive(CreateConfiguration("falsch"));
+
+            var exception = Assert.Throws<D3ArchiveException>(() => archive.GetData(new Istbuchung { Belegnummer = "B-100", Periode = new DateTime(2024, 1, 1) }));
+            Assert.Equal("Die für den Archivzugriff angegebenen Anmeldedaten sind ungültig.", exception.Message);
+        }
+    }
+}
