@@ -80,6 +80,11 @@ namespace D3Server
                 {
                     // the client went away
                 }
+                catch (Exception e)
+                {
+                    // a call it can't read ends its connection, not the server
+                    Console.Error.WriteLine(e);
+                }
             }
         }
 

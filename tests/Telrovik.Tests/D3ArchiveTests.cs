@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
 using Telrovik.Archives.Common;
 using Telrovik.Archives.D3;
+using Telrovik.Archives.D3One;
 using Telrovik.Archives.Store;
 using Telrovik.BusinessObjects.Archive;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
@@ -166,6 +168,150 @@ namespace Telrovik.Tests
 
             var exception = Assert.Throws<D3ArchiveException>(() => archive.GetData(new Istbuchung { Belegnummer = "B-100", Periode = new DateTime(2024, 1, 1) }));
             Assert.Equal("Die für den Archivzugriff angegebenen Anmeldedaten sind ungültig.", exception.Message);
+        }
+    }
+
+    /// <summary>
+    /// The d.3 one archive through ArchiveUtils.GetArchive, over HTTPS with HAL+JSON, on the d.3 one stand-in
+    /// (stubs/D3OneServer) that the test starts on a free port of this machine with localhost.pfx; the archive
+    /// skips the check of that certificate by its own setting SslSkipCertCheck.
+    /// </summary>
+    public class D3OneArchiveTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "telrovik-d3one-" + Guid.NewGuid().ToString("N"));
+        private readonly DocumentStore documentStore = new DocumentStore();
+        private readonly D3OneServer.Server server;
+
+        public D3OneArchiveTests()
+        {
+            Directory.CreateDirectory(folder);
+            JArray Fields(params (string Id, string DataType)[] fields) =>
+                new JArray(fields.Select(f => new JObject { ["id"] = f.Id, ["displayName"] = f.Id, ["dataType"] = f.DataType, ["maxLength"] = 40 }));
+            File.WriteAllText(Path.Combine(folder, ".repository.json"), new JObject
+            {
+                ["id"] = "R1",
+                ["apiKey"] = "schluessel",
+                ["source"] = "telrovik",
+                ["objectDefinitions"] = new JArray(
+                    new JObject { ["id"] = "BELG", ["propertyFields"] = Fields(("1", "STRING"), ("50", "DATE")) },
+                    new JObject { ["id"] = "ERE", ["propertyFields"] = Fields(("1", "STRING"), ("2", "STRING"), ("3", "STRING"), ("50", "DATE"), ("70", "MONEY")) },
+                    new JObject { ["id"] = "RLAU", ["propertyFields"] = Fields(("1", "STRING"), ("9", "STRING")) }),
+            }.ToString());
+            server = new D3OneServer.Server(folder, 0, new System.Security.Cryptography.X509Certificates.X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "localhost.pfx"), ""));
+
+            // Two receipts with the same number in different years, and an invoice.
+            PutDocument("P000001", "BELG", "B-100.pdf", ("1", "B-100"), ("50", "2023-05-02"));
+            PutDocument("P000002", "BELG", "B-100.pdf", ("1", "B-100"), ("50", "2024-03-04"));
+            PutDocument("P000003", "ERE", "R-7.pdf", ("1", "R-7"), ("50", "2024-03-15"));
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            documentStore.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        private void PutDocument(string id, string category, string fileName, params (string Id, string Value)[] properties)
+        {
+            File.WriteAllText(Path.Combine(folder, id + ".pdf"), id);
+            File.WriteAllText(Path.Combine(folder, id + ".json"), new JObject
+            {
+                ["category"] = category,
+                ["filename"] = fileName,
+                ["created"] = "2024-04-01T08:00:00+02:00",
+                ["properties"] = new JObject(properties.Select(p => new JProperty(p.Id, p.Value))),
+            }.ToString());
+        }
+
+        private JObject Document(string id) => JObject.Parse(File.ReadAllText(Path.Combine(folder, id + ".json")));
+
+        private IArchive GetArchive(string apiKey = "schluessel")
+        {
+            var path = Path.Combine(folder, "Archive.config");
+            ArchiveConfiguration.SaveConfiguration(path, new D3OneArchiveConfiguration
+            {
+                Host = server.EndPoint.Address + ":" + server.EndPoint.Port,
+                ApiKey = apiKey,
+                Repository = "R1",
+                SslSkipCertCheck = true,
+                Categories = new List<Category>
+                {
+                    new BelegCategory { Id = "BELG", Prefix = "B", Fields = { [Field.Belegnummer] = "1", [Field.Belegdatum] = "50" } },
+                    new RechnungCategory
+                    {
+                        Id = "ERE",
+                        Prefix = "R",
+                        Fields = { [Field.Belegnummer] = "1", [Field.KreditorName] = "2", [Field.Discriminator] = "3", [Field.Belegdatum] = "50", [Field.Betrag] = "70" },
+                    },
+                    new RechnungslaufCategory { Id = "RLAU", Fields = { [Field.Belegnummer] = "1", [Field.ParentId] = "9" } },
+                },
+            });
+            return ArchiveUtils.GetArchive(ArchiveConfiguration.GetConfiguration(path), documentStore);
+        }
+
+        private static Rechnung CreateRechnung(object archiveData) => new Rechnung
+        {
+            Sequenznummer = "R-7",
+            Rechnungsdatum = new DateTime(2024, 3, 15),
+            Name = "Müller GmbH",
+            Betrag = -120.50m,
+            ArchiveData = archiveData,
+        };
+
+        [Fact]
+        public void GetData_FetchesTheDocumentOfTheBooking()
+        {
+            var archive = GetArchive();
+            Assert.IsType<D3OneArchive>(archive);
+
+            var data = Assert.IsType<DocumentArchiveData>(archive.GetData(new Istbuchung { Belegnummer = "B-100", Belegdatum = new DateTime(2024, 3, 4), Periode = new DateTime(2024, 3, 1) }));
+
+            Assert.Equal("B-100.pdf", data.FileName);
+            using (var reader = new StreamReader(documentStore.GetDocument(data.Token)))
+                Assert.Equal("P000002", reader.ReadToEnd());
+            Assert.Throws<ArchiveDocumentNotFoundException>(() => archive.GetData(new Istbuchung { Belegnummer = "B-100", Belegdatum = new DateTime(2022, 1, 1), Periode = new DateTime(2022, 1, 1) }));
+        }
+
+        /// <summary>
+        /// Without archive data the invoice's document is found by its Sequenznummer and Rechnungsdatum; a credit
+        /// note's amount goes unsigned beside the Discriminator.
+        /// </summary>
+        [Fact]
+        public void SetData_WritesTheInvoiceToItsDocument()
+        {
+            var archive = GetArchive();
+
+            archive.SetData(CreateRechnung(null));
+
+            var properties = Document("P000003")["properties"];
+            Assert.Equal("Müller GmbH", (string)properties["2"]);
+            Assert.Equal("Gutschrift", (string)properties["3"]);
+            Assert.Equal("120.50", (string)properties["70"]);
+        }
+
+        [Fact]
+        public void ImportRechnungslauf_UploadsTheRunAsDocumentOfTheInvoice()
+        {
+            var archive = GetArchive();
+            var path = Path.Combine(folder, "lauf.txt");
+            File.WriteAllText(path, "Rechnungslauf R-7");
+
+            archive.ImportRechnungslauf(CreateRechnung(new[] { "P000003" }), path);
+
+            Assert.Equal("Rechnungslauf R-7", File.ReadAllText(Path.Combine(folder, "P000004.txt")));
+            var document = Document("P000004");
+            Assert.Equal("RLAU", (string)document["category"]);
+            Assert.Equal("R-7", (string)document["properties"]["1"]);
+            Assert.Equal("P000003", (string)document["properties"]["9"]);
+        }
+
+        [Fact]
+        public void WrongApiKey_IsReportedAsConfigurationError()
+        {
+            var exception = Assert.Throws<System.Reflection.TargetInvocationException>(() => GetArchive("falsch"));
+
+            Assert.Contains("Die Anmeldung am Archiv wurde verweigert.", exception.InnerException.Message);
         }
     }
 }

@@ -1,0 +1,332 @@
+// Stand-in for the d.3 one server: HTTPS (TLS with the certificate given, one request a
+// connection) answering the calls of 002's D3OneArchive in HAL+JSON: /dms, /identityprovider/login,
+// the repositories, the source, the categories, searchresult, dmsobjectwithmapping (GET, PUT, POST),
+// the main blob and chunkedupload. The repository is a folder of this machine:
+//   .repository.json  {"id": "R1", "apiKey": "...", "source": "telrovik",
+//                      "objectDefinitions": [{"id": "ERE", "displayName": "Eingangsrechnung",
+//                        "propertyFields": [{"id": "1", "displayName": "Belegnummer", "dataType": "STRING", "maxLength": 20}]}]}
+//   <id>.json         a document: {"category": "ERE", "filename": "R-1.pdf", "created": "...", "properties": {"1": "R-1"}}
+//   <id><extension>   its file (the extension of its filename)
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace D3OneServer
+{
+    public class Server : IDisposable
+    {
+        private readonly string folder;
+        private readonly X509Certificate2 certificate;
+        private readonly TcpListener listener;
+        private readonly JObject repository;
+        private readonly string prefix;
+        private readonly HashSet<string> sessions = new HashSet<string>();
+
+        public Server(string folder, int port, X509Certificate2 certificate)
+        {
+            this.folder = folder;
+            this.certificate = certificate;
+            repository = Parse(File.ReadAllText(Path.Combine(folder, ".repository.json")));
+            prefix = "/dms/r/" + repository.Value<string>("id");
+            Directory.CreateDirectory(Path.Combine(folder, ".uploads"));
+            listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            new Thread(Accept) { IsBackground = true }.Start();
+        }
+
+        public IPEndPoint EndPoint => (IPEndPoint)listener.LocalEndpoint;
+
+        public void Dispose() => listener.Stop();
+
+        private void Accept()
+        {
+            while (true)
+            {
+                TcpClient client;
+                try
+                {
+                    client = listener.AcceptTcpClient();
+                }
+                catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+                {
+                    return; // stopped
+                }
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+            }
+        }
+
+        private void Serve(TcpClient client)
+        {
+            using (client)
+            using (var tls = new SslStream(client.GetStream()))
+            {
+                try
+                {
+                    tls.AuthenticateAsServer(certificate);
+                    var request = Request.Read(tls);
+                    Response response;
+                    try
+                    {
+                        lock (sessions)
+                            response = Answer(request);
+                    }
+                    catch (Exception e)
+                    {
+                        response = new Response(HttpStatusCode.InternalServerError, Encoding.UTF8.GetBytes(e.Message), "text/plain");
+                    }
+                    response.Write(tls);
+                }
+                catch (Exception e) when (e is IOException || e is System.Security.Authentication.AuthenticationException)
+                {
+                    // the client went away or refused the certificate
+                }
+            }
+        }
+
+        private Response Answer(Request request)
+        {
+            if (request.Method == "GET" && request.Path == "/dms")
+                return Json(new JObject { ["_links"] = Links(("allrepos", "/dms/r")) });
+            if (request.Method == "GET" && request.Path == "/identityprovider/login")
+            {
+                if (request.Authorization != repository.Value<string>("apiKey"))
+                    return new Response(HttpStatusCode.Unauthorized);
+                var session = Guid.NewGuid().ToString("N");
+                sessions.Add(session);
+                return Json(new JObject { ["AuthSessionId"] = session, ["Expire"] = DateTime.Now.AddHours(1) });
+            }
+            if (!sessions.Contains(request.Authorization ?? ""))
+                return new Response(HttpStatusCode.Unauthorized);
+
+            var path = request.Path.StartsWith(prefix + "/") ? request.Path.Substring(prefix.Length) : null;
+            var segments = path?.Trim('/').Split('/');
+            var id = segments?.Length > 1 ? segments[1] : "";
+            switch (request.Method + " " + (segments == null ? request.Path : segments[0]))
+            {
+                case "GET /dms/r":
+                    return Json(new JObject
+                    {
+                        ["repositories"] = new JArray(new JObject
+                        {
+                            ["serverId"] = repository["id"],
+                            ["_links"] = Links(("source", prefix + "/source"), ("allobjdefs", prefix + "/objdef"),
+                                ("searchresult", prefix + "/sr/{?objectdefinitionids,properties}"),
+                                ("dmsobjectwithmapping", prefix + "/o2m/{dmsobjectid}{?sourceid}"),
+                                ("chunkedupload", prefix + "/blob/chunk/")),
+                        }),
+                    });
+                case "GET source":
+                    return Json(new JObject { ["id"] = repository["source"] });
+                case "GET objdef":
+                    return Json(new JObject { ["objectDefinitions"] = repository["objectDefinitions"] });
+                case "GET sr":
+                    return Search(request.Query);
+                case "GET o2m":
+                    return Document(id) == null ? new Response(HttpStatusCode.NotFound)
+                        : Json(new JObject { ["id"] = id, ["_links"] = Links(("mainblobcontent", prefix + "/o2/" + id + "/v/current/b/main/c")) });
+                case "GET o2":
+                    return Document(id) == null ? new Response(HttpStatusCode.NotFound)
+                        : new Response(HttpStatusCode.OK, File.ReadAllBytes(BlobFile(id, Document(id))), "application/octet-stream");
+                case "PUT o2m":
+                    return Update(id, Parse(request.Text));
+                case "POST o2m":
+                    return Create(Parse(request.Text));
+                case "POST blob":
+                    var upload = Guid.NewGuid().ToString("N");
+                    File.WriteAllBytes(Path.Combine(folder, ".uploads", upload), request.Body);
+                    return new Response(HttpStatusCode.Created) { Location = prefix + "/blob/chunk/" + upload };
+                default:
+                    return new Response(HttpStatusCode.NotFound);
+            }
+        }
+
+        /// <summary>
+        /// The documents of the categories objectdefinitionids whose properties hold the first value
+        /// of each of properties ({"id": ["value"]}).
+        /// </summary>
+        private Response Search(IDictionary<string, string> query)
+        {
+            var categories = query.TryGetValue("objectdefinitionids", out var ids) ? JArray.Parse(ids).Values<string>().ToList() : new List<string>();
+            var properties = query.TryGetValue("properties", out var p) ? Parse(p) : new JObject();
+            var items = new JArray();
+            foreach (var file in Directory.GetFiles(folder, "*.json").OrderBy(f => f, StringComparer.Ordinal))
+            {
+                var document = Parse(File.ReadAllText(file));
+                var values = (JObject)document["properties"];
+                if (categories.Count != 0 && !categories.Contains(document.Value<string>("category")))
+                    continue;
+                if (!properties.Properties().All(c => Text(values[c.Name]) == Text(c.Value.First)))
+                    continue;
+                var id = Path.GetFileNameWithoutExtension(file);
+                var displayProperties = new JArray(
+                    Property("property_document_id", id),
+                    Property("property_filename", document["filename"]),
+                    Property("property_creation_date", document["created"]));
+                foreach (var value in values.Properties())
+                    displayProperties.Add(Property(value.Name, value.Value));
+                items.Add(new JObject { ["id"] = id, ["displayProperties"] = displayProperties });
+            }
+            return Json(new JObject { ["items"] = items });
+        }
+
+        private static JObject Property(string id, JToken value) => new JObject { ["id"] = id, ["value"] = Text(value) };
+
+        /// <summary>
+        /// Sets the properties of sourceProperties ([{"key": "id", "values": [value]}]) on the document.
+        /// </summary>
+        private Response Update(string id, JObject data)
+        {
+            var document = Document(id);
+            if (document == null)
+                return new Response(HttpStatusCode.NotFound);
+            SetProperties(document, data);
+            File.WriteAllText(Path.Combine(folder, id + ".json"), document.ToString());
+            return new Response(HttpStatusCode.OK);
+        }
+
+        /// <summary>
+        /// A new document of sourceCategory from the upload at contentLocationUri, named filename.
+        /// </summary>
+        private Response Create(JObject data)
+        {
+            var upload = Path.Combine(folder, ".uploads", Path.GetFileName(data.Value<string>("contentLocationUri") ?? ""));
+            if (!File.Exists(upload))
+                return new Response(HttpStatusCode.BadRequest, Encoding.UTF8.GetBytes("Der Inhalt unter contentLocationUri wurde nicht hochgeladen."), "text/plain");
+
+            var id = "P" + (Directory.GetFiles(folder, "P*.json").Select(f => int.TryParse(Path.GetFileNameWithoutExtension(f).Substring(1), out var n) ? n : 0).DefaultIfEmpty().Max() + 1).ToString("D6");
+            var document = new JObject
+            {
+                ["category"] = data["sourceCategory"],
+                ["filename"] = data["filename"],
+                ["created"] = DateTime.Now.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'sszzz"),
+                ["properties"] = new JObject(),
+            };
+            SetProperties(document, data);
+            File.Move(upload, BlobFile(id, document));
+            File.WriteAllText(Path.Combine(folder, id + ".json"), document.ToString());
+            return new Response(HttpStatusCode.Created) { Location = prefix + "/o2m/" + id };
+        }
+
+        private static void SetProperties(JObject document, JObject data)
+        {
+            foreach (var property in data["sourceProperties"]?["properties"] ?? new JArray())
+                document["properties"][property.Value<string>("key")] = Text(property["values"]?.FirstOrDefault());
+        }
+
+        private JObject Document(string id)
+        {
+            var file = Path.Combine(folder, Path.GetFileName(id) + ".json");
+            return File.Exists(file) ? Parse(File.ReadAllText(file)) : null;
+        }
+
+        private string BlobFile(string id, JObject document) => Path.Combine(folder, id + Path.GetExtension(document.Value<string>("filename") ?? ""));
+
+        private static JObject Links(params (string Name, string Href)[] links) =>
+            new JObject(links.Select(l => new JProperty(l.Name, new JObject { ["href"] = l.Href })));
+
+        private static Response Json(JObject json) => new Response(HttpStatusCode.OK, Encoding.UTF8.GetBytes(json.ToString(Formatting.None)), "application/hal+json");
+
+        /// <summary>
+        /// JSON as written: numbers stay decimal and dates stay text.
+        /// </summary>
+        private static JObject Parse(string json) =>
+            JObject.Load(new JsonTextReader(new StringReader(json)) { FloatParseHandling = FloatParseHandling.Decimal, DateParseHandling = DateParseHandling.None });
+
+        private static string Text(JToken token) =>
+            token == null || token.Type == JTokenType.Null ? null : Convert.ToString(((JValue)token).Value, CultureInfo.InvariantCulture);
+    }
+
+    internal class Request
+    {
+        public string Method;
+        public string Path;
+        public Dictionary<string, string> Query = new Dictionary<string, string>();
+        public string Authorization;
+        public byte[] Body = new byte[0];
+
+        public string Text => Encoding.UTF8.GetString(Body);
+
+        /// <summary>
+        /// Request line, headers (the bearer token of Authorization, Content-Length; a 100 Continue
+        /// when the client expects one) and body.
+        /// </summary>
+        public static Request Read(Stream stream)
+        {
+            var head = new List<byte>();
+            while (head.Count < 4 || !(head[head.Count - 4] == '\r' && head[head.Count - 3] == '\n' && head[head.Count - 2] == '\r' && head[head.Count - 1] == '\n'))
+            {
+                var b = stream.ReadByte();
+                if (b < 0)
+                    throw new IOException("Verbindung während der Anfrage beendet.");
+                head.Add((byte)b);
+            }
+            var lines = Encoding.ASCII.GetString(head.ToArray()).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            var requestLine = lines[0].Split(' ');
+            var target = requestLine[1].Split(new[] { '?' }, 2);
+            var request = new Request { Method = requestLine[0], Path = Uri.UnescapeDataString(target[0]).TrimEnd('/') };
+            if (target.Length == 2)
+            {
+                foreach (var parameter in target[1].Split('&').Select(q => q.Split(new[] { '=' }, 2)))
+                    request.Query[Uri.UnescapeDataString(parameter[0])] = parameter.Length == 2 ? Uri.UnescapeDataString(parameter[1]) : "";
+            }
+
+            var headers = new Dictionary<string, string>();
+            foreach (var header in lines.Skip(1).Select(l => l.Split(new[] { ':' }, 2)).Where(h => h.Length == 2))
+                headers[header[0].Trim().ToLowerInvariant()] = header[1].Trim();
+            if (headers.TryGetValue("authorization", out var authorization) && authorization.StartsWith("Bearer "))
+                request.Authorization = authorization.Substring("Bearer ".Length);
+            if (headers.TryGetValue("expect", out var expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
+                stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
+            if (headers.TryGetValue("content-length", out var length))
+            {
+                request.Body = new byte[int.Parse(length)];
+                for (int read = 0, n; read < request.Body.Length; read += n)
+                {
+                    n = stream.Read(request.Body, read, request.Body.Length - read);
+                    if (n == 0)
+                        throw new IOException("Verbindung während der Anfrage beendet.");
+                }
+            }
+            return request;
+        }
+    }
+
+    internal class Response
+    {
+        private readonly HttpStatusCode status;
+        private readonly byte[] body;
+        private readonly string contentType;
+        public string Location;
+
+        public Response(HttpStatusCode status, byte[] body = null, string contentType = null)
+        {
+            this.status = status;
+            this.body = body ?? new byte[0];
+            this.contentType = contentType;
+        }
+
+        public void Write(Stream stream)
+        {
+            var head = new StringBuilder();
+            head.Append($"HTTP/1.1 {(int)status} {status}\r\nConnection: close\r\nContent-Length: {body.Length}\r\n");
+            if (contentType != null)
+                head.Append($"Content-Type: {contentType}\r\n");
+            if (Location != null)
+                head.Append($"Location: {Location}\r\n");
+            var bytes = Encoding.ASCII.GetBytes(head.Append("\r\n").ToString());
+            stream.Write(bytes, 0, bytes.Length);
+            stream.Write(body, 0, body.Length);
+            stream.Flush();
+        }
+    }
+}
