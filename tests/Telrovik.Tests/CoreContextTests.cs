@@ -73,6 +73,7 @@ namespace Telrovik.Tests
 				Assert.Equal(new[] { "Bau 2", "Büro 2", "Reise 2" }, context.Set<Tag>().Where(t => t.Scope == TagScope.Buchung).OrderBy(t => t.Name).Select(t => t.Name).ToList());
 
 			ServerTests.TelrovikService_SavesAndReadsTags(Thread.CurrentPrincipal.Identity.Name);
+			PersonLoginTests.TelrovikService_SavesPersonLoginForTheLoginCheck(Thread.CurrentPrincipal.Identity.Name);
 			ReportingTests.ReportManager_ListsAndRunsReportWithSqlTable();
 			BuchungenTests.IstbuchungImport_ReadsDiamantWorkbookIntoImportList();
 			AttachmentsTests.TelrovikService_GetOwnTasksReturnsTaskWithBuchung();

@@ -2,18 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.BusinessLogicLayer.Helpers;
 using Telrovik.BusinessLogicLayer.Mapper;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
+using Telrovik.BusinessObjects.Permissions;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.DataModels;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
+using Telrovik.Shared;
 using Telrovik.Utils;
 
 namespace Telrovik.BusinessLogicLayer.Staff
@@ -43,10 +46,10 @@ namespace Telrovik.BusinessLogicLayer.Staff
                 ?? throw new EntityNotFoundException(typeof(Person), id);
             var editorDto = new PersonEditorDto
             {
-                Groups = groupRepository.All().ToList<GroupListDto>().ToArray(),
+                Groups = groupRepository.All().IncludeReferences<Group, GroupPermissionListDto>().ToList<GroupPermissionListDto>().ToArray(),
                 Personalkategorien = new PermissiveRepository<Personalkategorie>().All().OrderBy(k => k.Sortierung).ToList<PersonalkategorieDto>().ToArray(),
                 Kostenstellen = new PermissiveRepository<Kostenstelle>().All().ToList<KostenstelleListDto>().ToArray(),
-                Dto = new PersonDto { IsWritable = true, Groups = new GroupListDto[0], FunctionAllocations = new FunctionAllocationDto[0], Teilzeitblöcke = new TeilzeitblockWithKategorieDto[0] }
+                Dto = new PersonDto { IsWritable = true, Groups = new GroupPermissionListDto[0], FunctionAllocations = new FunctionAllocationDto[0], Teilzeitblöcke = new TeilzeitblockWithKategorieDto[0], LoginInformations = new LoginInformationDto[0] }
             };
             editorDto.With<PersonEditorDto, PersonDto, Person>(person);
             if (person == null)
@@ -67,7 +70,9 @@ namespace Telrovik.BusinessLogicLayer.Staff
 
         /// <summary>
         /// The part-time blocks and leaving dates sent are the person's Zeiträume: a block with a
-        /// stored id updates it, one with id 0 is added, and stored ones not sent are removed.
+        /// stored id updates it, one with id 0 is added, and stored ones not sent are removed. The
+        /// logins sent are the person's logins (see <see cref="SetLoginInformations"/>) where the
+        /// current person may manage logins (Anmeldedaten verwalten).
         /// </summary>
         public int SavePerson(PersonDto dto)
         {
@@ -86,7 +91,44 @@ namespace Telrovik.BusinessLogicLayer.Staff
                 foreach (var removed in person.Zeiträume.Except(zeiträume).ToList())
                     person.Zeiträume.Remove(removed);
                 person.Zeiträume.AddRange(zeiträume.Except(person.Zeiträume).ToList());
+                // As the groups and functions (StaffProfile), the logins are only written by those
+                // who may manage them.
+                if (d.LoginInformations != null && personRepository.CurrentPerson.SatisfiesFunction(Functions.PersonalverwaltungFunctions.AnmeldedatenVerwalten))
+                    SetLoginInformations(person, d.LoginInformations);
             }).Id;
+        }
+
+        /// <summary>
+        /// A domain user (DOMAIN\name, name@domain) logs in without a password, any other user name
+        /// with the password sent, of which the hash is kept; without a password a login keeps the
+        /// stored one. The user name is part of a login's key, so a changed one replaces the login.
+        /// </summary>
+        private static void SetLoginInformations(Person person, IEnumerable<LoginInformationDto> dtos)
+        {
+            person.LoginInformations ??= new List<LoginInformation>();
+            var logins = dtos.Select(d =>
+            {
+                var login = person.LoginInformations.SingleOrDefault(l => d.Id != 0 && l.Id == d.Id);
+                if (login == null || login.Username != d.Username || (login is LoginAndPasswordInformation) == d.IsDomainUser)
+                {
+                    var passwordHash = (login as LoginAndPasswordInformation)?.PasswordHash;
+                    login = d.IsDomainUser ? new LoginInformation() : new LoginAndPasswordInformation { PasswordHash = passwordHash };
+                    login.Username = d.Username;
+                    login.Person = person;
+                }
+                if (login is LoginAndPasswordInformation withPassword && d.Password != null)
+                {
+                    var password = new SecureString();
+                    foreach (char c in d.Password)
+                        password.AppendChar(c);
+                    withPassword.Password = password;
+                }
+                return login;
+            }).ToList();
+            foreach (var removed in person.LoginInformations.Except(logins).ToList())
+                person.LoginInformations.Remove(removed);
+            foreach (var added in logins.Except(person.LoginInformations).ToList())
+                person.LoginInformations.Add(added);
         }
 
         public void DeletePerson(int id)

@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Business.Kostenstelle;
 using Telrovik.BusinessObjects.Common;
+using Telrovik.BusinessObjects.Permissions;
 using Telrovik.BusinessObjects.Rechnung;
 
 namespace Telrovik.BusinessObjects.Staff
@@ -124,14 +125,14 @@ namespace Telrovik.BusinessObjects.Staff
     }
 
     /// <summary>
-    /// The full person with groups, functions and picture.
+    /// The full person with groups (with their parent groups), functions, picture and logins.
     /// </summary>
     [Serializable]
     [DataContract]
     public class PersonDto : PersonPreviewDto
     {
         [DataMember]
-        public IEnumerable<GroupListDto> Groups { get; set; }
+        public IEnumerable<GroupPermissionListDto> Groups { get; set; }
         [DataMember]
         public IEnumerable<FunctionAllocationDto> FunctionAllocations { get; set; }
         [DataMember]
@@ -143,6 +144,11 @@ namespace Telrovik.BusinessObjects.Staff
         [DataMember]
         [Display(Name = "Zeitabschnitte", GroupName = "Arbeitszeit")]
         public IEnumerable<TeilzeitblockWithKategorieDto> Teilzeitblöcke { get; set; }
+        /// <summary>
+        /// The user names the person logs in with; a password sent along is stored as its hash.
+        /// </summary>
+        [DataMember]
+        public IEnumerable<LoginInformationDto> LoginInformations { get; set; }
     }
 
     [DataContract]
@@ -213,7 +219,7 @@ namespace Telrovik.BusinessObjects.Staff
     public class PersonEditorDto : EditorDto<PersonDto>
     {
         [DataMember]
-        public IEnumerable<GroupListDto> Groups { get; set; }
+        public IEnumerable<GroupPermissionListDto> Groups { get; set; }
         [DataMember]
         public IEnumerable<PersonalkategorieDto> Personalkategorien { get; set; }
         [DataMember]

@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Fasterflect;
+using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Common;
+using Telrovik.BusinessObjects.Extensions;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.Editor;
 
@@ -37,6 +41,14 @@ namespace Telrovik.Client.Business.Base
             => Id == 0 && emptyOptions.HasValue
                 ? GetEmpty(emptyOptions.Value.Parent, emptyOptions.Value.IsConcreteType)
                 : base.LoadEditorDto();
+
+        /// <summary>
+        /// A new object gets the note that links to what is to be thought of when creating one.
+        /// </summary>
+        protected override IEnumerable<Annotation> GetAnnotations()
+            => Id == 0 && SourceObject?.GetType().GetAttribute<EntityDisplayAttribute>() != null
+                ? base.GetAnnotations().Append(new AnnotationNewObject(SourceObject.GetType()))
+                : base.GetAnnotations();
 
         /// <summary>
         /// Copies an object into the list DTO type the service expects, property by property; null

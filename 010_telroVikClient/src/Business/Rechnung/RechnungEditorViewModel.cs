@@ -32,6 +32,7 @@ namespace Telrovik.Client.Business.Rechnung
             HasProperty(r => r.Abteilung).WithItemsSource(() => EditorDto.Kostenstellen);
             HasProperty(r => r.Verantwortlicher).WithItemsSource(() => EditorDto.People);
             HasProperty(r => r.Aufteilungen).Hidden();
+            HasProperty(r => r.Tags).WithItemsSource(() => EditorDto.RechnungTags.Select(t => new Telrovik.BusinessObjects.Business.TagDto { Name = t })).As<Presentation.Editor.ControlItems.TagsItem>();
             SetKreditorCommand = new RelayCommand(_ => SetKreditor(), _ => Id != 0 && !IsChanged);
 
             PropertyChanged += (_, e) =>

@@ -25,7 +25,8 @@ namespace Telrovik.Client.Business.Staff
 
             HasProperty(g => g.Persons).WithItemsSource(() => EditorDto.AllPersons).OnEdit(ShowPerson);
 
-            HasProperty(p => p.FunctionAllocations).As<FunctionTreeViewItem>();
+            HasProperty(p => p.FunctionAllocations).As<FunctionTreeViewItem>()
+                .DisplayAs(new System.ComponentModel.DataAnnotations.DisplayAttribute { Name = "Funktionen" });
         }
 
         protected override Func<int, GroupEditorDto> Get => Service.Instance.Client.GetGroup;

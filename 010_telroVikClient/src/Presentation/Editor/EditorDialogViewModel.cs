@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
+using System.ServiceModel;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Extensions;
@@ -39,6 +40,8 @@ namespace Telrovik.Client.Presentation.Editor
                 Title = SourceObject.Id != 0
                     ? EntityDisplay.Name + " bearbeiten"
                     : EntityDisplay.NewEntityText.FirstLetterToUpper();
+            if (sourceObject is INotDeletable deletable && deletable.DeletedAt.HasValue)
+                AddGlobalAnnotation(new AnnotationDeleted(deletable));
         }
 
         /// <summary>
@@ -55,6 +58,13 @@ namespace Telrovik.Client.Presentation.Editor
             // were shown.
             Controls = GenerateControls().ToArray();
             controlItemsGenerator.SetFirstInputControlItemOfGroups(Controls);
+            // The notes of a failed save hold until a field is changed.
+            foreach (var controlItem in Controls.SelectMany(g => g.Items))
+                controlItem.PropertyChanged += (_, e) =>
+                {
+                    if (e.PropertyName == nameof(ControlItem.Value))
+                        Annotations = null;
+                };
         }
 
         public override void OnClosed()
@@ -200,9 +210,19 @@ namespace Telrovik.Client.Presentation.Editor
                 }
             }
 
-            // The dialog stays open when the callback returns false, for example when saving
-            // fails.
-            if (onClose())
+            // The dialog stays open when the callback returns false; a fault of the server is
+            // shown in its annotations.
+            bool close;
+            try
+            {
+                close = onClose();
+            }
+            catch (FaultException ex)
+            {
+                Annotations = AnnotationFault.FromFault(ex).ToArray();
+                return;
+            }
+            if (close)
             {
                 DialogResult = true;
                 CloseAction();

@@ -8,10 +8,14 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Common;
+using Telrovik.BusinessObjects.Editor;
+using Telrovik.BusinessObjects.Errors;
 using Telrovik.BusinessObjects.Extensions;
+using Telrovik.Client.Common;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation.Editor.ControlItems;
 using Telrovik.Client.Presentation.WpfHelpers;
+using Telrovik.Client.ServiceClient;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace Telrovik.Client.Presentation.Editor
@@ -30,6 +34,8 @@ namespace Telrovik.Client.Presentation.Editor
 		private int id;
 		private TEditorDto editorDto;
 		private IEnumerable<GroupItem> controls = Enumerable.Empty<GroupItem>();
+		private IEnumerable<Annotation> annotations = Enumerable.Empty<Annotation>();
+		private IEnumerable<EditorActionDto> actions = Enumerable.Empty<EditorActionDto>();
 
 		protected EditorViewModel(int id)
 		{
@@ -39,6 +45,7 @@ namespace Telrovik.Client.Presentation.Editor
 			RevertCommand = new UICommand("Zurücksetzen", "UndoIcon", new KeyGesture(Key.Z, ModifierKeys.Control), _ => RevertChanges(), _ => IsChanged);
 			RefreshCommand = new UICommand("Aktualisiere_n", "RefreshIcon", new KeyGesture(Key.F5), async _ => await Load(), _ => this.id != 0);
 			DeleteCommand = new UICommand("_Löschen", "DeleteIcon", null, _ => OnDelete(), _ => this.id != 0 && SourceObject?.IsWritable == true);
+			ExecuteActionCommand = new RelayCommand(async action => await SafeExecutor.ExecuteAsync(() => EditorActionExecutor.Execute(SourceObject, (EditorActionDto)action, Icon)), _ => this.id != 0);
 		}
 
 		/// <summary>
@@ -93,6 +100,39 @@ namespace Telrovik.Client.Presentation.Editor
 			}
 		}
 
+		/// <summary>
+		/// The notes above the fields: those of the object (<see cref="GetAnnotations"/>) and those
+		/// of the last save that failed.
+		/// </summary>
+		public IEnumerable<Annotation> Annotations
+		{
+			get => annotations;
+			protected set
+			{
+				annotations = value;
+				OnPropertyChanged(nameof(Annotations));
+			}
+		}
+
+		/// <summary>
+		/// The actions set up for the object's type (a program or an address built from its values),
+		/// offered in the toolbar.
+		/// </summary>
+		public IEnumerable<EditorActionDto> Actions
+		{
+			get => actions;
+			private set
+			{
+				actions = value;
+				OnPropertyChanged(nameof(Actions));
+			}
+		}
+
+		/// <summary>
+		/// Runs the <see cref="EditorActionDto"/> given as parameter on the saved object.
+		/// </summary>
+		public ICommand ExecuteActionCommand { get; }
+
 		public override string Title => id == 0 && EntityDisplay != null ? EntityDisplay.NewEntityText.FirstLetterToUpper() : SourceObject?.ToString() ?? base.Title;
 
 		public override object Icon => EntityDisplay?.IconResourceString;
@@ -121,7 +161,18 @@ namespace Telrovik.Client.Presentation.Editor
 				.ToArray();
 			controlItemsGenerator.SetFirstInputControlItemOfGroups(Controls);
 			IsChanged = id == 0;
+			Annotations = GetAnnotations().ToArray();
+			Actions = id == 0 ? Enumerable.Empty<EditorActionDto>() : EditorDto?.Actions ?? Service.Instance.Client.GetEditorActions(SourceObject);
 			RequeryCommands();
+		}
+
+		/// <summary>
+		/// The notes of the loaded object: that it was deleted, and by whom.
+		/// </summary>
+		protected virtual IEnumerable<Annotation> GetAnnotations()
+		{
+			if (SourceObject is INotDeletable deletable && deletable.DeletedAt.HasValue)
+				yield return new AnnotationDeleted(deletable);
 		}
 
 		/// <summary>
@@ -166,14 +217,49 @@ namespace Telrovik.Client.Presentation.Editor
 			}
 			catch (FaultException ex)
 			{
-				ShowDialog(new TaskDialog
-				{
-					Caption = "Speichern fehlgeschlagen",
-					Icon = TaskDialogStandardIcon.Error,
-					InstructionText = (EntityDisplay?.NameWithArticle ?? "Das Objekt").FirstLetterToUpper() + " kann nicht gespeichert werden",
-					Text = ex.Message
-				});
+				Annotations = GetAnnotations().Concat(GetSaveAnnotations(ex)).ToArray();
 			}
+		}
+
+		/// <summary>
+		/// The notes of a save the server refused. Where the object was saved by someone else since
+		/// it was loaded, that change is taken into the fields the user did not change, and the next
+		/// save goes through.
+		/// </summary>
+		private IEnumerable<Annotation> GetSaveAnnotations(FaultException fault)
+		{
+			if (id == 0 || EntityDisplay == null || !(SourceObject is IHasChangeData sent) || fault is FaultException<ValidationFault> || fault is FaultException<EntityNotFoundFault>)
+				return AnnotationFault.FromFault(fault);
+			TDto saved;
+			try
+			{
+				saved = Get(id).Dto;
+			}
+			catch (FaultException)
+			{
+				return AnnotationFault.FromFault(fault);
+			}
+			if (!(saved is IHasChangeData savedChanges) || savedChanges.ModifiedAt == sent.ModifiedAt)
+				return AnnotationFault.FromFault(fault);
+
+			var items = Controls.SelectMany(g => g.Items).Where(i => i.PropertyInfo != null && i.PropertyInfo.DeclaringType.IsInstanceOfType(saved)).ToArray();
+			var changed = items.Select(i => (Item: i, Change: i.GetChanges(i.PropertyInfo.GetValue(saved)))).Where(c => c.Change != null).ToArray();
+			// A conflict: a field the user changed was also saved changed by the other.
+			bool conflict = changed.Any(c => c.Item.HasChanged);
+			foreach (ControlItem item in items)
+			{
+				if (item is IMergesChanges merging)
+					merging.MergeChanges(saved);
+				else
+					item.TakeSavedValue(saved);
+			}
+			sent.ModifiedAt = savedChanges.ModifiedAt;
+			sent.ModifiedBy = savedChanges.ModifiedBy;
+			return new Annotation[]
+			{
+				new AnnotationConcurrentModification(EntityDisplay, savedChanges.ModifiedAt, savedChanges.ModifiedBy,
+					conflict, changed.Select(c => c.Change).ToArray())
+			};
 		}
 
 		private void RevertChanges()

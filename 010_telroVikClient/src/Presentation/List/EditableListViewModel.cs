@@ -69,24 +69,13 @@ namespace Telrovik.Client.Presentation.List
 			RefreshLists();
 		}
 
+		/// <summary>
+		/// A fault of the server goes to the dialog, which shows it in its annotations.
+		/// </summary>
 		private bool Save(T dto)
 		{
-			try
-			{
-				dto.Id = InternalSave(dto);
-				return true;
-			}
-			catch (FaultException ex)
-			{
-				ShowDialog(new TaskDialog
-				{
-					Caption = "Speichern fehlgeschlagen",
-					InstructionText = "Speichern fehlgeschlagen",
-					Text = ex.Message,
-					Icon = TaskDialogStandardIcon.Error
-				});
-				return false;
-			}
+			dto.Id = InternalSave(dto);
+			return true;
 		}
 	}
 

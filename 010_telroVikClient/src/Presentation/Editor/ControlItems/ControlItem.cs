@@ -288,7 +288,24 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 		{
 			if (Equals(originalValue, value))
 				return null;
+			// Lists are compared entry by entry; a changed list is named without its entries.
+			if ((originalValue ?? value) is IEnumerable list && !(list is string))
+				return (originalValue as IEnumerable ?? new object[0]).Cast<object>().SequenceEqual((value as IEnumerable ?? new object[0]).Cast<object>())
+					? null : $"{Caption} wurde geändert.";
 			return $"{Caption} wurde geändert auf {FormatValue(value)}.";
+		}
+
+		/// <summary>
+		/// Takes the value of the same property of an object saved in the meantime as the original
+		/// value; where the field was not changed here, it shows that value too.
+		/// </summary>
+		public virtual void TakeSavedValue(object savedObject)
+		{
+			object saved = PropertyInfo.GetValue(savedObject);
+			if (!HasChanged && PropertyInfo.CanWrite)
+				PropertyInfo.SetValue(SourceObject, saved);
+			originalValue = saved;
+			OnValueChanged();
 		}
 
 		/// <summary>
