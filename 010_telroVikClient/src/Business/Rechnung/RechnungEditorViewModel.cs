@@ -28,7 +28,6 @@ namespace Telrovik.Client.Business.Rechnung
         private RechnungPreviewTabControlViewModel previewTabControl;
         private bool isRechnungElementFocused = true;
         private bool isAuteilungElementFocused;
-        private IEnumerable<Annotation> annotations = Enumerable.Empty<Annotation>();
 
         public RechnungEditorViewModel(int id) : base(id)
         {
@@ -39,6 +38,7 @@ namespace Telrovik.Client.Business.Rechnung
             HasProperty(r => r.Abteilung).WithItemsSource(() => EditorDto.Kostenstellen);
             HasProperty(r => r.Verantwortlicher).WithItemsSource(() => EditorDto.People);
             HasProperty(r => r.Aufteilungen).Hidden();
+            HasProperty(r => r.Tags).WithItemsSource(() => EditorDto.RechnungTags.Select(t => new Telrovik.BusinessObjects.Business.TagDto { Name = t })).As<Presentation.Editor.ControlItems.TagsItem>();
             SetKreditorCommand = new RelayCommand(_ => SetKreditor(), _ => Id != 0 && !IsChanged);
             DeferCommand = new RelayCommand(_ => Defer(), _ => CanRunWorkflowAction && RechnungWorkflowActions.CanDefer(SourceObject, GlobalResources.CurrentPerson.Id));
             RevertDeferCommand = new RelayCommand(_ => RunWorkflowAction(() => Service.Instance.Client.RevertDeferRechnung(Id)),
@@ -51,7 +51,6 @@ namespace Telrovik.Client.Business.Rechnung
                 if (e.PropertyName == nameof(SourceObject))
                 {
                     AufteilungCollection = SourceObject == null ? null : new AufteilungCollection(this);
-                    Annotations = SourceObject == null ? Enumerable.Empty<Annotation>() : CreateAnnotations();
                 }
             };
         }
@@ -98,20 +97,12 @@ namespace Telrovik.Client.Business.Rechnung
         /// The notes on the invoice's state in the workflow and on its duplicates, shown above the
         /// Aufteilungen.
         /// </summary>
-        public IEnumerable<Annotation> Annotations
-        {
-            get => annotations;
-            private set
-            {
-                annotations = value;
-                OnPropertyChanged(nameof(Annotations));
-            }
-        }
-
-        private IEnumerable<Annotation> CreateAnnotations()
+        protected override IEnumerable<Annotation> GetAnnotations()
         {
             var rechnung = SourceObject;
-            var result = new List<Annotation>();
+            var result = base.GetAnnotations().ToList();
+            if (rechnung == null)
+                return result;
             switch (RechnungWorkflowActions.GetStatus(rechnung))
             {
                 case WorkflowStatusType.RechnungAbgewiesen:
