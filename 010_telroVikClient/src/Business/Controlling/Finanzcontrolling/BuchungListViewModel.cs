@@ -21,6 +21,7 @@ using Telrovik.Client.Presentation.Editor.ControlItems;
 using Telrovik.Client.Presentation.List;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
+using Telrovik.Client.Settings.ViewModelSettings;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
@@ -105,6 +106,33 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         }
 
         public IEnumerable<BusinessBaseObjectListDto> BaseObjects => new BusinessBaseObjectListDto[] { Kostenart, Kostenstelle, Kostenträger, Projekt }.Where(o => o != null);
+
+        public BasisDto Basis => new BasisDto(Type, Year);
+
+        /// <summary>
+        /// The bases the list is compared with: the other bases of its year, then its own of the
+        /// year before; the first is the default.
+        /// </summary>
+        public BasisDto[] ComparisonBases => new[] { BasisDto.BasisType.Plan, BasisDto.BasisType.Ist, BasisDto.BasisType.Forecast }
+            .Where(t => t != Type).Select(t => new BasisDto(t, Year))
+            .Concat(new[] { new BasisDto(Type, Year - 1) }).ToArray();
+
+        /// <summary>
+        /// The bookings of the same base objects in the given months of another basis; the
+        /// Planstand counts only for the list's own basis.
+        /// </summary>
+        public BuchungListCriteria ForBasis(BasisDto basis, int fromMonth, int untilMonth) => new BuchungListCriteria
+        {
+            Type = basis.Type,
+            Year = basis.Year,
+            FromMonth = fromMonth,
+            UntilMonth = untilMonth,
+            PlanstandId = basis.Equals(Basis) ? PlanstandId : null,
+            Kostenart = Kostenart,
+            Kostenstelle = Kostenstelle,
+            Kostenträger = Kostenträger,
+            Projekt = Projekt
+        };
     }
 
     /// <summary>
@@ -118,12 +146,26 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
     {
         private readonly ControlItemsGenerator editorControlsGenerator = CreateEditorControlsGenerator();
 
+        private decimal? headerSum;
+
         protected BuchungListViewModel(BuchungListCriteria criteria)
         {
             Criteria = criteria;
+            BasisDto[] bases = criteria.ComparisonBases;
+            Comparison = new ComparisonContainerWithZeitraum(this,
+                basis => BuchungListViewModel.GetSum(criteria.ForBasis(basis, 1, 12)),
+                basis => BuchungListViewModel.GetSum(criteria.ForBasis(basis, criteria.FromMonth, criteria.UntilMonth)),
+                basis => SafeExecutor.ExecuteAsync(() => BuchungListViewModel.Create(criteria.ForBasis(basis, criteria.FromMonth, criteria.UntilMonth)).Open()),
+                criteria.Year, bases[0], bases);
         }
 
         public BuchungListCriteria Criteria { get; }
+
+        /// <summary>
+        /// The basis the list's sums are compared with, the deviation's type (€ or %) and the
+        /// basis's bookings; a saved view keeps basis and type.
+        /// </summary>
+        public ComparisonContainerWithZeitraum Comparison { get; }
 
         public override string Title => $"{base.Title} {Criteria.Year}";
 
@@ -134,11 +176,22 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         public string HeaderSubtitle => Subtitle;
 
         /// <summary>
+        /// The sum of the list's basis in its whole year, loaded with the list.
+        /// </summary>
+        public decimal? HeaderSum
+        {
+            get => headerSum;
+            private set
+            {
+                headerSum = value;
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
         /// The list holds only the bookings of the period, so its sum is the period's.
         /// </summary>
-        public decimal? HeaderSum => ListDto == null ? (decimal?)null : SourceDtos.Sum(b => b.Betrag);
-
-        public decimal? HeaderSumZeitraum => null;
+        public decimal? HeaderSumZeitraum => ListDto == null ? (decimal?)null : SourceDtos.Sum(b => b.Betrag);
 
         public string FilterBaseObjects => string.Join(", ", Criteria.BaseObjects);
 
@@ -154,6 +207,8 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         /// </summary>
         public UICommand ArchiveCommand { get; protected set; }
 
+        public override Task<ListDto> GetListDto(CancellationToken cancellationToken) => BuchungListViewModel.GetListDto(Criteria, ShowDeletedItems, cancellationToken);
+
         public override bool CanCreate(object parameter) => false;
 
         protected override bool CanDelete(object parameter) => SelectedDtos.Any() && !SelectedDtos.Any(Buchungsaktionen.IsShownOnly);
@@ -168,7 +223,32 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         protected override void OnListDtoChanged()
         {
             base.OnListDtoChanged();
+            OnPropertyChanged(nameof(HeaderSumZeitraum));
             TransferCommand?.Requery();
+        }
+
+        /// <summary>
+        /// Loads the bookings, then the year's sum of the list's basis and the sums of the
+        /// comparison basis.
+        /// </summary>
+        public override async Task Load()
+        {
+            await base.Load();
+            HeaderSum = await BuchungListViewModel.GetSum(Criteria.ForBasis(Criteria.Basis, 1, 12));
+            await Comparison.RefreshAsync();
+        }
+
+        public override ViewModelSettings GetSettings()
+        {
+            var settings = base.GetSettings();
+            Comparison.AddSettings(settings);
+            return settings;
+        }
+
+        protected override void RestoreSettings(ViewModelSettings viewModelSettings)
+        {
+            base.RestoreSettings(viewModelSettings);
+            Comparison.RestoreSettings(viewModelSettings);
         }
 
         protected override void OnSelectionChanged()
@@ -365,6 +445,33 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
                     throw new ArgumentOutOfRangeException(nameof(criteria), criteria.Type, "Für diese Basis gibt es keine Buchungsliste.");
             }
         }
+
+        /// <summary>
+        /// The bookings of the criteria as their list loads them; null for a basis without bookings.
+        /// </summary>
+        public static async Task<ListDto> GetListDto(BuchungListCriteria c, bool showDeletedItems, CancellationToken cancellationToken)
+        {
+            switch (c.Type)
+            {
+                case BasisDto.BasisType.Ist:
+                    return await Service.Instance.Client.GetIstbuchungListAsync(c.Kostenart, c.Kostenstelle, c.Kostenträger, c.Projekt,
+                        c.ZeitraumVon, c.ZeitraumBis, null, null, null, null, cancellationToken);
+                case BasisDto.BasisType.Plan:
+                    return await Service.Instance.Client.GetPlanbuchungListAsync(c.Kostenart, c.Kostenstelle, c.Kostenträger, c.Projekt,
+                        c.ZeitraumVon, c.ZeitraumBis, c.PlanstandId, null, null, null, showDeletedItems, null, cancellationToken);
+                case BasisDto.BasisType.Forecast:
+                    return await Service.Instance.Client.GetForecastbuchungListAsync(c.Kostenart, c.Kostenstelle, c.Kostenträger, c.Projekt,
+                        c.ZeitraumVon, c.ZeitraumBis, c.PlanstandId, null, null, null, showDeletedItems, null, cancellationToken);
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// The sum of the criteria's bookings; null for a basis without bookings.
+        /// </summary>
+        public static async Task<decimal?> GetSum(BuchungListCriteria criteria) =>
+            (await GetListDto(criteria, false, CancellationToken.None))?.List?.OfType<BuchungDto>().Sum(b => b.Betrag);
     }
 
     internal class IstbuchungList : BuchungListViewModel<IstbuchungDto>
@@ -379,13 +486,6 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
             IstbuchungDto buchung = SelectedItem;
             ArchiveClient.SafeOpen(() => Service.Instance.Client.GetArchiveDataForIstbuchung(buchung));
         }
-
-        public override async Task<ListDto> GetListDto(CancellationToken cancellationToken)
-        {
-            var c = Criteria;
-            return await Service.Instance.Client.GetIstbuchungListAsync(c.Kostenart, c.Kostenstelle, c.Kostenträger, c.Projekt,
-                c.ZeitraumVon, c.ZeitraumBis, null, null, null, null, cancellationToken);
-        }
     }
 
     internal class PlanbuchungList : PlanungsbuchungList<PlanbuchungDto>
@@ -395,13 +495,6 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         }
 
         public override bool IsForecast => false;
-
-        public override async Task<ListDto> GetListDto(CancellationToken cancellationToken)
-        {
-            var c = Criteria;
-            return await Service.Instance.Client.GetPlanbuchungListAsync(c.Kostenart, c.Kostenstelle, c.Kostenträger, c.Projekt,
-                c.ZeitraumVon, c.ZeitraumBis, c.PlanstandId, null, null, null, ShowDeletedItems, null, cancellationToken);
-        }
     }
 
     internal class ForecastbuchungList : PlanungsbuchungList<ForecastbuchungDto>
@@ -411,12 +504,5 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         }
 
         public override bool IsForecast => true;
-
-        public override async Task<ListDto> GetListDto(CancellationToken cancellationToken)
-        {
-            var c = Criteria;
-            return await Service.Instance.Client.GetForecastbuchungListAsync(c.Kostenart, c.Kostenstelle, c.Kostenträger, c.Projekt,
-                c.ZeitraumVon, c.ZeitraumBis, c.PlanstandId, null, null, null, ShowDeletedItems, null, cancellationToken);
-        }
     }
 }
