@@ -55,17 +55,9 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
     }
 
     /// <summary>
-    /// A favourite opens as its menu entry does; the double click reaches the groups around it
-    /// too, so only the selected entry opens.
+    /// A favourite opens as its menu entry does.
     /// </summary>
-    private async void OpenOnDoubleClick(object sender, MouseButtonEventArgs e)
-    {
-      if (!(sender is TreeViewItem item) || !item.IsSelected)
-        return;
-      e.Handled = true;
-      if (item.DataContext is IFavouritesDragAndDropItem entry)
-        await entry.OpenAsync(true);
-    }
+    private void OpenOnDoubleClick(object sender, MouseButtonEventArgs e) => TreeMenu.OpenOnDoubleClick(sender, e);
 
     private void SelectOnRightClick(object sender, MouseButtonEventArgs e)
     {

@@ -15,7 +15,13 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
             FavouritesControl.DataContext = new FavouritesViewModel(FavouritesManager.Instance.Favourites);
         }
 
-        private async void TreeViewItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void TreeViewItem_MouseDoubleClick(object sender, MouseButtonEventArgs e) => OpenOnDoubleClick(sender, e);
+
+        /// <summary>
+        /// Opens the selected entry of the menu or the favourites; the double click reaches the
+        /// groups around it too.
+        /// </summary>
+        internal static async void OpenOnDoubleClick(object sender, MouseButtonEventArgs e)
         {
             if (!(sender is TreeViewItem item) || !item.IsSelected)
                 return;
