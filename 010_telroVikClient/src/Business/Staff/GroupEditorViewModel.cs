@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Staff;
@@ -25,8 +26,8 @@ namespace Telrovik.Client.Business.Staff
 
             HasProperty(g => g.Persons).WithItemsSource(() => EditorDto.AllPersons).OnEdit(ShowPerson);
 
-            HasProperty(p => p.FunctionAllocations).As<FunctionTreeViewItem>()
-                .DisplayAs(new System.ComponentModel.DataAnnotations.DisplayAttribute { Name = "Funktionen" });
+            HasProperty(p => p.FunctionAllocations).As<FunctionTreeViewItem>();
+            HasProperty(p => p.FunctionAllocations).DisplayAs(new DisplayAttribute { Name = "Funktionen" });
         }
 
         protected override Func<int, GroupEditorDto> Get => Service.Instance.Client.GetGroup;
