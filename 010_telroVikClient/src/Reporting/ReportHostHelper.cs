@@ -7,9 +7,8 @@ namespace Telrovik.Client.Reporting
     internal static class ReportHostHelper
     {
         /// <summary>
-        /// Attached property that lets a report (Crystal's ReportDocument, not the view of that name
-        /// in this namespace) be bound in XAML; the viewer's own report source is set through
-        /// ViewerCore, so a plain binding cannot reach it.
+        /// Attached property that lets a report be bound in XAML; the viewer's own report source is
+        /// set through ViewerCore, so a plain binding cannot reach it.
         /// </summary>
         public static readonly DependencyProperty ReportSourceProperty =
             DependencyProperty.RegisterAttached(
