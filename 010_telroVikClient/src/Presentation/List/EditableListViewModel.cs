@@ -1,8 +1,6 @@
 using System;
-using System.ServiceModel;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.Client.Presentation.Editor;
-using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace Telrovik.Client.Presentation.List
 {
