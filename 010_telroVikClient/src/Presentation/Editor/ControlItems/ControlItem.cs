@@ -299,7 +299,7 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 		/// Takes the value of the same property of an object saved in the meantime as the original
 		/// value; where the field was not changed here, it shows that value too.
 		/// </summary>
-		public virtual void TakeSavedValue(object savedObject)
+		public void TakeSavedValue(object savedObject)
 		{
 			object saved = PropertyInfo.GetValue(savedObject);
 			if (!HasChanged && PropertyInfo.CanWrite)
