@@ -40,11 +40,10 @@ namespace Telrovik.Client.Business.Rechnung
             HasProperty(r => r.Aufteilungen).Hidden();
             HasProperty(r => r.Tags).WithItemsSource(() => EditorDto.RechnungTags.Select(t => new Telrovik.BusinessObjects.Business.TagDto { Name = t })).As<Presentation.Editor.ControlItems.TagsItem>();
             SetKreditorCommand = new RelayCommand(_ => SetKreditor(), _ => Id != 0 && !IsChanged);
-            DeferCommand = new RelayCommand(_ => Defer(), _ => CanRunWorkflowAction && RechnungWorkflowActions.CanDefer(SourceObject, GlobalResources.CurrentPerson.Id));
-            RevertDeferCommand = new RelayCommand(_ => RunWorkflowAction(() => Service.Instance.Client.RevertDeferRechnung(Id)),
-                _ => Id != 0 && SourceObject != null && RechnungWorkflowActions.CanRevertDefer(SourceObject, GlobalResources.CurrentPerson));
-            RejectCommand = new RelayCommand(_ => Reject(), _ => CanRunWorkflowAction && RechnungWorkflowActions.CanReject(SourceObject));
-            RestartCommand = new RelayCommand(_ => Restart(), _ => CanRunWorkflowAction && RechnungWorkflowActions.CanRestart(SourceObject));
+            DeferCommand = new RelayCommand(_ => Defer(), _ => CanRunWorkflowAction && RechnungWorkflowActions.GetStatus(SourceObject) is WorkflowStatusType.None or WorkflowStatusType.Prüfungen);
+            RevertDeferCommand = new RelayCommand(_ => RunWorkflowAction(() => Service.Instance.Client.RevertDeferRechnung(Id)), _ => Id != 0 && SourceObject?.RückstellungInfo != null);
+            RejectCommand = new RelayCommand(_ => Reject(), _ => CanRunWorkflowAction && SourceObject.CanRestartOrRejectRechnung);
+            RestartCommand = new RelayCommand(_ => Restart(), _ => CanRunWorkflowAction && SourceObject.CanRestartOrRejectRechnung);
 
             PropertyChanged += (_, e) =>
             {
@@ -114,7 +113,7 @@ namespace Telrovik.Client.Business.Rechnung
                 case WorkflowStatusType.RechnungFalschGeprüft:
                     result.Add(new AnnotationFalschGeprüft(RechnungWorkflowActions.GetFalschGeprüftMessage(rechnung))
                     {
-                        CanRestartOrRejectRechnung = RechnungWorkflowActions.CanReject(rechnung),
+                        CanRestartOrRejectRechnung = rechnung.CanRestartOrRejectRechnung,
                         RestartRechnungCommand = RestartCommand,
                         RejectRechnungCommand = RejectCommand
                     });

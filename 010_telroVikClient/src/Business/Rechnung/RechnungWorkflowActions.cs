@@ -1,16 +1,13 @@
 using System.Linq;
 using Telrovik.BusinessObjects.Rechnung;
-using Telrovik.BusinessObjects.Staff;
-using Telrovik.Client.Business.Extensions;
 using Telrovik.Client.Business.Rechnung.Controls.WorkflowStatus;
-using Telrovik.Shared;
 
 namespace Telrovik.Client.Business.Rechnung
 {
     /// <summary>
-    /// The state of an invoice in its workflow and the workflow actions it offers, decided from its
-    /// DTO as the server decides them: the invoice editor shows the state's annotation and enables
-    /// Zurückstellen, Rückstellung aufheben, Neu starten and Abweisen accordingly.
+    /// The state of an invoice in its workflow, read from its DTO: the invoice editor shows the
+    /// state's annotation and offers the workflow actions of the state; whether the person may
+    /// carry one out the server decides (CanRestartOrRejectRechnung, else its refusal).
     /// </summary>
     internal static class RechnungWorkflowActions
     {
@@ -25,36 +22,6 @@ namespace Telrovik.Client.Business.Rechnung
             : rechnung.RückstellungInfo != null ? WorkflowStatusType.RechnungZurückgestellt
             : rechnung.Prüfung != null ? WorkflowStatusType.Prüfungen
             : WorkflowStatusType.None;
-
-        /// <summary>
-        /// The server tells whether the person may restart or reject; a deferred invoice is neither.
-        /// </summary>
-        public static bool CanReject(RechnungPreviewDto rechnung) =>
-            rechnung.CanRestartOrRejectRechnung && rechnung.RückstellungInfo == null;
-
-        /// <summary>
-        /// Only a falsely checked invoice is restarted.
-        /// </summary>
-        public static bool CanRestart(RechnungPreviewDto rechnung) =>
-            CanReject(rechnung) && GetStatus(rechnung) == WorkflowStatusType.RechnungFalschGeprüft;
-
-        /// <summary>
-        /// An open invoice is deferred by its Verantwortlicher, by a person with full access to its
-        /// Abteilung or by one who may audit its current Prüfung.
-        /// </summary>
-        public static bool CanDefer(RechnungPreviewDto rechnung, int personId) =>
-            GetStatus(rechnung) is WorkflowStatusType.None or WorkflowStatusType.Prüfungen
-            && (rechnung.Verantwortlicher?.Id == personId || rechnung.HasFullAccessToAbteilung || rechnung.CanAudit
-                || rechnung.Aufteilungen?.Any(a => a.CanAudit) == true);
-
-        /// <summary>
-        /// The deferral is lifted by the person who deferred the invoice, its Verantwortlicher, a
-        /// person with full access to its Abteilung or one who may edit all invoices.
-        /// </summary>
-        public static bool CanRevertDefer(RechnungPreviewDto rechnung, LoginPersonDto person) =>
-            GetStatus(rechnung) == WorkflowStatusType.RechnungZurückgestellt
-            && (rechnung.RückstellungInfo.Person?.Id == person.Id || rechnung.Verantwortlicher?.Id == person.Id || rechnung.HasFullAccessToAbteilung
-                || person.SatisfiesFunction(Functions.RechnungseingangFunctions.AlleRechnungenAnzeigenFunctions.RechnungenStartenFunctions.AlleRechnungenBearbeiten));
 
         /// <summary>
         /// The text of <see cref="AnnotationFalschGeprüft"/>: the latest Falsch result of the
