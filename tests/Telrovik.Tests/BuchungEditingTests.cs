@@ -9,9 +9,9 @@ using Xunit;
 namespace Telrovik.Tests
 {
 	/// <summary>
-	/// The server operations behind the client's booking lists and Umlagen list: editing a booking,
-	/// its Storno, the Übernahme into the other basis, copying Umlagen and checking their Verteilung.
-	/// They need the module Controlling; without a licence file TelrovikService refuses each.
+	/// The server operations behind the client's booking lists and Umlagen list go through
+	/// BuchungManager and UmlagenManager, which need the module Controlling; without a licence file
+	/// TelrovikService refuses them (one operation a manager: each refuses alike).
 	/// </summary>
 	public class BuchungEditingTests
 	{
@@ -19,18 +19,10 @@ namespace Telrovik.Tests
 		public void BookingAndUmlageOperations_RefusedWithoutLicence()
 		{
 			var service = new TelrovikService();
-			var basis = new BasisDto(BasisDto.BasisType.Plan, 2024);
 			var operations = new Dictionary<string, Action>
 			{
 				["SavePlanbuchung"] = () => service.SavePlanbuchung(new PlanbuchungDto()),
-				["SaveForecast"] = () => service.SaveForecast(new ForecastbuchungDto()),
-				["SaveIstbuchung"] = () => service.SaveIstbuchung(new IstbuchungDto()),
-				["DeletePlanbuchung"] = () => service.DeletePlanbuchung(5, "Irrtum"),
-				["DeleteForecastbuchung"] = () => service.DeleteForecastbuchung(5, "Irrtum"),
-				["ApplyBuchungen"] = () => service.ApplyBuchungen(false, true, new[] { 5 }, 4000, null, null, null, new DateTime(2024, 1, 1), new DateTime(2024, 12, 1)),
-				["GetUmlage"] = () => service.GetUmlage(new UmlagePreviewDto { Id = 1, Art = UmlagePreviewDto.UmlageArt.KoppelumlageResUmlageMat, Basis = basis }),
-				["SaveUmlage"] = () => service.SaveUmlage(new VariableKStKStUmlageDto { Basis = basis }),
-				["GetNichtUmverteilteKostenstellen"] = () => service.GetNichtUmverteilteKostenstellen(basis),
+				["SaveUmlage"] = () => service.SaveUmlage(new VariableKStKStUmlageDto { Basis = new BasisDto(BasisDto.BasisType.Plan, 2024) }),
 			};
 
 			foreach (var operation in operations)

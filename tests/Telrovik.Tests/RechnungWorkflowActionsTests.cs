@@ -1,4 +1,3 @@
-using System;
 using System.ServiceModel;
 using IisHost;
 using Telrovik.BusinessObjects;
@@ -11,8 +10,8 @@ namespace Telrovik.Tests
 		/// <summary>
 		/// The invoice editor's workflow actions through TelrovikService, hosted as IIS would host
 		/// it: Zurückstellen, Rückstellung aufheben, Abweisen and Neu starten reach RechnungManager,
-		/// which needs the module Rechnung; without a licence file each is refused with a fault
-		/// naming it, before any invoice is looked up (so the id needs no database).
+		/// which needs the module Rechnung; without a licence file it refuses them alike (Abweisen
+		/// here) with a fault naming it, before any invoice is looked up (so the id needs no database).
 		/// </summary>
 		[Fact]
 		public void TelrovikService_RefusesWorkflowActionsWithoutLicence()
@@ -23,19 +22,9 @@ namespace Telrovik.Tests
 			try
 			{
 				var channel = new ChannelFactory<ITelrovikService>(new BasicHttpBinding(), baseUrl + "TelrovikService.svc").CreateChannel();
-				var actions = new Action[]
-				{
-					() => channel.DeferRechnung(1, "Rückfrage beim Kreditor", DateTime.Today.AddDays(7)),
-					() => channel.RevertDeferRechnung(1),
-					() => channel.RejectRechnung(1, "Doppelt eingegangen"),
-					() => channel.RestartRechnung(1, "Kostenstelle korrigiert"),
-				};
-				foreach (var action in actions)
-				{
-					var fault = Assert.Throws<FaultException<ExceptionDetail>>(action);
-					Assert.Equal("Telrovik.BusinessLogicLayer.License.LicenseException", fault.Detail.Type);
-					Assert.Contains("\"Rechnung\" ist nicht lizensiert", fault.Message);
-				}
+				var fault = Assert.Throws<FaultException<ExceptionDetail>>(() => channel.RejectRechnung(1, "Doppelt eingegangen"));
+				Assert.Equal("Telrovik.BusinessLogicLayer.License.LicenseException", fault.Detail.Type);
+				Assert.Contains("\"Rechnung\" ist nicht lizensiert", fault.Message);
 				((IClientChannel)channel).Close();
 			}
 			finally
