@@ -49,8 +49,7 @@ namespace Telrovik.BusinessObjects.Controlling.Umlagen
             [EnumMember] KostentraegerKostentreger,
             [EnumMember] ProjektKostenstelle,
             [EnumMember] ProjektProjekt,
-            [EnumMember] Gehalt,
-            [EnumMember] VariableKstKst
+            [EnumMember] Gehalt
         }
     }
 
