@@ -82,7 +82,7 @@ namespace D3Server
         /// </summary>
         private static bool TryGetDate(string text, out DateTime date)
         {
-            return DateTime.TryParseExact(text.Trim(), new[] { "dd.MM.yyyy", "dd.MM.yyyy HH:mm:ss" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out date)
+            return DateTime.TryParseExact(text.Trim(), "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)
                 || DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
         }
 
@@ -132,11 +132,6 @@ namespace D3Server
             if (father == null || child == null || father == child || !File.Exists(AttributesFile(father)) || !File.Exists(AttributesFile(child)))
                 return 70; // invalid pair
             var document = XDocument.Load(AttributesFile(father));
-            if (Children(document).Contains(child))
-                return 71; // already linked
-            if (Children(XDocument.Load(AttributesFile(child))).Contains(father))
-                return 72; // linked the other way round
-
             document.Root.Add(new XElement("Link", new XAttribute("Child", child)));
             document.Save(AttributesFile(father));
             return 0;
@@ -146,9 +141,6 @@ namespace D3Server
 
         private static Dictionary<string, string> Attributes(XDocument document) =>
             document.Root.Elements("Attribute").ToDictionary(a => (string)a.Attribute("Name"), a => a.Value);
-
-        private static IEnumerable<string> Children(XDocument document) =>
-            document.Root.Elements("Link").Select(l => (string)l.Attribute("Child"));
 
         private static void SetAttributes(XDocument document, Call call)
         {
