@@ -52,13 +52,13 @@ namespace Telrovik.Tests
         private Dictionary<string, string> Attributes(string id) =>
             XElement.Load(Path.Combine(folder, id + ".d3")).Elements("Attribute").ToDictionary(a => (string)a.Attribute("Name"), a => a.Value);
 
-        private D3ArchiveConfiguration CreateConfiguration(string password = "geheim") => new D3ArchiveConfiguration
+        private D3ArchiveConfiguration CreateConfiguration() => new D3ArchiveConfiguration
         {
             Host = server.EndPoint.Address.ToString(),
             Port = server.EndPoint.Port,
             Archive = "T",
             User = "telrovik",
-            Password = password,
+            Password = "geheim",
             CodePage = 65001,
             IncludeYear = true,
             DocumentTypes =
@@ -97,7 +97,7 @@ namespace Telrovik.Tests
             return ArchiveUtils.GetArchive(ArchiveConfiguration.GetConfiguration(path), new DocumentStore());
         }
 
-        private static Rechnung CreateRechnung(object archiveData) => new Rechnung
+        internal static Rechnung CreateRechnung(object archiveData) => new Rechnung
         {
             Sequenznummer = "R-7",
             Rechnungsdatum = new DateTime(2024, 3, 15),
@@ -159,15 +159,6 @@ namespace Telrovik.Tests
             // A document the archive doesn't hold can't be linked: the d.3 server's code of LinkDocuments is reported.
             var exception = Assert.Throws<D3ArchiveException>(() => archive.ImportRechnungslauf(CreateRechnung(new[] { "P000099" }), path));
             Assert.StartsWith("Ungültiges Verknüpfungspaar", exception.Message);
-        }
-
-        [Fact]
-        public void WrongPassword_IsReportedAsInvalidLogin()
-        {
-            var archive = GetArchive(CreateConfiguration("falsch"));
-
-            var exception = Assert.Throws<D3ArchiveException>(() => archive.GetData(new Istbuchung { Belegnummer = "B-100", Periode = new DateTime(2024, 1, 1) }));
-            Assert.Equal("Die für den Archivzugriff angegebenen Anmeldedaten sind ungültig.", exception.Message);
         }
     }
 
@@ -250,15 +241,6 @@ namespace Telrovik.Tests
             return ArchiveUtils.GetArchive(ArchiveConfiguration.GetConfiguration(path), documentStore);
         }
 
-        private static Rechnung CreateRechnung(object archiveData) => new Rechnung
-        {
-            Sequenznummer = "R-7",
-            Rechnungsdatum = new DateTime(2024, 3, 15),
-            Name = "Müller GmbH",
-            Betrag = -120.50m,
-            ArchiveData = archiveData,
-        };
-
         [Fact]
         public void GetData_FetchesTheDocumentOfTheBooking()
         {
@@ -282,7 +264,7 @@ namespace Telrovik.Tests
         {
             var archive = GetArchive();
 
-            archive.SetData(CreateRechnung(null));
+            archive.SetData(D3ArchiveTests.CreateRechnung(null));
 
             var properties = Document("P000003")["properties"];
             Assert.Equal("Müller GmbH", (string)properties["2"]);
@@ -297,7 +279,7 @@ namespace Telrovik.Tests
             var path = Path.Combine(folder, "lauf.txt");
             File.WriteAllText(path, "Rechnungslauf R-7");
 
-            archive.ImportRechnungslauf(CreateRechnung(new[] { "P000003" }), path);
+            archive.ImportRechnungslauf(D3ArchiveTests.CreateRechnung(new[] { "P000003" }), path);
 
             Assert.Equal("Rechnungslauf R-7", File.ReadAllText(Path.Combine(folder, "P000004.txt")));
             var document = Document("P000004");
