@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using Telrovik.Agents.Utils;
@@ -8,17 +7,8 @@ using Xunit;
 
 namespace Telrovik.Tests
 {
-	public class AgentRegistrationTests : IDisposable
+	public partial class UmbertoTests
 	{
-		private readonly string installation = Path.Combine(Path.GetTempPath(), "telrovik-agents-" + Guid.NewGuid().ToString("N"));
-
-		public AgentRegistrationTests()
-		{
-			Directory.CreateDirectory(Path.Combine(installation, "bin"));
-		}
-
-		public void Dispose() => Directory.Delete(installation, true);
-
 		/// <summary>
 		/// Umberto's Agenten node adds an agent; with the Token it shows, split by the agents' CommunicationUtils, the
 		/// agent logs on through the server's provider on the same file; the node then removes it.

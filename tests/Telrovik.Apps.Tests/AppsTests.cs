@@ -71,7 +71,7 @@ namespace Telrovik.Tests
 		}
 	}
 
-	public class UmbertoTests : IDisposable
+	public partial class UmbertoTests : IDisposable
 	{
 		private readonly string installation = Path.Combine(Path.GetTempPath(), "telrovik-umberto-" + Guid.NewGuid().ToString("N"));
 
