@@ -75,6 +75,7 @@ namespace Telrovik.Tests
 			ServerTests.TelrovikService_SavesAndReadsTags(Thread.CurrentPrincipal.Identity.Name);
 			ServerTests.TelrovikService_SavesPersonWithTeilzeitblock(Thread.CurrentPrincipal.Identity.Name);
 			ServerTests.TelrovikService_RefusesGroupWithoutName(Thread.CurrentPrincipal.Identity.Name);
+			PersonLoginTests.TelrovikService_SavesPersonLoginForTheLoginCheck(Thread.CurrentPrincipal.Identity.Name);
 			ReportingTests.ReportManager_ListsAndRunsReportWithSqlTable();
 			AttachmentsTests.TelrovikService_GetOwnTasksReturnsTaskWithBuchung();
 		}

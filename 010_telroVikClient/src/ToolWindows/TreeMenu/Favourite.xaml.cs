@@ -54,6 +54,11 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
       }
     }
 
+    /// <summary>
+    /// A favourite opens as its menu entry does.
+    /// </summary>
+    private void OpenOnDoubleClick(object sender, MouseButtonEventArgs e) => TreeMenu.OpenOnDoubleClick(sender, e);
+
     private void SelectOnRightClick(object sender, MouseButtonEventArgs e)
     {
       if (sender is TreeViewItem tvi)
