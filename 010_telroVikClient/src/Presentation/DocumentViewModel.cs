@@ -43,7 +43,6 @@ namespace Telrovik.Client.Presentation
 
         public virtual async Task Open()
         {
-            await Load();
             await DockingManagerViewModel.Instance.OpenExistingDocument(this);
         }
 
