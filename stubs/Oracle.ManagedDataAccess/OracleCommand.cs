@@ -1,9 +1,14 @@
-// Stand-in for Oracle.ManagedDataAccess.Client.OracleCommand: holds text, parameters and the binding mode;
-// it runs only on an open connection, which the stand-in connection never gives.
+// Stand-in for Oracle.ManagedDataAccess.Client.OracleCommand on PostgreSQL: runs its text as given through Npgsql on
+// the connection's NpgsqlConnection; Npgsql reads Oracle's :name placeholders itself, and the parameters are bound by
+// name (whatever BindByName says). Oracle converts a value to the type it is compared with (an int with a varchar
+// column, a number LIKE'd), so each value goes as text of unknown type and PostgreSQL infers its type from the SQL.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
+using Npgsql;
+using NpgsqlTypes;
 
 namespace Oracle.ManagedDataAccess.Client
 {
@@ -33,13 +38,32 @@ namespace Oracle.ManagedDataAccess.Client
 
         protected override DbParameter CreateDbParameter() => new OracleParameter();
 
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => throw NotOpen();
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => ToNpgsql().ExecuteReader(behavior);
 
-        public override int ExecuteNonQuery() => throw NotOpen();
+        public override int ExecuteNonQuery() => ToNpgsql().ExecuteNonQuery();
 
-        public override object ExecuteScalar() => throw NotOpen();
+        public override object ExecuteScalar() => ToNpgsql().ExecuteScalar();
 
-        private Exception NotOpen() => new InvalidOperationException("Der Befehl braucht eine geöffnete Verbindung.");
+        private NpgsqlCommand inner;
+
+        private NpgsqlCommand ToNpgsql()
+        {
+            inner?.Dispose();
+            inner = new NpgsqlCommand(CommandText, ((OracleConnection)DbConnection).Inner) { CommandTimeout = CommandTimeout };
+            foreach (DbParameter parameter in parameters)
+            {
+                var value = parameter.Value == null || parameter.Value is DBNull ? (object)DBNull.Value : Convert.ToString(parameter.Value, CultureInfo.InvariantCulture);
+                inner.Parameters.Add(new NpgsqlParameter(parameter.ParameterName, NpgsqlDbType.Unknown) { Value = value });
+            }
+            return inner;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                inner?.Dispose();
+            base.Dispose(disposing);
+        }
 
         private sealed class OracleParameterCollection : DbParameterCollection
         {

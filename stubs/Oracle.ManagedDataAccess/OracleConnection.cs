@@ -1,50 +1,45 @@
-// Stand-in for Oracle.ManagedDataAccess.Client.OracleConnection: keeps the connection string and state,
-// but has no Oracle wire protocol, so opening a connection fails with a clear message.
-using System;
+// Stand-in for Oracle.ManagedDataAccess.Client.OracleConnection on PostgreSQL: the connection string is an Npgsql
+// one (Host=...;Database=...;Username=...;Password=...) and the connection hands on to an NpgsqlConnection.
 using System.Data;
 using System.Data.Common;
+using Npgsql;
 
 namespace Oracle.ManagedDataAccess.Client
 {
     public sealed class OracleConnection : DbConnection
     {
-        private ConnectionState state = ConnectionState.Closed;
+        internal readonly NpgsqlConnection Inner;
 
         public OracleConnection(string connectionString)
         {
-            ConnectionString = connectionString;
+            Inner = new NpgsqlConnection(connectionString);
         }
 
-        public override string ConnectionString { get; set; }
+        public override string ConnectionString { get => Inner.ConnectionString; set => Inner.ConnectionString = value; }
 
-        public override string Database => string.Empty;
+        public override string Database => Inner.Database;
 
-        public override string DataSource => new DbConnectionStringBuilder { ConnectionString = ConnectionString ?? string.Empty }.TryGetValue("Data Source", out var dataSource) ? (string)dataSource : string.Empty;
+        public override string DataSource => Inner.DataSource;
 
-        public override string ServerVersion => throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
+        public override string ServerVersion => Inner.ServerVersion;
 
-        public override ConnectionState State => state;
+        public override ConnectionState State => Inner.State;
 
-        public override void Open()
-        {
-            throw new NotSupportedException($"Oracle-Datenbanken ({DataSource}) können mit diesem Build nicht geöffnet werden: der Oracle-Treiber ist nur als Platzhalter vorhanden.");
-        }
+        public override void Open() => Inner.Open();
 
-        public override void Close()
-        {
-            state = ConnectionState.Closed;
-        }
+        public override void Close() => Inner.Close();
 
-        public override void ChangeDatabase(string databaseName)
-        {
-            throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
-        }
+        public override void ChangeDatabase(string databaseName) => Inner.ChangeDatabase(databaseName);
 
-        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
-        {
-            throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
-        }
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) => Inner.BeginTransaction(isolationLevel);
 
         protected override DbCommand CreateDbCommand() => new OracleCommand { Connection = this };
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                Inner.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Oracle.ManagedDataAccess.Client.OracleParameter: a named value of an OracleCommand.
+// Stand-in for Oracle.ManagedDataAccess.Client.OracleParameter: a named value of an OracleCommand; the command hands
+// it to PostgreSQL as text of unknown type (DbType, Size and Direction are kept, not sent).
 using System.Data;
 using System.Data.Common;
 
