@@ -187,12 +187,15 @@ namespace Telrovik.Client.Presentation.List
 		}
 
 		/// <summary>
-		/// The controls of the preview of the selected row.
+		/// The controls of the preview of the selected row, those of the header (e.g. a person's
+		/// picture) first.
 		/// </summary>
 		public IEnumerable<GroupItem> PreviewControls => SelectedItem == null
 			? Enumerable.Empty<GroupItem>()
-			: PreviewControlsGenerator.GetControls(SelectedItem, true, false, true, false, false)
-				.Select(g => new GroupItem { Header = g.Key, Items = g.ToList() }).ToArray();
+			: new[] { new GroupItem { Items = PreviewControlsGenerator.GetHeaderControls(SelectedItem, true, true).ToList() } }
+				.Where(g => g.Items.Count > 0)
+				.Concat(PreviewControlsGenerator.GetControls(SelectedItem, true, false, true, false, false)
+					.Select(g => new GroupItem { Header = g.Key, Items = g.ToList() })).ToArray();
 
 		/// <summary>
 		/// The preview as tabs: the fields, and the files and tasks of one selected row whose DTO has them.

@@ -28,6 +28,12 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
         public ObservableCollection<TreeMenuItem> Favourites { get; } = new ObservableCollection<TreeMenuItem>();
 
         /// <summary>
+        /// The favourites, also those in groups, that are opened when the person logs in.
+        /// </summary>
+        public IEnumerable<FavouriteTreeMenuObject> AutostartFavourites =>
+            Flatten(Favourites).OfType<FavouriteTreeMenuObject>().Where(f => f.Autostart && f.SupportsAutostart).ToArray();
+
+        /// <summary>
         /// Loads the current person's favourites; links to entries no longer in the menu are left
         /// out.
         /// </summary>

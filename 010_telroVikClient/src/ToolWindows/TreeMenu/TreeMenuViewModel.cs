@@ -42,11 +42,17 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
             }
         }
 
-        private void OnUserChanged(object sender, LoginPersonDto e)
+        private async void OnUserChanged(object sender, LoginPersonDto e)
         {
             FavouritesManager.Instance.LoadFavourites(this.Items);
             var reportItemInjector = new ReportItemInjector(this);
             reportItemInjector.InjectReports();
+            // The person's autostart favourites open with the autostart parameter, as a double
+            // click opens an entry.
+            foreach (var favourite in FavouritesManager.Instance.AutostartFavourites)
+            {
+                await favourite.OpenAsync(true);
+            }
         }
 
         private List<TreeMenuItem> LoadItems()
