@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Globalization;
 using System.Net;
 using System.Xml;
@@ -6,6 +7,7 @@ namespace Telrovik.Finance
 {
 	public static class ExchangeRateProvider
 	{
+		/// <summary>The ECB's daily feed, used when appSettings has no "ExchangeRateUrl" (e.g. a file:// URI of a local copy).</summary>
 		private const string URL = "https://www.ecb.europa.eu/stats/eurofxref/eurofxref-daily.xml";
 
 		/// <summary>
@@ -24,7 +26,7 @@ namespace Telrovik.Finance
 			string xml;
 			using (WebClient wc = new WebClient())
 			{
-				xml = wc.DownloadString(URL);
+				xml = wc.DownloadString(ConfigurationManager.AppSettings["ExchangeRateUrl"] ?? URL);
 			}
 
 			XmlDocument xd = new XmlDocument();
