@@ -108,6 +108,9 @@ namespace Telrovik.Finance.EvaDiamant
                 }
             };
 
+            // The appSettings key EvaDiamantUrl, where given, replaces the base address of the fixed URLs.
+            if (System.Configuration.ConfigurationManager.AppSettings["EvaDiamantUrl"] is string baseUrl)
+                uri = baseUrl.TrimEnd('/') + new Uri(uri).AbsolutePath;
             var endpoint = new System.ServiceModel.EndpointAddress(uri);
             return new System.ServiceModel.ChannelFactory<T>(binding, endpoint);
         }
