@@ -19,128 +19,46 @@
 // EvaDiamantClient reads, "[0: <text>, number=<n>, objectIndex=0, isError=true]" (n: 1 login, 2 session, 3 other).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Security;
-using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using System.Threading;
 using System.Xml;
 using System.Xml.Linq;
+using StandIns.Https;
 
 namespace EvaDiamantServer
 {
-    public class Server : IDisposable
+    public class Server : HttpsServer
     {
         private static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         private readonly string file;
         private readonly XDocument data;
         private readonly string user;
         private readonly string password;
-        private readonly X509Certificate2 certificate;
-        private readonly TcpListener listener;
         private readonly Dictionary<string, DateTime> sessions = new Dictionary<string, DateTime>();
 
         /// <summary>
         /// Serves the persons and vouchers of file on 127.0.0.1:port (0: a free port) to the login
         /// user (EVA-Diamant's user name: customer number and user) with password.
         /// </summary>
-        public Server(string file, int port, X509Certificate2 certificate, string user, string password)
+        public Server(string file, int port, X509Certificate2 certificate, string user, string password) : base(port, certificate)
         {
             this.file = file;
             data = XDocument.Load(file);
-            this.certificate = certificate;
             this.user = user;
             this.password = password;
-            listener = new TcpListener(IPAddress.Loopback, port);
-            listener.Start();
-            new Thread(Accept) { IsBackground = true }.Start();
+            Start();
         }
 
-        public IPEndPoint EndPoint => (IPEndPoint)listener.LocalEndpoint;
+        protected override Response Answer(Request request) => Envelope(HttpStatusCode.OK, Answer(XElement.Parse(request.Text)));
 
-        public void Dispose() => listener.Stop();
+        protected override Response Fail(Exception e) => Envelope(HttpStatusCode.InternalServerError, new XElement(Soap + "Fault", new XElement("faultcode", "soapenv:Server"),
+            new XElement("faultstring", e is Fault ? e.Message : $"[0: {e.Message}, number=3, objectIndex=0, isError=true]")));
 
-        private void Accept()
-        {
-            while (true)
-            {
-                TcpClient client;
-                try
-                {
-                    client = listener.AcceptTcpClient();
-                }
-                catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
-                {
-                    return; // stopped
-                }
-                new Thread(() => Serve(client)) { IsBackground = true }.Start();
-            }
-        }
-
-        private void Serve(TcpClient client)
-        {
-            using (client)
-            using (var tls = new SslStream(client.GetStream()))
-            {
-                try
-                {
-                    tls.AuthenticateAsServer(certificate);
-                    var request = Read(tls);
-                    var status = "200 OK";
-                    XElement answer;
-                    try
-                    {
-                        lock (sessions)
-                            answer = Answer(XElement.Parse(request));
-                    }
-                    catch (Exception e)
-                    {
-                        status = "500 Internal Server Error";
-                        var text = e is Fault ? e.Message : $"[0: {e.Message}, number=3, objectIndex=0, isError=true]";
-                        answer = new XElement(Soap + "Fault", new XElement("faultcode", "soapenv:Server"), new XElement("faultstring", text));
-                    }
-                    var body = Encoding.UTF8.GetBytes(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soapenv", Soap), new XElement(Soap + "Body", answer)).ToString(SaveOptions.DisableFormatting));
-                    var head = Encoding.ASCII.GetBytes($"HTTP/1.1 {status}\r\nConnection: close\r\nContent-Type: text/xml; charset=utf-8\r\nContent-Length: {body.Length}\r\n\r\n");
-                    tls.Write(head, 0, head.Length);
-                    tls.Write(body, 0, body.Length);
-                    tls.Flush();
-                }
-                catch (Exception e) when (e is IOException || e is System.Security.Authentication.AuthenticationException)
-                {
-                    // the client went away or refused the certificate
-                }
-            }
-        }
-
-        /// <summary>
-        /// The body of a POST (its headers up to the empty line, a 100 Continue when the client expects one).
-        /// </summary>
-        private static string Read(Stream stream)
-        {
-            var head = new StringBuilder();
-            while (!head.ToString().EndsWith("\r\n\r\n"))
-            {
-                var b = stream.ReadByte();
-                if (b < 0)
-                    throw new IOException("Verbindung während der Anfrage beendet.");
-                head.Append((char)b);
-            }
-            var headers = head.ToString().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(l => l.Split(new[] { ':' }, 2))
-                .Where(h => h.Length == 2).ToDictionary(h => h[0].Trim().ToLowerInvariant(), h => h[1].Trim());
-            if (headers.TryGetValue("expect", out var expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
-                stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
-            var body = new byte[headers.TryGetValue("content-length", out var length) ? int.Parse(length) : 0];
-            for (int read = 0, n; read < body.Length; read += n)
-            {
-                n = stream.Read(body, read, body.Length - read);
-                if (n == 0)
-                    throw new IOException("Verbindung während der Anfrage beendet.");
-            }
-            return Encoding.UTF8.GetString(body);
-        }
+        private static Response Envelope(HttpStatusCode status, XElement answer) => new Response(status,
+            Encoding.UTF8.GetBytes(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soapenv", Soap), new XElement(Soap + "Body", answer)).ToString(SaveOptions.DisableFormatting)),
+            "text/xml; charset=utf-8");
 
         /// <summary>
         /// The answer to the request of the envelope's body, named by its first element.
