@@ -187,15 +187,13 @@ namespace Telrovik.Client.Presentation.List
 		}
 
 		/// <summary>
-		/// The controls of the preview of the selected row, those of the header (e.g. a person's
-		/// picture) first.
+		/// The controls of the preview of the selected rows: the header group (e.g. a person's
+		/// picture, the preview control registered for the type, what is selected) first, then the
+		/// fields of the selected row.
 		/// </summary>
 		public IEnumerable<GroupItem> PreviewControls => SelectedItem == null
 			? Enumerable.Empty<GroupItem>()
-			: new[] { new GroupItem { Items = PreviewControlsGenerator.GetHeaderControls(SelectedItem, true, true).ToList() } }
-				.Where(g => g.Items.Count > 0)
-				.Concat(PreviewControlsGenerator.GetControls(SelectedItem, true, false, true, false, false)
-					.Select(g => new GroupItem { Header = g.Key, Items = g.ToList() })).ToArray();
+			: Preview.PreviewControlsGenerator.GeneratePreviewControlItems(PreviewControlsGenerator, SelectedItem, SelectedDtos);
 
 		/// <summary>
 		/// The preview as tabs: the fields, and the files and tasks of one selected row whose DTO has them.
