@@ -3,12 +3,16 @@ using Telrovik.BusinessObjects.Controlling.IBL;
 using Telrovik.Client.Presentation.List;
 using Telrovik.Client.Presentation.Windows;
 using Telrovik.Client.ServiceClient;
+using Telrovik.Client.ToolWindows.TreeMenu;
+using Telrovik.Shared;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 
 namespace Telrovik.Client.Business.Controlling.IBL
 {
+    [TreeMenuItem("Auftragsarten", "Finanzcontrolling", "IBL", Order = 2, RequiredFunction = FunctionConstants.ControllingFunctions.IBL)]
+    [RequiredModule(LicenseModule.Controlling)]
     [HelpPage("Auftragsarten")]
     class AuftragsartListViewModel : ListWithEditor<AuftragsartPreviewDto, AuftragsartDto, AuftragsartEditorViewModel>
     {

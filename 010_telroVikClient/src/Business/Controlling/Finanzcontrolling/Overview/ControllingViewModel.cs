@@ -96,7 +96,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
         /// <summary>
         /// The group types the rows can be grouped by; the value is the server's group type.
         /// </summary>
-        public IEnumerable<ControllingGroupType> GroupTypes { get; } = new[] { ControllingGroupType.None, ControllingGroupType.Kostenstelle, ControllingGroupType.Kostenträger, ControllingGroupType.Projekt };
+        public IEnumerable<ControllingGroupType> GroupTypes { get; } = new[] { ControllingGroupType.None, ControllingGroupType.Finanzposition, ControllingGroupType.Kostenstelle, ControllingGroupType.Kostenträger, ControllingGroupType.Projekt };
 
         public ControllingGroupType GroupType
         {
@@ -315,8 +315,11 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
 
             // Comments, increases and capacities are no sums, so their group rows stay empty; the
             // capacities of an object are set on its group row below.
-            var kapazitätIndices = GroupType == ControllingGroupType.None ? new int[0] : Indices(columns, c => c is KapazitätColumn.ColumnDefinition);
-            var generator = new ControllingRowGenerator(sums, columns.Select(c => c.Id), Indices(columns, c => !(c is SumColumnDefinition)),
+            // A Finanzposition has no capacities; its rows (the Finanzrechnung) come from FinanzRowGenerator.
+            var kapazitätIndices = GroupType is ControllingGroupType.None or ControllingGroupType.Finanzposition ? new int[0] : Indices(columns, c => c is KapazitätColumn.ColumnDefinition);
+            var generator = GroupType == ControllingGroupType.Finanzposition
+                ? new FinanzRowGenerator(sums, columns.Select(c => c.Id), Indices(columns, c => !(c is SumColumnDefinition)), columns.Select(c => c.GetUri(SystemYear)).ToArray(), IsNullSaldoHidden)
+                : new ControllingRowGenerator(sums, columns.Select(c => c.Id), Indices(columns, c => !(c is SumColumnDefinition)),
                 GetParentType(), columns.Select(c => c.GetUri(SystemYear)).ToArray(), IsNullSaldoHidden, kapazitätIndices.Any());
             generator.GenerateRows();
 
