@@ -3,6 +3,8 @@
 using System.Linq;
 using System.ServiceModel;
 using Telrovik.BusinessObjects.Common;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Artikel;
+using Telrovik.BusinessObjects.Controlling.Umlagen;
 using Telrovik.BusinessObjects.Errors;
 using Telrovik.Client.Presentation.Editor;
 using Xunit;
@@ -30,6 +32,23 @@ namespace Telrovik.Tests.Client
 
             var other = AnnotationFault.FromFault(new FaultException("Die Person wird noch verwendet."));
             Assert.Equal("Die Person wird noch verwendet.", Assert.IsType<AnnotationFault>(other.Single()).Message);
+        }
+
+        /// <summary>
+        /// The delete question of lists and editors: the article by the entity's gender, one or
+        /// several selected, and whether an administrator can undo it (INotDeletable types).
+        /// </summary>
+        [Fact]
+        public void DeleteQuestionFollowsTheEntity()
+        {
+            var artikel = DeleteExtensions.GetDialog<ArtikelDto>(selected: true);
+            Assert.Equal("Möchten Sie den ausgewählten Artikel wirklich löschen?", artikel.InstructionText);
+            Assert.Equal("Artikel löschen", artikel.Caption);
+            Assert.Equal("Diese Aktion kann durch einen Administrator wieder rückgängig gemacht werden.", artikel.Text);
+
+            var schlüssel = DeleteExtensions.GetDialog<VerteilungsschlüsselListDto>(selected: true, multiple: true);
+            Assert.Equal("Möchten Sie die ausgewählten Verteilungsschlüssel wirklich löschen?", schlüssel.InstructionText);
+            Assert.Equal("Diese Aktion kann nicht rückgängig gemacht werden.", schlüssel.Text);
         }
     }
 }

@@ -272,7 +272,7 @@ namespace Telrovik.Client.Presentation.Editor
 
 		private void OnDelete()
 		{
-			var dialog = new TaskDialog
+			var dialog = EntityDisplay != null ? DeleteExtensions.GetDialog<TDto>(EntityDisplay) : new TaskDialog
 			{
 				Caption = "Löschen",
 				InstructionText = $"Möchten Sie {SourceObject} wirklich löschen?",

@@ -441,13 +441,13 @@ namespace Telrovik.Client.Presentation.List
 			TPreviewDto[] itemsToDelete = SelectedDtos.ToArray();
 			if (itemsToDelete.Length == 0)
 				return;
-			var dialog = new TaskDialog
+			var dialog = EntityDisplay != null ? DeleteExtensions.GetDialog<TPreviewDto>(EntityDisplay, true, itemsToDelete.Length > 1) : new TaskDialog
 			{
 				Caption = "Löschen",
-				InstructionText = GetDeleteDialogText(itemsToDelete),
 				StandardButtons = TaskDialogStandardButtons.Yes | TaskDialogStandardButtons.No,
 				Icon = TaskDialogStandardIcon.Warning
 			};
+			dialog.InstructionText = GetDeleteDialogText(itemsToDelete);
 			if (ShowDialog(dialog) != TaskDialogResult.Yes)
 				return;
 			try
