@@ -20,7 +20,7 @@ namespace Telrovik.Client.Business.Rechnung.Converter
 			// Null or empty identifiers show nothing instead of reaching the lookup.
 			if (string.IsNullOrEmpty(currencyIdentifier))
 				return null;
-			return CurrencyInfo.GetCurrency(currencyIdentifier)?.ToString() ?? currencyIdentifier;
+			return CurrencyInfo.GetCurrency(currencyIdentifier).ToString();
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
