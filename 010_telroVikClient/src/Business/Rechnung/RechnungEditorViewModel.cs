@@ -138,42 +138,29 @@ namespace Telrovik.Client.Business.Rechnung
         private void Defer()
         {
             var frist = new PromptDialogDatePicker { Label = "Zurückstellen bis (optional):", MinDate = DateTime.Today.AddDays(1), MaxDate = DateTime.Today.AddDays(90) };
-            var dialog = new RechnungPromptDialog
-            {
-                Caption = "Zurückstellen",
-                InstructionText = "Rechnung zurückstellen",
-                Text = "Die Rechnung wird bis zum angegebenen Datum, höchstens 90 Tage, oder bis zur Aufhebung der Rückstellung aus der Bearbeitung genommen.",
-                ActionText = "Zurückstellen",
-                Controls = new PromptDialogControl[] { frist }
-            }.WithKommentar(true, out var kommentar);
-            if (dialog.ShowDialog(this) == true)
-                RunWorkflowAction(() => Service.Instance.Client.DeferRechnung(Id, kommentar.Value, frist.Value));
+            AskAndRunWorkflowAction("Zurückstellen", "Rechnung zurückstellen",
+                "Die Rechnung wird bis zum angegebenen Datum, höchstens 90 Tage, oder bis zur Aufhebung der Rückstellung aus der Bearbeitung genommen.",
+                true, kommentar => Service.Instance.Client.DeferRechnung(Id, kommentar, frist.Value), frist);
         }
 
-        private void Reject()
-        {
-            var dialog = new RechnungPromptDialog
-            {
-                Caption = "Abweisen",
-                InstructionText = "Rechnung abweisen",
-                Text = "Die Rechnung wird abgewiesen und ihr Rechnungslauf abgeschlossen.",
-                ActionText = "Abweisen"
-            }.WithKommentar(true, out var kommentar);
-            if (dialog.ShowDialog(this) == true)
-                RunWorkflowAction(() => Service.Instance.Client.RejectRechnung(Id, kommentar.Value));
-        }
+        private void Reject() =>
+            AskAndRunWorkflowAction("Abweisen", "Rechnung abweisen", "Die Rechnung wird abgewiesen und ihr Rechnungslauf abgeschlossen.",
+                true, kommentar => Service.Instance.Client.RejectRechnung(Id, kommentar));
 
-        private void Restart()
+        private void Restart() =>
+            AskAndRunWorkflowAction("Neu starten", "Rechnung neu starten", "Die Prüfungsergebnisse werden aufgehoben und die Rechnung beginnt den Workflow von vorn.",
+                false, kommentar => Service.Instance.Client.RestartRechnung(Id, kommentar));
+
+        /// <summary>
+        /// Asks for the action's comment (after the given controls) in a dialog whose button is
+        /// named as its caption, and runs the action when it is confirmed.
+        /// </summary>
+        private void AskAndRunWorkflowAction(string caption, string instructionText, string text, bool isKommentarRequired, Action<string> action, params PromptDialogControl[] controls)
         {
-            var dialog = new RechnungPromptDialog
-            {
-                Caption = "Neu starten",
-                InstructionText = "Rechnung neu starten",
-                Text = "Die Prüfungsergebnisse werden aufgehoben und die Rechnung beginnt den Workflow von vorn.",
-                ActionText = "Neu starten"
-            }.WithKommentar(false, out var kommentar);
+            var dialog = new RechnungPromptDialog { Caption = caption, InstructionText = instructionText, Text = text, ActionText = caption, Controls = controls }
+                .WithKommentar(isKommentarRequired, out var kommentar);
             if (dialog.ShowDialog(this) == true)
-                RunWorkflowAction(() => Service.Instance.Client.RestartRechnung(Id, kommentar.Value));
+                RunWorkflowAction(() => action(kommentar.Value));
         }
 
         /// <summary>
