@@ -40,8 +40,6 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.DeltaColumn
 
         public IEnumerable<KeyValuePair<Guid, string>> Columns { get; }
 
-        public IEnumerable<DeltaType> DeltaTypes { get; } = Enum.GetValues(typeof(DeltaType)).Cast<DeltaType>().ToArray();
-
         public Guid FromColumnDefinitionId
         {
             get => fromColumnDefinitionId;

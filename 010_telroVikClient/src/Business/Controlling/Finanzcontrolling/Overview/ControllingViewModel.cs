@@ -61,8 +61,8 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
             AddKommentarColumnCommand = new UICommand("Kommentarspalte", _ => AddColumn(new KommentarColumnSelector(SystemYear)));
             AddSteigerungColumnCommand = new UICommand("Steigerungsspalte", _ => AddColumn(new SteigerungColumnSelector(SystemYear)));
             AddKapazitätColumnCommand = new UICommand("Kapazitätsspalte", _ => AddColumn(new KapazitätColumn.ColumnSelector(SystemYear)));
-            AddDeltaColumnCommand = new UICommand("Deltaspalte", _ => AddDeltaColumn(), _ => ValueColumns.Skip(1).Any());
-            AddRowSumColumnCommand = new UICommand("Zeilensumme", _ => AddRowSumColumn());
+            AddDeltaColumnCommand = new UICommand("Deltaspalte", _ => AddColumn(new DeltaColumnSelector(SystemYear, GetValueColumnHeaders()), DeltaColumnDefinitions.Add), _ => ValueColumns.Skip(1).Any());
+            AddRowSumColumnCommand = new UICommand("Zeilensumme", _ => AddColumn(new RowSumColumn.ColumnSelector(SystemYear), RowSumColumnDefinitions.Add));
             AdjustPeriodCommand = new UICommand("Zeitraum anpassen", _ => AdjustPeriod(), _ => ColumnDefinitions.Any());
             SetPlanstandCommand = new UICommand("Planstand setzen", _ => SetPlanstand());
             FullTransferCommand = new UICommand("Planübernahme", _ => new FullTransfer().ShowDialog(this));
@@ -389,40 +389,23 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
             ? Rows.OfType<GroupRow>().Where(r => r.Parent == null).Sum(r => r.ColumnValues[index].Value)
             : Rows.OfType<KostenartRow>().Sum(r => r.ColumnValues[index].Value);
 
-        private void AddColumn<T>(ColumnSelector<T> selector) where T : ColumnDefinition, new()
+        private void AddColumn<T>(ColumnSelector<T> selector) where T : ColumnDefinition, new() => AddColumn(selector, ColumnDefinitions.Add);
+
+        /// <summary>
+        /// Adds the column the dialog defines with the given add, e.g. to the delta columns.
+        /// </summary>
+        private void AddColumn<T>(ColumnSelector<T> selector, Action<T> add) where T : IOverviewColumn, new()
         {
             if (selector.ShowDialog(this) != true)
                 return;
             var column = new T { Id = Guid.NewGuid() };
             selector.ApplyColumnDefinition(column);
-            ColumnDefinitions.Add(column);
+            add(column);
             Refresh();
         }
 
         private IEnumerable<KeyValuePair<Guid, string>> GetValueColumnHeaders()
             => ValueColumns.Select(c => new KeyValuePair<Guid, string>(c.Id, c.GetFormattedHeader(SystemYear, HeaderData))).ToArray();
-
-        private void AddDeltaColumn()
-        {
-            var selector = new DeltaColumnSelector(SystemYear, GetValueColumnHeaders());
-            if (selector.ShowDialog(this) != true)
-                return;
-            var column = new DeltaColumnDefinition { Id = Guid.NewGuid() };
-            selector.ApplyColumnDefinition(column);
-            DeltaColumnDefinitions.Add(column);
-            Refresh();
-        }
-
-        private void AddRowSumColumn()
-        {
-            var selector = new RowSumColumn.ColumnSelector(SystemYear);
-            if (selector.ShowDialog(this) != true)
-                return;
-            var column = new RowSumColumn.ColumnDefinition { Id = Guid.NewGuid() };
-            selector.ApplyColumnDefinition(column);
-            RowSumColumnDefinitions.Add(column);
-            Refresh();
-        }
 
         /// <summary>
         /// Removes a column of any kind; the delta columns comparing a removed column go with it.

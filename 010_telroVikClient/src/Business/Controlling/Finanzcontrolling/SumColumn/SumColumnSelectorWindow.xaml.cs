@@ -12,11 +12,5 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.SumColumn
         {
             InitializeComponent();
         }
-
-        private void OnPlaceholderLinkClick(object sender, RoutedEventArgs e)
-        {
-            PlaceholderLink.ContextMenu.PlacementTarget = PlaceholderLink;
-            PlaceholderLink.ContextMenu.IsOpen = true;
-        }
     }
 }

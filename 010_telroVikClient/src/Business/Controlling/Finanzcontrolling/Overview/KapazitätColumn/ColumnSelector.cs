@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using Telrovik.Client.Presentation;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.KapazitätColumn
@@ -22,8 +19,6 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.Kapazi
         {
             Unit = columnDefinition.Unit;
         }
-
-        public IEnumerable<KapazitätUnit> Units { get; } = Enum.GetValues(typeof(KapazitätUnit)).Cast<KapazitätUnit>().ToArray();
 
         public KapazitätUnit Unit
         {

@@ -1,5 +1,3 @@
-using System.Windows;
-
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.KapazitätColumn
 {
     public partial class ColumnSelectorWindow
@@ -11,12 +9,6 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.Kapazi
         public ColumnSelectorWindow()
         {
             InitializeComponent();
-        }
-
-        private void OnPlaceholderLinkClick(object sender, RoutedEventArgs e)
-        {
-            PlaceholderLink.ContextMenu.PlacementTarget = PlaceholderLink;
-            PlaceholderLink.ContextMenu.IsOpen = true;
         }
     }
 }

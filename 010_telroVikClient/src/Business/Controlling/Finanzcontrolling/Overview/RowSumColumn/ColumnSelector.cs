@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using Telrovik.Client.Presentation;
 
 namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.RowSumColumn
@@ -24,8 +21,6 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.RowSum
             IsKapazität = columnDefinition.Unit.HasValue;
             Unit = columnDefinition.Unit ?? default;
         }
-
-        public IEnumerable<KapazitätUnit> Units { get; } = Enum.GetValues(typeof(KapazitätUnit)).Cast<KapazitätUnit>().ToArray();
 
         public bool IsKapazität
         {
