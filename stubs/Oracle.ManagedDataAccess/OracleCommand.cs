@@ -15,6 +15,7 @@ namespace Oracle.ManagedDataAccess.Client
     public sealed class OracleCommand : DbCommand
     {
         private readonly OracleParameterCollection parameters = new OracleParameterCollection();
+        private NpgsqlCommand inner;
 
         /// <summary>
         /// Binds parameters by name instead of by position.
@@ -43,8 +44,6 @@ namespace Oracle.ManagedDataAccess.Client
         public override int ExecuteNonQuery() => ToNpgsql().ExecuteNonQuery();
 
         public override object ExecuteScalar() => ToNpgsql().ExecuteScalar();
-
-        private NpgsqlCommand inner;
 
         private NpgsqlCommand ToNpgsql()
         {

@@ -66,12 +66,13 @@ namespace Telrovik.BusinessLogicLayer.Helpers
         }
 
         /// <summary>
-        /// The base Dto type among the maps of the type that carry all the interfaces (an Istbuchung
-        /// gives BuchungDto, which the mapper maps as IstbuchungDto).
+        /// <see cref="GetDtoTypeWithInterface"/> with the interfaces as arguments: the base Dto type
+        /// among the maps of the type that carry them all (an Istbuchung gives BuchungDto, which the
+        /// mapper maps as IstbuchungDto).
         /// </summary>
         public static Type GetDtoType(this Type type, Type interfaceType, params Type[] additionalInterfaceTypes)
         {
-            return MapperFactory.Instance.GetFirstDtoTypeWithInterface(type, interfaceType, additionalInterfaceTypes);
+            return type.GetDtoTypeWithInterface(interfaceType, additionalInterfaceTypes);
         }
 
         /// <summary>
