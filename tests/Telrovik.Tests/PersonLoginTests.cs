@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security;
 using System.ServiceModel;
-using IisHost;
 using Telrovik.BusinessObjects;
 using Telrovik.BusinessObjects.Staff;
 using Telrovik.DataAccessLayer;
@@ -96,20 +95,9 @@ namespace Telrovik.Tests
 		/// </summary>
 		private static T Call<T>(string user, Func<ITelrovikService, T> call)
 		{
-			var baseUrl = $"http://127.0.0.1:{ServerTests.GetFreePort()}/";
-			var application = new WebApplication();
-			application.Open(baseUrl, user);
-			try
-			{
-				var channel = new ChannelFactory<ITelrovikService>(new BasicHttpBinding(), baseUrl + "TelrovikService.svc").CreateChannel();
-				var result = call(channel);
-				((IClientChannel)channel).Close();
-				return result;
-			}
-			finally
-			{
-				application.Close();
-			}
+			var result = default(T);
+			ServerTests.OnTelrovikService(user, channel => result = call(channel));
+			return result;
 		}
 	}
 }

@@ -110,7 +110,7 @@ namespace Telrovik.Tests
 			});
 		}
 
-		private static void OnTelrovikService(string user, Action<ITelrovikService> calls)
+		internal static void OnTelrovikService(string user, Action<ITelrovikService> calls)
 		{
 			var application = OpenWebApplication(user, out var baseUrl);
 			try
