@@ -7,7 +7,9 @@ using System.Runtime.Serialization;
 using System.Text;
 using Telrovik.BusinessLogicLayer.Buchungen;
 using Telrovik.BusinessLogicLayer.Buchungen.Import;
+using Telrovik.BusinessLogicLayer.License;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
+using Telrovik.BusinessObjects.Import;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.ServiceLayer;
 using Telrovik.Shared;
@@ -98,6 +100,16 @@ namespace Telrovik.Tests
 			Assert.Equal(new DateTime(2024, 1, 31), buchungen[1].Periode);
 			Assert.Equal(new[] { "Miete", null, "Strom" }, buchungen.Select(b => b.Text));
 			Assert.Equal("815", buchungen[2].Belegnummer);
+		}
+
+		/// <summary>
+		/// The booking import through the server needs the module Controlling: without a licence it is refused.
+		/// </summary>
+		[Fact]
+		public void IstbuchungImport_WithoutLicence_IsRefused()
+		{
+			var refusal = Assert.Throws<LicenseException>(() => new TelrovikService().ReadImport(new ImportUpload("Diamant", new MemoryStream(Encoding.UTF8.GetBytes(DiamantWorkbook)))));
+			Assert.Contains("\"Controlling\" ist nicht lizensiert", refusal.Message);
 		}
 	}
 }
