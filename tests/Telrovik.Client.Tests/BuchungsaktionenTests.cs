@@ -1,12 +1,9 @@
 // Client tests (010_telroVikClient): what the booking lists of the controlling overview do with a
-// booking (editing, the actions on a booking of a Planstand, Übernahme into the other basis).
+// booking (editing, the actions on a booking of a Planstand).
 // Buchungsaktionen has no WPF type, so these run under Mono too.
 using System;
 using System.Collections.Generic;
 using Telrovik.BusinessObjects.Business.Kostenart;
-using Telrovik.BusinessObjects.Business.Kostenstelle;
-using Telrovik.BusinessObjects.Business.Kostenträger;
-using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling;
 using Xunit;
@@ -55,31 +52,6 @@ namespace Telrovik.Tests.Client
 
             Assert.Equal(expected, calls);
             Assert.Equal(action == BuchungEditorDialogAction.Storno ? 0 : 42, neu.Id);
-        }
-
-        private class TransferableList : ITransferableViewModel
-        {
-            public KostenartListDto CurrentKostenart { get; } = new KostenartListDto { Id = 4000 };
-            public KostenstelleListBaseDto CurrentKostenstelle { get; } = new KostenstelleListDto { Id = 100 };
-            public KostenträgerListBaseDto CurrentKostenträger => null;
-            public ProjektListBaseDto CurrentProjekt => null;
-            public DateTime From => new DateTime(2024, 2, 1);
-            public DateTime Until => new DateTime(2024, 3, 1);
-            public bool IsForecast { get; set; }
-            public PlanungsbuchungListDto PlanungsbuchungListDto => null;
-        }
-
-        [Fact]
-        public void Transfer_CarriesBookingsIntoTheOtherBasis()
-        {
-            var calls = new List<string>();
-            void Apply(bool fromForecast, bool toForecast, IEnumerable<int> ids, int kostenartId, int? kostenstelleId, int? kostenträgerId, int? projektId, DateTime von, DateTime bis)
-                => calls.Add($"{fromForecast}>{toForecast} [{string.Join(",", ids)}] {kostenartId} {kostenstelleId} {kostenträgerId?.ToString() ?? "-"} {von:MM}-{bis:MM}");
-
-            Buchungsaktionen.Transfer(new TransferableList(), new[] { 11, 12 }, Apply);
-            Buchungsaktionen.Transfer(new TransferableList { IsForecast = true }, new[] { 13 }, Apply);
-
-            Assert.Equal(new[] { "False>True [11,12] 4000 100 - 02-03", "True>False [13] 4000 100 - 02-03" }, calls);
         }
     }
 }

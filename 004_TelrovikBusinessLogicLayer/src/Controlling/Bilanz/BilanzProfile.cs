@@ -71,7 +71,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
             this.CreateMap<Bilanzpositionsebene, BilanzpositionBaseDto>().As<BilanzpositionsebeneDto>();
 
             // Converts by casting, so the two Bilanzgruppe enums must keep identical numeric
-            // values.
+            // values; a value that exists only in the source enum becomes an unnamed DTO value
+            // rather than an error.
             this.CreateMap<BilanzpositionBase.Bilanzgruppe, BilanzpositionListBaseDto.Bilanzgruppe>().ConvertUsing(s => (BilanzpositionListBaseDto.Bilanzgruppe)s);
 
             this.CreateMap<Plankommentar, PlankommentarDto>()

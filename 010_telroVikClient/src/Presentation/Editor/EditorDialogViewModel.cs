@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
-using System.ServiceModel;
 using Telrovik.BusinessObjects.Attributes;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Extensions;
@@ -210,19 +209,9 @@ namespace Telrovik.Client.Presentation.Editor
                 }
             }
 
-            // The dialog stays open when the callback returns false; a fault of the server is
-            // shown in its annotations.
-            bool close;
-            try
-            {
-                close = onClose();
-            }
-            catch (FaultException ex)
-            {
-                Annotations = AnnotationFault.FromFault(ex).ToArray();
-                return;
-            }
-            if (close)
+            // The dialog stays open when the callback returns false, for example when saving
+            // fails.
+            if (onClose())
             {
                 DialogResult = true;
                 CloseAction();

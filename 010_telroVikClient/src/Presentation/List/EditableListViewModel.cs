@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.ServiceModel;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.Client.Presentation.Editor;
 
@@ -57,7 +59,8 @@ namespace Telrovik.Client.Presentation.List
 			EditMode = true;
 			try
 			{
-				var dialog = new EditorDialogViewModel<T>(dto, PreviewControlsGenerator, () => Save(dto));
+				EditorDialogViewModel<T> dialog = null;
+				dialog = new EditorDialogViewModel<T>(dto, PreviewControlsGenerator, () => Save(dto, dialog));
 				dialog.ShowDialog(this);
 			}
 			finally
@@ -68,12 +71,20 @@ namespace Telrovik.Client.Presentation.List
 		}
 
 		/// <summary>
-		/// A fault of the server goes to the dialog, which shows it in its annotations.
+		/// A fault of the server is shown in the dialog's annotations, and the dialog stays open.
 		/// </summary>
-		private bool Save(T dto)
+		private bool Save(T dto, EditorDialogViewModel<T> dialog)
 		{
-			dto.Id = InternalSave(dto);
-			return true;
+			try
+			{
+				dto.Id = InternalSave(dto);
+				return true;
+			}
+			catch (FaultException ex)
+			{
+				dialog.Annotations = AnnotationFault.FromFault(ex).ToArray();
+				return false;
+			}
 		}
 	}
 

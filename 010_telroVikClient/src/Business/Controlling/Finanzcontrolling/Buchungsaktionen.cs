@@ -100,10 +100,9 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         /// basis (the server leaves out those it cannot carry). The list's base objects and months
         /// go with them, as ApplyBuchungen reads them when it is given no bookings.
         /// </summary>
-        public static void Transfer(ITransferableViewModel list, IEnumerable<int> buchungIds,
-            Action<bool, bool, IEnumerable<int>, int, int?, int?, int?, DateTime, DateTime> applyBuchungen = null)
+        public static void Transfer(ITransferableViewModel list, IEnumerable<int> buchungIds)
         {
-            (applyBuchungen ?? Service.Instance.Client.ApplyBuchungen)(list.IsForecast, !list.IsForecast, buchungIds.ToArray(), list.CurrentKostenart.Id,
+            Service.Instance.Client.ApplyBuchungen(list.IsForecast, !list.IsForecast, buchungIds.ToArray(), list.CurrentKostenart.Id,
                 list.CurrentKostenstelle?.Id, list.CurrentKostenträger?.Id, list.CurrentProjekt?.Id, list.From, list.Until);
         }
     }

@@ -82,10 +82,10 @@ namespace Telrovik.Client.Presentation.List.Preview
         // ReSharper disable once SuggestBaseTypeForParameter
         private static String GetSelectedItemsTypeText(IEnumerable<Object> selectedItems)
         {
-            // Records are grouped by the display attribute of their runtime type; a type without
-            // one (an import booking) is left out. Example: three invoices and one contact give
-            // "3 invoices, Contact", since a count of one uses the singular name without a number.
-            var grouped = selectedItems.GroupBy(i => i.GetType().GetAttribute<EntityDisplayAttribute>()).Where(g => g.Key != null);
+            // Records are grouped by the display attribute of their runtime type, so every
+            // selected type needs one. Example: three invoices and one contact give "3 invoices,
+            // Contact", since a count of one uses the singular name without a number.
+            var grouped = selectedItems.GroupBy(i => i.GetType().GetAttribute<EntityDisplayAttribute>());
             var texts = new List<String>();
             foreach (var g in grouped)
             {

@@ -167,6 +167,7 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
     /// </summary>
     [Serializable]
     [DataContract]
+    [EntityDisplay("Importbuchung", "Importbuchungen", Gender.Female, IconColorHex = "#5A0033")]
     public abstract class ImportbuchungDto : Dto
     {
         [DataMember]
