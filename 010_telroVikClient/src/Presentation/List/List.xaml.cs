@@ -26,14 +26,14 @@ namespace Telrovik.Client.Presentation.List
     public partial class List : UserControl, IPrintable, IExcelExportable
     {
         public static readonly DependencyProperty HeaderContentProperty =
-            DependencyProperty.Register("HeaderContentProperty", typeof(object), typeof(List),
+            DependencyProperty.Register(nameof(HeaderContent), typeof(object), typeof(List),
                                         new FrameworkPropertyMetadata { BindsTwoWayByDefault = false, DefaultUpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
         public static readonly DependencyProperty EmptyContentProperty =
-            DependencyProperty.Register("EmptyContentProperty", typeof(object), typeof(List),
+            DependencyProperty.Register(nameof(EmptyContent), typeof(object), typeof(List),
                                         new FrameworkPropertyMetadata { BindsTwoWayByDefault = false, DefaultUpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
 
         public static readonly DependencyProperty PreviewAnnotationContentProperty =
-            DependencyProperty.Register("PreviewAnnotationContentProperty", typeof(object), typeof(List),
+            DependencyProperty.Register(nameof(PreviewAnnotationContent), typeof(object), typeof(List),
                                         new FrameworkPropertyMetadata { BindsTwoWayByDefault = false, DefaultUpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
         public static readonly DependencyProperty ContextMenuItemsProperty =
             DependencyProperty.Register("ContextMenuItems", typeof(ObservableCollection<FrameworkElement>), typeof(List),

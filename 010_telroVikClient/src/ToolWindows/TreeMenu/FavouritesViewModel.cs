@@ -10,9 +10,9 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
 {
     /// <summary>
     /// The favourites shown in the favourites tree: the tree binds to this object as the list of
-    /// its entries.
+    /// its entries, into which the drag and drop helper inserts a dropped entry.
     /// </summary>
-    internal class FavouritesViewModel : ViewModel, IEnumerable<TreeMenuItem>, INotifyCollectionChanged
+    internal class FavouritesViewModel : ViewModel, IList<TreeMenuItem>, INotifyCollectionChanged
     {
         public FavouritesViewModel(ObservableCollection<TreeMenuItem> items)
         {
@@ -29,6 +29,32 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
         public IEnumerator<TreeMenuItem> GetEnumerator() => Items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public int Count => Items.Count;
+
+        public bool IsReadOnly => false;
+
+        public TreeMenuItem this[int index]
+        {
+            get => Items[index];
+            set => Items[index] = value;
+        }
+
+        public int IndexOf(TreeMenuItem item) => Items.IndexOf(item);
+
+        public void Insert(int index, TreeMenuItem item) => Items.Insert(index, item);
+
+        public void RemoveAt(int index) => Items.RemoveAt(index);
+
+        public void Add(TreeMenuItem item) => Items.Add(item);
+
+        public void Clear() => Items.Clear();
+
+        public bool Contains(TreeMenuItem item) => Items.Contains(item);
+
+        public void CopyTo(TreeMenuItem[] array, int arrayIndex) => Items.CopyTo(array, arrayIndex);
+
+        public bool Remove(TreeMenuItem item) => Items.Remove(item);
     }
 
     internal static class ItemCollectionExtensions

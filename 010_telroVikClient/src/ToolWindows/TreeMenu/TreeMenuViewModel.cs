@@ -132,7 +132,8 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
             var parent = items.OfType<TreeMenuGroup>().FirstOrDefault(i => i.Header == path.First());
             if (parent == null)
             {
-                parent = new TreeMenuGroup(path.First());
+                // A group of the menu is no favourite: only its entries can be dragged.
+                parent = new TreeMenuGroup(path.First()) { CanDrag = false };
                 // Settings are read again for each new group created.
                 parent.IsExpanded = this.LoadExpandedIdentifiers().Contains(parent.Identifier);
                 items.Add(parent);
