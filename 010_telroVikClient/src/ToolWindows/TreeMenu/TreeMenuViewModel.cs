@@ -132,10 +132,11 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
             var parent = items.OfType<TreeMenuGroup>().FirstOrDefault(i => i.Header == path.First());
             if (parent == null)
             {
-                // A group of the menu is no favourite: only its entries can be dragged.
-                parent = new TreeMenuGroup(path.First()) { CanDrag = false };
+                parent = new TreeMenuGroup(path.First());
                 // Settings are read again for each new group created.
                 parent.IsExpanded = this.LoadExpandedIdentifiers().Contains(parent.Identifier);
+                // A group of the menu is no favourite: only its entries can be dragged.
+                parent.CanDrag = false;
                 items.Add(parent);
             }
 
