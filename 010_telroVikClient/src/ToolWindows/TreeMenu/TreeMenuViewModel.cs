@@ -135,6 +135,8 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
                 parent = new TreeMenuGroup(path.First());
                 // Settings are read again for each new group created.
                 parent.IsExpanded = this.LoadExpandedIdentifiers().Contains(parent.Identifier);
+                // A group of the menu is no favourite: only its entries can be dragged.
+                parent.CanDrag = false;
                 items.Add(parent);
             }
 
