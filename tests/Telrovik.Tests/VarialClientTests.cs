@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Npgsql;
+using Telrovik.DataModels.Business;
+using Telrovik.DataModels.Rechnung;
 using Telrovik.Finance.Common;
+using Telrovik.Finance.TransferObjects;
 using Telrovik.Finance.Varial;
 using Xunit;
 
@@ -10,7 +15,8 @@ namespace Telrovik.Tests
 {
 	/// <summary>
 	/// Varial's reads on its tables in PostgreSQL (stubs/Oracle.ManagedDataAccess/Varial.sql, .ci/run starts the
-	/// cluster) through the Oracle stand-in, with made data of two companies.
+	/// cluster) through the Oracle stand-in, with made data of two companies; its postings on the stand-in for its
+	/// import web service (stubs/VarialImportServer).
 	/// </summary>
 	public class VarialClientTests
 	{
@@ -85,6 +91,48 @@ namespace Telrovik.Tests
 		{
 			// Two top-level accounts 4720 in the company: the code is ambiguous.
 			Assert.False(CreateClient().TryGetInternalPaymentSetting(4720, out _));
+		}
+
+		[Fact]
+		public void WriteRechnung_InvoiceAndCreditNote_AreKeptByTheImportService()
+		{
+			var folder = Path.Combine(Path.GetTempPath(), "telrovik-varial-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			var port = ServerTests.GetFreePort();
+			// bin\FiBu.config as README writes it, read as the server reads it (FiBuManager).
+			var config = Path.Combine(folder, "FiBu.config");
+			File.WriteAllText(config, "<FiBuConfiguration xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xsi:type=\"VarialConfiguration\">" +
+				$"<OracleConnectionString>{ConnectionString}</OracleConnectionString><WebserviceURL>http://127.0.0.1:{port}/</WebserviceURL>" +
+				"<WebserviceUser>telrovik</WebserviceUser><WebservicePassword>geheim</WebservicePassword><CompanyId>100</CompanyId>" +
+				"<DocumentType>ER</DocumentType><GutschriftDocumentType>GS</GutschriftDocumentType><VarialNamespace>VARIAL</VarialNamespace></FiBuConfiguration>");
+			Rechnung Rechnung(string nummer, decimal betrag) => new Rechnung
+			{
+				Sequenznummer = "2024-" + nummer, IdentNr = 4711, Name = "Muster GmbH", Betrag = betrag, Währung = "EUR", Rechnungsnummer = nummer,
+				Rechnungsdatum = new DateTime(2024, 3, 15), Buchungstext = "Büromaterial",
+				Aufteilungen = new List<Aufteilung> { new Aufteilung { Betrag = betrag, Kostenart = new Kostenart { Nummer = "4800" } } },
+			};
+			try
+			{
+				using (new VarialImportServer.Server(folder, port, "telrovik", "geheim"))
+				{
+					var client = new VarialClient((VarialConfiguration)FiBuConfiguration.GetConfiguration(config));
+					client.WriteRechnung(Rechnung("RE-1", 119m), null);
+					client.WriteRechnung(Rechnung("GS-1", -23.8m), null);
+				}
+
+				var serializer = new XmlSerializer(typeof(SingleTransactionType));
+				var headers = new[] { "1.xml", "2.xml" }.Select(f =>
+				{
+					using (var reader = File.OpenText(Path.Combine(folder, f)))
+						return ((SingleTransactionType)serializer.Deserialize(reader)).Invoice.Header;
+				});
+				Assert.Equal(new[] { ("RE-1", InvoiceHeaderTypeInvoiceType.TTE_INVOICE, "ER", 119m), ("GS-1", InvoiceHeaderTypeInvoiceType.TTE_CREDIT_NOTE, "GS", 23.8m) },
+					headers.Select(h => (h.ReferenceNumber, h.InvoiceType, h.DocumentType, h.AmountForeignCurrency)));
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
 		}
 	}
 }
