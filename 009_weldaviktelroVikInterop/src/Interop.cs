@@ -98,6 +98,7 @@ namespace weldavik.telroVikInterop
             
             var connector = new ApiConnector();            
             connector.Host = host;            
+            connector.Port = port;
             connector.Archive = archive;            
             connector.User = username;
             connector.Password = password;
@@ -169,6 +170,7 @@ namespace weldavik.telroVikInterop
         {
             ApiConnector connector = new ApiConnector();
             connector.Host = host;
+            connector.Port = port;
             connector.Archive = archive;
             connector.User = username;
             connector.Password = password;

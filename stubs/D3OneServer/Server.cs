@@ -97,21 +97,21 @@ namespace D3OneServer
         }
 
         /// <summary>
-        /// The documents of the categories objectdefinitionids whose properties hold the first value
-        /// of each of properties ({"id": ["value"]}).
+        /// The documents of the categories objectdefinitionids whose display properties hold the first
+        /// value of each of properties ({"id": ["value"]}); a value "from|to" is a range of dates, "-" an
+        /// open end. Sorted by the display property propertysort (as dates where both are), ascending
+        /// when ascending is true.
         /// </summary>
         private Response Search(IDictionary<string, string> query)
         {
             var categories = query.TryGetValue("objectdefinitionids", out var ids) ? JArray.Parse(ids).Values<string>().ToList() : new List<string>();
             var properties = query.TryGetValue("properties", out var p) ? Parse(p) : new JObject();
-            var items = new JArray();
+            var items = new List<JObject>();
             foreach (var file in Directory.GetFiles(folder, "*.json").OrderBy(f => f, StringComparer.Ordinal))
             {
                 var document = Parse(File.ReadAllText(file));
                 var values = (JObject)document["properties"];
                 if (categories.Count != 0 && !categories.Contains(document.Value<string>("category")))
-                    continue;
-                if (!properties.Properties().All(c => Text(values[c.Name]) == Text(c.Value.First)))
                     continue;
                 var id = Path.GetFileNameWithoutExtension(file);
                 var displayProperties = new JArray(
@@ -120,10 +120,28 @@ namespace D3OneServer
                     Property("property_creation_date", document["created"]));
                 foreach (var value in values.Properties())
                     displayProperties.Add(Property(value.Name, value.Value));
-                items.Add(new JObject { ["id"] = id, ["displayProperties"] = displayProperties });
+                var item = new JObject { ["id"] = id, ["displayProperties"] = displayProperties };
+                if (properties.Properties().All(c => Matches(Value(item, c.Name), Text(c.Value.First))))
+                    items.Add(item);
             }
-            return Json(new JObject { ["items"] = items });
+            if (query.TryGetValue("propertysort", out var sort))
+                items.Sort((a, b) => Compare(Value(a, sort), Value(b, sort)) * (query.TryGetValue("ascending", out var ascending) && ascending == "true" ? 1 : -1));
+            return Json(new JObject { ["items"] = new JArray(items) });
         }
+
+        private static string Value(JObject item, string id) => (string)item["displayProperties"].FirstOrDefault(e => (string)e["id"] == id)?["value"];
+
+        private static bool Matches(string value, string wanted)
+        {
+            var range = wanted?.Split('|');
+            return value == wanted || range?.Length == 2 && Date(value, out var date)
+                && (range[0] == "-" || Date(range[0], out var from) && from <= date)
+                && (range[1] == "-" || Date(range[1], out var to) && date <= to);
+        }
+
+        private static int Compare(string a, string b) => Date(a, out var x) && Date(b, out var y) ? x.CompareTo(y) : string.CompareOrdinal(a, b);
+
+        private static bool Date(string text, out DateTimeOffset date) => DateTimeOffset.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
 
         private static JObject Property(string id, JToken value) => new JObject { ["id"] = id, ["value"] = Text(value) };
 

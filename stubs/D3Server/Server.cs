@@ -1,7 +1,8 @@
 // Stand-in for the d.3 server: the packet protocol of 019's ApiConnector over TCP. A call is a
 // D3FCPacket header, the zlib-compressed import and export parameters and the table part (zlib-
 // compressed when the header says so); the reply has the same form, with the return code in the
-// header, the export parameters asked for and a result table.
+// header, the export parameters asked for and a result table. A download (ApiConnector.Download)
+// is a RetFile packet, answered with the file's length and the file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,6 +20,8 @@ namespace D3Server
     {
         private const int ParameterNameLength = 33;
         private const int ParameterValueLength = 256;
+        private const byte RetFileCommand = 50;
+        private const int RetFilePacketSize = 324;
         private static readonly Encoding Windows1252 = Encoding.GetEncoding(1252);
 
         private readonly TcpListener listener;
@@ -28,7 +31,7 @@ namespace D3Server
 
         public Server(string folder, int port, string user, string password)
         {
-            documents = new DocumentFolder(folder);
+            documents = new DocumentFolder(folder, user);
             this.user = user;
             this.password = password;
             listener = new TcpListener(IPAddress.Loopback, port);
@@ -68,11 +71,19 @@ namespace D3Server
                 try
                 {
                     byte[] header;
-                    while ((header = Read(stream, D3FCPacket.StaticPacketSize)) != null && header[1] == D3FCPacket.CommandD3FC)
+                    while ((header = Read(stream, D3FCPacket.StaticPacketSize)) != null)
                     {
-                        var request = new D3FCPacket();
-                        request.Read(new BinaryReader(new MemoryStream(header), Encoding.ASCII));
-                        var reply = Answer(request, Read(stream, request.Size - D3FCPacket.StaticPacketSize) ?? new byte[0]);
+                        byte[] reply;
+                        if (header[1] == RetFileCommand)
+                            reply = SendFile(header, Read(stream, RetFilePacketSize - header.Length) ?? new byte[0]);
+                        else if (header[1] == D3FCPacket.CommandD3FC)
+                        {
+                            var request = new D3FCPacket();
+                            request.Read(new BinaryReader(new MemoryStream(header), Encoding.ASCII));
+                            reply = Answer(request, Read(stream, request.Size - D3FCPacket.StaticPacketSize) ?? new byte[0]);
+                        }
+                        else
+                            break;
                         stream.Write(reply, 0, reply.Length);
                     }
                 }
@@ -159,6 +170,39 @@ namespace D3Server
             writer.Write(table);
             writer.Flush();
             return stream.ToArray();
+        }
+
+        /// <summary>
+        /// A RetFile packet: command 50, then user (19 bytes), force_juke (1), key (8), archive (2), the
+        /// status as logical directory (20), file name (200), crypt (55), start (8), length (8) and compress
+        /// (1). The reply: version, command, the file's length in eight hex digits, the file; length 0 when
+        /// the user is another or the folder has no such file with that key.
+        /// </summary>
+        private byte[] SendFile(byte[] header, byte[] rest)
+        {
+            var packet = new byte[RetFilePacketSize];
+            header.CopyTo(packet, 0);
+            rest.CopyTo(packet, header.Length);
+            string Field(int offset, int length)
+            {
+                var field = new byte[length];
+                Array.Copy(packet, offset, field, 0, length);
+                return Text(field, Windows1252);
+            }
+
+            byte[] file = null;
+            if (Field(2, 19) == user)
+            {
+                lock (documents)
+                    file = documents.ReadFile(Field(52, 200), Field(32, 20), Field(22, 8));
+            }
+            file = file ?? new byte[0];
+            var reply = new byte[10 + file.Length];
+            reply[0] = D3FCPacket.ProtocolVersion1;
+            reply[1] = RetFileCommand;
+            Encoding.ASCII.GetBytes(file.Length.ToString("X8")).CopyTo(reply, 2);
+            file.CopyTo(reply, 10);
+            return reply;
         }
 
         /// <summary>

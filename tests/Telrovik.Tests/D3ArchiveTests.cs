@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using Telrovik.Archives.Common;
@@ -11,6 +12,7 @@ using Telrovik.Archives.Store;
 using Telrovik.BusinessObjects.Archive;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.DataModels.Rechnung;
+using weldavik.telroVikInterop;
 using Xunit;
 
 namespace Telrovik.Tests
@@ -160,6 +162,29 @@ namespace Telrovik.Tests
             var exception = Assert.Throws<D3ArchiveException>(() => archive.ImportRechnungslauf(CreateRechnung(new[] { "P000099" }), path));
             Assert.StartsWith("Ungültiges Verknüpfungspaar", exception.Message);
         }
+
+        /// <summary>
+        /// The client's "Archivdokument öffnen" through 009's Interop on a document that D3Archive filed: the viewer
+        /// stand-in gets the downloaded file in its temp folder and WB.DAT with the document's attributes.
+        /// </summary>
+        [Fact]
+        public void ShowDocument_HandsTheViewerTheFiledDocument()
+        {
+            var path = Path.Combine(folder, "lauf.txt");
+            File.WriteAllText(path, "Rechnungslauf R-7");
+            GetArchive(CreateConfiguration()).ImportRechnungslauf(CreateRechnung(new[] { "P000003" }), path);
+            var viewerFile = Path.Combine(new dview.App().GetTempPath(), "P000004.txt");
+            File.Delete(viewerFile); // the viewer's temp folder is this machine's: an earlier run may have left it
+
+            var handle = new Interop(server.EndPoint.Address.ToString(), server.EndPoint.Port, "T", "telrovik", "geheim", "").ShowDocument("P000004");
+
+            Assert.Equal(viewerFile, Path.Combine(handle.dview.TempPath, "P000004.txt"));
+            Assert.Equal("Rechnungslauf R-7", File.ReadAllText(viewerFile));
+            var wbDat = File.ReadAllText(Path.Combine(Path.GetTempPath(), "telroVikInterop", "WB.DAT"), Encoding.GetEncoding(1252));
+            Assert.Contains("\u0001Feld 1\u0001\u0002d3-Status", wbDat);
+            Assert.Contains(viewerFile + "\u0001P000004\u0001RLAU\u0001Fr\u0001\u0001\u0001\u0001\u0001R-7\u0001F", wbDat);
+            File.Delete(viewerFile);
+        }
     }
 
     /// <summary>
@@ -294,6 +319,28 @@ namespace Telrovik.Tests
             var exception = Assert.Throws<System.Reflection.TargetInvocationException>(() => GetArchive("falsch"));
 
             Assert.Contains("Die Anmeldung am Archiv wurde verweigert.", exception.InnerException.Message);
+        }
+
+        /// <summary>
+        /// The server's import of invoices: those created after the date, oldest first, not those before.
+        /// </summary>
+        [Fact]
+        public void GetRechnungen_ReadsTheInvoicesCreatedSinceTheDate()
+        {
+            foreach (var (id, created) in new[] { ("P000004", "2024-04-01T08:02:00+02:00"), ("P000005", "2024-04-01T08:01:00+02:00") })
+            {
+                PutDocument(id, "ERE", id + ".pdf", ("1", "R-" + id), ("2", "Müller GmbH"), ("3", "Rechnung"), ("50", "2024-03-15"), ("70", "10.00"));
+                var document = Document(id);
+                document["created"] = created;
+                File.WriteAllText(Path.Combine(folder, id + ".json"), document.ToString());
+            }
+
+            // P000003 was created at 08:00, the date itself.
+            var rechnungen = GetArchive().GetRechnungen(DateTimeOffset.Parse("2024-04-01T08:00:00+02:00").LocalDateTime).ToList();
+
+            Assert.Equal(new[] { "R-P000005", "R-P000004" }, rechnungen.Select(r => r.Rechnung.Sequenznummer));
+            Assert.Equal("P000005", rechnungen[0].Rechnung.ArchiveData);
+            Assert.Equal(10.00m, rechnungen[0].Rechnung.Betrag);
         }
     }
 }
