@@ -139,11 +139,12 @@ namespace weldavik.telroVikInterop
             // When a P1 rendition exists, the viewer is given that file instead of the main
             // download, which then stays in the local temp folder.
             var imageFileName = string.Format("{0}.{1}", docId, (hasP1 ? "P1" : documentVersion.Extension));
-            // File.Move throws if the target already exists, so a document whose files are still
-            // in the viewer temp folder cannot be opened again this way.
+            // The fresh download replaces an earlier file of the document in the viewer temp folder.
+            System.IO.File.Delete(System.IO.Path.Combine(dviewcontroller.TempPath, imageFileName));
             System.IO.File.Move(System.IO.Path.Combine(tempPath, imageFileName), System.IO.Path.Combine(dviewcontroller.TempPath, imageFileName));
             if (documentVersion.DependentDocuments.Contains("R1"))
             {
+                System.IO.File.Delete(System.IO.Path.Combine(dviewcontroller.TempPath, docId + ".R1"));
                 System.IO.File.Move(System.IO.Path.Combine(tempPath, docId + ".R1"), System.IO.Path.Combine(dviewcontroller.TempPath, docId + ".R1"));
             }
             // The descriptor itself stays in the local temp folder and points at the moved image;

@@ -176,7 +176,9 @@ namespace Telrovik.Tests
             var viewerFile = Path.Combine(new dview.App().GetTempPath(), "P000004.txt");
             File.Delete(viewerFile); // the viewer's temp folder is this machine's: an earlier run may have left it
 
-            var handle = new Interop(server.EndPoint.Address.ToString(), server.EndPoint.Port, "T", "telrovik", "geheim", "").ShowDocument("P000004");
+            var interop = new Interop(server.EndPoint.Address.ToString(), server.EndPoint.Port, "T", "telrovik", "geheim", "");
+            interop.ShowDocument("P000004");
+            var handle = interop.ShowDocument("P000004"); // opened again: the first opening's file is still in the viewer's temp folder
 
             Assert.Equal(viewerFile, Path.Combine(handle.dview.TempPath, "P000004.txt"));
             Assert.Equal("Rechnungslauf R-7", File.ReadAllText(viewerFile));
