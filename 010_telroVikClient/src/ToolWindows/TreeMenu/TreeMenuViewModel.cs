@@ -44,9 +44,9 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
 
         private async void OnUserChanged(object sender, LoginPersonDto e)
         {
-            FavouritesManager.Instance.LoadFavourites(this.Items);
             var reportItemInjector = new ReportItemInjector(this);
             reportItemInjector.InjectReports();
+            FavouritesManager.Instance.LoadFavourites(this.Items);
             // The person's autostart favourites open with the autostart parameter, as a double
             // click opens an entry.
             foreach (var favourite in FavouritesManager.Instance.AutostartFavourites)
