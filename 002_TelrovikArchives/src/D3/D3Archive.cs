@@ -229,7 +229,7 @@ namespace Telrovik.Archives.D3
             // culture so the server gets culture-independent text, for example 1234.5 instead of
             // 1234,5.
             if (fieldIndex >= 50 && fieldIndex < 60 && value is DateTime dateTime)
-                return dateTime.ToString(CultureInfo.InvariantCulture);
+                return dateTime.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
             else if (fieldIndex >= 70 && fieldIndex < 90)
             {
                 if (value is decimal decimalValue)
