@@ -26,7 +26,10 @@ namespace Telrovik.Archives.D3
 
             if(fieldAttributeCache.Get<ArrayFieldAttribute>(field, out _))
             {
-                documentType.Fields.TryGetValue(field, out int arrayId);
+                if(documentType.Fields == null || documentType.Fields.TryGetValue(field, out int arrayId) == false)
+                {
+                    throw new GenericArchiveException("Das Feld '" + Enum.GetName(typeof(SearchField), field) + "' ist nicht für die Suche konfiguriert.");
+                }
                 // An array field maps to an indexed name. For example, id 3 gives
                 // "doc_field_array_3".
                 return string.Format("doc_field_array_{0}", arrayId);
