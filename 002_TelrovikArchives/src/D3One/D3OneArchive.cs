@@ -503,6 +503,7 @@ namespace Telrovik.Archives.D3One {
         // Let's do this manually.
         if (response is HttpWebResponse re && re.StatusCode == HttpStatusCode.Found)
           if (response.Headers[HttpResponseHeader.Location] is String location && Uri.TryCreate(this.GetUri("/"), location, out var locationUri) && locationUri.DnsSafeHost == request.RequestUri.DnsSafeHost) {
+            response.Dispose();
             request = this.CreateRequest(locationUri.PathAndQuery);
             response = request.GetResponse();
           }
