@@ -98,9 +98,9 @@ namespace Telrovik.Archives.D3One
             // Returns null when Fields is null, which makes the serializer omit the Field
             // elements.
             get => Fields?.Select(f => new D3OneCategoryField(f.Key, f.Value)).ToArray();
-            // Throws if the value is null, and ToDictionary throws when two entries share the same
+            // A null value yields an empty dictionary, and ToDictionary throws when two entries share the same
             // Field.
-            set => Fields = value.ToDictionary(e => e.Field, e => e.Id);
+            set => Fields = value?.ToDictionary(e => e.Field, e => e.Id) ?? new Dictionary<Common.Field, string>();
         }
 
         [XmlIgnore]
