@@ -88,6 +88,7 @@ namespace Telrovik.Agents.AutoImport.Common
             // Accepts only URIs that name a file, so web addresses leave this command disabled.
             return parameter is string path
                 && Uri.TryCreate(path, UriKind.RelativeOrAbsolute, out Uri uri)
+                && uri.IsAbsoluteUri
                 && uri.IsFile
                 ? uri
                 : null;
