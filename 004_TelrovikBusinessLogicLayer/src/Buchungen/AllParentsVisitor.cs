@@ -70,6 +70,11 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 // AllParents element type is read from its IEnumerable<T> interface so that Any is
                 // made generic over it.
                 var type = allParentsExpression.Type.GetInterface("IEnumerable`1").GenericTypeArguments[0];
+                // An entity value is compared through its Id.
+                if (typeof(Minimal).IsAssignableFrom(expression.Type))
+                {
+                    expression = Expression.Property(expression, nameof(Minimal.Id));
+                }
                 var anyExpression = Expression.Call(anyMethod.MakeGenericMethod(type), allParentsExpression, GetIdEqualsExpression(type, expression));
                 // OrElse keeps the direct match and adds the parent match, e.g. project 5 also
                 // matches bookings on sub-projects whose AllParents contain 5.
