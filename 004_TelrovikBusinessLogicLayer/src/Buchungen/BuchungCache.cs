@@ -87,15 +87,23 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             if (selector == null)
                 throw new ArgumentNullException(nameof(selector));
 
-            this.InitializeCache();
+            TResult[] result;
 
-            var query = cache.AsParallel();
+            lock (this.synchronizationObject)
+            {
+                this.InitializeCache();
 
-            if (where != null)
-                query = query.Where(e => where(e));
+                var query = cache.AsParallel();
 
-            return query.GroupBy(e => groupBy((IBuchungCacheItem) e))
-                        .Select(g => selector(g.Key, g.Sum(b => b.Betrag)));
+                if (where != null)
+                    query = query.Where(e => where(e));
+
+                result = query.GroupBy(e => groupBy((IBuchungCacheItem) e))
+                              .Select(g => selector(g.Key, g.Sum(b => b.Betrag)))
+                              .ToArray();
+            }
+
+            return result.AsParallel();
         }
 
         #region IsFrozen
@@ -122,10 +130,13 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         /// </summary>
         public void Invalidate()
         {
-            this.OnUnsubscribeCache();
+            lock (this.synchronizationObject)
+            {
+                this.OnUnsubscribeCache();
 
-            this.cache = null;
-            this.IsFrozen = false;
+                this.cache = null;
+                this.IsFrozen = false;
+            }
         }
 
         #endregion
@@ -276,12 +287,21 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
 
         private ParallelQuery<T> GetCache(BaseObjectContainer baseObjectContainer, Func<CacheLine, bool> selector)
         {
-            var query = this.cache.AsParallel();
+            T[] result;
 
-            if (selector != null)
-                query = query.Where(selector);
+            lock (this.synchronizationObject)
+            {
+                this.InitializeCache();
 
-            return query.Select(b => this.GetBuchung(b, baseObjectContainer));
+                var query = this.cache.AsParallel();
+
+                if (selector != null)
+                    query = query.Where(selector);
+
+                result = query.Select(b => this.GetBuchung(b, baseObjectContainer)).ToArray();
+            }
+
+            return result.AsParallel();
         }
 
         /// <summary>
