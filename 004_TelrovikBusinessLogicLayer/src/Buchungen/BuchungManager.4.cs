@@ -54,6 +54,10 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                     plankommentarKostenart = plankommentarKostenart.Concat(tmp);
                 }
             }
+            if (plankommentarKostenart == null)
+            {
+                return Enumerable.Empty<PlankommentarDto>();
+            }
             // The query runs in two steps. The anonymous projection is what the database query
             // selects. The DTOs are built in memory after AsEnumerable, so no DTO constructors
             // appear in the translated expression.
@@ -167,12 +171,11 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             new RequiredFunctionAttribute(new uint[] { 514u }).OnMethodEntry();
 
             IQueryable<Steigerung> steigerungen = null;
-            // Distinct drops repeated bases before the year filters are concatenated, so a
-            // repeated entry does not load the same year's rows twice. Two bases that differ only
-            // in type still add the same year twice.
-            foreach (var basis in basen.Distinct())
+            // Distinct drops repeated years before the year filters are concatenated, so bases
+            // that share a year do not load the same year's rows twice.
+            foreach (var year in basen.Select(b => b.Year).Distinct())
             {
-                var tmp = steigerungRepository.All(DeletedScope.NotDeleted).Where(s => s.Wirtschaftsjahr == basis.Year);
+                var tmp = steigerungRepository.All(DeletedScope.NotDeleted).Where(s => s.Wirtschaftsjahr == year);
                 if (steigerungen == null)
                 {
                     steigerungen = tmp;
@@ -181,6 +184,10 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 {
                     steigerungen = steigerungen.Concat(tmp);
                 }
+            }
+            if (steigerungen == null)
+            {
+                return new Dictionary<BasisDto, IEnumerable<ControllingColumnValue>>();
             }
             // The key is always built with type Basis, whatever type the requested basis had.
             // Bases with the same year but different types share one entry. For example, Basis
