@@ -63,7 +63,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
          // Planstand erstellen
          var planstand = new Planstand
          {
-            Datum = planstandDto.Datum,
+            Datum = planstandDto.Datum.Date,
             Name = planstandDto.Name,
             IsForecast = isForecast
          };
