@@ -31,6 +31,8 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 // separate round trips.
                 abfrage = abfrage == null ? abfrageTeil : abfrage.Concat(abfrageTeil);
             }
+            if (abfrage == null)
+                return Enumerable.Empty<PlankommentarDto>();
             // Only the needed columns and the type test go to the database; after AsEnumerable the
             // DTOs are built in memory.
             return abfrage.MapperSelect(k => new
