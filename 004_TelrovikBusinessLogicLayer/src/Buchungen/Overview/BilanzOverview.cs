@@ -64,9 +64,9 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Overview {
                BGroupId = (int?)g.Key.BGroupId,
                Value = g.Sum(e => e.Sum)
             })
-            .AsEnumerable();
+            .ToList();
 
-         // Runs on the grouped result after AsEnumerable, so rounding applies to the final
+         // Runs on the grouped result after ToList, so rounding applies to the final
          // per-position totals.
          this.RoundValues<T>(bilanzSums);
 
