@@ -54,7 +54,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             // Either operand side may hold Periode; the other side is passed as the compared
             // value.
             if ((IsMember(node.Left, periodeMember, out param) && TryGetReplacement(node, param, node.Right, out replacementExpression)) ||
-                IsMember(node.Right, periodeMember, out param) && TryGetReplacement(node, param, node.Left, out replacementExpression))
+                IsMember(node.Right, periodeMember, out param) && TryGetReplacement(Flip(node), param, node.Left, out replacementExpression))
             {
                 return replacementExpression;
             }
@@ -163,6 +163,25 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             // Other node types leave the comparison unchanged.
             replacement = null;
             return false;
+        }
+
+        /// <summary>
+        /// Vertauscht die Operanden eines Größenvergleichs und dreht dabei den Operator um.
+        /// </summary>
+        /// <param name="node">Die BinaryExpression.</param>
+        /// <returns>Der gleichwertige Vergleich mit vertauschten Seiten, sonst der unveränderte Ausdruck.</returns>
+        private static BinaryExpression Flip(BinaryExpression node)
+        {
+            ExpressionType flipped;
+            switch (node.NodeType)
+            {
+                case ExpressionType.GreaterThan: flipped = ExpressionType.LessThan; break;
+                case ExpressionType.GreaterThanOrEqual: flipped = ExpressionType.LessThanOrEqual; break;
+                case ExpressionType.LessThan: flipped = ExpressionType.GreaterThan; break;
+                case ExpressionType.LessThanOrEqual: flipped = ExpressionType.GreaterThanOrEqual; break;
+                default: return node;
+            }
+            return Expression.MakeBinary(flipped, node.Right, node.Left, node.IsLiftedToNull, null);
         }
 
         /// <summary>
