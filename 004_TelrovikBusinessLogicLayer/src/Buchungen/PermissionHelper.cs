@@ -174,7 +174,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                     return new Func<Forecastbuchung, bool>(b => b.Planstand == null && ForecastbuchungPermissionHandler.CheckDate(b.Periode))
                         as Func<T, bool>;
                 }
-                else if (person.SatisfiesFunction(FinanzcontrollingFunctions.Ist))
+                else if (typeof(T) == typeof(Istbuchung) && person.SatisfiesFunction(FinanzcontrollingFunctions.Ist))
                 {
                     return _ => true;
                 }
