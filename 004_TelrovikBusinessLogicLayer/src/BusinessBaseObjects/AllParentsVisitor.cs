@@ -44,8 +44,8 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
                     return node; // Do not change expressions against null. Would not work
                 }
 
-                // Nullable ids are reduced to int, because the generated parent predicate compares
-                // against Id, which is int.
+                // Nullable ids stay nullable; the generated parent predicate then lifts Id to int?,
+                // so a null value matches no parent.
                 if (comparison.Type == typeof(int?))
                 {
                     // An existing conversion from int is unwrapped, so no redundant double cast
@@ -55,10 +55,6 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
                         && convertedType == typeof(int))
                     {
                         comparison = ((UnaryExpression) comparison).Operand;
-                    }
-                    else
-                    {
-                        comparison = Expression.Convert(comparison, typeof(int));
                     }
                 }
 
@@ -107,8 +103,13 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
             // when that base type is the element type of AllParents.
             var kostenstelleType = node.Type.BaseType;
             var equalityComparisonParameterExpression = Expression.Parameter(kostenstelleType);
+            Expression idExpression = Expression.Property(equalityComparisonParameterExpression, nameof(KostenstelleBase.Id));
+            if (comparison.Type == typeof(int?))
+            {
+                idExpression = Expression.Convert(idExpression, typeof(int?));
+            }
             var equalityComparison = Expression.Equal(
-                Expression.Property(equalityComparisonParameterExpression, nameof(KostenstelleBase.Id)),
+                idExpression,
                 comparison);
             var equalityComparisonLambda = Expression.Lambda(equalityComparison, equalityComparisonParameterExpression);
             var method = typeof(Enumerable).GetMethods(BindingFlags.Static | BindingFlags.Public)
