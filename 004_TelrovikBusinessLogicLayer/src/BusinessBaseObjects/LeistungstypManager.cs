@@ -41,7 +41,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
             // Validation runs before the transaction opens, so a duplicate or invalid entry throws
             // before anything is deleted or saved.
             ValidateLeistungstyps(leistungstyps);
-            var scope = new RepositoryTransaction(true);
+            using (var scope = new RepositoryTransaction(true))
             {
                 var scopedLeistungstypRepository = scope.GetPermissiveRepository<Leistungstyp>();
 
