@@ -128,7 +128,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
 
             // Cost units are only offered when the cost type of the distribution type needs them;
             // otherwise the list is empty.
-            var kostenträgerrelevanz = artRepository.All().WithId(dto.Verteilungsart.Id).Select(v => v.Kostenart.Kostenträgerrelevanz).SingleOrDefault();
+            var kostenträgerrelevanz = artRepository.All().WithId(dto.Verteilungsart?.Id ?? 0).Select(v => v.Kostenart.Kostenträgerrelevanz).SingleOrDefault();
             return new UmverteilungEditorDto
             {
                 CurrentYear = SettingsProvider<Settings>.Default.SystemYear,
