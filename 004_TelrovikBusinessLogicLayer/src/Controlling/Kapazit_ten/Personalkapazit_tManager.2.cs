@@ -189,7 +189,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
 
                         // select all kapazitätsverteilungen that have been deleted from DTO
                         if (kostenstellenkapazitätEntity.Verteilungen != null &&
-                            kostenstellenkapazitätEntity.Verteilungen.Where(k => !kostenstellenkapazität.Verteilungen.Any(kv => kv.Id == k.Id)).ToArray()
+                            kostenstellenkapazitätEntity.Verteilungen.Where(k => !(kostenstellenkapazität.Verteilungen ?? Array.Empty<KapazitätsverteilungDto>()).Any(kv => kv.Id == k.Id)).ToArray()
                                 is Kapazitätsverteilung[] removedItems)
                         {
                             foreach (var removedItem in removedItems)
