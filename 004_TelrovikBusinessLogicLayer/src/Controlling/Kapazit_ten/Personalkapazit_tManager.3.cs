@@ -81,7 +81,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                 })
                 .Concat(available.Where(b => b.BasisType != BasisType.Ist
                     && people.SelectMany(p => p.Teilzeitblöcke.Where(t => t.BasisType == b.BasisType && t.Teilzeit > 0 && t.Beginn.Year < b.Year + 1
-                        && (t.Beginn.Year >= b.Year || (t.Beginn.Year < b.Year && !p.Zeiträume.Any(t2 => t2.BasisType == t.BasisType && t2.Beginn.Year <= b.Year && t2.Beginn > t.Beginn)))))
+                        && (t.Beginn.Year >= b.Year || (t.Beginn.Year < b.Year && !p.Zeiträume.Any(t2 => t2.BasisType == t.BasisType && t2.Beginn <= new DateTime(b.Year, 1, 1) && t2.Beginn > t.Beginn)))))
                         .All(t => t.Kapazitäten.Any(k => k.Anteil.Numerator > 0 && k.Year == b.Year)))
                     .Select(b => new BasisDto
                     {
