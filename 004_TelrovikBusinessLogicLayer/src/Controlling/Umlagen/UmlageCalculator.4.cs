@@ -60,7 +60,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             DateTime maxDate = new DateTime(basisYear.Value, bisMonth ?? 12, 1).AddMonths(1).AddDays(-1);
 
             // Excluded cost centres are filtered in the query, so their capacity never enters the
-            // shares. Excluded cost units and projects are removed only after grouping.
+            // shares. Excluded cost units and projects are removed after the query.
             var kapazitätenQuery = UmlageCalculator.GetCurrentKapazitäten(kapazitäten, basisYear!.Value, basisType!.Value, vonMonth, bisMonth)
                                                    .Where(k => !ausgeschlosseneKostenstelleIds.Contains(k.KostenstelleId));
             // Projected in the database. Anteil is distribution × part-time × capacity fraction.
@@ -99,7 +99,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // 0.15. Only cost units marked "[intern]" keep their id. All others get null, so they
             // fall together with cost-centre-level shares.
             var anteile = kapazitätenList.AsEnumerable()
-                                         .SelectMany(k => k.KTrAnteil.Select(v => new
+                                         .SelectMany(k => k.KTrAnteil.Where(v => !ausgeschlosseneKostenträgerIds.Contains(v.KostenträgerId)).Select(v => new
                                                                                   {
                                                                                       Anteil = v.Anteil * k.Anteil,
                                                                                       KostenartId = v.IsInternal ? umlage.AdministrativeKostenart.Id : umlage.ProduktiveKostenart.Id,
@@ -186,11 +186,10 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 // in January if no month is given.
                 DateTime periode = kostenträgerGroup.Periode ?? new DateTime(umlage.BasisYear, month ?? 1, 1);
 
-                // Zero values here leave nothing to divide. The method then returns no bookings at
-                // all, including those from groups already processed.
+                // Zero values here leave nothing to divide, so the group is skipped.
                 if (kostenträgerGroup.Sum == decimal.Zero || anteilTotal == decimal.Zero)
                 {
-                    return Enumerable.Empty<T>();
+                    continue;
                 }
 
                 decimal abberationMinus = 0;
