@@ -441,13 +441,13 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 .SelectMany(g =>
                 {
                     var targets = g.Targets;
-                    var total = g.Total;
+                    var total = targets.Values.Sum();
                     var periode = g.Periode ?? new DateTime((int)umlage.BasisYear, 1, 1);
                     var abberation = 0M;
 
                     // The ids and types excluded below only shrink the target set. The
-                    // counter-posting still uses the unfiltered Total. Excluding a target
-                    // therefore leaves that amount on the source side without a matching target.
+                    // counter-posting still uses the unfiltered Total. The remaining targets are
+                    // weighted against their own sum, so the full Total is spread over them.
                     var aufAndereKostenstellenUmgeleg = targets
                         .Select(v => new T
                         {
@@ -466,7 +466,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                         {
                             // This uses the group Total from before the exclusions, so it also
                             // counters amounts that were dropped from Targets.
-                            Betrag = -total,
+                            Betrag = -g.Total,
                             KostenartId = umlage.Umlagenkostenart.Id,
                             KostenstelleId = umlage.Quelle.Id,
                             KostenträgerId = g.KostenträgerId,
