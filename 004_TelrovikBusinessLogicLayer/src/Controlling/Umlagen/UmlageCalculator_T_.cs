@@ -70,7 +70,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                     g.Key.KostenträgerId,
                     g.Key.ProjektId
                 })
-                .Where(e => e.KostenträgerId != null && ausgeschlosseneKostenträgerIds.Contains(e.KostenträgerId.Value) || e.KostenträgerId == null && e.ProjektId != null && ausgeschlosseneProjektIds.Contains(e.ProjektId.Value))
+                .Where(e => !(e.KostenträgerId != null && ausgeschlosseneKostenträgerIds.Contains(e.KostenträgerId.Value) || e.KostenträgerId == null && e.ProjektId != null && ausgeschlosseneProjektIds.Contains(e.ProjektId.Value)))
                 .GroupBy(t => t.KostenstelleId);
 
             // Kapazitäten
