@@ -76,6 +76,11 @@ namespace Telrovik.BusinessLogicLayer.Mapper
 
         private IEnumerable<string> GetIncludePaths(Type sourceType, Type destinationType)
         {
+            return GetIncludePaths(sourceType, destinationType, new HashSet<(Type, Type)>());
+        }
+
+        private IEnumerable<string> GetIncludePaths(Type sourceType, Type destinationType, HashSet<(Type, Type)> visited)
+        {
             // Automatic support for collections (eg, IEnumerable)
             if (TryGetEnumerableType(sourceType, out Type temp) &&
                 TryGetEnumerableType(destinationType, out Type temp2))
@@ -89,6 +94,10 @@ namespace Telrovik.BusinessLogicLayer.Mapper
             TypeMap tm = configuration.FindTypeMapFor(sourceType, destinationType);
             // An unmapped pair contributes no paths and also ends any recursion into it.
             if (tm == null)
+                yield break;
+
+            // A type pair already being expanded higher up this path ends the recursion.
+            if (!visited.Add((sourceType, destinationType)))
                 yield break;
 
             IEnumerable<IMemberMap> memberMaps = tm.MemberMaps;
@@ -154,7 +163,7 @@ namespace Telrovik.BusinessLogicLayer.Mapper
                     // Only reached when the expression was absent. A custom expression that
                     // TryGetMembers could not parse still yields its base path but is not recursed
                     // into.
-                    foreach (var subPath in GetIncludePaths(memberMap.SourceType, memberMap.DestinationType))
+                    foreach (var subPath in GetIncludePaths(memberMap.SourceType, memberMap.DestinationType, new HashSet<(Type, Type)>(visited)))
                     {
                         yield return basePath + "." + subPath;
                     }
