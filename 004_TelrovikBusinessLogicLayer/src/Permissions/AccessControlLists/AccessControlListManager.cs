@@ -790,6 +790,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
             public ExtendedPermission ExtendedPermission { get; set; }
         }
 
+        [RequiredFunction(new uint[] { 3074u })]
         public IEnumerable<ObjectWithHistorizedPermissions> GetHistorizedPermissions(int personId, DateTime? from = null, DateTime? until = null)
         {
             // Kostenart is included for responsibilities but not for ACL permission history.
