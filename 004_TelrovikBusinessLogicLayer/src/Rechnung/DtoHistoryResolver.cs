@@ -259,7 +259,8 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // deadline; afterwards the group values are set to null, so the change itself is
             // reported with the deferral already expired.
             if (
-              values.Any(
+              members.Contains("RückstellungFrist")
+              && values.Any(
                 e => e.Key == "RückstellungFrist"
                      && e.Value is DateTime dateTime
                      && dateTime < item.ModifiedAt
