@@ -151,8 +151,8 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 CreateNewPrüfungsergebnisForExistings(currentErgebnisse.OfType<Aufteilungsprüfungsergebnis>().Where(e => e.Id == prüfungsergebnisId), now, comment, transaction);
 
                 // aufgehebt alle vorherigen Ergebnisse zur Prüfung
-                var nextRechnungsprüfungsergebnis = currentErgebnisse.OfType<Rechnungsprüfungsergebnis>().Where(e => e.RechnungsprüfungId == prüfungId)
-                                                                     .OrderByDescending((e) => e.Date)
+                var nextRechnungsprüfungsergebnis = currentErgebnisse.OfType<Rechnungsprüfungsergebnis>().Where(e => e.Date > aufteilungsprüfungsergebnis.Date)
+                                                                     .OrderBy((e) => e.Date)
                                                                      .FirstOrDefault();
 
                 // die Aufhebungen müssen bei rewind explizit von Abteilung/Rechnung ausgeführt werden,
