@@ -51,7 +51,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 				var itemType = GetItemType(oldList);
 				if (itemType.IsSubclassOf(typeof(MinimalDto)))
 				{
-					return IsListPropertyChanged(oldList, newList, itemType, propertyPathParts.Skip(1).ToArray());
+					return IsListPropertyChanged(oldList, newList, itemType, propertyPathParts.Count > 1 ? new[] { string.Join(".", propertyPathParts.Skip(1)) } : Array.Empty<string>());
 				}
 			}
 
