@@ -23,7 +23,7 @@ public class RechnungsAufteilungResolver : IValueResolver<RechnungDto, DataModel
         {
             // Throws when two edited splits share an Id. The source must be a RechnungPreviewDto,
             // or the cast throws.
-            var newAufteilung = ((RechnungPreviewDto)source).Aufteilungen.SingleOrDefault(e => e.Id == existing.Id);
+            var newAufteilung = ((RechnungPreviewDto)source).Aufteilungen?.SingleOrDefault(e => e.Id == existing.Id);
             if (newAufteilung == null)
             {
                 existing.IsDeleted = true;
