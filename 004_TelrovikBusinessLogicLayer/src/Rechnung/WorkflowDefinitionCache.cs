@@ -24,6 +24,7 @@ internal class WorkflowDefinitionCache : IDisposable
     private readonly PermissiveRepository<WorkflowDefinition> repository;
     private readonly object lockObject = new();
     private WorkflowDefinition? current;
+    private DateTime? currentNextValidAfter;
     private bool disposedValue;
 
     public int CacheCount => cache.Count();
@@ -52,14 +53,22 @@ internal class WorkflowDefinitionCache : IDisposable
 
     private void ClearCache()
     {
-        cache.Clear();
+        lock (lockObject)
+        {
+            cache.Clear();
+        }
     }
 
     public WorkflowDefinition GetWorkflowDefinition(int workflowDefinitionId)
     {
-        // This first lookup runs without the lock; it is only a fast path, and the lookup under
-        // the lock below decides.
-        if (!cache.TryGetValue(workflowDefinitionId, out var workflowDefinition))
+        // This first lookup is only a fast path, and the lookup under the lock below decides.
+        WorkflowDefinition? workflowDefinition;
+        lock (lockObject)
+        {
+            cache.TryGetValue(workflowDefinitionId, out workflowDefinition);
+        }
+
+        if (workflowDefinition == null)
         {
             lock (lockObject)
             {
@@ -186,17 +195,25 @@ internal class WorkflowDefinitionCache : IDisposable
     }
 
     /// <summary>
-    /// The current definition is found once and kept until a definition is saved, so a definition
-    /// whose ValidAfter passes later is not picked up until then.
+    /// The current definition is found once and kept until a definition is saved or the ValidAfter
+    /// of the next future definition passes.
     /// </summary>
-    public WorkflowDefinition Current => current ?? (current = GetCurrentWorkflowDefinition());
+    public WorkflowDefinition Current => current != null && !(currentNextValidAfter <= DateTime.Now)
+        ? current
+        : (current = GetCurrentWorkflowDefinition());
 
     private WorkflowDefinition GetCurrentWorkflowDefinition()
     {
         // Picks the definition with the latest ValidAfter that is not in the future. The first
         // FirstOrDefault yields 0 when none qualifies.
+        var now = DateTime.Now;
+        currentNextValidAfter = repository.All()
+            .Where(d => d.ValidAfter > now)
+            .OrderBy(d => d.ValidAfter)
+            .Select(d => (DateTime?)d.ValidAfter)
+            .FirstOrDefault();
         var id = repository.All()
-            .Where(d => d.ValidAfter <= DateTime.Now)
+            .Where(d => d.ValidAfter <= now)
             .OrderByDescending(d => d.ValidAfter)
             .Select(d => d.Id)
             .FirstOrDefault();
@@ -208,9 +225,13 @@ internal class WorkflowDefinitionCache : IDisposable
 
     public WorkflowDefinition GetWorkflowDefinitionByPrüfung(int prüfungId)
     {
-        // Searches the cached definitions first, without taking the lock; a definition with a null
+        // Searches the cached definitions first; a definition with a null
         // Prüfungen list would throw here.
-        var cachedVersion = cache.Values.FirstOrDefault(d => d.Prüfungen.Any(p => p.Id == prüfungId));
+        WorkflowDefinition? cachedVersion;
+        lock (lockObject)
+        {
+            cachedVersion = cache.Values.FirstOrDefault(d => d.Prüfungen.Any(p => p.Id == prüfungId));
+        }
         if (cachedVersion != null) return cachedVersion;
 
         var id = repository.All()
