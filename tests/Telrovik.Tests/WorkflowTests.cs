@@ -198,9 +198,9 @@ namespace Telrovik.Tests
         [Fact]
         public void MinimumNumberOfRemainingPrüfungenFollowsTheShortestPath()
         {
-            Assert.Equal(0, navigator.GetMinimumNumberOfRemainingPrüfungen(a));
-            Assert.Equal(1, navigator.GetMinimumNumberOfRemainingPrüfungen(b));
-            Assert.Equal(0, navigator.GetMinimumNumberOfRemainingPrüfungen(c));
+            Assert.Equal(1, navigator.GetMinimumNumberOfRemainingPrüfungen(a));
+            Assert.Equal(2, navigator.GetMinimumNumberOfRemainingPrüfungen(b));
+            Assert.Equal(1, navigator.GetMinimumNumberOfRemainingPrüfungen(c));
         }
 
         [Fact]

@@ -21,9 +21,9 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 
         public int GetMinimumNumberOfRemainingPrüfungen(Prüfung currentPrüfung)
         {
-            // Starting at 0 counts the hops from this step to an end relation; each deeper step
+            // Starting at 1 counts the current step itself as still remaining; each deeper step
             // adds one. Min throws if no path from here reaches an end.
-            return GetPossiblePaths(currentPrüfung, 0).Min();
+            return GetPossiblePaths(currentPrüfung, 1).Min();
         }
 
         /// <summary>
