@@ -38,9 +38,9 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
         /// </summary>
         private static void Update(AccessListPerson entity, DbContext context, bool create)
         {
-            // If a group on the list already holds an intermediate for this person, the rows are
-            // left untouched and nothing is removed or created.
-            if (entity.AccessControlList?.Groups?.Any(i =>
+            // When creating, if a group on the list already holds an intermediate for this person,
+            // the rows are left untouched and nothing is removed or created.
+            if (create && entity.AccessControlList?.Groups?.Any(i =>
                     i.Intermediates?.Any(g => g.PersonId == entity.PrincipalId) == true) == true)
             {
                 // There are other (overwriting) actors, ignoring for now
