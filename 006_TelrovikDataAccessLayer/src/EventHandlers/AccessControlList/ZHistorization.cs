@@ -95,7 +95,7 @@ namespace  Telrovik.DataAccessLayer.EventHandlers.AccessControlList
 
         /// <summary>
         /// A change to a person's group membership marks just that person as affected. Any other
-        /// relationship, such as a group's parents, or one without a source id, sets refreshAll,
+        /// relationship, such as a group's parents, or one without a saved source id, sets refreshAll,
         /// because the affected people cannot be narrowed down.
         /// </summary>
         public void OnSave(ObjectStateEntry entry, Nullable<int> sourceId, Lazy<object> sourceObj, Nullable<int> targetId, Lazy<object> getTargetObj)
@@ -103,7 +103,7 @@ namespace  Telrovik.DataAccessLayer.EventHandlers.AccessControlList
             var personEntityType = context.GetEntityType(typeof(Person));
 
 
-            if (sourceId.HasValue)
+            if (sourceId.HasValue && sourceId.Value != default(int))
             {
                 // Entity types are compared by full name to find out whether this association has
                 // a Person end.
