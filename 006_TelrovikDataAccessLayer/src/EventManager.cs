@@ -57,12 +57,15 @@ namespace Telrovik.DataAccessLayer
             {
                 return false;
             }
-            if (!oldValueTypes.TryGetValue(type, out bool value))
+            lock (oldValueTypes)
             {
-                value = type.GetCustomAttributes(typeof(NotifyOldValueAttribute), true).Length > 0;
-                oldValueTypes.Add(type, value);
+                if (!oldValueTypes.TryGetValue(type, out bool value))
+                {
+                    value = type.GetCustomAttributes(typeof(NotifyOldValueAttribute), true).Length > 0;
+                    oldValueTypes.Add(type, value);
+                }
+                return value;
             }
-            return value;
         }
 
         /// <summary>
