@@ -213,8 +213,7 @@ namespace Telrovik.DataAccessLayer.Helpers
             var allAssignments = keyAssignments.Concat(referenceAssignments);
 
             // The projection's property names are the link-table column names. The INSERT column
-            // list is taken from the same sequence, so it follows the same order as the analysed
-            // SELECT that is appended directly.
+            // list and the outer SELECT list are both built in the analysed property order.
             var type = AnonymousTypeUtils.CreateType(allAssignments.Select(e => new PropertyDefinition(e.ColumnName, e.Property.PropertyType)));
             var innerQuery = System.Linq.Expressions.Expression.Lambda(
                 System.Linq.Expressions.Expression.New(type.GetConstructors()[0], allAssignments.Select(i => i.Expression),
@@ -224,8 +223,10 @@ namespace Telrovik.DataAccessLayer.Helpers
 
             #region SQL Generation
 
-            var insertSql = "INSERT INTO " + tableName + " (" + string.Join(", ", allAssignments.Select(i => "[" + i.ColumnName + "]")) + ")" + Environment.NewLine
-                            + analyzer.SQL;
+            var innerSelectedFields = analyzer.FieldNames.ToArray();
+            var insertSql = "INSERT INTO " + tableName + " (" + string.Join(", ", analyzer.PropertyOrder.Select(c => "[" + c.Key + "]")) + ")" + Environment.NewLine
+                            + "SELECT " + string.Join(", ", analyzer.PropertyOrder.Select(c => "[" + innerSelectedFields[c.Value] + "]")) + Environment.NewLine
+                            + "FROM (" + analyzer.SQL + ") AS [InnerQuery]";
 
             return context.Database.ExecuteSqlCommand(insertSql, analyzer.Parameters.ToArray());
 
