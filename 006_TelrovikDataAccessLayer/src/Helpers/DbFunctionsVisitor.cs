@@ -17,10 +17,11 @@ namespace Telrovik.DataAccessLayer.Helpers
 		private static readonly MethodInfo addDaysMethod = typeof(DbFunctions).GetMethod("AddDays", new[] { typeof(DateTime?), typeof(int?) });
 		private static readonly MethodInfo addMonthsMethod = typeof(DbFunctions).GetMethod("AddMonths", new[] { typeof(DateTime?), typeof(int?) });
 		private static readonly MethodInfo addYearsMethod = typeof(DbFunctions).GetMethod("AddYears", new[] { typeof(DateTime?), typeof(int?) });
+		private static readonly MethodInfo addSecondsMethod = typeof(DbFunctions).GetMethod("AddSeconds", new[] { typeof(DateTime?), typeof(int?) });
 
 		/// <summary>
 		/// The static converters build a visitor without an object context, so a type test reaching
-		/// VisitTypeBinary through them would fail on the null Lazy.
+		/// VisitTypeBinary through them is left as it is.
 		/// </summary>
 		public static Expression<T> Convert<T>(Expression<T> expression)
 		{
@@ -54,7 +55,9 @@ namespace Telrovik.DataAccessLayer.Helpers
 				switch (node.Method.Name)
 				{
 					case nameof(DateTime.AddDays):
-						return GetExpression(addDaysMethod);
+						// Whole days go through AddDays and the fractional part is added as seconds.
+						var fraction = Expression.Subtract(node.Arguments[0], Expression.Convert(Expression.Convert(node.Arguments[0], typeof(int)), typeof(double)));
+						return Expression.Convert(Expression.Call(null, addSecondsMethod, Expression.Convert(GetExpression(addDaysMethod), typeof(DateTime?)), Expression.Convert(Expression.Multiply(fraction, Expression.Constant(86400.0)), typeof(int?))), typeof(DateTime));
 					case nameof(DateTime.AddMonths):
 						return GetExpression(addMonthsMethod);
 					case nameof(DateTime.AddYears):
@@ -68,16 +71,16 @@ namespace Telrovik.DataAccessLayer.Helpers
 		{
 			if (node.Type == typeof(DateTime))
 			{
-				// Only the first three constructor arguments (year, month, day) are used; hour,
-				// minute and second are always set to zero.
+				// Year, month and day are always used; hour, minute and second are used when the
+				// constructor supplies them and are set to zero otherwise.
 				var arguments = new Expression[]
 				{
 					Expression.Convert(node.Arguments[0],typeof(int?)),
 					Expression.Convert(node.Arguments[1],typeof(int?)),
 					Expression.Convert(node.Arguments[2],typeof(int?)),
-					Expression.Constant(0,typeof(int?)),
-					Expression.Constant(0,typeof(int?)),
-					Expression.Constant(0.0,typeof(double?))
+					node.Arguments.Count >= 6 ? Expression.Convert(node.Arguments[3],typeof(int?)) : (Expression)Expression.Constant(0,typeof(int?)),
+					node.Arguments.Count >= 6 ? Expression.Convert(node.Arguments[4],typeof(int?)) : (Expression)Expression.Constant(0,typeof(int?)),
+					node.Arguments.Count >= 6 ? Expression.Convert(node.Arguments[5],typeof(double?)) : (Expression)Expression.Constant(0.0,typeof(double?))
 				};
 
 				return Expression.Convert(Expression.Call(null, createDateTimeMethod, arguments), typeof(DateTime));
@@ -89,6 +92,10 @@ namespace Telrovik.DataAccessLayer.Helpers
 		{
 			// The proxy type is mapped back to its entity type first, so the name matches the
 			// conceptual model.
+			if (objectContext == null)
+			{
+				return base.VisitTypeBinary(node);
+			}
 			var typeName = System.Data.Entity.Core.Objects.ObjectContext.GetObjectType(node.TypeOperand).Name;
 
 			// A type test against a type that is not in the conceptual model cannot be translated,
