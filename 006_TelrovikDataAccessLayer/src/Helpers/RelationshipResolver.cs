@@ -31,7 +31,7 @@ namespace Telrovik.DataAccessLayer.Helpers
 		{
 			// A property that belongs to several relations yields each relation only once, because
 			// of the grouping by property name.
-			return modifiedProperties.SelectMany(p => RelationshipInfos.Where(i => i.KeyProperties.Contains(p))).GroupBy(i => i.Property.Name).Select(g => g.Key);
+			return modifiedProperties.SelectMany(p => RelationshipInfos.Where(i => i.Property != null && i.KeyProperties.Contains(p))).GroupBy(i => i.Property.Name).Select(g => g.Key);
 		}
 
 		public EntityKey GetOriginalKey(string relationshipName)
@@ -191,7 +191,7 @@ namespace Telrovik.DataAccessLayer.Helpers
 			{
 				if (modified.Contains(m.Name))
 				{
-					accessor[copy, m.Name] = entry.OriginalValues[m.Name];
+					accessor[copy, m.Name] = entry.OriginalValues[m.Name] is DBNull ? null : entry.OriginalValues[m.Name];
 				}
 				else
 				{
