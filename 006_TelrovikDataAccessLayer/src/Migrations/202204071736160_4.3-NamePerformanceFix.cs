@@ -33,7 +33,7 @@ namespace Telrovik.DataAccessLayer.Migrations
         /// </summary>
         public override void Down()
         {
-            DropIndex("dbo.AccessListIntermediates", "PersonId");
+            DropIndex("dbo.AccessListIntermediates", new[] { "PersonId" });
             DropIndex("dbo.KostenträgerBase", new[] { "DeletedAt", "Discriminator" });
             DropForeignKey("dbo.Auftragsausführung", "AuftragId", "dbo.Auftrags");
             // Only the constraint name goes back to the Auftrag_Id form. The column stays
