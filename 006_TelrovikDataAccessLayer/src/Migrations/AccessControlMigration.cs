@@ -289,7 +289,7 @@ namespace Telrovik.DataAccessLayer.Migrations
                       FROM [dbo].[People]
                       WHERE [People].[DeletedAt] IS NULL
                   INSERT INTO [dbo].[AccessListHistoryItems] ([AccessControlListId], [CreatedById], [ExtendedPermission], [Permission], [PersonId], [Time])
-                      SELECT [AccessControlListId], @aclHistory44PersonId, MAX([ExtendedPermissions] & 2) | MAX([ExtendedPermissions] & 1), CASE WHEN SUM([Permission]) > 1 THEN 1 ELSE 0 END, [PersonId], @aclHistory44Timestamp
+                      SELECT [AccessControlListId], @aclHistory44PersonId, MAX([ExtendedPermissions] & 2) | MAX([ExtendedPermissions] & 1), CASE WHEN SUM([Permission]) >= 1 THEN 1 ELSE 0 END, [PersonId], @aclHistory44Timestamp
                       FROM (
                           SELECT [AccessControlListId], [PersonId], CASE WHEN [CanWrite] = 1 THEN 1 ELSE 0 END AS [Permission], [ExtendedPermissions]
                           FROM [dbo].[AccessListIntermediates]
@@ -367,8 +367,8 @@ namespace Telrovik.DataAccessLayer.Migrations
                     })
                 .PrimaryKey(t => t.Id);
 
-            Sql(@"INSERT INTO [dbo].[Bilanzpositionskommentars] ([BasisType], [BasisYear], [Beschreibung], [Bemerkung], [BilanzpositionId])
-    SELECT [BasisType], [BasisYear], [Beschreibung], [Bemerkung], [BilanzpositionId] FROM [dbo].[Plankommentars] WHERE [BilanzpositionId] IS NOT NULL");
+            Sql(@"INSERT INTO [dbo].[Bilanzpositionskommentars] ([BasisType], [BasisYear], [Beschreibung], [Bemerkung], [BilanzpositionId], [BilanzpositionBase_Id])
+    SELECT [BasisType], [BasisYear], [Beschreibung], [Bemerkung], [BilanzpositionId], [BilanzpositionId] FROM [dbo].[Plankommentars] WHERE [BilanzpositionId] IS NOT NULL");
             // Rows with a BilanzpositionId are moved back to the old table. Removing them here
             // lets KostenartId become non-nullable further down.
             Sql(@"DELETE FROM [dbo].[Plankommentars] WHERE [BilanzpositionId] IS NOT NULL");
@@ -429,6 +429,7 @@ namespace Telrovik.DataAccessLayer.Migrations
             DropIndex("dbo.AccessListHistoryItems", new[] { "PersonId" });
             DropIndex("dbo.AccessListHistoryItems", new[] { "AccessControlListId" });
             DropIndex("dbo.AccessListIntermediates", "IX_Combined");
+            DropIndex("dbo.AccessListIntermediates", new[] { "PersonId" });
             DropIndex("dbo.People", new[] { "EntityHistoryId" });
             // Needs every Rechnungsnummer to fit in 40 characters.
             AlterColumn("dbo.Rechnungs", "Rechnungsnummer", c => c.String(maxLength: 40));
@@ -462,7 +463,8 @@ namespace Telrovik.DataAccessLayer.Migrations
             DropTable("dbo.AccessListHistoryItems");
             RenameIndex(table: "dbo.Conditions", name: "IX_PrüfungId", newName: "IX_Prüfung_Id");
             RenameColumn(table: "dbo.Conditions", name: "PrüfungId", newName: "Prüfung_Id");
-            RenameColumn(table: "dbo.Plankommentars", name: "BilanzpositionId", newName: "BilanzpositionBase_Id");
+            DropForeignKey("dbo.Plankommentars", "BilanzpositionId", "dbo.BilanzpositionBases");
+            DropColumn("dbo.Plankommentars", "BilanzpositionId");
             CreateIndex("dbo.Rechnungs", "Rechnungsnummer");
             CreateIndex("dbo.Aufteilungs", "SteuerschlüsselId");
             CreateIndex("dbo.Aufteilungs", "KostenstelleId");
@@ -475,6 +477,7 @@ namespace Telrovik.DataAccessLayer.Migrations
             CreateIndex("dbo.Leistungsgruppes", "DeletedById");
             CreateIndex("dbo.ProjektBases", "LeistungstypId");
             CreateIndex("dbo.AccessListIntermediates", new[] { "AccessListGroupId", "PersonId", "CanWrite" }, name: "IX_Combined");
+            CreateIndex("dbo.AccessListIntermediates", "PersonId");
             AddForeignKey("dbo.KStKStUmlages", "VerteilungsschlüsselId", "dbo.Kostenstellenschlüssel", "Id", cascadeDelete: true);
             AddForeignKey("dbo.Conditions", "Prüfung_Id", "dbo.Prüfung", "Id");
             AddForeignKey("dbo.Aufteilungs", "SteuerschlüsselId", "dbo.Steuerschlüssel", "Id", cascadeDelete: true);
