@@ -12,7 +12,7 @@ namespace Telrovik.DataAccessLayer.Migrations
             AddColumn("dbo.ep_Meter", "SupplyCommodityCode", c => c.String(maxLength: 255, fixedLength: true));
             AddColumn("dbo.ep_prod_UtilityAccounts", "SupplyCommodityId", c => c.Int());
             AddColumn("dbo.ep_prod_UtilityAccounts", "SupplyCommodityCode", c => c.String(maxLength: 255, fixedLength: true));
-            CreateIndex("dbo.ep_prod_UtilityAccounts", new[] { "SupplyCommodityId", "ClientAccountID" }, unique: true, name: "idx_ep_prod_UtilityAccounts_SupplyCommodityClientID");
+            Sql("CREATE UNIQUE NONCLUSTERED INDEX [idx_ep_prod_UtilityAccounts_SupplyCommodityClientID] ON [dbo].[ep_prod_UtilityAccounts]([SupplyCommodityId], [ClientAccountID]) WHERE [SupplyCommodityId] IS NOT NULL");
         }
         
         public override void Down()
