@@ -9,6 +9,7 @@ using System.Data.Entity.SqlServer;
 using System.Linq;
 using System.Data.SqlTypes;
 using System.Data;
+using System.Globalization;
 
 namespace Telrovik.DataAccessLayer.Migrations
 {
@@ -175,7 +176,7 @@ namespace Telrovik.DataAccessLayer.Migrations
 					// DateTime is converted through SqlDateTime, which outputs a SQL string; it
 					// then falls into the string branch and is quoted.
 					if (value is DateTime dateTime)
-						value = new SqlDateTime(dateTime).ToSqlString().Value; // SQL Server can't handle .NET DateTime.MinValue
+						value = new SqlDateTime(dateTime).Value.ToString("yyyy-MM-dd'T'HH:mm:ss.fff", CultureInfo.InvariantCulture); // SQL Server can't handle .NET DateTime.MinValue
 
 					if (value == null)
 					{
@@ -193,9 +194,9 @@ namespace Telrovik.DataAccessLayer.Migrations
 					}
 					else
 					{
-						// Other values use ToString() in the current culture, so numbers with
-						// decimal commas or other types may not form valid SQL literals.
-						writer.Write(value.ToString());
+						// Other values are written in the invariant culture; types other than
+						// numbers may not form valid SQL literals.
+						writer.Write(Convert.ToString(value, CultureInfo.InvariantCulture));
 					}
 				}
 				writer.Write(")");
