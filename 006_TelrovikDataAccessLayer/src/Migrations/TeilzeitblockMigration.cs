@@ -348,7 +348,6 @@ namespace Telrovik.DataAccessLayer.Migrations
             this.DropIndex("dbo.TeilzeitblockBases", "Unique_Teilzeitblock");
             this.AlterColumn("dbo.Rechnungs", "Buchungstext", c => c.String(maxLength: 80));
             this.AlterColumn("dbo.Aufteilungs", "Buchungstext", c => c.String(maxLength: 80));
-            this.DropColumn("dbo.Kostenstellenkapazität", "TeilzeitblockPersonId");
             this.DropColumn("dbo.Kostenstellenkapazität", "TeilzeitblockId");
             this.RenameColumn("dbo.Kostenstellenkapazität", "Year", "BasisYear");
             this.RenameColumn("dbo.Kostenstellenkapazität", "TeilzeitblockPersonId", "PersonId");
