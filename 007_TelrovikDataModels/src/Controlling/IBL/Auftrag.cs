@@ -205,10 +205,10 @@ namespace Telrovik.DataModels.Controlling.IBL
                 return false;
             }
 
-            // An Auftrag with no Kostenstelle loaded is writable once the Kostenart is allowed.
+            // An Auftrag with no Kostenstelle loaded cannot be checked and is not writable.
             if (entity.Kostenstelle == null)
             {
-                return true;
+                return false;
             }
 
             // An explicit denial on the Kostenstelle, or on a set Kostenträger, overrides any full
