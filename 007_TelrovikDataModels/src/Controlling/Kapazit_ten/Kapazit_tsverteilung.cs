@@ -68,7 +68,7 @@ namespace Telrovik.DataModels.Controlling.Kapazitäten
 
 			// Long-term projects skip the period check; a missing start or end leaves that side
 			// open, e.g. start 2021 with no end accepts any year from 2021.
-			if (Projekt != null && !Projekt.Langzeitprojekt)
+			if (Projekt != null && !Projekt.Langzeitprojekt && Kostenstellenverteilung != null)
 			{
 				if (Projekt?.Projektbeginn?.Year > Kostenstellenverteilung.Year || Projekt?.Projektende?.Year < Kostenstellenverteilung.Year)
 				{
