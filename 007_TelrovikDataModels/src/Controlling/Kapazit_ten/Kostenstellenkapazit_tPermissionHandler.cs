@@ -72,14 +72,14 @@ namespace Telrovik.DataModels.Controlling.Kapazitäten
             }
 
             // Access is refused unless the person has Personalverwaltung, or owns the
-            // Teilzeitblock and has the Kapazitäten function, or can write the Kostenstelle. Even
-            // then a capacity without a loaded Teilzeitblock stays writable.
+            // Teilzeitblock and has the Kapazitäten function, or can write the Kostenstelle. This
+            // also holds for a capacity without a loaded Teilzeitblock.
             if (!person.SatisfiesFunction(Functions.Personalverwaltung)
                 && (entity.Teilzeitblock?.PersonId != person.Id && entity.TeilzeitblockPersonId != person.Id
                     || !person.SatisfiesFunction(ControllingFunctions.Kapazitäten))
                 && !(entity.Kostenstelle is Kostenstelle kst2 && PermissionChecker.IsWritable(kst2, person)))
             {
-                return entity.Teilzeitblock == null;
+                return false;
             }
 
             return true;
