@@ -41,7 +41,7 @@ namespace Telrovik.DataModels.Staff
         // this list ist used in context of modifying a single group - doesn't have to contain childrens
         public virtual ICollection<Person> Persons { get; set; }
         // this list of person is more like a complete list for displaying - contains also persons from childrens of this group
-        public IEnumerable<Person> ActualPersons => Persons?.Where(p => !p.DeletedAt.HasValue).With(AllChildren?.SelectMany(g => g.Persons));
+        public IEnumerable<Person> ActualPersons => Persons?.Where(p => !p.DeletedAt.HasValue).With(AllChildren?.SelectMany(g => g.Persons.Where(p => !p.DeletedAt.HasValue)));
         public virtual ICollection<Group> Children { get; set; }
         public virtual ICollection<Group> Parents { get; set; }
         public virtual ICollection<GroupFunctionAllocation> FunctionAllocations { get; set; }
