@@ -50,7 +50,7 @@ namespace weldavik.Common.D3.Domain {
                     Modifiable = row["modifiable"] == "1",
                     PredefinedValues = row["predefined_values"] == "1",
                     RepositoryId = row["repository_id"],
-                    SuggestionList = row["flags_doc_type_attribute"].Length >= 4 && row["flags_doc_type_attribute"][3] == '1',
+                    SuggestionList = row["flags_doc_type_attribute"].Length >= 3 && row["flags_doc_type_attribute"][2] == '1',
                     Unique = row["flags_doc_type_attribute"].Length >= 2 && row["flags_doc_type_attribute"][1] == '1',
                 };
                 switch (row["data_type"]) {
