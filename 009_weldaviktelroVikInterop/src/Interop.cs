@@ -133,6 +133,8 @@ namespace weldavik.telroVikInterop
             
             var dviewcontroller = new DViewController();            
             dviewcontroller.OpenInstance();
+            try
+            {
             dviewcontroller.SetLoginData(cryptedLoginData, connector, documentTypes, serverConfig);
             
 
@@ -152,6 +154,12 @@ namespace weldavik.telroVikInterop
             WriteWBDat(System.IO.Path.Combine(tempPath, "WB.DAT"), System.IO.Path.Combine(dviewcontroller.TempPath, imageFileName), documentVersion,documentTypes.Find(d => d.Short == document.DocTypeShort));
             
             dviewcontroller.OpenWBDat(System.IO.Path.Combine(tempPath, "WB.DAT"));
+            }
+            catch
+            {
+                dviewcontroller.Close();
+                throw;
+            }
             // The caller owns the viewer instance and must pass this handle to CloseViewer to
             // release it.
             return new ViewerHandle() { dview = dviewcontroller };
