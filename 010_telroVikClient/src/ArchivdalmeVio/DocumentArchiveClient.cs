@@ -90,6 +90,7 @@ namespace Telrovik.Client.ArchivdalmeVio
                 {
                     // make sure .pdf extension is present
                     var tmpPath = path + ".pdf";
+                    File.Delete(tmpPath);
                     File.Move(path, tmpPath);
                     path = tmpPath;
                 }
