@@ -173,7 +173,17 @@ namespace Telrovik.Client.Business.Base
                 {
                     try
                     {
-                        kostenträgers = Service.Instance.Client.GetKostenträgerPreviewList(false).Objects.OfType<KostenträgerListDto>().ToArray();
+                        kostenträgers = Service.Instance.Client.GetKostenträgerPreviewList(false).Objects.OfType<KostenträgerPreviewDto>().Select(k => new KostenträgerListDto
+                        {
+                            Buchungssperre = k.Buchungssperre,
+                            Id = k.Id,
+                            IsDeleted = k.IsDeleted,
+                            IsWritable = k.IsWritable,
+                            Name = k.Name,
+                            Nummer = k.Nummer,
+                            ParentId = k.ParentId,
+                            Planungssperre = k.Planungssperre
+                        }).ToArray();
                     }
                     catch (CommunicationException)
                     {
