@@ -15,9 +15,9 @@ namespace Telrovik.Client.Business.Base
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             var kostenartbeschreibung = values[0] is string ? values[0].ToString() : "";
-            // Casting throws if the second binding value is not a bool, for example while it is
-            // unset.
-            var showDetails = (bool)values[1];
+            // A second binding value that is not a bool, for example while it is unset, counts
+            // as false.
+            var showDetails = values[1] is bool && (bool)values[1];
             var kostenartFilter = values[2] is string ? values[2].ToString() : "";
 
             if (string.IsNullOrEmpty(kostenartbeschreibung))
