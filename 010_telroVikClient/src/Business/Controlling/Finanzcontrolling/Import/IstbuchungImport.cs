@@ -109,7 +109,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
                     fileStream = selectedSheetStream;
                 }
                 else {
-                    fileStream = new FileStream(path, FileMode.Open);
+                    fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 }
 
                 // The outer using also covers the sheet stream from TrySelectSheet, so every
