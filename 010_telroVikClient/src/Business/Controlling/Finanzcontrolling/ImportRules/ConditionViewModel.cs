@@ -44,8 +44,9 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules {
 		protected override void OnPropertyNameChanged() {
 			// The operator is reset before the base class re-converts the value, so an operator
 			// that no longer fits the new type never stays selected.
-			if (!this.AvailableOperators.Contains(this.Operator)) {
-				this.Operator = this.AvailableOperators.First();
+			var operators = this.AvailableOperators.ToList();
+			if (operators.Count > 0 && !operators.Contains(this.Operator)) {
+				this.Operator = operators.First();
 			}
 
 			base.OnPropertyNameChanged();
