@@ -213,8 +213,9 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot
                     SelectValues(i);
 
                 // An item is checked exactly when its id is among objectIdsWithValues; the empty
-                // object has id 0, which matches a mapped null.
-                item.IsChecked = objectIdsWithValues.Contains(item.Item?.Id);
+                // object has id 0, which matches a mapped null. Null leaves it unchecked itself
+                // (false without checked children).
+                item.IsChecked = objectIdsWithValues.Contains(item.Item?.Id) ? true : (bool?)null;
             }
 
             foreach (var item in TreeViewItems)
@@ -333,14 +334,14 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot
                         return;
 
                     // Normalises the incoming value. Without checked children, null becomes false.
-                    // With checked children, false becomes null, since the node cannot read as
-                    // fully unchecked. Example: setting false while a child is checked stores
-                    // null.
+                    // With checked children, false toggles the node itself, since the node cannot
+                    // read as fully unchecked: a checked node becomes null and a null one (which a
+                    // click on it sends as false) becomes true.
                     var childrenCheckedValue = ChildrenCheckedValue;
                     if (childrenCheckedValue == false)  
                         value = value ?? false;
                     else if (childrenCheckedValue == null)
-                        value = value == false ? true : value;
+                        value = value == false ? (isChecked == true ? null : (bool?)true) : value;
 
                     isChecked = value;
 
