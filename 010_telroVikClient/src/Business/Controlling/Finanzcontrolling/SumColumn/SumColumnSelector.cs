@@ -25,21 +25,21 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.SumColumn
         /// </summary>
         public SumColumnSelector(int systemYear, bool editMode = false, SumColumnDefinition columnDefinition = null) : base(systemYear, editMode)
         {
-            // This work runs on a pool thread, so the PlanstandItems and SelectedPlanstandItem
-            // setters raise PropertyChanged from that thread.
-            Task.Run(() =>
+            // Only the service call runs on a pool thread; the PlanstandItems and SelectedPlanstandItem
+            // setters run on the calling thread, after the constructors have finished.
+            // Set before the placeholder list is built so that a basis change during loading
+            // leaves the placeholders alone instead of filtering a list that isn't there yet.
+            isLoadingAvailablePlanstände = true;
+            PlanstandItems = new List<PlanstandItem>
             {
-                // Set before the placeholder list is built so that a basis change during loading
-                // leaves the placeholders alone instead of filtering a list that isn't there yet.
-                isLoadingAvailablePlanstände = true;
-                PlanstandItems = new List<PlanstandItem>
-                {
-                    new PlanstandItem(columnDefinition?.Planstand),
-                    new PlanstandItem("Die Liste wird geladen...", 0)
-                };
-                SelectedPlanstandItem = PlanstandItems.First();
+                new PlanstandItem(columnDefinition?.Planstand),
+                new PlanstandItem("Die Liste wird geladen...", 0)
+            };
+            SelectedPlanstandItem = PlanstandItems.First();
 
-                availablePlanstände = Service.Instance.Client.GetPlanstandList().Objects;
+            Task.Run(() => Service.Instance.Client.GetPlanstandList().Objects).ContinueWith(task =>
+            {
+                availablePlanstände = task.Result;
                 isLoadingAvailablePlanstände = false;
                 // The flag is cleared before this call, since UpdatePlanstandItems does nothing
                 // while it is set.
@@ -55,7 +55,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.SumColumn
                         SelectedPlanstandItem = selectedPlanstandItem;
                     }
                 }
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
 
             UpdateHeader();
             IsEntireYear = true;
