@@ -93,14 +93,14 @@ namespace Telrovik.Client.Business.Controlling.IBL
 
         private void Auftragsleistung_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Preis is not copied into the DTO; only Id, Leistungsart, Los and Menge are written
-            // back.
+            // Id, Leistungsart, Los, Menge and Preis are written back.
             Value = Auftragsleistungen.Select(l => new AuftragsleistungDto
             {
                 Id = l.Id,
                 Leistungsart = l.Leistungsart,
                 Los = l.Los,
-                Menge = l.Menge
+                Menge = l.Menge,
+                Preis = l.Preis
             }).ToArray();
         }
 
