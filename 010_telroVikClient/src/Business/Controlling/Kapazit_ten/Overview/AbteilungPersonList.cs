@@ -104,7 +104,7 @@ namespace Telrovik.Client.Business.Controlling.Kapazitäten.Overview
             // Highest weekly hours over all periods of all people. The Any check avoids Max
             // throwing on an empty sequence. The cast holds because Person was set from a
             // PersonWithZeiträumeListDto.
-            this.MaxHoursPerWeek = this.people.Any() ? this.people.SelectMany(e => ((PersonWithZeiträumeListDto)e.Person).Zeiträume).Max(e => e.HoursPerWeek) : 0;
+            this.MaxHoursPerWeek = this.people.Any() ? this.people.SelectMany(e => ((PersonWithZeiträumeListDto)e.Person).Zeiträume).Select(e => e.HoursPerWeek).DefaultIfEmpty().Max() : 0;
             // Summed over all entries. This is the value that stands after the update.
             this.ForeignValueInScope = this.people.Sum(e => e.ForeignValueInScope);
             // Raised once, after every field has been set.
@@ -135,7 +135,7 @@ namespace Telrovik.Client.Business.Controlling.Kapazitäten.Overview
 
             // Tag 1 marks in-scope outside work and Tag 2 other outside work. Slices of zero or
             // less are left out.
-            yield return new GraphItem(total - foreignSum, total);
+            yield return new GraphItem(total - foreignSum - foreignValueInScope, total);
 
             if (foreignValueInScope > decimal.Zero)
             {
