@@ -109,7 +109,7 @@ namespace Telrovik.Client.Business.Controlling.Kapazitäten.Overview
             ColumnCount = AssociatedObject.ColumnDefinitions.Count;
         }
 
-        protected virtual IEnumerable Items => View.Groups;
+        protected virtual IEnumerable Items => View?.Groups;
 
         private static readonly Converter converter = new Converter();
 
