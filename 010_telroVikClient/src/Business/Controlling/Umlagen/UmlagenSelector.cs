@@ -83,8 +83,11 @@ namespace Telrovik.Client.Business.Controlling.Umlagen
             }
         }
 
+        int loadVersion;
+
         async void LoadUmlagen()
         {
+            var version = ++loadVersion;
             // Clearing first keeps entries of the old basis from being picked while the new ones
             // load.
             List = null;
@@ -94,13 +97,21 @@ namespace Telrovik.Client.Business.Controlling.Umlagen
                 // stuck in the loading state.
                 IsLoading = true;
                 var keys = await Service.Instance.Client.GetUmlagenAsync(SelectedSourceBasis, false);
+                if (version != loadVersion)
+                    return;
                 // Sorted by name, then source, so rules with equal names still appear in a stable
                 // order.
                 List = keys.List.OfType<UmlagePreviewDto>().OrderBy(u => u.Name).ThenBy(u => u.Quelle).Select(u => new CheckedListItem(u)).ToArray();
             }
+            catch (Exception)
+            {
+                if (version == loadVersion)
+                    List = new CheckedListItem[0];
+            }
             finally
             {
-                IsLoading = false;
+                if (version == loadVersion)
+                    IsLoading = false;
             }
         }
         void OnSelectAll(object parameter)
