@@ -33,7 +33,7 @@ internal class AnnotationZurückgestellt : Annotation
 	private static string GetMessage(RückstellungInfo rückstellungInfo)
 	{
 		// The reader sees "Ihnen" when they deferred the invoice themselves.
-		var personName = GlobalResources.CurrentPerson.Id == rückstellungInfo.Person.Id ? "Ihnen" : rückstellungInfo.Person?.ToString();
+		var personName = GlobalResources.CurrentPerson.Id == rückstellungInfo.Person?.Id ? "Ihnen" : rückstellungInfo.Person?.ToString();
 		// Without a deadline, the " bis zum" part is omitted entirely.
 		var fristString = rückstellungInfo.Frist == null ? string.Empty : $" bis zum {rückstellungInfo.Frist:d}";
 		return $"Diese Rechnung wurde {relativeDateTimeConverter.Convert(rückstellungInfo.Datum, typeof (string), null, CultureInfo.CurrentUICulture)} von {personName}{fristString} zurückgestellt.";
