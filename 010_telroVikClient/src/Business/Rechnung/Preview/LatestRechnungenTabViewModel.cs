@@ -166,6 +166,7 @@ namespace Telrovik.Client.Business.Rechnung.Preview
             }
             catch
             {
+                _PreviewItems = Enumerable.Empty<ElementListItem>();
                 Message = "Fehler beim Laden";
             }
             finally
@@ -179,6 +180,8 @@ namespace Telrovik.Client.Business.Rechnung.Preview
             // Drop the cache so the next read reloads. Only the visible tab is notified; a hidden
             // tab reloads when its PreviewItems is next read.
             _PreviewItems = null;
+            canApplyAufteilungen = false;
+            canApplyKopfdaten = false;
             if (IsSelected)
             {
                 OnPropertyChanged(nameof(PreviewItems));
