@@ -132,7 +132,7 @@ namespace Telrovik.Client.Business.Rechnung
             {
                 kreditors = await Service.Instance.Client.FindKreditorsOfRechnungenAsync(searchTerms);
             }
-            catch (FaultException e)
+            catch (Exception e) when (e is CommunicationException || e is TimeoutException)
             {
                 this.ShowDialog(new TaskDialog
                 {
@@ -166,8 +166,8 @@ namespace Telrovik.Client.Business.Rechnung
         }
 
         /// <summary>
-        /// Fire-and-forget wrapper for property setters. Exceptions other than FaultException
-        /// escape the async void method.
+        /// Fire-and-forget wrapper for property setters. Exceptions other than communication and
+        /// timeout failures escape the async void method.
         /// </summary>
         protected async void Search()
         {
