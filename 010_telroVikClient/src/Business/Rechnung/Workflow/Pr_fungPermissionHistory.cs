@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Telrovik.BusinessObjects.Rechnung.WorkflowDefinition;
+using Telrovik.Client.Common;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
@@ -26,7 +27,13 @@ namespace Telrovik.Client.Business.Rechnung.Workflow
             this.until = until;
             // Load is started without being awaited, so the constructor returns before the data is
             // there. The properties below raise change notifications once it finishes.
-            Load().ConfigureAwait(false);
+            LoadAndReport();
+        }
+
+        private async void LoadAndReport()
+        {
+            // A failure of Load is reported in a dialog instead of vanishing in the task.
+            await SafeExecutor.ExecuteAsync(Load);
         }
 
         /// <inheritdoc />
