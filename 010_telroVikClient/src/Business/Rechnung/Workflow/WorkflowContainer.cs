@@ -181,7 +181,7 @@ namespace Telrovik.Client.Business.Rechnung.Workflow
             {
                 // The moved checks leave null gaps, so the others keep their index within the
                 // layer.
-                rows[row.Key] = rows[row.Key].Select(e => (row.Value.Contains(e) ? null : e)).ToArray();
+                rows[row.Key + c] = rows[row.Key + c].Select(e => (row.Value.Contains(e) ? null : e)).ToArray();
                 // Each earlier insertion shifts the later layers by one, so c adds the count so
                 // far. Keys 1 and 2 insert at 2 and 4.
                 rows.Insert(row.Key + ++c, row.Value);
