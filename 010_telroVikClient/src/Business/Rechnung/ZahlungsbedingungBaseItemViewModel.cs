@@ -65,6 +65,8 @@ namespace Telrovik.Client.Business.Rechnung
 				tage = value.HasValue ? (byte) (value.Value - RechnungCreatedAt.Date).Days : (byte?) null;
 				OnPropertyChanged(nameof(Fälligkeitsdatum));
 				OnPropertyChanged(nameof(Tage));
+				OnPropertyChanged(nameof(HasErrors));
+				OnErrorsChanged(nameof(Tage));
 				UpdateElapsed();
 			}
 		}
