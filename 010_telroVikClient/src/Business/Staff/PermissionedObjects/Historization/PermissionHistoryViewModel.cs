@@ -270,6 +270,7 @@ namespace Telrovik.Client.Business.Staff.PermissionedObjects.Historization
     {
       // The filter sits on the default view of the current collection, so a newly loaded
       // HistorizedPermissions array starts without this filter until the text changes again.
+      if (HistorizedPermissions == null) return;
       var defaultView = CollectionViewSource.GetDefaultView(HistorizedPermissions);
 
       defaultView.Filter = e =>
