@@ -40,6 +40,7 @@ namespace Telrovik.Client.Business.Staff
                     using (MemoryStream ms = new MemoryStream())
                     {
                         valueResource.Stream.CopyTo(ms);
+                        ms.Position = 0;
                         return System.Drawing.Image.FromStream(ms).ToBitmapImage();
                     }
                 }
