@@ -88,8 +88,8 @@ namespace Telrovik.Client.Business.Staff
             EditCommand = new RelayCommand(OnEdit, _=>parent.IsEnabled);
             MoveCommand = new RelayCommand(OnMove, _=>parent.IsEnabled);
             SplitCommand = new RelayCommand(OnSplit, _=>parent.IsEnabled);
-            CombinePrevCommand = new RelayCommand(_=>OnCombine(true), _=>parent.IsEnabled);
-            CombineNextCommand = new RelayCommand(_=>OnCombine(false), _=>parent.IsEnabled);
+            CombinePrevCommand = new RelayCommand(_=>OnCombine(true), _=>parent.IsEnabled && !IsFirst);
+            CombineNextCommand = new RelayCommand(_=>OnCombine(false), _=>parent.IsEnabled && !IsLast);
             SetAustrittCommand = new RelayCommand(OnSetAustritt, _ => parent.IsEnabled && IsLast);
             MoveAustrittCommand = new RelayCommand(OnMoveAustritt, _ => parent.IsEnabled && IsLast && Ende.HasValue);
             RemoveAustrittCommand = new RelayCommand(OnRemoveAustritt, _ => parent.IsEnabled && IsLast && Ende.HasValue);
@@ -180,7 +180,7 @@ namespace Telrovik.Client.Business.Staff
             // least one day. With no end there is no upper limit.
             var maxDate = Ende?.Date.AddDays(-1);
             var infoBuilder = new System.Text.StringBuilder("Legen Sie mit dem Eintrittsdatum den Beginn des ersten Zeitabschnitts fest.");
-            if (IsLast && parent.Person.Austritt.ContainsKey(Teilzeitblock.BasisType))
+            if (IsLast && parent.Person.Austritt != null && parent.Person.Austritt.ContainsKey(Teilzeitblock.BasisType))
             {
                 infoBuilder.Append($" Sie können das Eintrittsdatum spätestens an den {maxDate:d} schieben, da die Person danach austreten wird.");
             }
