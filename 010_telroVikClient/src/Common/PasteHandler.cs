@@ -91,7 +91,7 @@ namespace Telrovik.Client.Common {
                     }
                     // After focusing on the SearchableComboBox of the last line, the cell drops out of edit mode and the cell content is messed up.
                     // To prevent this, it is focused on the last cell instead.
-                    dataTemplateItemsControl.ItemContainerGenerator.ContainerFromIndex(currentItemIndex).FindVisualChildren<SearchableComboBox>().First().Focus();
+                    currentElement.Focus();
                 }
                 e.Handled = true;
             }
