@@ -298,6 +298,10 @@ namespace Telrovik.Client.Common.Tasks
 					{
 						return;
 					}
+					if (IsChanged)
+					{
+						return;
+					}
 				}
 				else if (result == TaskDialogResult.Cancel)
 				{
