@@ -92,9 +92,9 @@ namespace Telrovik.Client.Extensions
             {
                 if (handles[info].IsAllocated)
                 {
-                    // Relies on SecurePassword still having the length used when exposing; a
-                    // changed length would wipe too few or too many characters.
-                    var length = info.SecurePassword.Length;
+                    // Uses the length of the pinned string itself, so a later change of
+                    // SecurePassword does not affect how many characters are wiped.
+                    var length = ((string)handles[info].Target).Length;
                     unsafe
                     {
                         var bytes = (char*)handles[info].AddrOfPinnedObject().ToPointer();
