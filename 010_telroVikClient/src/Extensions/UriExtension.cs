@@ -20,7 +20,7 @@ namespace Telrovik.Client.Extensions
 
             return uri.Query.TrimStart('?')
                           .Split(new[] { '&', ';' }, StringSplitOptions.RemoveEmptyEntries)
-                          .Select(parameter => parameter.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries))
+                          .Select(parameter => parameter.Split(new[] { '=' }, StringSplitOptions.None))
                           .GroupBy(parts => parts[0],
                                    parts => parts.Length > 2 ? string.Join("=", parts, 1, parts.Length - 1)
                                         : (parts.Length > 1 ? parts[1]
