@@ -16,7 +16,7 @@ namespace Telrovik.Client.Presentation.AttachedCommand
 
         public static ICommand GetKeyUpCommand(DependencyObject d) => (ICommand)d.GetValue(KeyUpCommandProperty);
 
-        public static void SetKeyUpCommand(DependencyObject d, bool value) => d.SetValue(KeyUpCommandProperty, value);
+        public static void SetKeyUpCommand(DependencyObject d, ICommand value) => d.SetValue(KeyUpCommandProperty, value);
 
         public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.RegisterAttached("CommandParameter",
             typeof(object),
