@@ -27,7 +27,13 @@ namespace Telrovik.Client.Presentation.AttachedProperties
                 // The template parts exist only after loading, so the change waits for Loaded.
                 if (!comboBox.IsLoaded)
                 {
-                    comboBox.Loaded += (RoutedEventHandler)((object s, RoutedEventArgs ev) => OnComboBoxLoaded(s, ev, newBrush));
+                    RoutedEventHandler handler = null;
+                    handler = (object s, RoutedEventArgs ev) =>
+                    {
+                        comboBox.Loaded -= handler;
+                        OnComboBoxLoaded(s, ev, newBrush);
+                    };
+                    comboBox.Loaded += handler;
                 }
                 else
                 {
