@@ -385,8 +385,7 @@ namespace Telrovik.Client.Presentation.AttachedProperties
                 bindableDataGrid?.BeginColumnChanges();
                 dataGrid.Columns.Clear();
 
-                // When the new value is null, columns are only cleared and EndColumnChanges is not
-                // called after BeginColumnChanges.
+                // When the new value is null, columns are only cleared.
                 if (e.NewValue is ObservableCollection<DataGridColumn> collection)
                 {
                     foreach (var column in collection)
@@ -397,8 +396,9 @@ namespace Telrovik.Client.Presentation.AttachedProperties
                     // Called after the columns are added so ColumnItems exist for the new columns
                     // and the removed ones are dropped.
                     SetupColumnHeaders(dataGrid);
-                    bindableDataGrid?.EndColumnChanges();
                 }
+
+                bindableDataGrid?.EndColumnChanges();
             }
         }
 
@@ -499,15 +499,18 @@ namespace Telrovik.Client.Presentation.AttachedProperties
         }
 
         /// <summary>
-        /// The handler stays attached after the action is cleared. It calls the delegate unchecked,
-        /// so a null action then throws when a row is added.
+        /// The handler is detached when the action is cleared, so it only runs while an action is
+        /// set.
         /// </summary>
         private static void NewEntityActionPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is DataGrid grid)
             {
                 grid.AddingNewItem -= Datagrid_AddingNewItem;
-                grid.AddingNewItem += Datagrid_AddingNewItem;
+                if (e.NewValue != null)
+                {
+                    grid.AddingNewItem += Datagrid_AddingNewItem;
+                }
             }
         }
 
