@@ -27,6 +27,7 @@ namespace Telrovik.Client.Presentation.Converter
 			else if (stringFormat.Length > 1) {
 				round = true;
 				decimals = int.Parse(stringFormat.Substring(1));
+				this.stringFormat = "{0:" + stringFormat + "}";
 			}
 		}
 
