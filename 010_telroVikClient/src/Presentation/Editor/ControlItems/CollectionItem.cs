@@ -331,7 +331,7 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
                 // With reordering allowed, order matters and compares by default equality, so a
                 // mere move counts as a change.
                 if (AllowItemReordering)
-                    return !Collection.SequenceEqual(originalValues);
+                    return !((IEnumerable)Value).OfType<object>().SequenceEqual(originalValues);
 
                 // Counts match here, so any item missing from the original means a change;
                 // duplicates are not counted.
@@ -426,14 +426,14 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
         /// </summary>
         public void MergeChanges(object newObject)
         {
-            var oldValue = (IEnumerable<object>)originalValue;
+            var oldValue = (IEnumerable<object>)originalValue ?? Enumerable.Empty<object>();
             var newValue = (IEnumerable<object>)PropertyInfo.GetValue(newObject);
             // Nothing changed on the other side, so local edits stay as they are.
-            if (newValue.SequenceEqual(oldValue))
+            if ((newValue ?? Enumerable.Empty<object>()).SequenceEqual(oldValue))
                 return;
             // Local changes are computed before Collection is cleared, because clearing writes
             // back to Value.
-            var newlyAddedObjects = ((IEnumerable<object>)Value).Except(oldValue).ToArray();
+            var newlyAddedObjects = ((IEnumerable<object>)Value ?? Enumerable.Empty<object>()).Except(oldValue).ToArray();
             var removedObjects = GetRemovedObjects(oldValue).ToArray();
             Collection.Clear();
             AddToCollection(newValue);
@@ -446,7 +446,7 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 
         protected virtual IEnumerable<object> GetRemovedObjects(IEnumerable<object> originalCollection)
         {
-            return originalCollection.Except((IEnumerable<object>)Value);
+            return originalCollection.Except((IEnumerable<object>)Value ?? Enumerable.Empty<object>());
         }
     }
 }
