@@ -91,9 +91,9 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 
             DisplayFormatAttribute displayFormatAttribute = PropertyInfo.GetCustomAttribute<DisplayFormatAttribute>();
 
-            // With a display format the description is always returned, even if the value equals
+            // With a display format the description uses that format when the value differs from
             // the original.
-            if (displayFormatAttribute != null)
+            if (displayFormatAttribute != null && !Equals(originalValue, value))
             {
                 return Caption + " wurde geändert auf " + string.Format("{0:" + displayFormatAttribute.DataFormatString + "}", value) + ".";
             }
