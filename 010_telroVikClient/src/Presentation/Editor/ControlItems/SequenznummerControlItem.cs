@@ -48,11 +48,10 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 		{
 			var buchung = (IstbuchungDto)this.SourceObject;
 			Expression<Func<BuchungDto, bool>> clause;
-			if (!string.IsNullOrEmpty(buchung.Belegnummer) || buchung.Belegdatum != null )
+			if (buchung.Belegdatum != null)
 			{
 				// Matches bookings with the same document number whose document date falls in the
-				// same year. This reads Belegdatum.Value, so a number without a date throws when
-				// the clause is evaluated.
+				// same year. This reads Belegdatum.Value, so this branch needs a date.
 				clause = b => (b is IstbuchungDto) && 
 				              ((IstbuchungDto)b).Belegnummer == buchung.Belegnummer && 
 				              ((IstbuchungDto)b).Belegdatum.HasValue && 
