@@ -42,9 +42,9 @@ namespace Telrovik.Client.Presentation.Editor {
 
 			var editableString = inputString;
 			var type = dto.GetType();
-			// Each public property replaces its <Name> token with its value as text, so "<Id>"
+			// Each public non-indexer property replaces its <Name> token with its value as text, so "<Id>"
 			// with Id 42 becomes "42"; a null value removes the token.
-			foreach(var property in type.GetProperties()) {
+			foreach(var property in type.GetProperties().Where(p => p.GetIndexParameters().Length == 0)) {
 				editableString = editableString.Replace
 				(
 					$"<{property.Name}>",
