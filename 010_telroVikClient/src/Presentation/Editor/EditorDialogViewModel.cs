@@ -71,7 +71,7 @@ namespace Telrovik.Client.Presentation.Editor
             // Controls is null if the dialog closes before OnOpened has run.
             base.OnClosed();
             (HeaderContent as IDisposable)?.Dispose();
-            foreach (var group in Controls)
+            foreach (var group in Controls ?? Enumerable.Empty<GroupItem>())
             foreach (var controlItem in group.Items)
                 controlItem.Dispose();
         }
