@@ -159,7 +159,10 @@ namespace Telrovik.Client.Presentation.Export
                 // caption row as well.
                 Range range = worksheet.Range[worksheet.Cells[offset, 1], worksheet.Cells[offset + total - 1, columns.Length]];
 
-                range.FormulaLocal = data;
+                if (total > 0)
+                {
+                    range.FormulaLocal = data;
+                }
 
                 ReportProgress(50);
 
@@ -637,7 +640,7 @@ namespace Telrovik.Client.Presentation.Export
             }
 
             // Filter is placed on the header row, which follows the title rows.
-            worksheet.Rows[headerRowcount, Type.Missing].AutoFilter(headerRowcount, Type.Missing, XlAutoFilterOperator.xlAnd, Type.Missing, Type.Missing);
+            worksheet.Rows[headerRowcount, Type.Missing].AutoFilter(1, Type.Missing, XlAutoFilterOperator.xlAnd, Type.Missing, Type.Missing);
 
             List<int> deletedRowIndexes = new List<int>();
             List<int> invalidRowIndexes = new List<int>();
