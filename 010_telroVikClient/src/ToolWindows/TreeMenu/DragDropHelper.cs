@@ -357,7 +357,7 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
                 {
                     // The source entry is removed only when dropping back onto the source tree or
                     // control. Other targets receive a new entry and the original stays.
-                    if (sourceItemsControl.FindUpVisualTree<System.Windows.Controls.TreeView>().Equals(sender) || sourceItemsControl.Equals(sender))
+                    if (Equals(sourceItemsControl.FindUpVisualTree<System.Windows.Controls.TreeView>(), sender) || sourceItemsControl.Equals(sender))
                     {
                         unsuccessful = RemoveItemFromItemsControl(sourceItemsControl, data);
                     }
