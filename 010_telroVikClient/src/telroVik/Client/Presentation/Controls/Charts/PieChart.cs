@@ -133,7 +133,7 @@ namespace Telrovik.Client.Presentation.Controls.Charts {
             // Only a container whose first visual child is a PiePiece is redrawn; others are
             // passed over.
             for (int i = 0; i < ItemContainerGenerator.Items.Count; i++) {
-                if (VisualTreeHelper.GetChildrenCount(ItemContainerGenerator.ContainerFromIndex(i)) > 0)
+                if (ItemContainerGenerator.ContainerFromIndex(i) != null && VisualTreeHelper.GetChildrenCount(ItemContainerGenerator.ContainerFromIndex(i)) > 0)
                     (VisualTreeHelper.GetChild(ItemContainerGenerator.ContainerFromIndex(i), 0) as PiePiece)?.InvalidateVisual();
             }
         }
