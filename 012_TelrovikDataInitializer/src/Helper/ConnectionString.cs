@@ -160,7 +160,7 @@ namespace Telrovik.DataInitializer.Helper
                 {
                     // A key that appears twice makes Dictionary.Add throw ArgumentException. A
                     // trailing ';' stores an empty part under the empty key.
-                    Containments.Add(vals[0].ToLower(), vals[1]);
+                    Containments.Add(vals[0].Trim().ToLower(), vals[1]);
                 }
                 else if (vals.Length == 1)
                 {
