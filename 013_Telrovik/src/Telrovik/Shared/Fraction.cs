@@ -80,7 +80,13 @@ namespace Telrovik.Shared
                 newDenominator = denominator;
             }
 
-            if (newNumerator > int.MaxValue || newDenominator > int.MaxValue)
+            if (newDenominator < 0)
+            {
+                newNumerator = -newNumerator;
+                newDenominator = -newDenominator;
+            }
+
+            if (newNumerator > int.MaxValue || newNumerator < int.MinValue || newDenominator > int.MaxValue)
             {
                 throw new ArithmeticException("Teile des Bruchs sind zu groß.");
             }
@@ -114,6 +120,12 @@ namespace Telrovik.Shared
             {
                 this.Numerator /= absNumerator;
                 this.Denominator /= absNumerator;
+            }
+
+            if (this.Denominator < 0)
+            {
+                this.Numerator = -this.Numerator;
+                this.Denominator = -this.Denominator;
             }
         }
 
@@ -364,7 +376,7 @@ namespace Telrovik.Shared
         {
             // Divides before multiplying to keep the intermediate small: GetLCM(4, 6) = 4 / 2 * 6
             // = 12. Both arguments 0 gives a division by zero.
-            return a / GetGCD(a, b) * b;
+            return checked(a / GetGCD(a, b) * b);
         }
   #endregion
 
