@@ -27,8 +27,9 @@ namespace ReadynessChecker.Helpers
         {
             Window owner = FindOwnerWindow(viewModel);
 
-            // A window must be found here, because WindowInteropHelper rejects a null owner.
-            taskDialog.OwnerWindowHandle = new WindowInteropHelper(owner).Handle;
+            // WindowInteropHelper rejects a null owner, so the handle is set only when a window is found.
+            if (owner != null)
+                taskDialog.OwnerWindowHandle = new WindowInteropHelper(owner).Handle;
 
             return taskDialog.Show();
         }
