@@ -19,7 +19,7 @@ namespace Telrovik.Agents.D3RechnungAgent.Configurator
                 return configuration;
             }
 
-            foreach (XmlElement userSettingNode in userSettingsNode.ChildNodes)
+            foreach (XmlElement userSettingNode in userSettingsNode.SelectNodes("*"))
             {
                 // Entries without a name attribute or without a value child are skipped.
                 var settingsNameAttribute = userSettingNode.Attributes["name"];
