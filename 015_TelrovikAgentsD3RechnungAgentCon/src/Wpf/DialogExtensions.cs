@@ -22,7 +22,8 @@ namespace Telrovik.Agents.D3RechnungAgent.Configurator.Wpf
 
         public static TaskDialogResult ShowDialog(this ViewModel viewModel, TaskDialog taskDialog)
         {
-            taskDialog.OwnerWindowHandle = new WindowInteropHelper(FindOwnerWindow(viewModel)).Handle;
+            var owner = FindOwnerWindow(viewModel);
+            taskDialog.OwnerWindowHandle = owner != null ? new WindowInteropHelper(owner).Handle : System.IntPtr.Zero;
 
             return taskDialog.Show();
         }
