@@ -37,7 +37,7 @@ namespace Telrovik.Agents.WindreamRechnungAgent.Configurator
             {
                 return result;
             }
-            foreach (XmlElement settingNode in settingsNode.ChildNodes)
+            foreach (XmlElement settingNode in settingsNode.SelectNodes("*"))
             {
                 // Entries without a name attribute or a value child are skipped. If a name occurs
                 // twice, the later entry wins.
