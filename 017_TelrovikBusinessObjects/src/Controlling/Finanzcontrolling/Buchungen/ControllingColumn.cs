@@ -60,9 +60,10 @@ namespace Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen
 
     public override bool Equals(object obj)
     {
-      // Any subclass with the same offset compares equal here; subclasses narrow this by also
-      // checking their own type and fields.
+      // Only instances of the same concrete type with the same offset compare equal here; subclasses
+      // narrow this further by also checking their own fields.
       return obj is ControllingColumnDefinitionBase definition &&
+        obj.GetType() == this.GetType() &&
         this.SystemYearOffset == definition.SystemYearOffset;
     }
 
