@@ -327,7 +327,8 @@ namespace Telrovik.Finance.EvaDiamant
             // sequence. The chain is lazy, so the mapping runs only when the caller enumerates it.
             return response.Ergebnis?.Select(e => e.Person.Item)
                 .Where(e => e is StammInfoService2008b.IHasAnschrift)
-                .Select(e => new { Anschrift = ((StammInfoService2008b.IHasAnschrift)e).Anschrift.SingleOrDefault(), Person = e, Zustellanschrift = ((StammInfoService2008b.IHasAnschrift)e).Anschrift.SingleOrDefault().Zustellanschrift })
+                .Select(e => new { Anschrift = ((StammInfoService2008b.IHasAnschrift)e).Anschrift.SingleOrDefault(), Person = e, Zustellanschrift = ((StammInfoService2008b.IHasAnschrift)e).Anschrift.SingleOrDefault()?.Zustellanschrift })
+                .Where(e => e.Anschrift != null)
                 .Select(e => new Kreditor
                 {
                     IdentNr = (int)e.Person.Ident,
@@ -352,10 +353,12 @@ namespace Telrovik.Finance.EvaDiamant
             if (!(person is IHasAnschrift haveAnschrift))
                 return null;
 
-            // SingleOrDefault returns null when no address with purpose 1001 is present, and the
-            // next line then throws. If there is more than one such address, SingleOrDefault
+            // SingleOrDefault returns null when no address with purpose 1001 is present, and null
+            // is then returned. If there is more than one such address, SingleOrDefault
             // throws.
             var anschrift = haveAnschrift.Anschrift.SingleOrDefault();
+            if (anschrift == null)
+                return null;
             var zustellanschrift = anschrift.Zustellanschrift;
 
             return new Kreditor
