@@ -106,7 +106,14 @@ namespace weldavik.Common.D3.Remote {
             netClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             netClient.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Linger, new LingerOption(true, 0));
             netClient.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendBuffer, 1024 * 128 + 1);
-            netClient.Connect(Host, Port);
+            try {
+                netClient.Connect(Host, Port);
+            }
+            catch {
+                netClient.Close();
+                netClient = null;
+                throw;
+            }
             netClient.SendTimeout = Timeout * 1000;
             netClient.ReceiveTimeout = Timeout * 1000;
         }
@@ -276,6 +283,8 @@ namespace weldavik.Common.D3.Remote {
 
             // Send bytes
             RetryOperationOnSocketFailure(() => {
+                if(netClient == null)
+                    Connect();
                 int sent = 0;
                 while(sent < buf.Length) {
                     int currentSent = netClient.Send(buf, sent, buf.Length - sent, SocketFlags.None);
@@ -474,7 +483,9 @@ namespace weldavik.Common.D3.Remote {
             byte[] recheader = new byte[10];
             int totalRecd = 0;
             while(totalRecd < 10) {
-                totalRecd += netClient.Receive(recheader, totalRecd, recheader.Length - totalRecd, SocketFlags.None);
+                int headerRecd = netClient.Receive(recheader, totalRecd, recheader.Length - totalRecd, SocketFlags.None);
+                if(headerRecd == 0) throw new ApiCommunicationException("Socket broken", null);
+                totalRecd += headerRecd;
             }
 
             int fileLength = Convert.ToInt32(Encoding.ASCII.GetString(recheader, 2, 8), 16);
@@ -482,6 +493,7 @@ namespace weldavik.Common.D3.Remote {
             totalRecd = 0;
             while(totalRecd < fileLength) {
                 int recd = netClient.Receive(buffer, buffer.Length, SocketFlags.None);
+                if(recd == 0) throw new ApiCommunicationException("Socket broken", null);
                 toStream.Write(buffer, 0, recd);
                 totalRecd += recd;
             }
