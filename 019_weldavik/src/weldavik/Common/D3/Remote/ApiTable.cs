@@ -141,6 +141,8 @@ namespace weldavik.Common.D3.Remote {
                 }
 
                 int len = header.IndexOf(' ', i);
+                if(len < 0)
+                    len = header.Length;
                 string name2 = header.Substring(i, len - i);
 
                 if(lastFieldInfo != null) {
@@ -164,6 +166,9 @@ namespace weldavik.Common.D3.Remote {
             byte[] rowBytes = new byte[rowLength];
             string[] row = null;
             while((read = reader.Read(rowBytes, 0, rowLength)) > 0) {
+                int more;
+                while(read < rowLength && (more = reader.Read(rowBytes, read, rowLength - read)) > 0)
+                    read += more;
                 if(read != rowLength)
                     throw new InvalidDataException(
                         "The table data is not a valid d3fc table. Found a partial row.");
