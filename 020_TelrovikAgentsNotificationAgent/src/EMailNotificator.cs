@@ -58,7 +58,18 @@ internal class EMailNotificator : IDisposable
 
     private void SendMessage(PersonWithEMailListDto receiver, string subject, AlternateView plainTextView, AlternateView htmlView)
     {
-        var email = new MailMessage(new MailAddress(sender, "telroVik Rechnung"), new MailAddress(receiver.EMail, receiver.ToString()))
+        MailAddress receiverAddress;
+        try
+        {
+            receiverAddress = new MailAddress(receiver.EMail, receiver.ToString());
+        }
+        catch (FormatException ex)
+        {
+            exceptions.Add(ex);
+            return;
+        }
+
+        var email = new MailMessage(new MailAddress(sender, "telroVik Rechnung"), receiverAddress)
         {
             Subject = subject,
         };
