@@ -194,6 +194,9 @@ namespace Telrovik.ReportingDataSource {
             try {
                 foreach (var item in source) {
                     var id = getId(item);
+                    if (id == 0) {
+                        id = table.Rows.Count;
+                    }
                     // An item whose id already has a row is merged into it. A column with no
                     // mapping, or whose mapping returns null, keeps the existing value.
                     var existingRow = table.Rows.Find(id);
