@@ -49,11 +49,11 @@ namespace Telrovik.ReportingDataSource {
         /// Without group fields, every item shares the empty key and all rows collapse into one.
         /// </summary>
         private IEnumerable Union(IEnumerable<IQueryable> queries) {
-            var type = queries.FirstOrDefault().ElementType;
+            var type = queries.FirstOrDefault()?.ElementType;
             // The element type must have exactly one constructor. Its parameters are filled in
             // property order when two items are merged.
-            var constructor = type.GetConstructors().Single();
-            var propertyNames = type.GetProperties().Select(p => p.Name).ToArray();
+            var constructor = type?.GetConstructors().Single();
+            var propertyNames = type?.GetProperties().Select(p => p.Name).ToArray();
             var table = reader.BaseTablesMetadata[baseTableName];
             var groupProperties = table.GroupFields?.ToArray() ?? new string[0];
             var result = new Dictionary<object[], object>(new ArrayEqualityComparer());
