@@ -102,7 +102,8 @@ namespace Telrovik.ReportingDataSource
             Columns = table.Columns
                     .OfType<DataColumn>()
                     .Select(c => Column.Factory(c))
-                    .Union(relatedFieldSubset);
+                    .Union(relatedFieldSubset)
+                    .ToList();
 
             // TableProperties from Model ReportingDataSet Table TableName in Extension Section
             Properties = table.ExtendedProperties.Cast<DictionaryEntry>().ToDictionary(i => i.Key, i => i.Value);
@@ -181,9 +182,11 @@ namespace Telrovik.ReportingDataSource
         {
             foreach (DataRelation relation in table.ChildRelations)
             {
-                // The relation name is cut after its first underscore, so "Order_Lines" gives
-                // "Lines".
-                var currentRelationTableName = relation.RelationName.Substring(relation.RelationName.IndexOf("_") + 1);
+                // The "<Table>_" prefix is cut from the relation name, so "Order_Lines" gives
+                // "Lines"; other names are cut after their first underscore.
+                var currentRelationTableName = relation.RelationName.StartsWith(table.TableName + "_")
+                    ? relation.RelationName.Substring(table.TableName.Length + 1)
+                    : relation.RelationName.Substring(relation.RelationName.IndexOf("_") + 1);
                 var currentPath = string.IsNullOrEmpty(prefix) ? currentRelationTableName : prefix + "." + currentRelationTableName;
                 yield return currentPath;
 
