@@ -201,7 +201,7 @@ namespace Telrovik.ReportingDataSource.Transformers
                     t
                 );
             }
-            return e;
+            return pathComponents.Count() > 1 ? e.Property(pathComponents[1]) : e;
         }
     }
 }
