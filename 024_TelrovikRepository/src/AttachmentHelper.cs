@@ -166,6 +166,7 @@ namespace Telrovik.Repository
             Task existing = list.Tasks.SingleOrDefault(t => t.Id == task.Id);
             if (existing != null)
             {
+                Context.Entry(existing).CurrentValues.SetValues(task);
                 Context.Entry(existing).State = EntityState.Modified;
             }
             else
@@ -258,7 +259,7 @@ namespace Telrovik.Repository
             fileName = file.Name;
             // FileMode.Open throws if the row exists but the file on disk is missing; the caller
             // owns and must dispose the stream.
-            return System.IO.File.Open(Path.Combine(BasePath, id.ToString()), FileMode.Open);
+            return System.IO.File.Open(Path.Combine(BasePath, id.ToString()), FileMode.Open, FileAccess.Read, FileShare.Read);
         }
 
         /// <summary>
