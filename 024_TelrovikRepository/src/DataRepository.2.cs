@@ -49,10 +49,10 @@ namespace Telrovik.Repository
 
 		public bool IsWritable(IEnumerable<EntityBase> entities)
 		{
-			// An administrator may write the whole batch without per-entity checks, even for types
-			// with an always-checked handler. Elsewhere such types are still checked for
+			// An administrator may write the whole batch without per-entity checks unless it holds
+			// a type with an always-checked handler; such types are still checked for
 			// administrators.
-			if (CurrentPerson.IsAdmin)
+			if (CurrentPerson.IsAdmin && !entities.Any(e => IsAlwaysChecked(e.GetType())))
 				return true;
 
 			// Stops at the first entity that is not writable. An empty sequence yields true.
@@ -127,7 +127,7 @@ namespace Telrovik.Repository
 		internal static Func<T, bool> InternalGetIsWritableFunc<T>(Person person)
 			where T : EntityBase
 		{
-			if (person.IsAdmin)
+			if (person.IsAdmin && !IsAlwaysChecked(typeof(T)))
 				return e => true;
 
 			if (!SatisfiesRequiredFunctions(typeof(T), RequiredFunctionAttribute.AccessType.Write, person))
@@ -206,6 +206,13 @@ namespace Telrovik.Repository
 		private static PermissionHandlerAttribute GetPermissionHandlerAttribute(Type type)
 		{
 			return type.GetCustomAttribute<PermissionHandlerAttribute>();
+		}
+
+		private static bool IsAlwaysChecked(Type type)
+		{
+			var permissionHandler = GetPermissionHandlerAttribute(type);
+			return permissionHandler != null &&
+				AssemblyUtils.ImplementsGenericType(permissionHandler.HandlerType, typeof(IAlwaysEntityPermissionHandler<>));
 		}
 
 		internal static bool IsWritableBecauseOfAccessControlList(EntityBase entity, Person person)
