@@ -102,8 +102,8 @@ namespace Telrovik.Repository
         /// </summary>
         public bool IsWritable(IEnumerable<T> entities)
         {
-            // This overload does not pass CurrentPerson, unlike the single-entity overload.
-            return new DataRepository().IsWritable(entities.Cast<EntityBase>());
+            // Checks each entity through the single-entity overload, so CurrentPerson is used.
+            return entities.All(e => IsWritable(e));
         }
 
         /// <summary>
