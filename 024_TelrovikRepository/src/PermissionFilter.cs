@@ -244,11 +244,10 @@ namespace Telrovik.Repository
 			}
 			if (inherit ? hasAccessControlList : hasAccessControlListDeclared)
 			{
-				// A personal entry grants read only when its permission does not include the Write
-				// flag.
+				// A personal entry grants read whatever its permission flags are.
 				predicates.Add(ConvertExpression<IAccessListControlled>(
 								e => e.AccessControlList.Persons.Any(
-								f => f.PrincipalId == personId && !f.Permission.HasFlag(PermissionAccess.Write))));
+								f => f.PrincipalId == personId)));
 				// Any group containing the person grants read, with no check of the group's
 				// permission.
 				predicates.Add(ConvertExpression<IAccessListControlled>(
