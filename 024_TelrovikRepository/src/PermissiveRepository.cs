@@ -284,8 +284,7 @@ namespace Telrovik.Repository
 			remove
 			{
 				InnerSaved -= value;
-				// This unhooks the EventManager on any removal, even while other handlers remain;
-				// those handlers stop getting events until something subscribes again.
+				// The EventManager is unhooked only once no Saved or Deleted handlers remain.
 				UnsubscribeEventManager();
 			}
 		}
@@ -323,7 +322,7 @@ namespace Telrovik.Repository
 
 		private static void UnsubscribeEventManager()
 		{
-			if (eventManagerSubscribed)
+			if (eventManagerSubscribed && InnerSaved == null && InnerDeleted == null)
 			{
 				EventManager.Instance.EntitiesChanged -= OnEntitiesChanged;
 				eventManagerSubscribed = false;
