@@ -27,12 +27,12 @@ namespace Telrovik.Repository
 		public static bool IsRedirected => Context.IsRedirected;
 
 		/// <summary>
-		/// An identity that already carries a Person wins over the cache; only otherwise is the
-		/// user name looked up.
+		/// An identity that already carries a Person is the real person and, while no redirection
+		/// is active, also the current one; only otherwise is the user name looked up.
 		/// </summary>
 		private static Person GetCurrentPerson(bool real = false)
 		{
-			if (Context.Identity is IPersonIdentity user) return user.Person;
+			if ((real || !Context.IsRedirected) && Context.Identity is IPersonIdentity user) return user.Person;
 
 			return GetCachedPerson(real ? Context.RealUserName : Context.CurrentUserName);
 		}
