@@ -176,7 +176,7 @@ namespace Telrovik.Agents.WindreamRechnungAgent
 								var mi = typeof(string).GetMethod(nameof(string.StartsWith), new[] { typeof(string) });
 								Expression<Func<string>> e = () => "G";
 
-								expression = Expression.Condition(Expression.AndAlso(hasValueAndIsTrue, Expression.Call(onlyOneIsTrue, mi, e.Body)), betragPLMinus1, expression);
+								expression = Expression.Condition(Expression.AndAlso(hasValueAndIsTrue, Expression.AndAlso(Expression.NotEqual(onlyOneIsTrue, Expression.Constant(null, typeof(string))), Expression.Call(onlyOneIsTrue, mi, e.Body))), betragPLMinus1, expression);
 							}
 						}
 					}
