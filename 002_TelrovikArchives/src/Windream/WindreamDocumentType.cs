@@ -26,9 +26,9 @@ namespace Telrovik.Archives.Windream
             }
             set
             {
-                // A null array throws here, and two entries for the same search field make
+                // A null array yields an empty dictionary, and two entries for the same search field make
                 // ToDictionary throw on load.
-                this.Fields = value.ToDictionary(e => e.Field, e => e.Id);
+                this.Fields = value?.ToDictionary(e => e.Field, e => e.Id) ?? new Dictionary<WindreamSearchField, string>();
             }
         }
 
@@ -47,7 +47,7 @@ namespace Telrovik.Archives.Windream
 
         /// <summary>
         /// Serialized form of FixedValues; unlike FieldProxy, a null array sets FixedValues to null
-        /// instead of throwing.
+        /// instead of an empty dictionary.
         /// </summary>
         [System.Xml.Serialization.XmlElement("FixedValue")]
         public FixedValueStruct[] FixedValueProxy
