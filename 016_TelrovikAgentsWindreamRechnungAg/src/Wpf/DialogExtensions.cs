@@ -12,8 +12,10 @@ namespace Telrovik.Agents.WindreamRechnungAgent.Configurator.Wpf
     {
         public static TaskDialogResult ShowDialog(this ViewModel viewModel, TaskDialog taskDialog)
         {
-            // The dialog becomes modal to the window found for the view model.
-            taskDialog.OwnerWindowHandle = new WindowInteropHelper(FindOwnerWindow(viewModel)).Handle;
+            // The dialog becomes modal to the window found for the view model, if one is found.
+            var owner = FindOwnerWindow(viewModel);
+            if (owner != null)
+                taskDialog.OwnerWindowHandle = new WindowInteropHelper(owner).Handle;
             return taskDialog.Show();
         }
 
