@@ -166,7 +166,7 @@ namespace Telrovik.Agents.WindreamRechnungAgent
 
 							if (properties.Keys.Contains("0094F132"))
 							{
-								var onlyOneIsTrue = Expression.Convert(Expression.Call(param, getMethod, Expression.Constant(keyList.IndexOf("0094F132"))), typeof(bool));
+								var onlyOneIsTrue = Expression.Equal(Expression.Convert(Expression.Call(param, getMethod, Expression.Constant(keyList.IndexOf("0094F132"))), typeof(bool?)), Expression.Constant(true, typeof(bool?)));
 
 								expression = Expression.Condition(Expression.AndAlso(hasValueAndIsTrue, onlyOneIsTrue), betragPLMinus1, expression);
 							}
@@ -191,13 +191,13 @@ namespace Telrovik.Agents.WindreamRechnungAgent
 					else if (p.Property.Name == nameof(RechnungDto.IsNetto) && p.SourceType == typeof(string))
 					{
 						// Any string beginning with "n" or "N" counts as net; a null string
-						// throws.
+						// does not.
 						var toUpperCaseMethod = typeof(string).GetMethod("ToUpper", new Type[] { });
 						var stringStartMethod = typeof(string).GetMethod("StartsWith", new[] { typeof(string) });
 						var test = Expression.Constant("N");
 
 						expression = Expression.Call(
-							Expression.Call(Expression.Convert(expression, typeof(string)), toUpperCaseMethod),
+							Expression.Call(Expression.Coalesce(Expression.Convert(expression, typeof(string)), Expression.Constant(string.Empty)), toUpperCaseMethod),
 							stringStartMethod,
 							test
 							);
