@@ -158,10 +158,10 @@ namespace Telrovik.Agents.WindreamRechnungAgent
 						// true becomes -120.00.
 						if (properties.Keys.Contains("0094F132") || properties.Keys.Contains("7EC49B25"))
 						{
-							var hasValueAndIsTrue = Expression.Property(expression, nameof(Nullable<bool>.HasValue));
+							var hasValueAndIsTrue = Expression.Property(Convert(expression, typeof(decimal?)), nameof(Nullable<bool>.HasValue));
 
 							var betragPLMinus1 = Expression.Convert(
-								Expression.Multiply(Expression.Property(expression, nameof(Nullable<decimal>.Value)), Expression.Constant(decimal.MinusOne)),
+								Expression.Multiply(Expression.Property(Convert(expression, typeof(decimal?)), nameof(Nullable<decimal>.Value)), Expression.Constant(decimal.MinusOne)),
 								p.Property.PropertyType);
 
 							if (properties.Keys.Contains("0094F132"))
