@@ -189,6 +189,56 @@ namespace Telrovik.Tests
 		}
 
 		/// <summary>
+		/// A receiver whose address is malformed is kept as a failure of that receiver: the others still get their mail.
+		/// </summary>
+		[Fact]
+		public void NotificationAgent_MailsOtherReceivers_WhenOneAddressIsMalformed()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			var received = Task.Run(() => ReceiveMail(listener));
+			var events = new[]
+			{
+				new RechnungEvents
+				{
+					Rechnung = new RechnungPreviewDto { Name = "Neu GmbH", Rechnungsnummer = "R-1", Sequenznummer = "ER-7", Betrag = 120.50m, Währung = "EUR" },
+					Events = new[]
+					{
+						new RechnungEvent
+						{
+							Event = NotificationEvents.Rejected,
+							TriggeredBy = new PersonListDto { Vorname = "Berta", Nachname = "Prüfer" },
+							Receivers = new[]
+							{
+								new PersonWithEMailListDto { Id = 4, Vorname = "Otto", Nachname = "Tippfehler", EMail = "otto at localhost" },
+								new PersonWithEMailListDto { Id = 3, Vorname = "Vera", Nachname = "Antwort", EMail = "vera@localhost" },
+							},
+						},
+					},
+				},
+			};
+			ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => true;
+			try
+			{
+				var failures = Assert.Throws<AggregateException>(() =>
+				{
+					using (var notificator = new EMailNotificator("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "", "", "telrovik@localhost"))
+						notificator.NotifyImmediately(events);
+				});
+				Assert.IsType<FormatException>(failures.InnerExceptions.Single());
+				Assert.True(received.Wait(TimeSpan.FromSeconds(30)));
+			}
+			finally
+			{
+				ServicePointManager.ServerCertificateValidationCallback = null;
+				listener.Stop();
+			}
+
+			var mail = MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(received.Result)));
+			Assert.Equal("vera@localhost", mail.To.Mailboxes.Single().Address);
+		}
+
+		/// <summary>
 		/// A call after a call that the server refused with a fault goes through on the same channel factory.
 		/// </summary>
 		[Fact]
