@@ -239,6 +239,44 @@ namespace Telrovik.Tests
 		}
 
 		/// <summary>
+		/// The windream agent's mapping with the Gutschrift code field: a document whose code is empty is an invoice,
+		/// its amount keeps its sign.
+		/// </summary>
+		[Fact]
+		public void WindreamAgent_KeepsAmountOfDocumentWithoutCode()
+		{
+			var root = Path.Combine(Path.GetTempPath(), "windream_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(root, "Rechnungen"));
+			new XElement("Windream",
+				new XElement("Attribute", new XAttribute("Name", "szRechnungsnummer"), new XAttribute("Type", "String")),
+				new XElement("Attribute", new XAttribute("Name", "decBetrag"), new XAttribute("Type", "Currency")),
+				new XElement("Attribute", new XAttribute("Name", "szBelegart"), new XAttribute("Type", "String")),
+				new XElement("ObjectType", new XAttribute("Id", 7), new XAttribute("Name", "Eingangsrechnung"))).Save(Path.Combine(root, ".schema.xml"));
+			File.WriteAllText(Path.Combine(root, "Rechnungen", "R-1.pdf"), "%PDF");
+			new XElement("Object", new XAttribute("Type", "Eingangsrechnung"), new XAttribute("Created", "2024-03-15T10:00:00"),
+				new XElement("Value", new XAttribute("Name", "szRechnungsnummer"), "R-1"),
+				new XElement("Value", new XAttribute("Name", "decBetrag"), "120.50")).Save(Path.Combine(root, "Rechnungen", "R-1.pdf.wm"));
+
+			var session = new WMCNNCTDLLLib.WMConnect { ServerName = root }.LoginSession(new WMOTOOLLib.WMUserIdentity { aServerName = root, aUserName = "agent" });
+			try
+			{
+				var collector = new Windream.RechnungCollector(session, new WindreamRechnungConfigurationData
+				{
+					RechnungDocumentTypeId = 7,
+					PropertyMapping = new Dictionary<string, string> { ["Rechnungsnummer"] = "szRechnungsnummer", ["Betrag"] = "decBetrag", ["7EC49B25"] = "szBelegart" },
+				});
+				var rechnung = collector.GetRechnungen(session, DateTime.MinValue).Single().Rechnung;
+				Assert.Equal("R-1", rechnung.Rechnungsnummer);
+				Assert.Equal(120.50m, rechnung.Betrag);
+			}
+			finally
+			{
+				session.Logout();
+				Directory.Delete(root, true);
+			}
+		}
+
+		/// <summary>
 		/// A call after a call that the server refused with a fault goes through on the same channel factory.
 		/// </summary>
 		[Fact]
