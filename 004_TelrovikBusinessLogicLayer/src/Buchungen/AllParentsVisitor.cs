@@ -117,7 +117,12 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         private static Expression GetIdEqualsExpression(Type type, Expression right)
         {
             ParameterExpression parameter = Expression.Parameter(type);
-            return Expression.Lambda(Expression.Equal(Expression.Property(parameter, nameof(Minimal.Id)), right), parameter);
+            Expression id = Expression.Property(parameter, nameof(Minimal.Id));
+            if (right.Type == typeof(int?))
+            {
+                id = Expression.Convert(id, typeof(int?));
+            }
+            return Expression.Lambda(Expression.Equal(id, right), parameter);
         }
 
         private static bool TryGetProperty(BinaryExpression node, out PropertyInfo buchungProperty, out Expression buchungExpression, out bool isRight)
@@ -158,8 +163,8 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         }
 
         /// <summary>
-        /// Aligns the compared value with the non-nullable Id type, stripping or adding a Convert
-        /// or retyping a constant; it returns false only for a null constant.
+        /// Aligns the compared value with the non-nullable Id type, stripping a Convert or retyping
+        /// a constant; other nullable values stay nullable. It returns false only for a null constant.
         /// </summary>
         private static bool TryGetRightExpression(Expression expression, out Expression newExpression)
         {
@@ -183,10 +188,6 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 {
                     newExpression = unaryExpression.Operand;
                 }
-            }
-            else if (nullableType != null)
-            {
-                newExpression = Expression.Convert(expression, nullableType);
             }
 
             return true;
