@@ -79,7 +79,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
             // touching stored tags.
             ValidateTags(tags, permissiveTagRepository.All().Where(e => e.IsDeleted).ToList<TagDto>());
 
-            var repositoryTransaction = repositoryTransactionFactory.CreateRepositoryTransaction();
+            using var repositoryTransaction = repositoryTransactionFactory.CreateRepositoryTransaction();
             var tagRepository = repositoryTransaction.GetPermissiveRepository<Tag>();
 
             var aufteilungRepo = repositoryTransaction.GetPermissiveRepository<Aufteilung>();
