@@ -154,7 +154,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
 
             // Plan and forecast bookings share this transaction, including the optional delete of
             // deleteId. Either both the delete and the save are committed or neither is.
-            var transaction = new RepositoryTransaction(true);
+            using var transaction = new RepositoryTransaction(true);
             Buchung buchung;
 
             if (dto is PlanbuchungDto plan)
