@@ -297,7 +297,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         {
             // If the dto contains Aufteilungen that are deleted, the AufteilungDeletedException is thrown
             if (entity.Aufteilungen.Where(e => e.IsDeleted).Select(e => e.Id)
-                              .Any(e => dto.Aufteilungen.Select(a => a.Id).Any(a => a == e)))
+                              .Any(e => dto.Aufteilungen?.Select(a => a.Id).Any(a => a == e) == true))
                 throw new AufteilungDeletedException("Die Rechnung enthält mindestens eine gelöschte Aufteilung.");
         }
 
