@@ -64,7 +64,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 					.Select(e => e.AufteilungId).ToArray();
 				// Only Aufteilungen with Id > 0 already exist in the database; Single throws if
 				// the dto carries an existing Id that the loaded Rechnung does not have.
-				var all = dto.Aufteilungen
+				var all = (dto.Aufteilungen ?? [])
 					.Where(a => a.Id > 0)
 					.Select(a => new {Old = rechnungDtoFromDb.Aufteilungen.Single(b => b.Id == a.Id), New = a, Entity = rechnung.Aufteilungen.Single(b => b.Id == a.Id)});
 				foreach (var x in all)
@@ -226,7 +226,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 		/// </summary>
 		private void CheckDeletedAufteilungAlreadyGeprüft(DataModels.Rechnung.Rechnung rechnung, RechnungDto rechnungDto)
 		{
-			var newAufteilungenIds = rechnungDto.Aufteilungen.Select(a => a.Id).ToArray();
+			var newAufteilungenIds = rechnungDto.Aufteilungen?.Select(a => a.Id).ToArray() ?? [];
 			var deletedAufteilungenIds = rechnung.CurrentAufteilungen.Where(a => !newAufteilungenIds.Contains(a.Id)).Select(a => a.Id).ToArray();
 			if (ergebnisRepository.GetCurrentErgebnisse(rechnungDto.Id).OfType<Aufteilungsprüfungsergebnis>()
 				.Any(e => deletedAufteilungenIds.Contains(e.AufteilungId)))
