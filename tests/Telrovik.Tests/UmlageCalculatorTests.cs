@@ -5,7 +5,10 @@ using Telrovik.BusinessLogicLayer.Controlling.Umlagen;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
+using Telrovik.DataModels.Controlling.Kapazitäten;
 using Telrovik.DataModels.Controlling.Umlage;
+using Telrovik.DataModels.Staff;
+using Telrovik.Shared;
 using Xunit;
 
 namespace Telrovik.Tests
@@ -277,6 +280,48 @@ namespace Telrovik.Tests
 			Assert.Equal(90m, Sum(result, b => b.KostenstelleId == 3));
 			Assert.Equal(-120m, Sum(result, b => b.KostenstelleId == 1));
 			Assert.DoesNotContain(result, b => b.KostenstelleId == 4 || b.KostenstelleId == 5);
+		}
+
+		[Fact]
+		public void Gehalt_SpreadsByCapacity_SkippingGroupsThatNetToZero_AndLeavingExcludedCostObjectsOut()
+		{
+			var quelle = KSt(1);
+			var ausgeschlossen = KTr(20);
+			Kostenstellenkapazität Kapazität(Kostenstelle kostenstelle, Kostenträger kostenträger)
+			{
+				var block = new Teilzeitblock { BasisType = BasisType.Ist, Beginn = new DateTime(2024, 1, 1), Teilzeit = 1m, Kategorie = new Personalkategorie { Verteilung = 1m }, Person = new Person() };
+				block.Person.Zeiträume = new List<TeilzeitblockBase> { block };
+				return new Kostenstellenkapazität
+				{
+					Kostenstelle = kostenstelle,
+					KostenstelleId = kostenstelle.Id,
+					Year = 2024,
+					Anteil = new Fraction(1, 1),
+					Teilzeitblock = block,
+					Verteilungen = new List<Kapazitätsverteilung> { new Kapazitätsverteilung { Kostenträger = kostenträger, KostenträgerId = kostenträger.Id, Anteil = new Fraction(1, 2) } },
+				};
+			}
+			var umlage = new Gehaltsumlage
+			{
+				Name = "Gehalt",
+				BasisType = BasisType.Ist,
+				BasisYear = 2024,
+				Quelle = quelle,
+				QuelleId = quelle.Id,
+				AdministrativeKostenart = KA(50),
+				ProduktiveKostenart = KA(51),
+				AusgeschlosseneKostenstellen = new List<Kostenstelle>(),
+				AusgeschlosseneKostenträger = new List<Kostenträger> { ausgeschlossen },
+				AusgeschlosseneProjekte = new List<Projekt>(),
+			};
+			var kapazitäten = new[] { Kapazität(KSt(2), ausgeschlossen), Kapazität(KSt(3), KTr(21)) }.AsQueryable();
+			var source = new[] { Ist(quelle, 100m, kostenträger: KTr(10)), Ist(quelle, 50m, kostenträger: KTr(11)), Ist(quelle, -50m, kostenträger: KTr(11)) }.AsQueryable();
+
+			var result = UmlageCalculator<Istbuchung>.GetBuchungen(umlage, source, kapazitäten, 3).ToList();
+
+			Assert.Equal(100m, Sum(result, b => b.KostenstelleId == 3 && b.KostenträgerId == 10));
+			Assert.Equal(-100m, Sum(result, b => b.KostenstelleId == 1 && b.KostenträgerId == 10));
+			Assert.DoesNotContain(result, b => b.KostenstelleId == 2 || b.KostenträgerId == 11);
 		}
 	}
 }
