@@ -20,8 +20,8 @@ namespace Telrovik.DataAccessLayer.Proxy
         private const string cacheFieldName = "__objectCache";
 
         /// <summary>
-        /// Holds one generated subtype per record type. The dictionary is not synchronized, so
-        /// concurrent first use of a type can race.
+        /// Holds one generated subtype per record type. Access is locked on the dictionary, so
+        /// concurrent first use of a type creates it once.
         /// </summary>
         private static readonly IDictionary<Type, Type> typeCache = new Dictionary<Type, Type>();
         private static readonly ModuleBuilder moduleBuilder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Telrovik.Repository.DynamicAssemblies"), AssemblyBuilderAccess.Run).DefineDynamicModule("MainModule");
@@ -52,11 +52,14 @@ namespace Telrovik.DataAccessLayer.Proxy
 
         private static Type GetType(Type type)
         {
-            if (!typeCache.ContainsKey(type))
+            lock (typeCache)
             {
-                typeCache.Add(type, ProxyCreator.CreateType(type));
+                if (!typeCache.ContainsKey(type))
+                {
+                    typeCache.Add(type, ProxyCreator.CreateType(type));
+                }
+                return typeCache[type];
             }
-            return typeCache[type];
         }
 
         private static Type CreateType(Type type)
