@@ -72,6 +72,14 @@ namespace Telrovik.Tests
 			using (var context = new CoreContext())
 				Assert.Equal(new[] { "Bau 2", "Büro 2", "Reise 2" }, context.Set<Tag>().Where(t => t.Scope == TagScope.Buchung).OrderBy(t => t.Name).Select(t => t.Name).ToList());
 
+			var groups = new PermissiveRepository<Group>();
+			var group = new Group { Name = "Vertrieb" };
+			groups.Save(new Group { Name = "Einkauf" });
+			groups.Save(group);
+			Assert.Equal(1, groups.InsertRelation(new PermissiveRepository<Person>().All().Where(p => p.PN == "1"), g => g.Persons, p => new Group { Id = group.Id }, p => new Person { Id = p.Id }));
+			using (var context = new CoreContext())
+				Assert.Equal(new[] { "Vertrieb" }, context.Set<Person>().Where(p => p.PN == "1").SelectMany(p => p.Groups).Select(g => g.Name).ToList());
+
 			ServerTests.TelrovikService_SavesAndReadsTags(Thread.CurrentPrincipal.Identity.Name);
 			ServerTests.TelrovikService_SavesPersonWithTeilzeitblock(Thread.CurrentPrincipal.Identity.Name);
 			ServerTests.TelrovikService_RefusesGroupWithoutName(Thread.CurrentPrincipal.Identity.Name);
