@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
@@ -8,6 +9,7 @@ using Telrovik.BusinessLogicLayer.Reporting;
 using Telrovik.BusinessObjects.Reporting;
 using Telrovik.Reporting;
 using Telrovik.Reporting.Reports.Rechnung;
+using Telrovik.ReportingDataSource.Transformers;
 using System.Threading;
 using Telrovik.Utils;
 using Xunit;
@@ -93,6 +95,32 @@ namespace Telrovik.Tests
 			{
 				File.Delete(path);
 			}
+		}
+
+		/// <summary>
+		/// A report table grouped by the year of its period (a date column that allows no nulls) and by name: the
+		/// shorter inner group of the year is padded with a flagged row that carries its keys.
+		/// </summary>
+		[Fact]
+		public void FillDataSetTransformer_PadsGroupsOfTheYearOfADateColumn()
+		{
+			var table = new DataTable("Planung");
+			table.Columns.Add("Id", typeof(int));
+			table.Columns.Add(new DataColumn("Periode", typeof(DateTime)) { AllowDBNull = false });
+			table.Columns.Add("Name");
+			table.Columns.Add("Leer", typeof(bool));
+			table.PrimaryKey = new[] { table.Columns["Id"] };
+			table.Rows.Add(1, new DateTime(2024, 1, 1), "A", false);
+			table.Rows.Add(2, new DateTime(2024, 2, 1), "A", false);
+			table.Rows.Add(3, new DateTime(2024, 1, 1), "B", false);
+
+			new FillDataSetTransformer("Leer", new[] { "Periode.Year" }, new[] { "Name" }).Transform(table, new Dictionary<string, object>());
+
+			Assert.Equal(4, table.Rows.Count);
+			var padding = table.Rows.Find(4);
+			Assert.Equal("B", padding["Name"]);
+			Assert.Equal(new DateTime(2024, 1, 1), padding["Periode"]);
+			Assert.Equal(true, padding["Leer"]);
 		}
 
 		/// <summary>
