@@ -10,6 +10,7 @@ using Telrovik.DataAccessLayer;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
+using Telrovik.Repository.Events;
 using Xunit;
 
 namespace Telrovik.Tests
@@ -86,6 +87,30 @@ namespace Telrovik.Tests
 			PersonLoginTests.TelrovikService_SavesPersonLoginForTheLoginCheck(Thread.CurrentPrincipal.Identity.Name);
 			ReportingTests.ReportManager_ListsAndRunsReportWithSqlTable();
 			AttachmentsTests.TelrovikService_GetOwnTasksReturnsTaskWithBuchung();
+			Repository_SavedStillReachesTheRemainingHandler();
+		}
+
+		/// <summary>
+		/// Two handlers listen to Saved of one type and one of them leaves: the other still hears of a save.
+		/// </summary>
+		private static void Repository_SavedStillReachesTheRemainingHandler()
+		{
+			var saved = new List<string>();
+			EventHandler<EntitySavedEventArgs<Tag>> staying = (sender, e) => saved.AddRange(e.Entities.Select(c => c.Entity.Name));
+			EventHandler<EntitySavedEventArgs<Tag>> leaving = (sender, e) => { };
+			PermissiveRepository<Tag>.Saved += staying;
+			PermissiveRepository<Tag>.Saved += leaving;
+			PermissiveRepository<Tag>.Saved -= leaving;
+			try
+			{
+				new PermissiveRepository<Tag>().Save(new Tag { Name = "Lager", Scope = TagScope.Rechnung });
+			}
+			finally
+			{
+				PermissiveRepository<Tag>.Saved -= staying;
+			}
+
+			Assert.Equal(new[] { "Lager" }, saved);
 		}
 	}
 }
