@@ -245,7 +245,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
             // With a single sheet that has data there is nothing to choose, so the whole file is
             // used.
             if (sheets.Length == 1) {
-                stream = new FileStream(path, FileMode.Open);
+                stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 return true;
             }
 
@@ -286,7 +286,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
                 return true;
             }
             if (dialogResult == TaskDialogResult.Yes) {
-                stream = new FileStream(path, FileMode.Open);
+                stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 return true;
             }
             stream = null;
