@@ -194,7 +194,7 @@ namespace Telrovik.Client.Business.Rechnung
             {
                 kreditors = await Service.Instance.Client.FindKreditorsAsync(searchTerms, searchFieldFlags);
             }
-            catch (FaultException e)
+            catch (Exception e) when (e is CommunicationException || e is TimeoutException)
             {
                 ShowDialog(new TaskDialog
                 {
