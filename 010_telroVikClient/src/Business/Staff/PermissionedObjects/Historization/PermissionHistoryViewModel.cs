@@ -93,8 +93,8 @@ namespace Telrovik.Client.Business.Staff.PermissionedObjects.Historization
         SelectedUntil = SelectedFrom;
         return;
       }
-      // Fire-and-forget: the task is not awaited, so a failing load is not observed here.
-      Load().ConfigureAwait(false);
+      // Fire-and-forget: the task is not awaited; a failing load is reported in a dialog.
+      SafeExecutor.ExecuteAsync(Load).ConfigureAwait(false);
     }
 
     private DateTime? selectedUntil;
@@ -126,7 +126,7 @@ namespace Telrovik.Client.Business.Staff.PermissionedObjects.Historization
         SelectedFrom = SelectedUntil;
         return;
       }
-      Load().ConfigureAwait(false);
+      SafeExecutor.ExecuteAsync(Load).ConfigureAwait(false);
     }
 
     private IEnumerable<TimeSpan> timeSpans;
