@@ -679,7 +679,10 @@ namespace Telrovik.Client.Presentation.Export
 
                 // Value, not FormulaLocal, is used here, so strings starting with '=' still get
                 // their separator replaced but are written as values.
-                range.Value = data;
+                if (total > 0)
+                {
+                    range.Value = data;
+                }
 
                 if (TryGetRange(deletedRowIndexes, excelApplication, out Microsoft.Office.Interop.Excel.Range deletedRange))
                 {
