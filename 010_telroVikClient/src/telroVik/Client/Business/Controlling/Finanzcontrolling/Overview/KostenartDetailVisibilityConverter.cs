@@ -16,7 +16,7 @@ internal class KostenartDetailVisibilityConverter : MarkupExtension
 	public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
 	{
 		var einzelplan = values[0] is string ? values[0].ToString() : "";
-		var onlyOrphanKostenarten = (bool)values[1];
+		var onlyOrphanKostenarten = values[1] is bool && (bool)values[1];
 		var searchText = values[2] is string ? values[2].ToString() : "";
 
 		// A missing or non-string first value always collapses the row, whatever the search state.
