@@ -190,7 +190,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             var entries = new List<Istbuchung>();
             // Relief and charge bookings are written in one transaction so a document number never
             // ends up with only part of its bookings.
-            var transaction = new RepositoryTransaction(true);
+            using var transaction = new RepositoryTransaction(true);
             var repository = transaction.GetDataRepository<Istbuchung>();
 
             try
