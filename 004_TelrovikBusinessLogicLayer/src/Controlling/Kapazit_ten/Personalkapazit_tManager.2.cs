@@ -120,7 +120,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                 // dictionary lookups below.
                 CheckForDuplicateKeys(kostenstellenkapazitäten);
 
-                var transaction = transactionFactory.CreateRepositoryTransaction();
+                using var transaction = transactionFactory.CreateRepositoryTransaction();
                 var kapazitätRepo = transaction.GetDataRepository<Kostenstellenkapazität>();
                 var verteilungRepo = transaction.GetPermissiveRepository<Kapazitätsverteilung>();
                 // Query all existing kostenstellenkapazität associated with this basis,year,quartal combination
