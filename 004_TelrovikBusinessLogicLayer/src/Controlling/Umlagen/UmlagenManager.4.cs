@@ -102,7 +102,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
         [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen)]
         public int SaveVerteilungsschlüssel(VerteilungsschlüsselDto verteilungsschlüssel)
         {
-            var transaction = new RepositoryTransaction(true);
+            using var transaction = new RepositoryTransaction(true);
             Verteilungsschlüssel schlüssel;
             T PersistVerteilungsschlüssel<T>() where T : Verteilungsschlüssel
             {
