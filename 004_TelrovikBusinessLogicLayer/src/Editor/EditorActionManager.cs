@@ -84,7 +84,7 @@ namespace Telrovik.BusinessLogicLayer.Editor
 
 			ValidateEditorActions(editorActionDtos);
 
-			var repositoryTransaction = this.repositoryTransactionFactory.CreateRepositoryTransaction();
+			using var repositoryTransaction = this.repositoryTransactionFactory.CreateRepositoryTransaction();
 
 			var editorActionRepository = repositoryTransaction.GetPermissiveRepository<EditorAction>();
 			// Actions of this record type whose ids are missing from the list are deleted; new
