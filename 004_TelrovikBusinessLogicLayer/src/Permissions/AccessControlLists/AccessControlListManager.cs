@@ -559,7 +559,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
         {
             // All deletions, updates and inserts below run in one transaction and only take effect
             // on Commit.
-            var repo = new RepositoryTransaction(true);
+            using var repo = new RepositoryTransaction(true);
             var personRepo = repo.GetPermissiveRepository<AccessListPerson>();
 
             // Only personal entries are saved; group-derived entries in the input are ignored and
@@ -635,7 +635,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
         {
             // Fails early for an unknown group before any transaction is opened.
             var group = groupRepository.Get(groupId) ?? throw new EntityNotFoundException(typeof(Group), groupId);
-            var repo = new RepositoryTransaction(true);
+            using var repo = new RepositoryTransaction(true);
             var repository = repo.GetPermissiveRepository<AccessListGroup>();
 
             // Only the group's direct entries are saved; entries inherited from parents are
