@@ -128,7 +128,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             var prüfungsergebnis = ergebnisRepository.All().WithId(prüfungsergebnisId).SingleOrDefault()
                 ?? throw new EntityNotFoundException(typeof(Prüfungsergebnis), prüfungsergebnisId);
 
-            var transaction = repositoryTransactionFactory.CreateRepositoryTransaction();
+            using var transaction = repositoryTransactionFactory.CreateRepositoryTransaction();
             DateTime now = DateTime.Now;
 
             int? aufteilungId = null;
@@ -353,7 +353,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             var rechnung = rechnungRepository.All().WithId(rechnungId).Include(r => r.Aufteilungen).SingleOrDefault()
                 ?? throw new EntityNotFoundException(typeof(Rechnung), rechnungId);
 
-            var transaction = repositoryTransactionFactory.CreateRepositoryTransaction();
+            using var transaction = repositoryTransactionFactory.CreateRepositoryTransaction();
             DateTime now = DateTime.Now;
             // Every current result is closed with the restart result. Clearing PrüfungId
             // afterwards sends the invoice back to the start of the workflow.
