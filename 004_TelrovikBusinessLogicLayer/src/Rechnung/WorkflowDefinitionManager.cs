@@ -190,7 +190,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // the Prüfung instance inside this same graph, matched by its client-side id. Single
             // throws if an id is missing or occurs twice. This must happen before the ids are
             // reset.
-            var transaction = new RepositoryTransaction(true);
+            using var transaction = new RepositoryTransaction(true);
             var repository = transaction.GetPermissiveRepository<WorkflowDefinition>();
             foreach (var beziehung in workflowDefinition.Beziehungen)
             {
