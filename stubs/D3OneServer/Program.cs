@@ -1,4 +1,4 @@
-// Stand-in for the d.3 one server (no d.3 one here): answers the HAL+JSON calls of 002's D3OneArchive
+// Stand-in for the d.3 one server (no d.3 one here): answers the HAL+JSON calls of Telrovik.Archives's D3OneArchive
 // over HTTPS on this machine from a folder of documents, until stdin closes or Ctrl+C.
 using System;
 using System.IO;

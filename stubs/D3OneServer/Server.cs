@@ -1,5 +1,5 @@
 // Stand-in for the d.3 one server: HTTPS (TLS with the certificate given, one request a
-// connection) answering the calls of 002's D3OneArchive in HAL+JSON: /dms, /identityprovider/login,
+// connection) answering the calls of Telrovik.Archives's D3OneArchive in HAL+JSON: /dms, /identityprovider/login,
 // the repositories, the source, the categories, searchresult, dmsobjectwithmapping (GET, PUT, POST),
 // the main blob and chunkedupload. The repository is a folder of this machine:
 //   .repository.json  {"id": "R1", "apiKey": "...", "source": "telrovik",

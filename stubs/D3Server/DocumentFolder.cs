@@ -30,7 +30,7 @@ namespace D3Server
         private static readonly Dictionary<string, string> ConfigVariables = new Dictionary<string, string> { ["SUFFIX_ABH_ARCHIV_DREIZIFFRIG"] = "1" };
 
         /// <summary>
-        /// The fields of a document that 008's Document reads.
+        /// The fields of a document that weldavik.Common.D3.Domain's Document reads.
         /// </summary>
         private static readonly string[] DocumentFields = ("doc_id doc_type doc_type_short doc_number var_number doc_text_1 doc_text_2 doc_text_3 doc_text_4 "
             + "orig_filename doc_ext doc_status doc_editor owner timestamp_of_import last_alteration_number last_alteration_timestamp caption web_published "

@@ -1,4 +1,4 @@
-// Stand-in for the d.3 server (no d.3 here): answers the d.3 API calls of 019's ApiConnector over
+// Stand-in for the d.3 server (no d.3 here): answers the d.3 API calls of weldavik.Common.D3.Remote's ApiConnector over
 // TCP on this machine from a folder of documents, until stdin closes or Ctrl+C.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the d.3 server: the packet protocol of 019's ApiConnector over TCP. A call is a
+// Stand-in for the d.3 server: the packet protocol of weldavik.Common.D3.Remote's ApiConnector over TCP. A call is a
 // D3FCPacket header, the zlib-compressed import and export parameters and the table part (zlib-
 // compressed when the header says so); the reply has the same form, with the return code in the
 // header, the export parameters asked for and a result table. A download (ApiConnector.Download)
@@ -249,7 +249,7 @@ namespace D3Server
         }
 
         /// <summary>
-        /// The reply carries no import parameters (019 reads them char by char, which a multi-byte
+        /// The reply carries no import parameters (weldavik.Common.D3.Remote reads them char by char, which a multi-byte
         /// UTF-8 value would shift) and the export parameters asked for, with their values.
         /// </summary>
         private static byte[] WriteParameters(Call call)

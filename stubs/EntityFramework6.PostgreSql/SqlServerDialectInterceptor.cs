@@ -1,5 +1,5 @@
 // Stand-in for an Entity Framework 6 provider for PostgreSQL: the project sends some raw SQL in SQL Server's dialect
-// (006 DbContextExtensions: INSERT ... SELECT and UPDATE ... FROM ... INNER JOIN). This interceptor turns those
+// (Telrovik.DataAccessLayer DbContextExtensions: INSERT ... SELECT and UPDATE ... FROM ... INNER JOIN). This interceptor turns those
 // forms into PostgreSQL's before Npgsql runs them: [name] becomes "name", a bare table name after INSERT INTO is
 // quoted, the joined UPDATE becomes UPDATE "t" AS A SET ... FROM (...) B WHERE <join> [AND <condition>], and
 // SELECT TOP n ... becomes SELECT ... LIMIT n. SqlServerDialectProviderFactory applies the same to plain ADO.NET.

@@ -1,5 +1,5 @@
 // Stand-in for SQL Server's ADO.NET provider on PostgreSQL, for programs that send SQL Server's SQL through plain
-// ADO.NET (the d.3 agent 005 reads its d.3 database so). Registered in a program's config under system.data
+// ADO.NET (the d.3 agent Telrovik.Agents.D3RechnungAgent reads its d.3 database so). Registered in a program's config under system.data
 // DbProviderFactories; its connections hand on to Npgsql. A command takes SQL Server's parameters (SqlParameter); before
 // it runs, its text goes through SqlServerDialectInterceptor.Translate (as Entity Framework's commands do) and its
 // parameters are handed to Npgsql by name and value.

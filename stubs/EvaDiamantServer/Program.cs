@@ -1,4 +1,4 @@
-// Stand-in for the EVA-Diamant web services (no EVA-Diamant here): answers the SOAP calls of 018's
+// Stand-in for the EVA-Diamant web services (no EVA-Diamant here): answers the SOAP calls of Telrovik.Finance's
 // EvaDiamantClient over HTTPS on this machine from a data file of persons, until stdin closes or Ctrl+C.
 using System;
 using System.IO;

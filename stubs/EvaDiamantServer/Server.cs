@@ -1,5 +1,5 @@
 // Stand-in for the EVA-Diamant web services (no EVA-Diamant here): answers over HTTPS (TLS with the
-// certificate given, one request a connection) the SOAP calls of 018's EvaDiamantClient: createSession
+// certificate given, one request a connection) the SOAP calls of Telrovik.Finance's EvaDiamantClient: createSession
 // (SessionService2008b), getStammInfo (StammInfoService2011a), suchePersonen (StammInfoService2008b) and
 // loescheRebBeleg (PelriroStammService2021a), from a data file of this machine:
 //   <EvaDiamant>

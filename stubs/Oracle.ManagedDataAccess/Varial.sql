@@ -1,5 +1,5 @@
 -- Stand-in for Varial's accounting database (its Oracle tables) in PostgreSQL, for stubs/Oracle.ManagedDataAccess:
--- only the tables and columns that 018's VarialClient reads, in their plainest form. The schemas are the
+-- only the tables and columns that Telrovik.Finance's VarialClient reads, in their plainest form. The schemas are the
 -- FiBu.config's VarialNamespace (VARIAL) and BankNamespace (BANK); flags are 'T'/'F'.
 CREATE SCHEMA VARIAL;
 CREATE SCHEMA BANK;

@@ -1,4 +1,4 @@
-// Stand-in for Varial's import web service (no Varial here): serves 018's IVarialImport on this
+// Stand-in for Varial's import web service (no Varial here): serves Telrovik.Finance's IVarialImport on this
 // machine and keeps each imported document in a folder, until stdin closes or Ctrl+C.
 using System;
 using System.IO;

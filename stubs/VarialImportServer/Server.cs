@@ -1,4 +1,4 @@
-// Stand-in for Varial's import web service: 018's IVarialImport over BasicHttpBinding without
+// Stand-in for Varial's import web service: Telrovik.Finance's IVarialImport over BasicHttpBinding without
 // security, as VarialClient calls it. ImportData takes one serialized SingleTransactionType; its
 // login (user and password) must be the stand-in's, else the call ends in a fault, which the
 // client reports as PostFailedException. A document taken is kept as it came, <n>.xml in the

@@ -1,4 +1,4 @@
-// Client tests (010_telroVikClient): the comparison in the header of a booking list (its basis's
+// Client tests (Telrovik.Client): the comparison in the header of a booking list (its basis's
 // sums and bookings are those of the list's criteria for that basis). BuchungListCriteria has no
 // WPF type, so this runs under Mono too.
 using System;

@@ -1,4 +1,4 @@
-// Client tests (010_telroVikClient): what the booking lists of the controlling overview do with a
+// Client tests (Telrovik.Client): what the booking lists of the controlling overview do with a
 // booking (editing, the actions on a booking of a Planstand).
 // Buchungsaktionen has no WPF type, so these run under Mono too.
 using System;

@@ -1,7 +1,7 @@
-// Client tests, part P (010_telroVikClient): service channel, CSV export, report terms.
+// Client tests (Telrovik.Client): service channel, CSV export, report terms.
 // Test project (xunit 2.9.3, net48, AssemblyName Telrovik.Tests) must reference:
-//   ProjectReference 010_telroVikClient/Telrovik.Client.csproj (internals: InternalsVisibleTo Telrovik.Tests),
-//   017_TelrovikBusinessObjects, 028_TelrovikUtils; System.ServiceModel, System.Runtime.Serialization
+//   ProjectReference Telrovik.Client/Telrovik.Client.csproj (internals: InternalsVisibleTo Telrovik.Tests),
+//   Telrovik.BusinessObjects, Telrovik.Utils; System.ServiceModel, System.Runtime.Serialization
 //   (both in Directory.Build.props); packages xunit 2.9.3, xunit.runner.visualstudio, Microsoft.NET.Test.Sdk.
 //   No WPF type is touched, so they run under Mono too (dotnet test: 8 passed).
 using System;

@@ -1,4 +1,4 @@
-// Client tests, part D (controlling overview): the Bilanzgruppe filter of its sums and its saved view.
+// Client tests (controlling overview): the Bilanzgruppe filter of its sums and its saved view.
 // Only WPF-free code is touched (the filter's rule, the settings classes), so they run under Mono too.
 using System;
 using System.Collections.Generic;

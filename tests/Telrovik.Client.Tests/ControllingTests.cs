@@ -1,4 +1,4 @@
-// Client tests, part D (controlling): the booking list that a value of the controlling overview
+// Client tests (controlling): the booking list that a value of the controlling overview
 // opens. Only WPF-free code is touched (BuchungListCriteria), so they run under Mono too.
 using System;
 using Telrovik.BusinessObjects.Business.Kostenträger;

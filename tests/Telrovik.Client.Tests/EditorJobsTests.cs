@@ -1,4 +1,4 @@
-// Client tests (010_telroVikClient): what an editor shows of a save the server refused. No WPF type
+// Client tests (Telrovik.Client): what an editor shows of a save the server refused. No WPF type
 // is touched.
 using System.Linq;
 using System.ServiceModel;

@@ -1,4 +1,4 @@
-// Client tests, part B (010_telroVikClient): the columns a list shows, made from its column
+// Client tests (Telrovik.Client): the columns a list shows, made from its column
 // definitions by the ControlItemsGenerator (ListViewModel.ListColumns, bound by List.xaml through
 // ListColumnsConverter). No WPF type is touched.
 using System.ComponentModel.DataAnnotations;

@@ -1,4 +1,4 @@
-// Client tests, part C (010_telroVikClient): what a confirmed Prüfung dialog records at the server.
+// Client tests (Telrovik.Client): what a confirmed Prüfung dialog records at the server.
 // PrüfungRecorder has no WPF type, so these run under Mono too.
 using System;
 using System.Collections.Generic;

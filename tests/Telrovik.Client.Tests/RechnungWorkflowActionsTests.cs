@@ -1,4 +1,4 @@
-// Client tests (010_telroVikClient): which state note the invoice editor shows for an invoice.
+// Client tests (Telrovik.Client): which state note the invoice editor shows for an invoice.
 // RechnungWorkflowActions has no WPF type, so these run under Mono too.
 using System;
 using Telrovik.BusinessObjects.Rechnung;

@@ -1,4 +1,4 @@
-// Client tests, saved views and help (010_telroVikClient): the store behind Ansicht speichern, the
+// Client tests, saved views and help (Telrovik.Client): the store behind Ansicht speichern, the
 // menu entries of the saved views and the Ansichten verwalten dialog; the address F1 opens. No WPF
 // type is touched.
 using System.Collections.Generic;

@@ -18,7 +18,7 @@ using Xunit;
 namespace Telrovik.Tests
 {
     /// <summary>
-    /// The d.3 archive through ArchiveUtils.GetArchive, over 019's ApiConnector, on the d.3 stand-in
+    /// The d.3 archive through ArchiveUtils.GetArchive, over weldavik.Common.D3.Remote's ApiConnector, on the d.3 stand-in
     /// (stubs/D3Server) that the test starts on a free port of this machine: its archive is a folder
     /// holding each document's file and its attributes (&lt;doc_id&gt;.d3).
     /// </summary>
@@ -164,7 +164,7 @@ namespace Telrovik.Tests
         }
 
         /// <summary>
-        /// The client's "Archivdokument öffnen" through 009's Interop on a document that D3Archive filed: the viewer
+        /// The client's "Archivdokument öffnen" through weldavik.telroVikInterop's Interop on a document that D3Archive filed: the viewer
         /// stand-in gets the downloaded file in its temp folder and WB.DAT with the document's attributes.
         /// </summary>
         [Fact]

@@ -14,9 +14,9 @@ using System.Threading;
 using Telrovik.Utils;
 using Xunit;
 
-// Needs a ProjectReference to 011_Reporting/Telrovik.Reporting.csproj (it brings ReportCreator.exe of 022,
+// Needs a ProjectReference to Telrovik.Reporting/Telrovik.Reporting.csproj (it brings ReportCreator.exe of Telrovik.ReportCreator,
 // CrystalDecisions.dll and Telrovik.Utils.dll into the test's bin folder, which is PathUtils.BinDirectory).
-// "Telrovik.ReportCreator" (022's namespace) hides the class name inside namespace Telrovik.*, so the class is
+// "Telrovik.ReportCreator" (Telrovik.ReportCreator's namespace) hides the class name inside namespace Telrovik.*, so the class is
 // named in full.
 namespace Telrovik.Tests
 {

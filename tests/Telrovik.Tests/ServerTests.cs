@@ -127,7 +127,7 @@ namespace Telrovik.Tests
 
 		/// <summary>
 		/// The server as README starts it, through the IIS stand-in, here in the tests' own domain:
-		/// 025's web/*.svc and web.config lie beside the tests, whose App.config names the database.
+		/// Telrovik.ServiceLayer's web/*.svc and web.config lie beside the tests, whose App.config names the database.
 		/// </summary>
 		private static WebApplication OpenWebApplication(string user, out string baseUrl)
 		{
