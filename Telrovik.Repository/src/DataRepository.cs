@@ -77,11 +77,11 @@ namespace Telrovik.Repository
             if (CurrentPerson.IsAdmin)
                 return;
 
-            var writable = entities.Where(e => !IsWritable(e)).ToList();
+            var notWritable = entities.Where(e => !IsWritable(e)).ToList();
 
-            if (writable.Any())
+            if (notWritable.Any())
             {
-                throw new EntityNotWritableException(writable);
+                throw new EntityNotWritableException(notWritable);
             }
         }
 

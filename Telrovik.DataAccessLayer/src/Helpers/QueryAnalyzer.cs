@@ -69,8 +69,8 @@ namespace Telrovik.DataAccessLayer.Helpers
 		{
 			var selectMatch = fieldNamesRegex.Match(sqlQuery);
 
-			var fieldNamesMatches = selectMatch.Groups[1].Value.Trim();
-			var matches = fieldNameRegex.Matches(fieldNamesMatches);
+			var selectList = selectMatch.Groups[1].Value.Trim();
+			var matches = fieldNameRegex.Matches(selectList);
 
 			return matches.OfType<Match>().Select(m => m.Groups[2].Value);
 		}

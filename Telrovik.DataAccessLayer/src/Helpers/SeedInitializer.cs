@@ -44,17 +44,17 @@ namespace Telrovik.DataAccessLayer.Helpers
             });
             user.AddAllowedFunction(Functions.Administration);
 
-            var responsibleManner = context.Add(new Person()
+            var planner = context.Add(new Person()
             {
                 LoginInformations = new[] { new LoginAndPasswordInformation { Username = "user", } },
                 Nachname = "Plan",
                 PN = Guid.NewGuid().ToString().Substring(1, 4),
                 Vorname = "Peter",
             });
-            responsibleManner.AddAllowedFunction(FinanzcontrollingFunctions.Plan);
-            responsibleManner.AddAllowedFunction(FinanzcontrollingFunctions.Forecast);
+            planner.AddAllowedFunction(FinanzcontrollingFunctions.Plan);
+            planner.AddAllowedFunction(FinanzcontrollingFunctions.Forecast);
 
-            var persons = new[] { user, responsibleManner };
+            var persons = new[] { user, planner };
 
             // For the first two keys the key number matches the percentage: 19 for 0.19 and 7 for
             // 0.07.
@@ -84,10 +84,10 @@ namespace Telrovik.DataAccessLayer.Helpers
 
             var baseObjects = new BaseObjects();
 
-            SeedKostenarten(context, responsibleManner, baseObjects);
-            SeedKostenstellen(context, user, responsibleManner, baseObjects);
-            SeedKostenträger(context, user, responsibleManner, baseObjects);
-            SeedProjekte(context, user, responsibleManner, baseObjects);
+            SeedKostenarten(context, planner, baseObjects);
+            SeedKostenstellen(context, user, planner, baseObjects);
+            SeedKostenträger(context, user, planner, baseObjects);
+            SeedProjekte(context, user, planner, baseObjects);
             // Cash-flow positions look up cost types by Nummer, so this call must follow
             // SeedKostenarten.
             SeedFinanzpositionen(context, baseObjects);

@@ -50,13 +50,13 @@ namespace Telrovik.DataModels.Rechnung
             }
             else
             {
-                var aufteilungsE = entity as Aufteilungsprüfungsergebnis;
-                if (aufteilungsE != null)
+                var aufteilungsprüfungsergebnis = entity as Aufteilungsprüfungsergebnis;
+                if (aufteilungsprüfungsergebnis != null)
                 {
                     // Split results are resolved through the stored invoice id, since their
                     // navigation leads to the split, not the invoice. Find also returns entities
                     // tracked in the context that are not yet saved.
-                    return context.Set<Rechnung>().Find(aufteilungsE.AufteilungRechnungId);
+                    return context.Set<Rechnung>().Find(aufteilungsprüfungsergebnis.AufteilungRechnungId);
                 }
                 // Other result types yield no invoice, so the save changes nothing.
                 return null;

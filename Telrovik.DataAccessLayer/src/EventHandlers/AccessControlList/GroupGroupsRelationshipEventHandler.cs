@@ -143,9 +143,9 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
             // Cleared before refilling so the set is rebuilt from scratch rather than merged with
             // stale ancestors.
             entity.AllParents.Clear();
-            foreach (var parents in GetParents(entity))
+            foreach (var ancestor in GetParents(entity))
             {
-                entity.AllParents.Add(parents);
+                entity.AllParents.Add(ancestor);
             }
 
             // Recomputes downward: every descendant inherits this group's ancestors, so their
@@ -184,9 +184,9 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
                 entity.AllChildren = new List<Group>();
             }
             entity.AllChildren.Clear();
-            foreach (var children in GetChildren(entity))
+            foreach (var descendant in GetChildren(entity))
             {
-                entity.AllChildren.Add(children);
+                entity.AllChildren.Add(descendant);
             }
 
             // Recomputes upward: when a child's descendant set changes, every ancestor's

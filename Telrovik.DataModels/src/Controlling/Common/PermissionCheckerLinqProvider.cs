@@ -349,22 +349,22 @@ namespace Telrovik.DataModels.Controlling.Common
 			var isDeniedExpression = GetIsDeniedExpression(property);
 
 			// Starts as the plain deny test and is narrowed step by step below.
-			var hasDenied2Expression = isDeniedExpression;
+			var hasDeniedExpression = isDeniedExpression;
 			if (property.Type.Implements<IResponsible>())
 			{
 				var isResponsibleExpression = GetIsResponsibleExpression(property);
 				// Negating the responsibility test keeps the deny result false whenever the person
 				// is responsible.
-				hasDenied2Expression = Expression.AndAlso(Expression.Not(isResponsibleExpression), hasDenied2Expression);
+				hasDeniedExpression = Expression.AndAlso(Expression.Not(isResponsibleExpression), hasDeniedExpression);
 			}
 
 			if (isNullable)
 			{
-				hasDenied2Expression = Expression.AndAlso(Expression.NotEqual(property, Expression.Constant(null, property.Type)), hasDenied2Expression);
+				hasDeniedExpression = Expression.AndAlso(Expression.NotEqual(property, Expression.Constant(null, property.Type)), hasDeniedExpression);
 			}
 
 			return new ReplacePlaceholderVisitor(pPerson)
-				.Visit(hasDenied2Expression);
+				.Visit(hasDeniedExpression);
 		}
 
 		/// <summary>

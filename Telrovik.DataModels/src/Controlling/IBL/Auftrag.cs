@@ -157,7 +157,7 @@ namespace Telrovik.DataModels.Controlling.IBL
         /// </summary>
         public override Expression<Func<Auftrag, bool>> GetRequiredPredicate(Person person)
         {
-            var isPelriroPermissioned = person.SatisfiesFunction(ControllingFunctions.ZentralePlanung);
+            var isZentralePlanungPermissioned = person.SatisfiesFunction(ControllingFunctions.ZentralePlanung);
             // A closed Auftrag whose Auftragsart is deleted is hidden. A denied Kostenart hides
             // the Auftrag. Central planning Kostenarten need the ZentralePlanung function. Beyond
             // that, one of these must hold: full Kostenart access without a denied Kostenstelle,
@@ -166,7 +166,7 @@ namespace Telrovik.DataModels.Controlling.IBL
             return e => (
                 !(e.Abschlussdatum != null && e.Auftragsart.DeletedAt != null)
                 && !PermissionChecker.IsKostenartDenied(e.Auftragsart, person)
-                && (!e.Auftragsart.Kostenart.ZentralePlanung || isPelriroPermissioned)
+                && (!e.Auftragsart.Kostenart.ZentralePlanung || isZentralePlanungPermissioned)
                 && ((PermissionChecker.HasKostenartVollzugriff(e.Auftragsart, person) && !PermissionChecker.IsKostenstelleDenied(e.Auftragsart, person))
                     || (PermissionChecker.IsKostenartAllowed(e.Auftragsart, person, false)
                         && (PermissionChecker.HasKostenstelleVollzugriff(e, person)
