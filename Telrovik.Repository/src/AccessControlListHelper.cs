@@ -94,8 +94,7 @@ namespace Telrovik.Repository
                 }
             }
 
-            var repository = new DataRepository();
-            return repository.IsWritable(entityBase, null);
+            return new DataRepository().IsWritable(entityBase, null);
         }
 
         /// <summary>

@@ -41,8 +41,7 @@ namespace Telrovik.Repository
             // Find returns null for an unknown id; the null entity is passed on to IsWritable
             // unchecked.
             EntityBase entity = (EntityBase) Context.Set(type).Find(entityId);
-            DataRepository repository = new DataRepository();
-            if (! repository.IsWritable(entity, person))
+            if (! new DataRepository().IsWritable(entity, person))
             {
                 // A non-null person means the check was made for the task's responsible person, so
                 // the message names that person instead of the entity.

@@ -84,7 +84,7 @@ namespace Telrovik.Repository
 			// Both the stored state and the edited state must be writable, so a person cannot edit
 			// a record into or out of their own reach. A record with no original (new) is judged
 			// only on its new state.
-			var original = ((DbContext)Context).GetOriginalEntity<EntityBase>(entity);
+			var original = Context.GetOriginalEntity<EntityBase>(entity);
 
 			bool originalWritable = original == null || InternalIsWritable(original, person);
 			bool newWritable = InternalIsWritable(entity, person);

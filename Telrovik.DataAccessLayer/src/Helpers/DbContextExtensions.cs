@@ -124,7 +124,7 @@ namespace Telrovik.DataAccessLayer.Helpers
         {
             GetTableInfo(context, typeof(TTarget), out var tableName, out var columnMappings, out var conditions);
 
-            targetExpression = ((Expression<Func<TSource, TTarget>>)targetExpression.AsDbExpression());
+            targetExpression = targetExpression.AsDbExpression();
 
             if (!(targetExpression.Body is MemberInitExpression initExpression))
                 throw new ArgumentException("Der Ausdruck muss ein neues Objekt initialisieren.", "targetExpression");
@@ -262,7 +262,7 @@ namespace Telrovik.DataAccessLayer.Helpers
         {
             GetTableInfo(context, typeof(TTarget), out var tableName, out var columnMappings, out var conditions);
 
-            updateExpression = ((Expression<Func<TSource, TTarget>>) updateExpression.AsDbExpression());
+            updateExpression = updateExpression.AsDbExpression();
             if (!(updateExpression.Body is MemberInitExpression updateExpr))
                 throw new ArgumentException("Der Ausdruck muss ein neues Objekt initialisieren.", "updateExpression");
             // Unpack removes one unary node, so a conversion such as (int?)s.X is still accepted
@@ -381,7 +381,7 @@ namespace Telrovik.DataAccessLayer.Helpers
             columnMappings = storageType.Properties.ToDictionary(GetColumnName, x => x.Name);
             // Only value conditions are kept. The column's PreferredName is used when present,
             // otherwise its store name.
-            conditions = mappingFragment.Conditions.OfType<ValueConditionMapping>().ToDictionary(c => (string) c.Column.MetadataProperties["PreferredName"].Value ?? c.Column.Name, c => (object) c.Value);
+            conditions = mappingFragment.Conditions.OfType<ValueConditionMapping>().ToDictionary(c => (string) c.Column.MetadataProperties["PreferredName"].Value ?? c.Column.Name, c => c.Value);
         }
 
         /// <summary>
@@ -511,10 +511,10 @@ namespace Telrovik.DataAccessLayer.Helpers
             {
                 // Only associations with an end of the target type are considered. The first such
                 // end is used.
-                var targetMember = ((RelationshipType)prop).RelationshipEndMembers.FirstOrDefault(m => m.GetEntityType() == targetEntityType);
+                var targetMember = prop.RelationshipEndMembers.FirstOrDefault(m => m.GetEntityType() == targetEntityType);
                 if (targetMember == default(RelationshipEndMember)) continue;
 
-                var otherMember = ((RelationshipType)prop).RelationshipEndMembers.SingleOrDefault(m => m != targetMember);
+                var otherMember = prop.RelationshipEndMembers.SingleOrDefault(m => m != targetMember);
                 var relationshipEntity = otherMember.GetEntityType();
                 var entityType = itemCollection.GetClrType(relationshipEntity);
 

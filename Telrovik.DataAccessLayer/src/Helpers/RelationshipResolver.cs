@@ -36,9 +36,7 @@ namespace Telrovik.DataAccessLayer.Helpers
 
 		public EntityKey GetOriginalKey(string relationshipName)
 		{
-			var temp = RelationshipInfos.Single(i => i.Name == relationshipName);
-
-			return temp.EntityKey;
+			return RelationshipInfos.Single(i => i.Name == relationshipName).EntityKey;
 		}
 
 		public object GetOriginalValue(string propertyName)

@@ -27,9 +27,7 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
         /// </summary>
         public void OnDelete(ObjectStateEntry entry)
         {
-            var entity = entry.Entity;
-
-            if (entity is Group group)
+            if (entry.Entity is Group group)
             {
                 // Runs straight against the database, outside the change tracker. The large batch
                 // size lets the delete go through in a single batch even when there are many rows.

@@ -56,7 +56,7 @@ namespace Telrovik.DataModels.Controlling.Kapazitäten
                 if (!SettingsProvider<Settings>.Default.PersonalkapazitätenBases.Any(
                     e => e.Basis == entity.Teilzeitblock.BasisType 
                     && e.Jahr == entity.Year
-                    && (ignoreQuartal || !e.Quartal.HasValue || (int?)e.Quartal == (int?)entity.Quartal)
+                    && (ignoreQuartal || !e.Quartal.HasValue || e.Quartal == entity.Quartal)
                 ))
                 {
                     return false;
