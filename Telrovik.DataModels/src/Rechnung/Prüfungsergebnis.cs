@@ -5,12 +5,13 @@ using System.Data.Entity.ModelConfiguration;
 using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
+using Telrovik.Shared;
 
 namespace Telrovik.DataModels.Rechnung
 {
     /// <summary>Ergebnis einer Prüfung</summary>
     [EntityEventHandler(typeof(PrüfungsergebnisEventHandler))]
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Read, 13u)]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Read, FunctionConstants.Rechnungseingang)]
     public abstract class Prüfungsergebnis : Minimal, IValidatableObject
     {
         /// <summary>

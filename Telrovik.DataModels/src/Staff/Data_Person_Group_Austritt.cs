@@ -30,7 +30,7 @@ namespace Telrovik.DataModels.Staff
     }
 
     [Serializable]
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 3074u)]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, FunctionConstants.PersonalverwaltungFunctions.BerechtigungenVerwalten)]
     [DefaultPermission(CanCreate = true, CanWrite = true)]
     public class Group : EntityBase, IPrincipal, IParents<Group>, IHasParentsChilds<Group>
     {
@@ -130,7 +130,7 @@ namespace Telrovik.DataModels.Staff
         public FunctionPermission Permission { get; set; }
     }
 
-    [Serializable, Table("LoginInformations"), RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 3073u), DefaultPermission(CanCreate = true, CanWrite = true)]
+    [Serializable, Table("LoginInformations"), RequiredFunction(RequiredFunctionAttribute.AccessType.Write, FunctionConstants.PersonalverwaltungFunctions.AnmeldedatenVerwalten), DefaultPermission(CanCreate = true, CanWrite = true)]
     public class LoginInformation : Minimal
     {
         [Cascade][field: NonSerialized]
@@ -165,7 +165,7 @@ namespace Telrovik.DataModels.Staff
         }
     }
 
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 12u), DefaultPermission(CanCreate = true, CanWrite = true)]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, FunctionConstants.Personalverwaltung), DefaultPermission(CanCreate = true, CanWrite = true)]
     public class Person : EntityBase, IPrincipal, IComparable, INotDeletable, IKeepsHistory, IValidatableObject
     {
         public string Titel { get; set; }

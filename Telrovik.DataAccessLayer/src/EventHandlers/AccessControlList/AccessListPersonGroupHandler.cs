@@ -24,7 +24,7 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList {
       // Deleting a person entry only changes effective access if it carried a deny or denied
       // extended rights; plain grants never removed rows from the table.
       if(accessListPerson != null
-      && (accessListPerson.Permission == PermissionAccess.Deny || accessListPerson.DeniedExtendedPermissions != 0)) {
+      && (accessListPerson.Permission == PermissionAccess.Deny || accessListPerson.DeniedExtendedPermissions != ExtendedPermission.None)) {
         AddACL(accessListPerson);
         return;
       }
@@ -48,7 +48,7 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList {
             AddACL(accessListPerson);
           }
         } else if(entry.State == EntityState.Added
-              && (accessListPerson.Permission == PermissionAccess.Deny || accessListPerson.DeniedExtendedPermissions != 0)) {
+              && (accessListPerson.Permission == PermissionAccess.Deny || accessListPerson.DeniedExtendedPermissions != ExtendedPermission.None)) {
           AddACL(accessListPerson);
         }
         return;

@@ -46,7 +46,7 @@ namespace Telrovik.DataAccessLayer.EventHandlers.AccessControlList
                 .ToDictionary(g => g.Key, g => new
                 {
                     Permission = g.Any(e => e.Write) ? PermissionAccess.Write : PermissionAccess.Read,
-                    ExtendedPermission = g.Aggregate((ExtendedPermission)0, (a, e) => a | e.ExtendedPermissions)
+                    ExtendedPermission = g.Aggregate(ExtendedPermission.None, (a, e) => a | e.ExtendedPermissions)
                 });
 
             var latest = history

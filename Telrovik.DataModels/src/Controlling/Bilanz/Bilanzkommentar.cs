@@ -1,12 +1,13 @@
 using Telrovik.DataModels.Attributes;
 using Telrovik.DataModels.Permission;
+using Telrovik.Shared;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Telrovik.DataModels.Controlling.Bilanz
 {
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { 514u })]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, new uint[] { FunctionConstants.ControllingFunctions.Finanzcontrolling })]
     [DefaultPermission(CanWrite = true)]
     [Table("Bilanzpositionskommentars")]
     public class Bilanzkommentar : 

@@ -9,13 +9,14 @@ using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Interfaces;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
+using Telrovik.Shared;
 
 namespace Telrovik.DataModels.Controlling.IBL
 {
     /// <summary>
     /// Stellt eine Auftragsart dar, wie sie für IBL-Aufträge verwendet wird.
     /// </summary>
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 518u)]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, FunctionConstants.ControllingFunctions.IBL)]
     [PermissionHandler(typeof(AuftragsartPermissionHandler))]
     public class Auftragsart : EntityBase, INotDeletable, IHasKostenart, IHasKostenstelle
     {

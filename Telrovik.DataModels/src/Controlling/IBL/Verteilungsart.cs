@@ -6,6 +6,7 @@ using Telrovik.DataModels.Controlling.Common;
 using Telrovik.DataModels.Interfaces;
 using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
+using Telrovik.Shared;
 
 namespace Telrovik.DataModels.Controlling.IBL
 {
@@ -14,7 +15,7 @@ namespace Telrovik.DataModels.Controlling.IBL
     /// erfasst oder verlangt werden können.
     /// </summary>
     [PermissionHandler(typeof(VollzugriffPermissionHandler<Verteilungsart>))]
-    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, 518u)]
+    [RequiredFunction(RequiredFunctionAttribute.AccessType.Write, FunctionConstants.ControllingFunctions.IBL)]
     public class Verteilungsart : EntityBase, INotDeletable, IHasKostenart, IHasKostenstelle
     {
         /// <summary>
