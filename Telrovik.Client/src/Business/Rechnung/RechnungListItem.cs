@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using Telrovik.BusinessObjects.Rechnung;
-using Telrovik.Client.ArchivdalmeVio;
+using Telrovik.Client.Archive;
 using Telrovik.Client.Extensions;
 using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.List;

@@ -11,7 +11,7 @@ using Telrovik.BusinessObjects.Business.Projekt;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
-using Telrovik.Client.ArchivdalmeVio;
+using Telrovik.Client.Archive;
 using Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview;
 using Telrovik.Client.Common;
 using Telrovik.Client.Extensions;

@@ -4,7 +4,7 @@ using System.IO;
 using Telrovik.BusinessObjects.Archive;
 using Telrovik.Client.Presentation.WebView;
 
-namespace Telrovik.Client.ArchivdalmeVio
+namespace Telrovik.Client.Archive
 {
     class PathArchiveClient : ArchiveClient<PathArchiveData>
     {

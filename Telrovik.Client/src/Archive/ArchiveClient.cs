@@ -8,7 +8,7 @@ using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Utils;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
-namespace Telrovik.Client.ArchivdalmeVio
+namespace Telrovik.Client.Archive
 {
     /// <summary>
     /// Typed base: each concrete client handles exactly one ArchiveData subtype, and that type
@@ -31,8 +31,8 @@ namespace Telrovik.Client.ArchivdalmeVio
         /// Built once when the type is first used; ToDictionary throws if two concrete clients
         /// share one data type.
         /// </summary>
-        static readonly IDictionary<Type, Lazy<ArchiveClient>> archivdalmeVio =
-            GetArchivdalmeVio().ToDictionary(c => c.Key, c => c.Value);
+        static readonly IDictionary<Type, Lazy<ArchiveClient>> archiveClients =
+            GetArchiveClients().ToDictionary(c => c.Key, c => c.Value);
 
         public abstract void Open(ArchiveData data, string context = null);
 
@@ -43,7 +43,7 @@ namespace Telrovik.Client.ArchivdalmeVio
         {
         }
 
-        public static IEnumerable<KeyValuePair<Type, Lazy<ArchiveClient>>> GetArchivdalmeVio()
+        public static IEnumerable<KeyValuePair<Type, Lazy<ArchiveClient>>> GetArchiveClients()
         {
             // Only non-abstract clients deriving from the generic base are registered, so a client
             // must derive from ArchiveClient<T> to be found.
@@ -64,7 +64,7 @@ namespace Telrovik.Client.ArchivdalmeVio
 
         private static ArchiveClient GetArchiveClient(Type archiveDataType)
         {
-            if (archivdalmeVio.TryGetValue(archiveDataType, out var client))
+            if (archiveClients.TryGetValue(archiveDataType, out var client))
                 return client.Value;
 
             // SafeOpen catches this exception to report an unsupported archive; an unsupported

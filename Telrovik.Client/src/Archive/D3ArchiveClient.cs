@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Telrovik.BusinessObjects.Archive;
 
-namespace Telrovik.Client.ArchivdalmeVio
+namespace Telrovik.Client.Archive
 {
     internal class D3ArchiveClient : ArchiveClient<D3ArchiveData>
     {

@@ -13,7 +13,7 @@ using Telrovik.Client.Presentation;
 using Telrovik.Client.Presentation.WpfHelpers;
 using Telrovik.Client.ServiceClient;
 
-namespace Telrovik.Client.ArchivdalmeVio
+namespace Telrovik.Client.Archive
 {
     class DocumentArchiveClient : ArchiveClient<DocumentArchiveData>
     {
