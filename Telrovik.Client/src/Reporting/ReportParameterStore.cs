@@ -72,9 +72,9 @@ namespace Telrovik.Client.Reporting
         /// </summary>
         private void Save()
         {
-            List<ReportInfo> shit = store.Select(i => new ReportInfo(i.Key, i.Value.ToList())).ToList();
+            List<ReportInfo> reportInfos = store.Select(i => new ReportInfo(i.Key, i.Value.ToList())).ToList();
             using (FileStream stream = new FileStream(filePath, FileMode.Create))
-                serializer.Serialize(stream, shit);
+                serializer.Serialize(stream, reportInfos);
         }
 
         public static ReportParameterStore Instance { get { return lazy.Value; } }

@@ -80,8 +80,8 @@ namespace Telrovik.Client.Presentation.List.Preview {
         protected virtual void Dispose(bool disposing) {
             if (!disposedValue) {
                 if (disposing) {
-                    foreach (IDisposable dispoasble in Tabs.OfType<IDisposable>()) {
-                        dispoasble.Dispose();
+                    foreach (IDisposable disposable in Tabs.OfType<IDisposable>()) {
+                        disposable.Dispose();
                     }
                 }
 
