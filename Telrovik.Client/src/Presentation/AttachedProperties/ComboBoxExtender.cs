@@ -55,7 +55,7 @@ namespace Telrovik.Client.Presentation.AttachedProperties
         private static void OnComboBoxLoaded(object sender, RoutedEventArgs e, Brush newBrush)
         {
             var comboBox = (ComboBox)sender;
-            comboBox.Loaded -= (RoutedEventHandler)((object s, RoutedEventArgs ev) => OnComboBoxLoaded(s, ev, newBrush));
+            comboBox.Loaded -= (object s, RoutedEventArgs ev) => OnComboBoxLoaded(s, ev, newBrush);
 
             ChangeBackgroundOfBorders(comboBox, newBrush);
         }

@@ -50,7 +50,7 @@ namespace Telrovik.Client.Presentation.Converter
             }
             if (percent)
                 number /= 100;
-            value = type == typeof(string) ? (object)text : number;
+            value = type == typeof(string) ? text : number;
             return true;
         }
     }

@@ -229,7 +229,7 @@ namespace Telrovik.Client.Presentation.Editor
 			if (type != typeof(string) && typeof(IEnumerable).IsAssignableFrom(type))
 				return configuration is CollectionConfiguration || itemsSource != null
 					? new CollectionItem(sourceObject, name, configuration ?? new ControlItemConfiguration { DisplayAttribute = display }, itemsSource)
-					: (ControlItem)new TextBoxItem(sourceObject, name, display, format);
+					: new TextBoxItem(sourceObject, name, display, format);
 			if (itemsSource != null || type.IsEnum)
 				return new ComboBoxItem(sourceObject, name, display, format, itemsSource);
 			if (type == typeof(bool))

@@ -42,7 +42,7 @@ namespace Telrovik.Client.Presentation.Export
         /// differs, every ';' in a formula string is swapped for it, since values go in through
         /// FormulaLocal.
         /// </summary>
-        private readonly static Func<string, string> listSeparatorReplacer = globalListSeparator != systemListSeparator ? (Func<string, string>)(s => s.Replace(globalListSeparator, systemListSeparator)) : (s => s);
+        private readonly static Func<string, string> listSeparatorReplacer = globalListSeparator != systemListSeparator ? (s => s.Replace(globalListSeparator, systemListSeparator)) : (s => s);
         private readonly DataTable source;
         private readonly Table sourceTable;
         private readonly IEnumerable<DataGridColumn> datagridColumns;

@@ -25,7 +25,7 @@ namespace Telrovik.Client.Presentation.List
 			var binding = new Binding(column.Path) { Mode = BindingMode.OneWay, StringFormat = column.StringFormat, ConverterCulture = CultureInfo.CurrentCulture };
 			return (Nullable.GetUnderlyingType(column.ValueType) ?? column.ValueType) == typeof(bool)
 				? new DataGridCheckBoxColumn { Header = column.Header, Binding = binding }
-				: (DataGridColumn)new DataGridTextColumn { Header = column.Header, Binding = binding };
+				: new DataGridTextColumn { Header = column.Header, Binding = binding };
 		}
 	}
 }

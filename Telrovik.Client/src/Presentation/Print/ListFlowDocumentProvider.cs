@@ -121,7 +121,7 @@ namespace Telrovik.Client.Presentation.Print
         protected virtual void AddCell(object item, TableRow row, DataGridColumn column)
         {
             UIElement element = GetColumnElement(column, item);
-            Block content = element != null ? new BlockUIContainer(element) : (Block)new Paragraph(new Run(GetCellText(column, item)));
+            Block content = element != null ? new BlockUIContainer(element) : new Paragraph(new Run(GetCellText(column, item)));
             row.Cells.Add(new TableCell(content) { Padding = new Thickness(2) });
         }
 

@@ -436,7 +436,7 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
                     {
                         Point mousePos = e.GetPosition(targetItemContainer);
                         isInFirstHalf = IsInFirstHalf(targetItemContainer, mousePos, hasVerticalOrientation);
-                        insertionIndex = targetItemsControl.ItemContainerGenerator.IndexFromContainer(targetItemContainer as DependencyObject);
+                        insertionIndex = targetItemsControl.ItemContainerGenerator.IndexFromContainer(targetItemContainer);
 
                         if (targetItemsControl.Name == "favouritesTreeView")
                         {

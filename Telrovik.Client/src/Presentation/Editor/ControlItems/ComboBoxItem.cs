@@ -40,7 +40,7 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 		/// </summary>
 		public object SelectedItem
 		{
-			get => Value ?? (object)new PlaceholderItem();
+			get => Value ?? new PlaceholderItem();
 			set => Value = value is IPlaceholderItem ? null : value;
 		}
 

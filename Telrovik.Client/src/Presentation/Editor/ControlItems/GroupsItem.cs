@@ -62,7 +62,7 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 			var idsToRemove = itemsToRemove.OfType<GroupsItemViewModel>().Select(vm => vm.Group.Id);
 
 			this.Value = ((IEnumerable<GroupPermissionListDto>) this.Value)
-				.Where(g => !((IEnumerable<int>)idsToRemove).Contains(g.Id)).ToList();
+				.Where(g => !idsToRemove.Contains(g.Id)).ToList();
 
 			InitializeFromValue();
 		}
