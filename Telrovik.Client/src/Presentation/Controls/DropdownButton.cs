@@ -53,8 +53,7 @@ class DropdownButton : ToggleButton
     /// </summary>
     private void DropdownButton_Checked(object sender, RoutedEventArgs e)
     {
-        ToggleButton toggleButton = sender as ToggleButton;
-        this.DropdownMenu.PlacementTarget = toggleButton;
+        this.DropdownMenu.PlacementTarget = sender as ToggleButton;
         this.DropdownMenu.Placement = this.DropdownPlacement;
         this.DropdownMenu.IsOpen = true;
     }

@@ -331,8 +331,7 @@ namespace Telrovik.Client.Presentation.Editor
 			{
 				// The cast fails if a later call replaced this member's entry with a different
 				// configuration type.
-				ControlItemConfiguration configuration = Configuration;
-				((CollectionConfiguration)configuration).IgnoreDuplicates = true;
+				((CollectionConfiguration)Configuration).IgnoreDuplicates = true;
 
 				return this;
 			}
@@ -350,16 +349,14 @@ namespace Telrovik.Client.Presentation.Editor
 
 			public DatePickerControlItemPropertyConfiguration From(DateTime date)
 			{
-				ControlItemConfiguration configuration = Configuration;
-				((DatePickerConfiguration)configuration).MinDate = date;
+				((DatePickerConfiguration)Configuration).MinDate = date;
 
 				return this;
 			}
 
 			public DatePickerControlItemPropertyConfiguration Until(DateTime date)
 			{
-				ControlItemConfiguration configuration = Configuration;
-				((DatePickerConfiguration)configuration).MaxDate = date;
+				((DatePickerConfiguration)Configuration).MaxDate = date;
 
 				return this;
 			}

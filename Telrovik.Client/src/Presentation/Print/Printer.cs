@@ -440,8 +440,7 @@ namespace Telrovik.Client.Presentation.Print
                             return;
                         } else if (hr == 1)
                         {
-                            var ticket = converter.ConvertDevModeToPrintTicket(devModeUser);
-                            printDialog.PrintTicket = ticket;
+                            printDialog.PrintTicket = converter.ConvertDevModeToPrintTicket(devModeUser);
                             OnPrinterOptionsChanged();
                         }
                     }
@@ -495,8 +494,7 @@ namespace Telrovik.Client.Presentation.Print
             var defaultTicketSize = printDialog.PrintQueue.DefaultPrintTicket.PageMediaSize;
             // Prefers the ticket's size, then the queue default, then ISO A4, then the first size
             // available; the result is null only when the printer lists no sizes.
-            var size = PageMediaSizes.SingleOrDefault(p => p.PageMediaSizeName == (printerTicketSize ?? defaultTicketSize)?.PageMediaSizeName) ?? PageMediaSizes.SingleOrDefault(p => p.PageMediaSizeName == PageMediaSizeName.ISOA4) ?? PageMediaSizes.FirstOrDefault();
-            SelectedSize = size;
+            SelectedSize = PageMediaSizes.SingleOrDefault(p => p.PageMediaSizeName == (printerTicketSize ?? defaultTicketSize)?.PageMediaSizeName) ?? PageMediaSizes.SingleOrDefault(p => p.PageMediaSizeName == PageMediaSizeName.ISOA4) ?? PageMediaSizes.FirstOrDefault();
         }
     
         #endregion

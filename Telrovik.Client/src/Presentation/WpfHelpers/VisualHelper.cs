@@ -75,8 +75,7 @@ namespace Telrovik.Client.Presentation.WpfHelpers
                 current = System.Windows.Media.VisualTreeHelper.GetParent(current);
             }
 
-            var foundObject = current as T;
-            return foundObject;
+            return current as T;
         }
     }
 }

@@ -259,8 +259,7 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
 
             if (data != null)
             {
-                Point currentPosition = e.GetPosition(topWindow);
-                ShowDraggedAdorner(currentPosition);
+                ShowDraggedAdorner(e.GetPosition(topWindow));
                 CreateInsertionAdorner();
             }
         }
@@ -334,8 +333,7 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
 
             if (draggedItem != null)
             {
-                Point currentPosition = e.GetPosition(topWindow);
-                ShowDraggedAdorner(currentPosition);
+                ShowDraggedAdorner(e.GetPosition(topWindow));
             }
 
             // The preview and bubbling drag events share these args, so marking them handled here
@@ -561,16 +559,14 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
 
         private void TopWindow_DragEnter(object sender, DragEventArgs e)
         {
-            Point currentPosition = e.GetPosition(topWindow);
-            ShowDraggedAdorner(currentPosition);
+            ShowDraggedAdorner(e.GetPosition(topWindow));
             e.Effects = DragDropEffects.None;
             e.Handled = true;
         }
 
         private void TopWindow_DragOver(object sender, DragEventArgs e)
         {
-            Point currentPosition = e.GetPosition(topWindow);
-            ShowDraggedAdorner(currentPosition);
+            ShowDraggedAdorner(e.GetPosition(topWindow));
             e.Effects = DragDropEffects.None;
             e.Handled = true;
         }

@@ -44,8 +44,7 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
 
         private async void OnUserChanged(object sender, LoginPersonDto e)
         {
-            var reportItemInjector = new ReportItemInjector(this);
-            reportItemInjector.InjectReports();
+            new ReportItemInjector(this).InjectReports();
             FavouritesManager.Instance.LoadFavourites(this.Items);
             // The person's autostart favourites open with the autostart parameter, as a double
             // click opens an entry.
@@ -142,8 +141,7 @@ namespace Telrovik.Client.ToolWindows.TreeMenu
 
             if (path.Count() > 1)
             {
-                var remainingPath = path.Skip(1);
-                return this.GetParentElementFromPath(parent, remainingPath);
+                return this.GetParentElementFromPath(parent, path.Skip(1));
             }
 
             return parent;
