@@ -66,8 +66,8 @@ namespace Telrovik.Client.Presentation.Editor.ControlItems
 				return;
 			}
 
-			var rechnungenSucheViewModel = new BuchungSucheViewModel(clause, buchung.Belegnummer, "Zugehörige Buchungen");
-			await DockingManagerViewModel.Instance.OpenExistingDocument(rechnungenSucheViewModel);
+			var buchungSucheViewModel = new BuchungSucheViewModel(clause, buchung.Belegnummer, "Zugehörige Buchungen");
+			await DockingManagerViewModel.Instance.OpenExistingDocument(buchungSucheViewModel);
 		}
 
 		public UICommand OpenRechnungCommand { get; }
