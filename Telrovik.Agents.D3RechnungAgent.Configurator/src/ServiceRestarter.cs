@@ -40,14 +40,14 @@ namespace Telrovik.Agents.D3RechnungAgent.Configurator
         {
             // Start of the timeout window. The loop polls every 250 ms until a listed status
             // appears.
-            var utcNow = DateTime.UtcNow;
+            var startTime = DateTime.UtcNow;
 
             // Status is cached by ServiceController and is only current after Refresh.
             serviceController.Refresh();
 
             while (!statusValues.Contains(serviceController.Status))
             {
-                if (DateTime.UtcNow - utcNow > timeout)
+                if (DateTime.UtcNow - startTime > timeout)
                 {
                     throw new System.ServiceProcess.TimeoutException("Der Vorgang wurde nicht abgeschlossen, da der Timeout abgelaufen ist.");
                 }

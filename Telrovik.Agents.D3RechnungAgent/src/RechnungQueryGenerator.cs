@@ -40,7 +40,7 @@ namespace Telrovik.Agents.D3RechnungAgent
 
 			// Column order must match GetColumnNames: doku_id, datum_einbring, then the mapped
 			// fields sorted by field number.
-			string command1 = "SELECT " + string.Join(", ", GetColumnNames(configuration.PropertyDictionary))
+			string commandText = "SELECT " + string.Join(", ", GetColumnNames(configuration.PropertyDictionary))
 				+ " FROM firmen_spezifisch f"
 				+ " INNER JOIN phys_datei d ON f.doku_id = d.doku_id"
 				+ " WHERE f.kue_dokuart = @KennungEingangsrechnung"
@@ -52,14 +52,14 @@ namespace Telrovik.Agents.D3RechnungAgent
 				{
 					// Only the filter key, an int, is put into the SQL text; its value goes in as
 					// a parameter added below with the same name.
-					command1 += $" AND f.dok_dat_feld_{filter.Key} = @FilterValue{filter.Key}";
+					commandText += $" AND f.dok_dat_feld_{filter.Key} = @FilterValue{filter.Key}";
 				}
 			}
 			
 			// Ascending order lets the collector store each row's date as the new progress point.
-			command1 += " ORDER BY " + orderByField + " ASC";
+			commandText += " ORDER BY " + orderByField + " ASC";
 
-			command.CommandText = command1;
+			command.CommandText = commandText;
 
 			command.Parameters.Add(new SqlParameter("@KennungEingangsrechnung", configuration.DocTypeShort));
 			command.Parameters.AddRange(sqlParams);

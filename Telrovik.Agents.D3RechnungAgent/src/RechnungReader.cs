@@ -79,8 +79,8 @@ namespace Telrovik.Agents.D3RechnungAgent
 		private static object ConvertValue(object value, Type type)
 		{
 			var conversionType = Nullable.GetUnderlyingType(type) ?? type;
-			// Checked before the DBNull test, so NULL maps to Undefined and only a value starting
-			// with "j" maps to Direct.
+			// Checked before the DBNull test, so NULL maps to Unbestimmt and only a value starting
+			// with "j" maps to ExternalProvider.
 			if (type == typeof(PaymentMethod))
 			{
 				string paymentMethodString = value as string;

@@ -176,12 +176,12 @@ internal class EMailNotificator : IDisposable
         // This query is deferred, so it is enumerated again for the receiver list and for every
         // receiver.
         var rechnungEventPairs = dailyNotificationEvents
-            .SelectMany(e => e.Events.Select(e2 => (e.Rechnung, e2)));
+            .SelectMany(e => e.Events.Select(rechnungEvent => (e.Rechnung, rechnungEvent)));
 
         // Distinct uses the receiver type's equality, while the per-receiver filter below matches
         // on Id.
         var receiverEventGroups = rechnungEventPairs
-            .SelectMany(e => e.e2.Receivers)
+            .SelectMany(e => e.rechnungEvent.Receivers)
             .Distinct()
             .Where(e => !string.IsNullOrEmpty(e.EMail));
 
@@ -191,11 +191,11 @@ internal class EMailNotificator : IDisposable
             // invoice B gets one mail, with A listing two events and B one. The query is lazy, so
             // each template that iterates it reruns the filter.
             var rechnungEvents = rechnungEventPairs
-                .Where(e => e.e2.Receivers.Any(r => r.Id == receiver.Id))
+                .Where(e => e.rechnungEvent.Receivers.Any(r => r.Id == receiver.Id))
                 .GroupBy(e => e.Rechnung)
                 .Select(e => new RechnungEvents {
                     Rechnung = e.Key,
-                    Events = e.Select(g => g.e2)
+                    Events = e.Select(g => g.rechnungEvent)
                 });
         
             var plainText = CreateDailyNotificationEMail<PlainTextTemplate>(PlainTextContentType);

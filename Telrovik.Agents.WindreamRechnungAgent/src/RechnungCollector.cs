@@ -158,25 +158,25 @@ namespace Telrovik.Agents.WindreamRechnungAgent
 						// true becomes -120.00.
 						if (properties.Keys.Contains("0094F132") || properties.Keys.Contains("7EC49B25"))
 						{
-							var hasValueAndIsTrue = Expression.Property(Convert(expression, typeof(decimal?)), nameof(Nullable<bool>.HasValue));
+							var betragHasValue = Expression.Property(Convert(expression, typeof(decimal?)), nameof(Nullable<bool>.HasValue));
 
-							var betragPLMinus1 = Expression.Convert(
+							var negatedBetrag = Expression.Convert(
 								Expression.Multiply(Expression.Property(Convert(expression, typeof(decimal?)), nameof(Nullable<decimal>.Value)), Expression.Constant(decimal.MinusOne)),
 								p.Property.PropertyType);
 
 							if (properties.Keys.Contains("0094F132"))
 							{
-								var onlyOneIsTrue = Expression.Equal(Expression.Convert(Expression.Call(param, getMethod, Expression.Constant(keyList.IndexOf("0094F132"))), typeof(bool?)), Expression.Constant(true, typeof(bool?)));
+								var flagIsTrue = Expression.Equal(Expression.Convert(Expression.Call(param, getMethod, Expression.Constant(keyList.IndexOf("0094F132"))), typeof(bool?)), Expression.Constant(true, typeof(bool?)));
 
-								expression = Expression.Condition(Expression.AndAlso(hasValueAndIsTrue, onlyOneIsTrue), betragPLMinus1, expression);
+								expression = Expression.Condition(Expression.AndAlso(betragHasValue, flagIsTrue), negatedBetrag, expression);
 							}
 							else if (properties.Keys.Contains("7EC49B25"))
 							{
-								var onlyOneIsTrue = Expression.Convert(Expression.Call(param, getMethod, Expression.Constant(keyList.IndexOf("7EC49B25"))), typeof(string));
+								var code = Expression.Convert(Expression.Call(param, getMethod, Expression.Constant(keyList.IndexOf("7EC49B25"))), typeof(string));
 								var mi = typeof(string).GetMethod(nameof(string.StartsWith), new[] { typeof(string) });
 								Expression<Func<string>> e = () => "G";
 
-								expression = Expression.Condition(Expression.AndAlso(hasValueAndIsTrue, Expression.AndAlso(Expression.NotEqual(onlyOneIsTrue, Expression.Constant(null, typeof(string))), Expression.Call(onlyOneIsTrue, mi, e.Body))), betragPLMinus1, expression);
+								expression = Expression.Condition(Expression.AndAlso(betragHasValue, Expression.AndAlso(Expression.NotEqual(code, Expression.Constant(null, typeof(string))), Expression.Call(code, mi, e.Body))), negatedBetrag, expression);
 							}
 						}
 					}

@@ -55,7 +55,7 @@ namespace Telrovik.DataInitializer
         /// </summary>
         private static void WriteConnectionString(string connectionString)
         {
-            DbConnectionStringBuilder conus = new DbConnectionStringBuilder
+            DbConnectionStringBuilder builder = new DbConnectionStringBuilder
             {
                 ConnectionString = connectionString
             };
@@ -63,8 +63,8 @@ namespace Telrovik.DataInitializer
             object database;
             object username;
 
-            if (!conus.TryGetValue("Data Source", out dataSource))
-                conus.TryGetValue("Server", out dataSource);
+            if (!builder.TryGetValue("Data Source", out dataSource))
+                builder.TryGetValue("Server", out dataSource);
 
             using (new ConsoleForegroundColor(ConsoleColor.White))
             {
@@ -72,15 +72,15 @@ namespace Telrovik.DataInitializer
             }
 
             Console.Write("\tDatenbank ");
-            if (!conus.TryGetValue("Database", out database))
-                conus.TryGetValue("Initial Catalog", out database);
+            if (!builder.TryGetValue("Database", out database))
+                builder.TryGetValue("Initial Catalog", out database);
 
             using (new ConsoleForegroundColor(ConsoleColor.White))
             {
                 Console.Write(database);
             }
 
-            if (conus.TryGetValue("User ID", out username))
+            if (builder.TryGetValue("User ID", out username))
                 Console.Write($" als {username}");
         }
 

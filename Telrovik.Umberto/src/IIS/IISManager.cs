@@ -33,24 +33,24 @@ namespace Telrovik.Umberto.IIS
                 var pools = manager.ApplicationPools.ToDictionary(p => p.Name, p => (p.ProcessModel.IdentityType, p.ProcessModel.UserName));
                 // The pool dictionary indexer throws if an application names a pool that does not
                 // exist, which ends the whole enumeration.
-                var instances = manager.Sites.SelectMany(s => s.Applications.Select(a => (a.ApplicationPoolName, pools[a.ApplicationPoolName].IdentityType, pools[a.ApplicationPoolName].UserName, SiteName: s.Name, PhyiscalPath: a.VirtualDirectories["/"].PhysicalPath, a.VirtualDirectories, a.Path)));
+                var instances = manager.Sites.SelectMany(s => s.Applications.Select(a => (a.ApplicationPoolName, pools[a.ApplicationPoolName].IdentityType, pools[a.ApplicationPoolName].UserName, SiteName: s.Name, PhysicalPath: a.VirtualDirectories["/"].PhysicalPath, a.VirtualDirectories, a.Path)));
                 foreach (var instance in instances)
                 {
                     // Only applications whose ServiceLayer.dll matches this tool's product name
                     // and major.minor version are listed.
-                    if (!TryGetTelrovikVersion(instance.PhyiscalPath, out var version))
+                    if (!TryGetTelrovikVersion(instance.PhysicalPath, out var version))
                         continue;
 
                     if (instance.IdentityType == ProcessModelIdentityType.SpecificUser || instance.IdentityType == ProcessModelIdentityType.ApplicationPoolIdentity)
                     {
                         // For ApplicationPoolIdentity the account is the virtual "IIS
                         // APPPOOL\<pool>" name.
-                        var useName = instance.IdentityType == ProcessModelIdentityType.SpecificUser
+                        var userName = instance.IdentityType == ProcessModelIdentityType.SpecificUser
                             ? instance.UserName
                             : instance.IdentityType == ProcessModelIdentityType.ApplicationPoolIdentity
                                 ? @"IIS APPPOOL\" + instance.ApplicationPoolName
                                 : throw new ArgumentOutOfRangeException();
-                        yield return new AppInstance(instance.Path, instance.PhyiscalPath, instance.ApplicationPoolName, instance.SiteName, useName, version);
+                        yield return new AppInstance(instance.Path, instance.PhysicalPath, instance.ApplicationPoolName, instance.SiteName, userName, version);
                     }
                     else
                     {
@@ -62,7 +62,7 @@ namespace Telrovik.Umberto.IIS
                             ProcessModelIdentityType.NetworkService => new SecurityIdentifier(WellKnownSidType.NetworkServiceSid, null),
                             _ => throw new ArgumentOutOfRangeException()
                         };
-                        yield return new AppInstance(instance.Path, instance.PhyiscalPath, instance.ApplicationPoolName, instance.SiteName, identity, version);
+                        yield return new AppInstance(instance.Path, instance.PhysicalPath, instance.ApplicationPoolName, instance.SiteName, identity, version);
                     }
                 }
             }
