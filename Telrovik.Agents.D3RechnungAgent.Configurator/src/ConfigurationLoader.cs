@@ -30,9 +30,7 @@ namespace Telrovik.Agents.D3RechnungAgent.Configurator
                     var settingsValueNode = userSettingNode.SelectSingleNode("value");
                     if (settingsValueNode != null)
                     {
-                        var settingsValue = settingsValueNode.InnerText;
-
-                        SetValue(configuration, settingsName, settingsValue);
+                        SetValue(configuration, settingsName, settingsValueNode.InnerText);
                     }
                 }
             }

@@ -57,8 +57,7 @@ namespace Telrovik.Agents.D3RechnungAgent
 				else
 				{
 					Type type = propertyTypeMapping[key];
-					object convertedValue = ConvertValue(dataValue, type);
-					rechnungDtoTypeAccessor[result, key] = convertedValue;
+					rechnungDtoTypeAccessor[result, key] = ConvertValue(dataValue, type);
 				}
 			}
 

@@ -48,8 +48,7 @@ namespace Telrovik.Agents.WindreamRechnungAgent.Configurator
                     var settingsValueNode = settingNode.SelectSingleNode("value");
                     if (settingsValueNode != null)
                     {
-                        string settingsValueAsString = settingsValueNode.InnerText;
-                        SetValue(result, settingsNameAsString, settingsValueAsString);
+                        SetValue(result, settingsNameAsString, settingsValueNode.InnerText);
                     }                        
                 }
             }

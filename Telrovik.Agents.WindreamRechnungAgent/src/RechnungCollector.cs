@@ -111,8 +111,7 @@ namespace Telrovik.Agents.WindreamRechnungAgent
 			}
 			finally
 			{
-				var collection = results as IWMObjects4;
-				collection?.Clear();
+				(results as IWMObjects4)?.Clear();
 			}
 		}
 
@@ -265,8 +264,7 @@ namespace Telrovik.Agents.WindreamRechnungAgent
 			}
 
 			object[] attrValues = wmDef.GetValues(new[] { "dwAttrType" });
-			var attrTypeRaw = attrValues[0];
-			var originalType = (WMObjectVariableValueType)attrTypeRaw;
+			var originalType = (WMObjectVariableValueType)attrValues[0];
 
 			switch (originalType)
 			{

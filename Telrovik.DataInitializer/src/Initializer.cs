@@ -108,8 +108,7 @@ namespace Telrovik.DataInitializer
             {
                 using (CoreContext context = new CoreContext())
                 {
-                    DataMigrator migrator = new DataMigrator(context);
-                    migrator.FixRichText();
+                    new DataMigrator(context).FixRichText();
                 }
                 return;
             }
@@ -132,8 +131,7 @@ namespace Telrovik.DataInitializer
                 // exclude list is passed, and it may be empty.
                 var migratorType = configuration.IncludeMigrators?.Any() == true ? DataMigrator.MigratorSelectorMode.IncludeSelected : DataMigrator.MigratorSelectorMode.ExcludeSelected;
                 var additionalMigratorSelector = migratorType == DataMigrator.MigratorSelectorMode.IncludeSelected ? configuration.IncludeMigrators : configuration.ExcludeMigrators;
-                DataMigrator migrator = new DataMigrator(context, sourceConnectionString, additionalMigratorSelector, migratorType, configuration.LoginPasswordBehavior, configuration.LoginPasswordString);
-                migrator.StartMigration();
+                new DataMigrator(context, sourceConnectionString, additionalMigratorSelector, migratorType, configuration.LoginPasswordBehavior, configuration.LoginPasswordString).StartMigration();
             }
 
             Console.WriteLine("Fertiggestellt in {0:F2} Sekunden.", (DateTime.Now - startTime).TotalSeconds);

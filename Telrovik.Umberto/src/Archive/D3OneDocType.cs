@@ -168,9 +168,8 @@ namespace Telrovik.Umberto.Archive
         {
             get
             {
-                var categories = parent.GetRemoteCategories();
                 // Null when the remote list could not be loaded or has no category with this id.
-                return categories?.FirstOrDefault(c => c.Id == Id)?.PropertyFields;
+                return parent.GetRemoteCategories()?.FirstOrDefault(c => c.Id == Id)?.PropertyFields;
             }
         }
     }

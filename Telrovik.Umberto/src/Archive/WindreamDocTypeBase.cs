@@ -87,7 +87,7 @@ namespace Telrovik.Umberto.Archive
         {
             if (parameter is string type)
             {
-                Fields.Add((WindreamDocTypeItem)(type == "Field" ? new WindreamDocTypeField() : type == "Filter" ? (object) new WindreamDocTypeFilter() : throw new ArgumentOutOfRangeException(nameof(parameter))));
+                Fields.Add(type == "Field" ? new WindreamDocTypeField() : type == "Filter" ? new WindreamDocTypeFilter() : throw new ArgumentOutOfRangeException(nameof(parameter)));
                 IsChanged = true;
             }
         }

@@ -23,9 +23,8 @@ namespace Telrovik.Umberto.Archive
 
             if (value is bool)
             {
-                var boolValue = (bool)value;
                 DataType = WindreamDataType.Bool;
-                BoolValue = boolValue;
+                BoolValue = (bool)value;
             }
             else
             {

@@ -28,8 +28,7 @@ namespace Telrovik.DataInitializer.Initializers.Telrovik
         {
             // The given migrator names are always treated as exclusions, because this path never
             // uses include mode.
-            DataMigrator migrator = new DataMigrator(context, legacyConnectionString, skipMigrators, DataMigrator.MigratorSelectorMode.ExcludeSelected, loginPasswordBehavior, loginPasswordString);
-            migrator.StartMigration();
+            new DataMigrator(context, legacyConnectionString, skipMigrators, DataMigrator.MigratorSelectorMode.ExcludeSelected, loginPasswordBehavior, loginPasswordString).StartMigration();
         }
     }
 }
