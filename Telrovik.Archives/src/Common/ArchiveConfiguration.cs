@@ -20,12 +20,12 @@ namespace Telrovik.Archives.Common
 
             // Collects the non-primitive property and element types of all configurations, such as
             // Category, so their subclasses can be registered as extra types.
-            var ientityTypes = types
+            var propertyTypes = types
                 .SelectMany(t => t.GetProperties().Select(p => AssemblyUtils.GetCollectionType(p.PropertyType) ?? p.PropertyType)).Distinct()
                 .Where(t => !t.IsPrimitive && t != typeof(String) && t.Assembly != typeof(object).Assembly)
                 .ToArray();
 
-            var extraTypes = types.Concat(ientityTypes.SelectMany(t => AssemblyUtils.GetTypesDerived(t, false)));
+            var extraTypes = types.Concat(propertyTypes.SelectMany(t => AssemblyUtils.GetTypesDerived(t, false)));
             return new XmlSerializer(typeof(ArchiveConfiguration), extraTypes.ToArray());
         }
 

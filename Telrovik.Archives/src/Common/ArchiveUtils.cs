@@ -30,18 +30,18 @@ namespace Telrovik.Archives.Common
 
             // The constructor taking configuration and DocumentStore is preferred over the one
             // taking only the configuration.
-            var tuple = archiveConstructors.FirstOrDefault(c =>
+            var constructorWithStore = archiveConstructors.FirstOrDefault(c =>
                 c.Parameters.Length == 2 &&
                 c.Parameters[0].ParameterType.Implements(configurationType) &&
                 c.Parameters[1].ParameterType == typeof(DocumentStore));
 
-            var tuple2 = archiveConstructors.FirstOrDefault(c =>
+            var constructorWithoutStore = archiveConstructors.FirstOrDefault(c =>
                 c.Parameters.Length == 1 &&
                 c.Parameters[0].ParameterType.Implements(configurationType));
 
-            if (tuple != null)
+            if (constructorWithStore != null)
                 return (IArchive)Activator.CreateInstance(archiveType, configuration, documentStore);
-            else if (tuple2 != null)
+            else if (constructorWithoutStore != null)
                 return (IArchive)Activator.CreateInstance(archiveType, configuration);
             else
                 throw new InvalidOperationException("Für dass " + archiveType.Name + " steht kein passender Konstruktor zur Verfügung.");

@@ -110,38 +110,38 @@ namespace Telrovik.Archives.D3
                 switch (searchField)
                 {
                     case SearchField.Beträge:
-                        by = (id) => id.Betrag;
+                        by = (a) => a.Betrag;
                         break;
                     case SearchField.Buchungstexte:
-                        by = (@if) => @if.Buchungstext;
+                        by = (a) => a.Buchungstext;
                         break;
                     case SearchField.Steuerschlüssel:
-                        by = (@in) => @in.Steuerschlüssel;
+                        by = (a) => a.Steuerschlüssel;
                         break;
                     case SearchField.Notizen:
-                        by = (@is) => @is.Notiz;
+                        by = (a) => a.Notiz;
                         break;
                     case SearchField.Verantwortliche:
-                        by = (kn) => kn.Verantwortlicher?.ToString();
+                        by = (a) => a.Verantwortlicher?.ToString();
                         break;
                     case SearchField.Kostenarten:
-                        by = (ko) => ko.Kostenart;
+                        by = (a) => a.Kostenart;
                         break;
                     case SearchField.Kostenstellen:
-                        by = (kp) => kp.Kostenstelle;
+                        by = (a) => a.Kostenstelle;
                         break;
                     case SearchField.Kostenträger:
-                        by = (kq) => kq.Kostenträger;
+                        by = (a) => a.Kostenträger;
                         break;
                     case SearchField.Projekte:
-                        by = (kr) => kr.Projekt;
+                        by = (a) => a.Projekt;
                         break;
                     default:
                         throw new ArgumentException($"Das Feld {searchField} wird aktuell nicht unterstützt.");
                 }
                 // Values are ordered by Aufteilung Id, so position n means the same cost split in
                 // every array field; each field gets one entry per split.
-                multiParams.Add(searchField, rechnung.CurrentAufteilungen.OrderBy(ks => ks.Id).Select(by).Select(kt => GetStringValue(kt, fieldIndex)).ToArray());
+                multiParams.Add(searchField, rechnung.CurrentAufteilungen.OrderBy(a => a.Id).Select(by).Select(value => GetStringValue(value, fieldIndex)).ToArray());
             }
             
 

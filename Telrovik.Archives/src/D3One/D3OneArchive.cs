@@ -76,12 +76,12 @@ namespace Telrovik.Archives.D3One {
     }
 
     private BelegCategory GetBelegCategory(String belegnummer) {
-      var bcs = this.Configuration.Categories.OfType<BelegCategory>();
-      if (!bcs.Any())
+      var belegCategories = this.Configuration.Categories.OfType<BelegCategory>();
+      if (!belegCategories.Any())
         throw new ArchiveDocumentTypeNotHandledException();
 
-      return bcs.Where(c => !String.IsNullOrEmpty(c.Prefix)).OrderByDescending(c => c.Prefix.Length).FirstOrDefault(c => belegnummer.StartsWith(c.Prefix))
-             ?? bcs.Where(c => String.IsNullOrEmpty(c.Prefix)).FirstOrDefault()
+      return belegCategories.Where(c => !String.IsNullOrEmpty(c.Prefix)).OrderByDescending(c => c.Prefix.Length).FirstOrDefault(c => belegnummer.StartsWith(c.Prefix))
+             ?? belegCategories.Where(c => String.IsNullOrEmpty(c.Prefix)).FirstOrDefault()
              ?? throw new ArchiveDocumentTypeNotHandledException();
     }
 
@@ -264,7 +264,7 @@ namespace Telrovik.Archives.D3One {
     private static Func<IDictionary<String, String>, Rechnung> GetRechnungMapper(RechnungCategory category) {
       var startsWith = typeof(String).GetMethod("StartsWith", new[] { typeof(String), typeof(StringComparison) });
 
-      var rechnungParameter = Expression.Parameter(typeof(IDictionary<String, String>));
+      var propertiesParameter = Expression.Parameter(typeof(IDictionary<String, String>));
       var invariantCulture = typeof(System.Globalization.CultureInfo).GetMember("InvariantCulture", BindingFlags.Public | BindingFlags.Static)[0];
 
       var bindings = new List<MemberAssignment>();
@@ -274,7 +274,7 @@ namespace Telrovik.Archives.D3One {
           case Discriminator:
             break;
           default: {
-              var valueExpression = Expression.Property(rechnungParameter, "Item", Expression.Constant(field.Value));
+              var valueExpression = Expression.Property(propertiesParameter, "Item", Expression.Constant(field.Value));
               Expression expression = valueExpression;
 
               var property = typeof(Rechnung).GetProperty(GetRechnungPropertyPath(field.Key));
@@ -305,7 +305,7 @@ namespace Telrovik.Archives.D3One {
 
                 if (field.Key == Betrag) {
                   if (category.Fields.ContainsKey(IsGutschrift) || category.Fields.ContainsKey(Discriminator)) {
-                    var discriminatorExpression = Expression.Property(rechnungParameter, "Item", Expression.Constant(category.Fields.ContainsKey(IsGutschrift) ? category.Fields[IsGutschrift] : category.Fields[Discriminator]));
+                    var discriminatorExpression = Expression.Property(propertiesParameter, "Item", Expression.Constant(category.Fields.ContainsKey(IsGutschrift) ? category.Fields[IsGutschrift] : category.Fields[Discriminator]));
                     var typeExpression = Expression.Constant(category.Fields.ContainsKey(IsGutschrift) ? "J" : "G");
                     var isPayout = Expression.Call(discriminatorExpression, startsWith, typeExpression, Expression.Constant(StringComparison.InvariantCultureIgnoreCase));
                     var negateExpression = Expression.Multiply(expression, Expression.Constant(Decimal.MinusOne));
@@ -327,20 +327,20 @@ namespace Telrovik.Archives.D3One {
 
       if (!category.Fields.ContainsKey(Eingangsdatum)) {
         var parseMethod = Expression.Lambda<Action>(Expression.Call(null, typeof(DateTime).GetMethod("Parse", new[] { typeof(String), typeof(IFormatProvider) }), Expression.Constant(""), Expression.Property(null, typeof(System.Globalization.CultureInfo).GetMethod("get_InvariantCulture", new Type[] { })))).GetMethod();
-        var valueExpression = Expression.Property(rechnungParameter, "Item", Expression.Constant("property_creation_date"));
+        var valueExpression = Expression.Property(propertiesParameter, "Item", Expression.Constant("property_creation_date"));
         var expression = Expression.Call(parseMethod, valueExpression, Expression.MakeMemberAccess(null, invariantCulture));
         bindings.Add(Expression.Bind(typeof(Rechnung).GetProperty("CreatedAt"), expression));
       }
 
-      var valueExpression2 = Expression.Property(rechnungParameter, "Item", Expression.Constant("property_document_id"));
-      bindings.Add(Expression.Bind(typeof(Rechnung).GetProperty("ArchiveData"), valueExpression2));
+      var documentIdExpression = Expression.Property(propertiesParameter, "Item", Expression.Constant("property_document_id"));
+      bindings.Add(Expression.Bind(typeof(Rechnung).GetProperty("ArchiveData"), documentIdExpression));
 
       var result = Expression.Lambda<Func<IDictionary<String, String>, Rechnung>>(
         Expression.MemberInit(
           Expression.New(typeof(Rechnung)),
           bindings
         ),
-        rechnungParameter
+        propertiesParameter
       );
 
       return result.Compile();

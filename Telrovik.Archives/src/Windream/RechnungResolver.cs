@@ -74,17 +74,17 @@ namespace Telrovik.Archives.Windream
             // behind them; a null Betrag counts as an invoice, not a credit note.
             if (field == WindreamSearchField.Discriminator || field == WindreamSearchField.IsGutschrift)
             {
-                var negativeNumberExpression = Expression.Property(parameter, "Betrag");
-                var disriminatorExpression = Expression.Property(negativeNumberExpression, "HasValue");
+                var betragExpression = Expression.Property(parameter, "Betrag");
+                var hasValueExpression = Expression.Property(betragExpression, "HasValue");
                 // Value is evaluated only when HasValue is true, because the Condition and AndAlso
                 // below short-circuit.
-                var isNegativeExpression = Expression.LessThan(Expression.Property(negativeNumberExpression, "Value"), Expression.Constant(0M));
+                var isNegativeExpression = Expression.LessThan(Expression.Property(betragExpression, "Value"), Expression.Constant(0M));
 
                 Expression value;
                 if (field == WindreamSearchField.IsGutschrift)
-                    value = Expression.Condition(disriminatorExpression, isNegativeExpression, Expression.Constant(false));
+                    value = Expression.Condition(hasValueExpression, isNegativeExpression, Expression.Constant(false));
                 else
-                    value = Expression.Condition(Expression.AndAlso(disriminatorExpression, isNegativeExpression), Expression.Constant("Gutschrift"), Expression.Constant("Rechnung"));
+                    value = Expression.Condition(Expression.AndAlso(hasValueExpression, isNegativeExpression), Expression.Constant("Gutschrift"), Expression.Constant("Rechnung"));
 
                 return Expression.ElementInit(addMethod, Expression.Constant(indexName), Expression.Convert(value, typeof(object)));
             }
@@ -248,7 +248,7 @@ namespace Telrovik.Archives.Windream
                     // becomes -12.50.
                     if (idxGutschrift >= 0 || idxDiscriminator >= 0)
                     {
-                        var disriminatorExpression = Expression.Property(valueExpression, "HasValue");
+                        var hasValueExpression = Expression.Property(valueExpression, "HasValue");
                         var modValueExpression = Expression.Convert(Expression.Multiply(Expression.Property(valueExpression, "Value"), Expression.Constant(-1M)), prop.PropertyType);
 
                         if (idxGutschrift >= 0)
@@ -256,7 +256,7 @@ namespace Telrovik.Archives.Windream
                             // The IsGutschrift cell is unboxed to a non-nullable bool, so a null
                             // cell throws when Betrag has a value.
                             var gutschriftExpression = Expression.Convert(Expression.Call(parameter, getValueAtIndexMethod, Expression.Constant(idxGutschrift)), typeof(bool));
-                            valueExpression = Expression.Condition(Expression.AndAlso(disriminatorExpression, gutschriftExpression), modValueExpression, valueExpression);
+                            valueExpression = Expression.Condition(Expression.AndAlso(hasValueExpression, gutschriftExpression), modValueExpression, valueExpression);
                         }
                         else
                         {
@@ -264,9 +264,9 @@ namespace Telrovik.Archives.Windream
                             // credit notes; a null discriminator with a non-null Betrag throws on
                             // StartsWith.
                             var discriminatorStringExpression = Expression.Convert(Expression.Call(parameter, getValueAtIndexMethod, Expression.Constant(idxDiscriminator)), typeof(string));
-                            var statsWithGExpression = typeof(string).GetMethod("StartsWith", new[] { typeof(string) });
+                            var startsWithMethod = typeof(string).GetMethod("StartsWith", new[] { typeof(string) });
                             var startGExpression = Expression.Constant("G");
-                            valueExpression = Expression.Condition(Expression.AndAlso(disriminatorExpression, Expression.Call(discriminatorStringExpression, statsWithGExpression, startGExpression)), modValueExpression, valueExpression);
+                            valueExpression = Expression.Condition(Expression.AndAlso(hasValueExpression, Expression.Call(discriminatorStringExpression, startsWithMethod, startGExpression)), modValueExpression, valueExpression);
                         }
                     }
 
@@ -276,11 +276,11 @@ namespace Telrovik.Archives.Windream
                     if (sourceType == typeof(string))
                     {
                         var toUpperMethod = typeof(string).GetMethod("ToUpper", Array.Empty<Type>());
-                        var statsWithExpression = typeof(string).GetMethod("StartsWith", new[] { typeof(string) });
+                        var startsWithMethod = typeof(string).GetMethod("StartsWith", new[] { typeof(string) });
                         var startNExpression = Expression.Constant("N");
                         // Text such as "Netto" or "n" yields true; any other text yields false,
                         // and a null value throws.
-                        valueExpression = Expression.Call(Expression.Call(Expression.Convert(valueExpression, typeof(string)), toUpperMethod), statsWithExpression, startNExpression);
+                        valueExpression = Expression.Call(Expression.Call(Expression.Convert(valueExpression, typeof(string)), toUpperMethod), startsWithMethod, startNExpression);
                     }
                     else
                     {

@@ -113,9 +113,9 @@ namespace Telrovik.Archives.Windream
                     // The year comes from Belegdatum when set and falls back to Periode. The two
                     // terms form the half-open range [1 Jan Y, 1 Jan Y+1), so 2023 matches every
                     // date in 2023 and none from 1 Jan 2024.
-                    int itemValue = buchung.Belegdatum?.Year ?? buchung.Periode.Year;
-                    search.AddSearchTerm(documentType.Fields[WindreamSearchField.Belegdatum], new DateTime(itemValue, 1, 1), WMSearchOperator.WMSearchOperatorGreaterEqual, WMSearchRelation.WMSearchRelationAnd, 0);
-                    search.AddSearchTerm(documentType.Fields[WindreamSearchField.Belegdatum], new DateTime(itemValue + 1, 1, 1), WMSearchOperator.WMSearchOperatorLesser, WMSearchRelation.WMSearchRelationAnd, 0);
+                    int year = buchung.Belegdatum?.Year ?? buchung.Periode.Year;
+                    search.AddSearchTerm(documentType.Fields[WindreamSearchField.Belegdatum], new DateTime(year, 1, 1), WMSearchOperator.WMSearchOperatorGreaterEqual, WMSearchRelation.WMSearchRelationAnd, 0);
+                    search.AddSearchTerm(documentType.Fields[WindreamSearchField.Belegdatum], new DateTime(year + 1, 1, 1), WMSearchOperator.WMSearchOperatorLesser, WMSearchRelation.WMSearchRelationAnd, 0);
                 }
                 IncludeFixedValues(search, documentType);
                 // Exactly one hit is required: none throws ArchiveDocumentNotFoundException and
