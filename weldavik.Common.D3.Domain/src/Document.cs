@@ -353,8 +353,8 @@ namespace weldavik.Common.D3.Domain {
 
             // curFields
 
-            for (int i4 = 1; i4 < 89; i4++) {
-                singleFields[i4] = tableRow["doc_field[" + i4.ToString() + "]"];
+            for (int fieldNumber = 1; fieldNumber < 89; fieldNumber++) {
+                singleFields[fieldNumber] = tableRow["doc_field[" + fieldNumber.ToString() + "]"];
             }
         }
 

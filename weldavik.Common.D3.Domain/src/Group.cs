@@ -17,11 +17,11 @@ namespace weldavik.Common.D3.Domain {
             req.Function = "GetUserGroup";
             req.ThrowOnReturnCode = true;
             var resp = connector.Execute(req);
-            var L = new List<Group>();
+            var groups = new List<Group>();
             foreach (IApiTableRow row in resp.Table) {
-                L.Add(FromTableRow(row));
+                groups.Add(FromTableRow(row));
             }
-            return L;
+            return groups;
         }
 
         public string Name { get; private set; }

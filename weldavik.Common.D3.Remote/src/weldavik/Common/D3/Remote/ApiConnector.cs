@@ -36,7 +36,7 @@ namespace weldavik.Common.D3.Remote {
             Encoding = Encoding.UTF8;
         }
 
-        #region Implementation of ID3BApiConnector
+        #region Implementation of IApiConnector
 
         public Encoding Encoding { get; set; }
 

@@ -14,7 +14,7 @@ namespace weldavik.Common.D3.Remote {
             Table = null;
         }
 
-        #region Implementation of ID3BApiResponse
+        #region Implementation of IApiResponse
 
         public string Function { get; internal set; }
         public string User { get; internal set; }

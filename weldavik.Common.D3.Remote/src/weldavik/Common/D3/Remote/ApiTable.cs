@@ -117,7 +117,7 @@ namespace weldavik.Common.D3.Remote {
             }
         }
 
-        #region Implementation of ID3BApiTable
+        #region Implementation of IApiTable
 
         public void Load(Stream strm, Encoding useEncoding) {
             BinaryReader reader = new BinaryReader(strm, useEncoding);
@@ -143,17 +143,17 @@ namespace weldavik.Common.D3.Remote {
                 int len = header.IndexOf(' ', i);
                 if(len < 0)
                     len = header.Length;
-                string name2 = header.Substring(i, len - i);
+                string fieldName = header.Substring(i, len - i);
 
                 if(lastFieldInfo != null) {
                     lastFieldInfo.Length = i - lastFieldInfo.Offset;
                 }
 
                 lastFieldInfo = new TableFieldInformation();
-                lastFieldInfo.Name = name2;
+                lastFieldInfo.Name = fieldName;
                 lastFieldInfo.Offset = i;
                 lastFieldInfo.Index = fieldInformation.Count;
-                fieldInformation.Add(name2, lastFieldInfo);
+                fieldInformation.Add(fieldName, lastFieldInfo);
 
                 i = len;
             }
