@@ -57,7 +57,7 @@ namespace weldavik.Common.D3.Domain {
             if (!resp.Table.First()) return null;
             // Enumerates the whole table, so it does not depend on the cursor position set by
             // First.
-            return ((IEnumerable<IApiTableRow>)resp.Table).Select(row => FromTableRow(row)).ToList();
+            return resp.Table.Select(row => FromTableRow(row)).ToList();
         }
 
         public string Username { get; private set; }

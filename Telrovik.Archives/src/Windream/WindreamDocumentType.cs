@@ -22,7 +22,7 @@ namespace Telrovik.Archives.Windream
         {
             get
             {
-                return ((IDictionary<WindreamSearchField, string>)this.Fields)?.Select(f => new WindreamField(f.Key, f.Value)).ToArray();
+                return this.Fields?.Select(f => new WindreamField(f.Key, f.Value)).ToArray();
             }
             set
             {
@@ -54,7 +54,7 @@ namespace Telrovik.Archives.Windream
         {
             get
             {
-                return ((IDictionary<string, object>)this.FixedValues)?.Select(v => new FixedValueStruct(v.Key, v.Value)).ToArray();
+                return this.FixedValues?.Select(v => new FixedValueStruct(v.Key, v.Value)).ToArray();
             }
             set
             {

@@ -1,4 +1,3 @@
-using Telrovik.DataModels.Base;
 using Telrovik.DataModels.Rechnung;
 using Telrovik.DataModels.Business;
 using Telrovik.Finance.Common;
@@ -86,9 +85,7 @@ namespace Telrovik.Finance.DummyClient
 				foreach (Prüfung prüfung in rechnung.PastPrüfungen)
 				{
 					outputFile.WriteLine($"PastPrüfung:");
-					// The cast selects the Id as seen through Minimal, which Prüfung may hide or
-					// shadow.
-					outputFile.WriteLine($"- Id: {((Minimal)prüfung).Id}");
+					outputFile.WriteLine($"- Id: {prüfung.Id}");
 					outputFile.WriteLine($"- Name: {prüfung.Name}");
 				}
 
