@@ -128,8 +128,7 @@ namespace weldavik.telroVikInterop
             {
                 // Reads the viewer's own temp folder; ShowDocument moves downloaded files there,
                 // so the viewer instance must already be open.
-                String result = app.GetTempPath();
-                return result;
+                return app.GetTempPath();
             }
         }
     }

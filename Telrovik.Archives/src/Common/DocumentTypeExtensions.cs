@@ -20,8 +20,7 @@ namespace Telrovik.Archives.Common
                 return rDocType;
 
             // Returns default(T) when no type matches and none has a null prefix.
-            var defaultDocType = belegDocumentTypes.FirstOrDefault(b => b.Prefix == null);
-            return defaultDocType;
+            return belegDocumentTypes.FirstOrDefault(b => b.Prefix == null);
         }
     }
 }

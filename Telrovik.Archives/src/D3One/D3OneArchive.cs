@@ -335,15 +335,13 @@ namespace Telrovik.Archives.D3One {
       var documentIdExpression = Expression.Property(propertiesParameter, "Item", Expression.Constant("property_document_id"));
       bindings.Add(Expression.Bind(typeof(Rechnung).GetProperty("ArchiveData"), documentIdExpression));
 
-      var result = Expression.Lambda<Func<IDictionary<String, String>, Rechnung>>(
+      return Expression.Lambda<Func<IDictionary<String, String>, Rechnung>>(
         Expression.MemberInit(
           Expression.New(typeof(Rechnung)),
           bindings
         ),
         propertiesParameter
-      );
-
-      return result.Compile();
+      ).Compile();
     }
 
     private static String GetRechnungPropertyPath(Field field) =>

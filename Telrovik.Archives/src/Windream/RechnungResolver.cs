@@ -58,14 +58,12 @@ namespace Telrovik.Archives.Windream
             if (includeFixedValues)
                 init = init.Concat(documentConfiguration.FixedValues.Select(kv => Expression.ElementInit(addMethod, Expression.Constant(kv.Key), Expression.Constant(kv.Value, typeof(object)))));
 
-            Expression<Func<Rechnung, IDictionary<string, object>>> resolver =
-              Expression.Lambda<Func<Rechnung, IDictionary<string, object>>>(
+            return Expression.Lambda<Func<Rechnung, IDictionary<string, object>>>(
                 Expression.ListInit(
                   Expression.New(typeof(Dictionary<string, object>)),
                   init
                 ),
-                parameters: param);
-            return resolver.Compile();
+                parameters: param).Compile();
         }
 
         static ElementInit GetPropertyElementInit(ParameterExpression parameter, WMObject document, WindreamSearchField field, string indexName, bool hasGutschriftField)
@@ -322,13 +320,11 @@ namespace Telrovik.Archives.Windream
                 assignments.Add(Expression.Bind(propertyInfo, Expression.Convert(exp, typeof(DateTime))));
             }
 
-            Expression<Func<object[], Rechnung>> mapMethod =
-          Expression.Lambda<Func<object[], Rechnung>>(
+            return Expression.Lambda<Func<object[], Rechnung>>(
             Expression.MemberInit(
               Expression.New(typeof(Rechnung)),
               assignments),
-            parameters: parameter);
-            return mapMethod.Compile();
+            parameters: parameter).Compile();
         }
     }
 }

@@ -198,15 +198,13 @@ namespace Telrovik.Finance.EvaDiamant
         /// </summary>
         private T GetAutorisationsNachweis<T>() where T : IAutorizationsNachweis, new()
         {
-            var auth = new T()
+            return new T()
             {
                 Knr = Configuration.KNr,
                 KnrSpecified = true,
                 Benutzername = Configuration.KNr + Configuration.User,
                 Kennwort = Configuration.Password
             };
-
-            return auth;
         }
 
         public override IEnumerable<Konto> FindKontos(int identNr)

@@ -238,14 +238,13 @@ namespace Telrovik.Finance.Varial
                 {
                     var iban = reader.IsDBNull(0) ? null : reader.GetString(0);
                     var bic = reader.IsDBNull(1) ? null : reader.GetString(1);
-                    var konto = new Konto
+                    yield return new Konto
                     {
                         Ident = identNr,
                         IBAN = iban,
                         BIC = bic,
                         IsPreferred = reader.GetString(2) == "T"
                     };
-                    yield return konto;
                 }
             }
         }

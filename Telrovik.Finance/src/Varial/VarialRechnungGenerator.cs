@@ -188,17 +188,16 @@ namespace Telrovik.Finance.Varial
 				.GroupBy(a => (a.Kostenart, a.Steuerschlüssel, Istgutschrift: a.Betrag < 0));
 
 			var nominalLedgerSplitTaxBetrags = new List<(Steuerschlüssel steuerschlüssel, decimal amountBaseCurrency)>();
-			foreach (var aufteilung in aufteilungen)
+			foreach (var aufteilungenGroup in aufteilungen)
 			{
-				var aufteilungenGroup = aufteilung;
-				var steuerschlüssel = aufteilung.Key.Steuerschlüssel;
+				var steuerschlüssel = aufteilungenGroup.Key.Steuerschlüssel;
 				var amountForeignCurrency = Math.Abs(aufteilungenGroup.Sum(a => a.Betrag));
 				var amountBaseCurrency = GetAmountBaseCurrency(amountForeignCurrency);
 
 				var nominalLedgerSplit = new NominalLedgerSplitTypeNominalledgersplit
 				{
 					// zu verwendende Kostenartnummer muss übergeben werden
-					NominalAccountId = aufteilung.Key.Kostenart?.Nummer,
+					NominalAccountId = aufteilungenGroup.Key.Kostenart?.Nummer,
 					IsCreditNote = aufteilungenGroup.Sum(a => a.Betrag) < 0,
 					AmountBaseCurrency = amountBaseCurrency,
 					AmountForeignCurrency = amountForeignCurrency,

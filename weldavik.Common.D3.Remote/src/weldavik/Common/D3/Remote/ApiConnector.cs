@@ -199,8 +199,7 @@ namespace weldavik.Common.D3.Remote {
             MemoryStream buffer = new MemoryStream();
             Stream writeTo;
             if(call.CompressTable) {
-                ZlibStream zip = new ZlibStream(buffer, CompressionMode.Compress, CompressionLevel.BestSpeed);
-                writeTo = zip;
+                writeTo = new ZlibStream(buffer, CompressionMode.Compress, CompressionLevel.BestSpeed);
             }
             else {
                 writeTo = buffer;
@@ -360,8 +359,7 @@ namespace weldavik.Common.D3.Remote {
 
             MemoryStream inMemory = new MemoryStream(tableBytes, false);
             if(packet.Compress) {
-                ZlibStream unzip = new ZlibStream(inMemory, CompressionMode.Decompress, CompressionLevel.BestSpeed);
-                return unzip;
+                return new ZlibStream(inMemory, CompressionMode.Decompress, CompressionLevel.BestSpeed);
             }
             else {
                 return inMemory;
