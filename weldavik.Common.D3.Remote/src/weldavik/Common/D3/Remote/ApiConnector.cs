@@ -253,7 +253,7 @@ namespace weldavik.Common.D3.Remote {
             int size = D3FCPacket.StaticPacketSize + parameters.Length + tableSize;
 
             D3FCPacket packet = new D3FCPacket();
-            packet.ProtocolVersion = 0x01;
+            packet.ProtocolVersion = D3FCPacket.ProtocolVersion1;
             packet.Command = D3FCPacket.CommandD3FC;
             packet.Size = size;
             packet.IP = ReadFirstIPAddress();
@@ -381,7 +381,7 @@ namespace weldavik.Common.D3.Remote {
         /// </summary>
         public ApiResponse Receive(bool interpretTable, Encoding parameterEncoding) {
             // Read the packet part that is common for all packets
-            byte[] buffer = new byte[203];
+            byte[] buffer = new byte[D3FCPacket.StaticPacketSize];
             int totalReceived = 0;
             while(totalReceived < 11) {
                 int recBytes = netClient.Receive(buffer, totalReceived, buffer.Length - totalReceived,
@@ -390,9 +390,9 @@ namespace weldavik.Common.D3.Remote {
                 if(recBytes == 0) throw new ApiCommunicationException("Socket broken", null);
             }
 
-            if(buffer[0] != 0x01)
+            if(buffer[0] != D3FCPacket.ProtocolVersion1)
                 throw new InvalidDataException(
-                    string.Format("Expected protocol version {0}, received {1}", 0x01, buffer[0]));
+                    string.Format("Expected protocol version {0}, received {1}", D3FCPacket.ProtocolVersion1, buffer[0]));
             if(buffer[1] != D3FCPacket.CommandD3FC)
                 throw new InvalidDataException(
                     string.Format("Command {0} expected, received {1}", D3FCPacket.CommandD3FC, buffer[1]));
