@@ -40,8 +40,8 @@ namespace Telrovik.Client.Business.Base
 				var rowGroup = new TableRowGroup { FontSize = 13 };
 				// Active staff come without a caption so they start the table directly; inactive
 				// staff follow under a bold heading in the same row group.
-				AddRows(null, ((IEnumerable)controlItem.CollectionValues).Cast<MitarbeiterItem>().Where(i => i.IsActive));
-				AddRows("Inaktive Mitarbeiter", ((IEnumerable)controlItem.CollectionValues).Cast<MitarbeiterItem>().Where(i => !i.IsActive));
+				AddRows(null, controlItem.CollectionValues.Cast<MitarbeiterItem>().Where(i => i.IsActive));
+				AddRows("Inaktive Mitarbeiter", controlItem.CollectionValues.Cast<MitarbeiterItem>().Where(i => !i.IsActive));
 
 				void AddRows(string caption, IEnumerable<MitarbeiterItem> items)
 				{

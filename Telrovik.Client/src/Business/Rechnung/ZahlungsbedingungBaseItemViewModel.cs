@@ -62,7 +62,7 @@ namespace Telrovik.Client.Business.Rechnung
 				fälligkeitsdatum = value;
 				// Inverse of the day count: creation 1 March and due date 31 March give 30. The
 				// byte cast wraps past 255 days and before the creation date, so -1 becomes 255.
-				tage = value.HasValue ? (byte) (value.Value - RechnungCreatedAt.Date).Days : (byte?) null;
+				tage = value.HasValue ? (byte) (value.Value - RechnungCreatedAt.Date).Days : null;
 				OnPropertyChanged(nameof(Fälligkeitsdatum));
 				OnPropertyChanged(nameof(Tage));
 				OnPropertyChanged(nameof(HasErrors));
@@ -97,7 +97,7 @@ namespace Telrovik.Client.Business.Rechnung
 
 		private void UpdateFälligkeitsdatumFromTage()
 		{
-			fälligkeitsdatum = Tage.HasValue ? RechnungCreatedAt.Date.AddDays(Tage.Value) : (DateTime?) null;
+			fälligkeitsdatum = Tage.HasValue ? RechnungCreatedAt.Date.AddDays(Tage.Value) : null;
 			UpdateElapsed();
 		}
 

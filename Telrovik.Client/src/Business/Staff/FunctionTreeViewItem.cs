@@ -79,7 +79,7 @@ namespace Telrovik.Client.Business.Staff
 
             public bool? IsChecked
             {
-                get => Allocation == null ? (bool?)null : Allocation.Permission == FunctionPermission.Allow;
+                get => Allocation == null ? null : Allocation.Permission == FunctionPermission.Allow;
                 set
                 {
                     if (IsChecked == value || IsImplicit)

@@ -34,7 +34,7 @@ namespace Telrovik.Client.Business.Staff
                     // while this one waited.
                     info.Refresh();
                     if(!info.Exists || DateTime.Now - info.LastWriteTime > cacheLifetime)
-                        switch(TryDownloadImage(person.Id, path, info.Exists ? info.LastWriteTime : (DateTime?)null))
+                        switch(TryDownloadImage(person.Id, path, info.Exists ? info.LastWriteTime : null))
                         {
                             case true:
                                 info.Refresh();

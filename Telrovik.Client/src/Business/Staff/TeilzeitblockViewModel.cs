@@ -67,7 +67,7 @@ namespace Telrovik.Client.Business.Staff
                     // The end date of a block is the day before the next block's start date; for
                     // the latest block it is the leaving date, or null when open-ended.
                     yield return new TeilzeitblockViewModel(block, columnStartIndex, columnSpan,
-                        previousStartIndex > 0 ? dateDict.FirstOrDefault(e => e.Value == previousStartIndex).Key.AddDays(-1) :  (DateTime?)austritt, isFirst, isLast, parent);
+                        previousStartIndex > 0 ? dateDict.FirstOrDefault(e => e.Value == previousStartIndex).Key.AddDays(-1) : austritt, isFirst, isLast, parent);
 
                     previousStartIndex = columnStartIndex;
                 }

@@ -30,9 +30,9 @@ namespace Telrovik.Client.Business.Staff
         {
             // Values are copied into the local object rather than keeping the caller's instance,
             // so the caller's copy stays untouched until the dialog finishes.
-            if (loginInformation != (LoginInformationDto)null)
+            if (loginInformation != null)
                 loginInformation.MapProperties(LoginInformation);
-            IsNew = loginInformation == (LoginInformationDto)null;
+            IsNew = loginInformation == null;
 
             // The password field's enabled state depends on the username, so a username change
             // must refresh it.

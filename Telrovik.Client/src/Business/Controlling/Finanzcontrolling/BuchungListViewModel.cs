@@ -191,7 +191,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling
         /// <summary>
         /// The list holds only the bookings of the period, so its sum is the period's.
         /// </summary>
-        public decimal? HeaderSumZeitraum => ListDto == null ? (decimal?)null : SourceDtos.Sum(b => b.Betrag);
+        public decimal? HeaderSumZeitraum => ListDto == null ? null : SourceDtos.Sum(b => b.Betrag);
 
         public string FilterBaseObjects => string.Join(", ", Criteria.BaseObjects);
 

@@ -48,17 +48,17 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 
 		public RuleManager()
 		{
-			CreateCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Regeln hinzufügen", (string) "AddIcon", new System.Windows.Input.KeyGesture(System.Windows.Input.Key.N, System.Windows.Input.ModifierKeys.Control), new System.Action<object>((object _) =>
+			CreateCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Regeln hinzufügen", "AddIcon", new System.Windows.Input.KeyGesture(System.Windows.Input.Key.N, System.Windows.Input.ModifierKeys.Control), new System.Action<object>((object _) =>
 			{
 				Create();
 			}));
-			RemoveSelectedRuleCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Regel entfernen", (string) "DeleteIcon", (System.Windows.Input.KeyGesture) null, new System.Action<object>((object _) =>
+			RemoveSelectedRuleCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Regel entfernen", "DeleteIcon", null, new System.Action<object>((object _) =>
 			{
 				RemoveSelectedRule();
 			}), new System.Func<object, bool>((object _) =>
 			{
 				// Also keeps the command disabled while the search filter leaves no rule selected.
-				return (object) SelectedRule != null;
+				return SelectedRule != null;
 			}));
 			AddActionCommand = new Telrovik.Client.Presentation.RelayCommand(new System.Action<object>((object _) =>
 			{
@@ -72,14 +72,14 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				AddCondition();
 			}), new System.Predicate<object>((object _) =>
 			{
-				return (object) SelectedRule != null;
+				return SelectedRule != null;
 			}));
 			ApplyCommand = new Telrovik.Client.Presentation.RelayCommand(new System.Action<object>((object _) =>
 			{
 				Apply();
-			}), (System.Predicate<object>) null);
-			InsertPlaceholderCommand = new Telrovik.Client.Presentation.RelayCommand(new System.Action<object>(OnInsertPlaceholder), (System.Predicate<object>) null);
-			SearchCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Schnell_suche", (string) "SearchIcon", new System.Windows.Input.KeyGesture(System.Windows.Input.Key.F, System.Windows.Input.ModifierKeys.Control), new System.Action<object>(FocusSearch));
+			}), null);
+			InsertPlaceholderCommand = new Telrovik.Client.Presentation.RelayCommand(new System.Action<object>(OnInsertPlaceholder), null);
+			SearchCommand = new Telrovik.Client.Presentation.WpfHelpers.UICommand("Schnell_suche", "SearchIcon", new System.Windows.Input.KeyGesture(System.Windows.Input.Key.F, System.Windows.Input.ModifierKeys.Control), new System.Action<object>(FocusSearch));
 			// Built once and kept as a list, so every ActionViewModel refers to the same
 			// ImportAction instances and Single in CreateActionViewModel can match exactly one
 			// entry.
@@ -91,7 +91,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 			get { return rules; }
 			protected set
 			{
-				if (object.Equals((object) rules, (object) value))
+				if (object.Equals(rules, value))
 					return;
 				rules = value;
 				OnPropertyChanged(nameof(Rules));
@@ -103,7 +103,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 			get { return selectedRule; }
 			set
 			{
-				if (object.Equals((object) selectedRule, (object) value))
+				if (object.Equals(selectedRule, value))
 					return;
 				selectedRule = value;
 				OnSelectedRuleChanged();
@@ -118,9 +118,9 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 		private void OnSelectedRuleChanged()
 		{
 			System.Collections.ObjectModel.ObservableCollection<ConditionViewModel> conditionViewModels;
-			if ((object) SelectedRule == null)
+			if (SelectedRule == null)
 			{
-				conditionViewModels = (ObservableCollection<ConditionViewModel>) null;
+				conditionViewModels = null;
 			}
 			else
 			{
@@ -128,19 +128,19 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				System.Collections.Generic.IEnumerable<ConditionViewModel> mappedConditions;
 				if (ruleConditions == null)
 				{
-					mappedConditions = (IEnumerable<ConditionViewModel>) null;
+					mappedConditions = null;
 				}
 				else
 				{
-					mappedConditions = ruleConditions.Select<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition, Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ConditionViewModel>((System.Func<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition, Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ConditionViewModel>) ((Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition condition) => new Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ConditionViewModel(condition)));
+					mappedConditions = ruleConditions.Select<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition, Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ConditionViewModel>((Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition condition) => new Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ConditionViewModel(condition));
 				}
-				conditionViewModels = new System.Collections.ObjectModel.ObservableCollection<ConditionViewModel>(mappedConditions ?? (IEnumerable<ConditionViewModel>) new ConditionViewModel[0]);
+				conditionViewModels = new System.Collections.ObjectModel.ObservableCollection<ConditionViewModel>(mappedConditions ?? new ConditionViewModel[0]);
 			}
 			Conditions = conditionViewModels;
 			System.Collections.ObjectModel.ObservableCollection<ActionViewModel> actionViewModels;
-			if ((object) SelectedRule == null)
+			if (SelectedRule == null)
 			{
-				actionViewModels = (ObservableCollection<ActionViewModel>) null;
+				actionViewModels = null;
 			}
 			else
 			{
@@ -148,7 +148,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				System.Collections.Generic.IEnumerable<ActionViewModel> mappedActions;
 				if (ruleActions == null)
 				{
-					mappedActions = (IEnumerable<ActionViewModel>) null;
+					mappedActions = null;
 				}
 				else
 				{
@@ -156,7 +156,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 					// so a later switch to "Buchung ignorieren" is noticed.
 					mappedActions = ruleActions.Select<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction, Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ActionViewModel>(new System.Func<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction, Telrovik.Client.Business.Controlling.Finanzcontrolling.ImportRules.ActionViewModel>(this.CreateActionViewModel));
 				}
-				actionViewModels = new System.Collections.ObjectModel.ObservableCollection<ActionViewModel>(mappedActions ?? (IEnumerable<ActionViewModel>) new ActionViewModel[0]);
+				actionViewModels = new System.Collections.ObjectModel.ObservableCollection<ActionViewModel>(mappedActions ?? new ActionViewModel[0]);
 			}
 			Actions = actionViewModels;
 		}
@@ -166,7 +166,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 			get { return conditions; }
 			set
 			{
-				if (object.Equals((object) conditions, (object) value))
+				if (object.Equals(conditions, value))
 					return;
 				conditions = value;
 				OnPropertyChanged(nameof(Conditions));
@@ -178,7 +178,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 			get { return actions; }
 			set
 			{
-				if (object.Equals((object) actions, (object) value))
+				if (object.Equals(actions, value))
 					return;
 				actions = value;
 				OnPropertyChanged(nameof(Actions));
@@ -191,7 +191,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 		/// </summary>
 		public static string GetDisplayNameForProperty(string propertyName)
 		{
-			return ((System.Collections.Generic.IEnumerable<ImportProperty>) properties).FirstOrDefault<ImportProperty>((System.Func<ImportProperty, bool>) (p => p.PropertyName == propertyName))?.DisplayName ?? propertyName;
+			return properties.FirstOrDefault<ImportProperty>(p => p.PropertyName == propertyName)?.DisplayName ?? propertyName;
 		}
 
 		public System.Collections.Generic.IEnumerable<ImportAction> AvailableImportActions { get; }
@@ -238,12 +238,12 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 		{
 			// The index is read before removal so the selection can move to the neighbour that
 			// takes the removed rule's place.
-			CollectionView view = (CollectionView) CollectionViewSource.GetDefaultView((object) Rules);
-			int index = view.IndexOf((object) SelectedRule);
+			CollectionView view = (CollectionView) CollectionViewSource.GetDefaultView(Rules);
+			int index = view.IndexOf(SelectedRule);
 			Rules.Remove(SelectedRule);
 			// Continues only if removal cleared the selection and the view still has items; with 3
 			// rules and the last one (index 2) removed, Math.Min(2, 1) selects the new last rule.
-			if ((object) SelectedRule != null || index < 0 || view.Count <= 0)
+			if (SelectedRule != null || index < 0 || view.Count <= 0)
 				return;
 			view.MoveCurrentToPosition(Math.Min(index, view.Count - 1));
 			SelectedRule = (Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule) view.CurrentItem;
@@ -263,7 +263,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 			ConditionViewModel conditionViewModel = new ConditionViewModel(condition);
 			// The rule's sequence is replaced with a concatenation rather than appended to, and a
 			// null sequence is treated as empty.
-			SelectedRule.Conditions = ((System.Collections.Generic.IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition>) SelectedRule.Conditions ?? (IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition>) new Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition[0]).Concat<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition>((IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition>) new Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition[1]
+			SelectedRule.Conditions = (SelectedRule.Conditions ?? new Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition[0]).Concat<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition>(new Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleCondition[1]
 			{
 				condition
 			});
@@ -289,7 +289,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				SelectedImportAction = importAction
 			};
 			actionViewModel.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ActionViewModel_PropertyChanged);
-			SelectedRule.Actions = ((System.Collections.Generic.IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction>) SelectedRule.Actions ?? (IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction>) new Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction[0]).Concat<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction>((IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction>) new Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction[1]
+			SelectedRule.Actions = (SelectedRule.Actions ?? new Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction[0]).Concat<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction>(new Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction[1]
 			{
 				ruleAction
 			});
@@ -301,9 +301,9 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 		/// </summary>
 		private bool CanAddAction()
 		{
-			if ((object) SelectedRule == null)
+			if (SelectedRule == null)
 				return false;
-			return SelectedRule.Actions?.Any<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction>((Func<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction, bool>) (a => a.ActionType == ImportActionType.IgnoreBuchung)) != true;
+			return SelectedRule.Actions?.Any<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction>(a => a.ActionType == ImportActionType.IgnoreBuchung) != true;
 		}
 
 		public ICommand InsertPlaceholderCommand { get; }
@@ -328,7 +328,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 		{
 			// Throws if the stored action type and property name match no available action or more
 			// than one.
-			ImportAction importAction = AvailableImportActions.Single<ImportAction>((Func<ImportAction, bool>) (a => a.ActionType == importRuleAction.ActionType && a.PropertyName == importRuleAction.PropertyName));
+			ImportAction importAction = AvailableImportActions.Single<ImportAction>(a => a.ActionType == importRuleAction.ActionType && a.PropertyName == importRuleAction.PropertyName);
 			ActionViewModel actionViewModel = new ActionViewModel(importRuleAction)
 			{
 				SelectedImportAction = importAction
@@ -341,10 +341,10 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 		{
 			// Properties flagged CannotSetValue, such as "Exists", can be tested in conditions but
 			// not set by actions.
-			foreach (ImportProperty importProperty in ((System.Collections.Generic.IEnumerable<ImportProperty>) this.Properties).Where<ImportProperty>((Func<ImportProperty, bool>) (p => !p.CannotSetValue)))
+			foreach (ImportProperty importProperty in this.Properties.Where<ImportProperty>(p => !p.CannotSetValue))
 				yield return new ImportAction(importProperty.DisplayName, ImportActionType.SetPropertyValue, importProperty.PropertyName);
 			yield return new ImportAction("Tag hinzufügen", ImportActionType.AddTag, "Tags");
-			yield return new ImportAction("Buchung ignorieren", ImportActionType.IgnoreBuchung, (string) null);
+			yield return new ImportAction("Buchung ignorieren", ImportActionType.IgnoreBuchung, null);
 		}
 
 		private void ActionViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -353,7 +353,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				return;
 			// Deferred through the dispatcher so the dialog and removals run after the current
 			// property change has finished.
-			Application.Current.Dispatcher.BeginInvoke((Delegate) new System.Action(this.OnSelectedImportActionChanged));
+			Application.Current.Dispatcher.BeginInvoke(new System.Action(this.OnSelectedImportActionChanged));
 		}
 
 		/// <summary>
@@ -362,13 +362,13 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 		/// </summary>
 		private void OnSelectedImportActionChanged()
 		{
-			ActionViewModel ignoreBuchungAction = this.Actions.FirstOrDefault<ActionViewModel>((System.Func<ActionViewModel, bool>) (a => a.SelectedImportAction.ActionType == ImportActionType.IgnoreBuchung));
+			ActionViewModel ignoreBuchungAction = this.Actions.FirstOrDefault<ActionViewModel>(a => a.SelectedImportAction.ActionType == ImportActionType.IgnoreBuchung);
 			if (ignoreBuchungAction == null)
 				return;
 			// Snapshot taken as an array because the remove commands change Actions while it is
 			// walked.
-			ActionViewModel[] actionViewModelArray = this.Actions.Where<ActionViewModel>((System.Func<ActionViewModel, bool>) (a => a != ignoreBuchungAction)).ToArray<ActionViewModel>();
-			if (!((IEnumerable<ActionViewModel>) actionViewModelArray).Any<ActionViewModel>())
+			ActionViewModel[] actionViewModelArray = this.Actions.Where<ActionViewModel>(a => a != ignoreBuchungAction).ToArray<ActionViewModel>();
+			if (!actionViewModelArray.Any<ActionViewModel>())
 				return;
 			TaskDialog taskDialog = new TaskDialog()
 			{
@@ -379,12 +379,12 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				StandardButtons = TaskDialogStandardButtons.Cancel
 			};
 			TaskDialogCommandLink taskDialogCommandLink = new TaskDialogCommandLink("yes", "Aktion \"Buchung ignorieren\" verwenden");
-			taskDialog.WithButton((TaskDialogButtonBase) taskDialogCommandLink, TaskDialogResult.Yes);
+			taskDialog.WithButton(taskDialogCommandLink, TaskDialogResult.Yes);
 			TaskDialogResult taskDialogResult = ShowDialog(taskDialog);
 			if (taskDialogResult == TaskDialogResult.Yes)
 			{
 				foreach (ActionViewModel actionViewModel in actionViewModelArray)
-					actionViewModel.RemoveCommand.Execute((object) this);
+					actionViewModel.RemoveCommand.Execute(this);
 			}
 			else
 			{
@@ -392,7 +392,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				// leaves both kinds of action in place.
 				if (taskDialogResult != TaskDialogResult.Cancel)
 					return;
-				ignoreBuchungAction.RemoveCommand.Execute((object) this);
+				ignoreBuchungAction.RemoveCommand.Execute(this);
 			}
 		}
 
@@ -401,8 +401,8 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 			System.Collections.Generic.IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule> importRules = await Service.Instance.Client.GetImportRulesAsync(new System.Threading.CancellationToken?());
 			// Rules are shown sorted by name; the null check throws ArgumentNullException when the
 			// sequence is null.
-			Rules = new System.Collections.ObjectModel.ObservableCollection<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule>((System.Collections.Generic.IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule>) (importRules.OrderBy<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule, string>((System.Func<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule, string>) (r => r.Name)) ?? throw new System.ArgumentNullException("rules")));
-			SelectedRule = ((System.Collections.Generic.IEnumerable<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule>) Rules).FirstOrDefault<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule>();
+			Rules = new System.Collections.ObjectModel.ObservableCollection<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule>(importRules.OrderBy<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule, string>(r => r.Name) ?? throw new System.ArgumentNullException("rules"));
+			SelectedRule = Rules.FirstOrDefault<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule>();
 		}
 
 		public Telrovik.Client.Presentation.WpfHelpers.UICommand SearchCommand { get; }
@@ -418,11 +418,11 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				OnPropertyChanged(nameof(SearchText));
 				// The index is taken before the new filter applies so a rule filtered out of view
 				// can be replaced by the one at its old position.
-				CollectionView view = (CollectionView) CollectionViewSource.GetDefaultView((object) Rules);
-				int index = view.IndexOf((object) SelectedRule);
+				CollectionView view = (CollectionView) CollectionViewSource.GetDefaultView(Rules);
+				int index = view.IndexOf(SelectedRule);
 				view.Filter = new Predicate<object>(FilterRule);
 				// Continues only when the filter cleared the selection and some rules still match.
-				if ((object) SelectedRule != null || index < 0 || view.Count <= 0)
+				if (SelectedRule != null || index < 0 || view.Count <= 0)
 					return;
 				view.MoveCurrentToPosition(Math.Min(index, view.Count - 1));
 				SelectedRule = (Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRule) view.CurrentItem;
@@ -453,7 +453,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
 				}
 			}
 			if (importRule.Actions != null)
-				return importRule.Actions.Any<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction>((Func<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction, bool>) (a => a.Value != null && a.Value.ToString().IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0));
+				return importRule.Actions.Any<Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen.ImportRuleAction>(a => a.Value != null && a.Value.ToString().IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0);
 			return false;
 		}
 

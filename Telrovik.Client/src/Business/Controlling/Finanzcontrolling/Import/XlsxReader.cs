@@ -86,7 +86,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Import
                 case "e":
                     return value;
                 default:
-                    return value == null ? null : (object)decimal.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
+                    return value == null ? null : decimal.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
             }
         }
     }

@@ -17,7 +17,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
         {
             // Only positions marked AnzeigenFinanzrechnung must always appear, even when no
             // figures exist for them.
-            this.requiredPositions = ((IEnumerable)this.parents).Cast<FinanzpositionListBaseDto>().Where(p => p.AnzeigenFinanzrechnung).ToArray();
+            this.requiredPositions = this.parents.Cast<FinanzpositionListBaseDto>().Where(p => p.AnzeigenFinanzrechnung).ToArray();
         }
 
         protected override IDictionary<(int? parentId, int? kostenartId), RowColumnValue[]> GetColumnValuesPerKostenart()

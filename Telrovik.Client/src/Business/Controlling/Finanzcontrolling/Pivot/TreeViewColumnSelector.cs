@@ -48,7 +48,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot
             this.objects = objects.Where(e => e != null);
             this.selectedObjectIds = selectedObjectIds;
             // A null id is mapped to 0 so it matches the id of the empty object.
-            this.objectIdsWithValues = objectIdsWithValues.Select(e => e == null ? (int?)0 : e);
+            this.objectIdsWithValues = objectIdsWithValues.Select(e => e == null ? 0 : e);
 
             // The empty object is only offered when the input list actually contained a null.
             if (objects.Any(e => e == null))
@@ -215,7 +215,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot
                 // An item is checked exactly when its id is among objectIdsWithValues; the empty
                 // object has id 0, which matches a mapped null. Null leaves it unchecked itself
                 // (false without checked children).
-                item.IsChecked = objectIdsWithValues.Contains(item.Item?.Id) ? true : (bool?)null;
+                item.IsChecked = objectIdsWithValues.Contains(item.Item?.Id) ? true : null;
             }
 
             foreach (var item in TreeViewItems)
@@ -319,7 +319,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot
             /// Null when any child is checked or partially checked, otherwise false. A leaf yields
             /// false.
             /// </summary>
-            private bool? ChildrenCheckedValue => Children.Any(c => c.IsChecked != false) ? null : (bool?)false;
+            private bool? ChildrenCheckedValue => Children.Any(c => c.IsChecked != false) ? null : false;
 
             private bool? isChecked;
             public bool? IsChecked
@@ -341,7 +341,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Pivot
                     if (childrenCheckedValue == false)  
                         value = value ?? false;
                     else if (childrenCheckedValue == null)
-                        value = value == false ? (isChecked == true ? null : (bool?)true) : value;
+                        value = value == false ? (isChecked == true ? null : true) : value;
 
                     isChecked = value;
 

@@ -49,7 +49,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview.RowSum
         public override void ApplyColumnDefinition(ColumnDefinition columnDefinition)
         {
             base.ApplyColumnDefinition(columnDefinition);
-            columnDefinition.Unit = IsKapazität ? Unit : (KapazitätUnit?)null;
+            columnDefinition.Unit = IsKapazität ? Unit : null;
         }
     }
 }
