@@ -263,8 +263,7 @@ namespace Telrovik.Client.Business.Rechnung
                 {
                     List<string> list = new List<string>();
                     list.Add(z is SkontogrenzeItemViewModel skontogrenze ? skontogrenze.ToString() : ((ZahlungsfristItemViewModel)z).ToString());
-                    List<string> item = list;
-                    result.Add(item);
+                    result.Add(list);
                 }
                 return result;
             }

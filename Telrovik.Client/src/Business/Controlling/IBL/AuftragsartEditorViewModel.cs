@@ -91,8 +91,7 @@ namespace Telrovik.Client.Business.Controlling.IBL
         {
             var generator = new ControlItemsGenerator();
             // The validation callback always returns true, so the dialog accepts any input.
-            var vm = new EditorDialogViewModel<LeistungsartDto>(leistungsart, generator, () => true);
-            return vm;
+            return new EditorDialogViewModel<LeistungsartDto>(leistungsart, generator, () => true);
         }
 
         private void AddAnweisungsart(object obj)
@@ -121,8 +120,7 @@ namespace Telrovik.Client.Business.Controlling.IBL
             AnweisungsartDto anweisungsart)
         {
             var generator = new ControlItemsGenerator();
-            var vm = new EditorDialogViewModel<AnweisungsartDto>(anweisungsart, generator, () => true);
-            return vm;
+            return new EditorDialogViewModel<AnweisungsartDto>(anweisungsart, generator, () => true);
         }
     }
 }
