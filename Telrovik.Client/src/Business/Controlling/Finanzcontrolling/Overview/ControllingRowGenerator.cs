@@ -165,7 +165,7 @@ namespace Telrovik.Client.Business.Controlling.Finanzcontrolling.Overview
             {
                 return null;
             }
-            return new Uri($"telrovik:Group?{"id"}={obj.Id}");
+            return new Uri($"telrovik:Group?{UriParameterNames.Id}={obj.Id}");
         }
         #endregion
 
