@@ -41,7 +41,7 @@ namespace Telrovik.ServiceLayer
     /// <summary>
     /// TelrovikService.svc: the main service the client calls; each operation is a call into the
     /// business layer's managers. The operations are split over TelrovikService.cs and
-    /// TelrovikService.2.cs in the order of <see cref="ITelrovikService"/>.
+    /// TelrovikService.SecondHalf.cs in the order of <see cref="ITelrovikService"/>.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, IncludeExceptionDetailInFaults = true)]
     [TelrovikServiceBehavior]
