@@ -26,7 +26,7 @@ namespace Telrovik.ReportCreator
 			bool needsData = args[1] != "-nodata";
 			if (!FileExists(args[0]) ||
 			    needsData && !FileExists(args[1]) ||
-			    !TryParseExportFormatType(args[2], out ExportFormatType aft)) { return -1; }
+			    !TryParseExportFormatType(args[2], out ExportFormatType exportFormat)) { return -1; }
 			// IsDefined is case-sensitive and rejects numeric strings that Enum.Parse accepts,
 			// e.g. "5".
 			if (!Enum.IsDefined(typeof(ExportFormatType), args[2]))
@@ -78,7 +78,7 @@ namespace Telrovik.ReportCreator
 				Thread.Sleep((int) parameterReader.GetParameterValue("SleepDelay", ParameterValueKind.NumberParameter));
 			}
 
-			reportDocument.ExportToDisk(aft, args[3]);
+			reportDocument.ExportToDisk(exportFormat, args[3]);
 
 			return 0; // kein Fehler
 		}

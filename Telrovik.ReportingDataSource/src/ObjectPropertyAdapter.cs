@@ -91,14 +91,14 @@ namespace Telrovik.ReportingDataSource {
                         .Select(i => new { Interface = i, GenericInterface = i.GetGenericTypeDefinition() });
                     // A grouping implements both IGrouping<K, E> and IEnumerable<E>, so it is
                     // checked first and its element type, argument 1, is used.
-                    var enumerableType = genericTypes.SingleOrDefault(i => i.GenericInterface == typeof(IGrouping<,>));
-                    var enumeratorType = genericTypes.SingleOrDefault(i => i.GenericInterface == typeof(IEnumerable<>));
+                    var groupingType = genericTypes.SingleOrDefault(i => i.GenericInterface == typeof(IGrouping<,>));
+                    var enumerableType = genericTypes.SingleOrDefault(i => i.GenericInterface == typeof(IEnumerable<>));
 
-                    if (enumerableType != null) {
-                        type = enumerableType.Interface.GenericTypeArguments[1];
+                    if (groupingType != null) {
+                        type = groupingType.Interface.GenericTypeArguments[1];
                     }
-                    else if (enumeratorType != null) {
-                        type = enumeratorType.Interface.GenericTypeArguments[0];
+                    else if (enumerableType != null) {
+                        type = enumerableType.Interface.GenericTypeArguments[0];
                     }
                 }
                 // For a non-generic source, the type of the first non-null element is used.
@@ -143,7 +143,7 @@ namespace Telrovik.ReportingDataSource {
                 // the relation is AllParents.
                 if (parentRow != null && parentRowIsParent) {
                     if (column.ColumnName == "ParentId" || column == childColumn) {
-                        columnMapping[i] = id => parentRow["Id"];
+                        columnMapping[i] = e => parentRow["Id"];
                         i++;
                         continue;
                     }
@@ -156,8 +156,8 @@ namespace Telrovik.ReportingDataSource {
                     var relation = table.ChildRelations[$"{table.TableName}_{column.ColumnName.Substring(0, column.ColumnName.Length - 2)}"];
                     var propertyName = relation.RelationName.Substring(relation.RelationName.LastIndexOf("_") + 1);
 
-                    columnMapping[i] = (id) => {
-                        var value = accessor[id, propertyName];
+                    columnMapping[i] = (e) => {
+                        var value = accessor[e, propertyName];
                         if (value == null) {
                             return null;
                         }
@@ -167,8 +167,8 @@ namespace Telrovik.ReportingDataSource {
                 }
                 else if (!foreignKeys.Contains(column)) {
                     if (column.ColumnName == "Id") {
-                        columnMapping[i] = id => {
-                            var value = getId(id);
+                        columnMapping[i] = e => {
+                            var value = getId(e);
                             // An id of 0 is replaced by the current row count.
                             return value != 0 ? value : table.Rows.Count;
                         };
@@ -184,7 +184,7 @@ namespace Telrovik.ReportingDataSource {
                     {
                         var relation = column.Table.ParentRelations[relIndex];
 
-                        columnMapping[i] = id => parentRow.Field<int>(relation.ParentColumns[0]);
+                        columnMapping[i] = e => parentRow.Field<int>(relation.ParentColumns[0]);
                     }
                 }
                 i++;

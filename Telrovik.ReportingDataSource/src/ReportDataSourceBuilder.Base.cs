@@ -113,13 +113,13 @@ namespace Telrovik.ReportingDataSource
 			var reader = new DataSourceReader(xsdPath);
 			foreach (DataTable table in reader.BaseTables)
 			{
-				TableMetadata metadatata = reader.BaseTablesMetadata[table.TableName];
+				TableMetadata metadata = reader.BaseTablesMetadata[table.TableName];
 				var repositoryProvider = new RepositoryProvider();
 				// NoUnion tables are queried in separate parts through a builder closed over the
 				// table's base type, not as one union query.
 				if (table.ExtendedProperties.ContainsKey("NoUnion"))
 				{
-					var baseType = metadatata.BaseType;
+					var baseType = metadata.BaseType;
 					var constructorInfo =
 							typeof(SplittedUnionDataSourceBuilder<>).MakeGenericType(baseType)
 							.GetConstructors()
@@ -133,18 +133,18 @@ namespace Telrovik.ReportingDataSource
 					var buildQuery =
 							splittedUnionDatasourceBuilder.BuildQuery(parameters, repositoryProvider, reportItems);
 					IEnumerable results = buildQuery;
-					new ObjectPropertyAdapter(metadatata, results).Fill(reader.DataSet);
+					new ObjectPropertyAdapter(metadata, results).Fill(reader.DataSet);
 				}
 				else
 				{
 					var query = BuildQuery(reader, table.TableName, parameters, repositoryProvider, reportItems);
-					new ObjectPropertyAdapter(metadatata, query).Fill(reader.DataSet);
+					new ObjectPropertyAdapter(metadata, query).Fill(reader.DataSet);
 				}
 
 				// The transformer runs after the table is filled, so it sees the loaded rows.
-				if (metadatata.Transformer != null)
+				if (metadata.Transformer != null)
 				{
-					metadatata.Transformer.Transform(table, parameters);;
+					metadata.Transformer.Transform(table, parameters);;
 				}
 			}
 

@@ -440,9 +440,9 @@ namespace Telrovik.ReportingDataSource
                                   return GetExpression(typeof(TItem), columns.Single(c => c.Name == p.Name), param, true);
                               });
 
-            Type returnType = typeof(TItem).Implements<UnionType>() ? typeof(UnionType) : typeof(object);
+            Type baseType = typeof(TItem).Implements<UnionType>() ? typeof(UnionType) : typeof(object);
 
-            var anonymousType = AnonymousTypeUtils.CreateType(selectProperties, baseType: returnType);
+            var anonymousType = AnonymousTypeUtils.CreateType(selectProperties, baseType: baseType);
 
             // Method calls are converted with ToDbExpression only when the query is still an
             // Entity Framework DbQuery, so that the provider can translate them.
@@ -524,9 +524,9 @@ namespace Telrovik.ReportingDataSource
         /// </summary>
         private static IEnumerable<SortDescription> GetSorting(string sortingString)
         {
-            var tables = sortingString.Split(' ');
+            var propertyNames = sortingString.Split(' ');
 
-            foreach (var t in tables)
+            foreach (var t in propertyNames)
             {
                 if (t.StartsWith("!"))
                     yield return new SortDescription(t.Substring(1), ListSortDirection.Descending);

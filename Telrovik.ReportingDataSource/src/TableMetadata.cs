@@ -306,8 +306,8 @@ namespace Telrovik.ReportingDataSource
             {
                 get
                 {
-                    var binSerializer = new XmlSerializer();
-                    var expressionNode = binSerializer.Deserialize<ExpressionNode>(SerializedExpressionString);
+                    var xmlSerializer = new XmlSerializer();
+                    var expressionNode = xmlSerializer.Deserialize<ExpressionNode>(SerializedExpressionString);
                     var expression = expressionNode.ToExpression();
                     return (LambdaExpression)expression;
                 }

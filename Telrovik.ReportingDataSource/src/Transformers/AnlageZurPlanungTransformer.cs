@@ -148,7 +148,7 @@ namespace Telrovik.ReportingDataSource.Transformers
                     // give 4 print rows.
                     var groupCount = group.Count() / 3;
                     (string, int) previous = (string.Empty, 0);
-                    var temp = new object[groupCount, 3][];
+                    var cells = new object[groupCount, 3][];
                     var i = 0;
                     var j = 0;
                     foreach (var row in group)
@@ -164,7 +164,7 @@ namespace Telrovik.ReportingDataSource.Transformers
                         previous = current;
                         row.SetField("RowNumber", i);
                         row.SetField("BaseObjects", baseObjects);
-                        temp[i, j] = row.ItemArray;
+                        cells[i, j] = row.ItemArray;
                         i++;
                     }
                     for (i = 0; i < groupCount; i++)
@@ -173,7 +173,7 @@ namespace Telrovik.ReportingDataSource.Transformers
                         {
                             // Rows are added row-major, so each print row holds one entry from
                             // each of the three columns in turn.
-                            dataTable.Rows.Add(temp[i, j]);
+                            dataTable.Rows.Add(cells[i, j]);
                         }
                     }
                 }

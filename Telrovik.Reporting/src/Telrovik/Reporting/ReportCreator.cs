@@ -223,9 +223,9 @@ namespace Telrovik.Reporting
         /// </summary>
         internal static string QuoteArgument( object value )
         {
-            if ( value is string str1 )
+            if ( value is string text )
             {
-                var escaped = Regex.Replace( str1, "(\\\\*)\"", "$1$1\\\"" );
+                var escaped = Regex.Replace( text, "(\\\\*)\"", "$1$1\\\"" );
                 // Trailing backslashes are doubled so they don't escape the closing quote. For
                 // example, C:\tmp\ becomes "C:\tmp\\".
                 escaped = Regex.Replace( escaped, "(\\\\+)$", "$1$1" );

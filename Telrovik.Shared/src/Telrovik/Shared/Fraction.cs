@@ -59,20 +59,20 @@ namespace Telrovik.Shared
                 throw new DivideByZeroException();
             }
 
-            // Euclid's algorithm. temp1 ends as the divisor, for example 6 for 12 and 18.
-            long temp1 = Math.Abs(numerator);
-            for (long temp2 = denominator; temp2 != 0;)
+            // Euclid's algorithm. divisor ends as the greatest common divisor, for example 6 for 12 and 18.
+            long divisor = Math.Abs(numerator);
+            for (long next = denominator; next != 0;)
             {
-                long rem = temp1 % temp2;
-                temp1 = temp2;
-                temp2 = rem;
+                long rem = divisor % next;
+                divisor = next;
+                next = rem;
             }
 
             long newNumerator, newDenominator;
-            if (temp1 != 0)
+            if (divisor != 0)
             {
-                newNumerator = numerator / temp1;
-                newDenominator = denominator / temp1;
+                newNumerator = numerator / divisor;
+                newDenominator = denominator / divisor;
             }
             else
             {
@@ -108,18 +108,18 @@ namespace Telrovik.Shared
         private void Shorten()
         {
             // Same Euclid loop as the long constructor, on int parts: 6/8 finds 2 and becomes 3/4.
-            int absNumerator = Math.Abs(this.Numerator);
-            for (int denominator = this.Denominator; denominator != 0;)
+            int divisor = Math.Abs(this.Numerator);
+            for (int next = this.Denominator; next != 0;)
             {
-                var rem = absNumerator % denominator;
-                absNumerator = denominator;
-                denominator = rem;
+                var rem = divisor % next;
+                divisor = next;
+                next = rem;
             }
 
-            if (absNumerator != 0)
+            if (divisor != 0)
             {
-                this.Numerator /= absNumerator;
-                this.Denominator /= absNumerator;
+                this.Numerator /= divisor;
+                this.Denominator /= divisor;
             }
 
             if (this.Denominator < 0)
@@ -175,10 +175,10 @@ namespace Telrovik.Shared
             // numerators are added in checked int arithmetic, so overflow throws OverflowException
             // instead of wrapping. The long constructor then reduces. 1/4 + 1/6: LCM 12, 3 + 2 =
             // 5, giving 5/12.
-            uint leftQuantum = checked(GetLCM((uint)Math.Abs(left.Denominator), (uint)Math.Abs(right.Denominator)));
+            uint commonQuantum = checked(GetLCM((uint)Math.Abs(left.Denominator), (uint)Math.Abs(right.Denominator)));
             return new Fraction(
-                (long)checked((int)(leftQuantum / left.Denominator) * left.Numerator + (int)(leftQuantum / right.Denominator) * right.Numerator),
-                (long)leftQuantum);
+                (long)checked((int)(commonQuantum / left.Denominator) * left.Numerator + (int)(commonQuantum / right.Denominator) * right.Numerator),
+                (long)commonQuantum);
         }
 
         /// <summary>
@@ -196,10 +196,10 @@ namespace Telrovik.Shared
         public static Fraction operator -(Fraction left, Fraction right)
         {
             // Same scheme as +: 1/4 - 1/6 gives LCM 12, 3 - 2 = 1, so 1/12.
-            uint leftQuantum = checked(GetLCM((uint)Math.Abs(left.Denominator), (uint)Math.Abs(right.Denominator)));
+            uint commonQuantum = checked(GetLCM((uint)Math.Abs(left.Denominator), (uint)Math.Abs(right.Denominator)));
             return new Fraction(
-                (long)checked((int)(leftQuantum / left.Denominator) * left.Numerator - (int)(leftQuantum / right.Denominator) * right.Numerator),
-                (long)leftQuantum);
+                (long)checked((int)(commonQuantum / left.Denominator) * left.Numerator - (int)(commonQuantum / right.Denominator) * right.Numerator),
+                (long)commonQuantum);
         }
 
         /// <summary>

@@ -176,28 +176,28 @@ namespace Telrovik.Shared
             b = b + binc;
             if (f(a, b))
             {
-                var user_d = 1;
+                var stride = 1;
 
                 do
                 {
-                    user_d *= 2;
-                    a = a + ainc * user_d;
-                    b = b + binc * user_d;
+                    stride *= 2;
+                    a = a + ainc * stride;
+                    b = b + binc * stride;
                 }
                 while (f(a, b));
 
                 do
                 {
-                    user_d /= 2;
-                    var an = ainc * user_d;
-                    var bn = binc * user_d;
+                    stride /= 2;
+                    var an = ainc * stride;
+                    var bn = binc * stride;
                     if (!f(a - an, b - bn))
                     {
                         a = a - an;
                         b = b - bn;
                     }
                 }
-                while (user_d > 1);
+                while (stride > 1);
             }
         }
 

@@ -12,9 +12,9 @@ namespace System.Runtime.CompilerServices
     {
         public readonly int Version;
 
-        public RefSafetyRulesAttribute(int a)
+        public RefSafetyRulesAttribute(int version)
         {
-            this.Version = a;
+            this.Version = version;
         }
     }
 }
