@@ -130,10 +130,7 @@ namespace Telrovik.ReportingDataSource
 						reader,
 						table.TableName
 					});
-					var buildQuery =
-							splittedUnionDatasourceBuilder.BuildQuery(parameters, repositoryProvider, reportItems);
-					IEnumerable results = buildQuery;
-					new ObjectPropertyAdapter(metadata, results).Fill(reader.DataSet);
+					new ObjectPropertyAdapter(metadata, splittedUnionDatasourceBuilder.BuildQuery(parameters, repositoryProvider, reportItems)).Fill(reader.DataSet);
 				}
 				else
 				{

@@ -71,7 +71,7 @@ namespace Telrovik.ReportingDataSource
         {
             var genericQueryMethod = AssemblyUtils.GetGenericMethod(() => GetQuery<EntityBase>(null));
             // One query is built per stored type behind T, each filtered by the same query string.
-            var queries = Helpers.TypeExtensions.GetDatabaseTypes(typeof(T)).Select(t => (IQueryable)genericQueryMethod.MakeGenericMethod(t).Invoke(this, (object[]) [GetQueryString()])).ToArray();
+            var queries = Helpers.TypeExtensions.GetDatabaseTypes(typeof(T)).Select(t => (IQueryable)genericQueryMethod.MakeGenericMethod(t).Invoke(this, [GetQueryString()])).ToArray();
 
             // Several stored types need a shared merged type. A single grouped query keeps its own
             // element type, because grouping builds its own projection later.
@@ -101,16 +101,12 @@ namespace Telrovik.ReportingDataSource
 
         private static IQueryable Decompile(IQueryable query)
         {
-            var queryDecompileMethod = decompileMethod.MakeGenericMethod(query.ElementType);
-
-            return (IQueryable)queryDecompileMethod.Invoke(null, [query]);
+            return (IQueryable)decompileMethod.MakeGenericMethod(query.ElementType).Invoke(null, [query]);
         }
 
         private static IQueryable AsDbQuery(IQueryable query)
         {
-            var queryDecompileMethod = asDbQueryMethod.MakeGenericMethod(query.ElementType);
-
-            return (IQueryable)queryDecompileMethod.Invoke(null, [query]);
+            return (IQueryable)asDbQueryMethod.MakeGenericMethod(query.ElementType).Invoke(null, [query]);
         }
 
         private string GetQueryString()

@@ -308,8 +308,7 @@ namespace Telrovik.ReportingDataSource
                 {
                     var xmlSerializer = new XmlSerializer();
                     var expressionNode = xmlSerializer.Deserialize<ExpressionNode>(SerializedExpressionString);
-                    var expression = expressionNode.ToExpression();
-                    return (LambdaExpression)expression;
+                    return (LambdaExpression)expressionNode.ToExpression();
                 }
             }
             public IEnumerable<string> Properties

@@ -76,8 +76,7 @@ namespace Telrovik.ReportingDataSource.Helpers
 			// Values are passed in constructor order as stored. A type mismatch fails in
 			// CreateInstance.
 			object[] ctorParameters = paramInfos.Select(p => parameters[p.Name]).ToArray();
-			var ret = Activator.CreateInstance(paramObjectType, ctorParameters);
-			return ret;
+			return Activator.CreateInstance(paramObjectType, ctorParameters);
 		}
 
 		private static Type GetParameterType(Expression expression)

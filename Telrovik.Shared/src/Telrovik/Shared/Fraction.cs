@@ -177,8 +177,8 @@ namespace Telrovik.Shared
             // 5, giving 5/12.
             uint commonQuantum = checked(GetLCM((uint)Math.Abs(left.Denominator), (uint)Math.Abs(right.Denominator)));
             return new Fraction(
-                (long)checked((int)(commonQuantum / left.Denominator) * left.Numerator + (int)(commonQuantum / right.Denominator) * right.Numerator),
-                (long)commonQuantum);
+                checked((int)(commonQuantum / left.Denominator) * left.Numerator + (int)(commonQuantum / right.Denominator) * right.Numerator),
+                commonQuantum);
         }
 
         /// <summary>
@@ -198,8 +198,8 @@ namespace Telrovik.Shared
             // Same scheme as +: 1/4 - 1/6 gives LCM 12, 3 - 2 = 1, so 1/12.
             uint commonQuantum = checked(GetLCM((uint)Math.Abs(left.Denominator), (uint)Math.Abs(right.Denominator)));
             return new Fraction(
-                (long)checked((int)(commonQuantum / left.Denominator) * left.Numerator - (int)(commonQuantum / right.Denominator) * right.Numerator),
-                (long)commonQuantum);
+                checked((int)(commonQuantum / left.Denominator) * left.Numerator - (int)(commonQuantum / right.Denominator) * right.Numerator),
+                commonQuantum);
         }
 
         /// <summary>

@@ -19,14 +19,13 @@ namespace Telrovik.Shared
                 return new Fraction(0, 1);
             }
 
-            var distict = source.Select(f => checked((uint)Math.Abs(f.Denominator))).Distinct();
-            var allDenominatorsDesc = distict.OrderByDescending(e => e);
+            var allDenominatorsDesc = source.Select(f => checked((uint)Math.Abs(f.Denominator))).Distinct().OrderByDescending(e => e);
             // Aggregate without a seed needs at least one element, which the Any check guarantees.
             var commonQuantum = allDenominatorsDesc.Aggregate(Fraction.GetLCM);
             // Zero numerators add nothing and are skipped.
             var numerator = source.Where(f => f.Denominator != 0 && f.Numerator != 0)
                 .Sum(f => checked((int)(commonQuantum / f.Denominator) * f.Numerator));
-            return new Fraction((long)numerator, (long)commonQuantum);
+            return new Fraction(numerator, commonQuantum);
         }
 
         public static Fraction Sum<T>(this IEnumerable<T> source, Func<T, Fraction> selector)

@@ -64,7 +64,7 @@ namespace Telrovik.Shared
         {
             if (value < 0)
             {
-                return new Function(unchecked((uint)-1));
+                return new Function(uint.MaxValue);
             }
 
             return (uint)value;
@@ -74,7 +74,7 @@ namespace Telrovik.Shared
         {
             if (value == 0)
             {
-                return new Function(unchecked((uint)-1));
+                return new Function(uint.MaxValue);
             }
 
             return new Function(value);
