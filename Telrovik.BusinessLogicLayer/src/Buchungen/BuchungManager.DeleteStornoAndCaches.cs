@@ -207,17 +207,17 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 // quantity.
                 if (entity is Artikelplanbuchung)
                 {
-                    var repo2 = GetRepository<Planbuchung>();
-                    var entity2 = repo2.AllOfType<Artikelplanbuchung>().WithId(id)
+                    var baseRepository = GetRepository<Planbuchung>();
+                    var artikelbuchung = baseRepository.AllOfType<Artikelplanbuchung>().WithId(id)
                         .IncludeReferences<Artikelplanbuchung, ArtikelplanbuchungDto>().Single();
-                    CreateSignedStorno(repo2, GetStorno(entity2));
+                    CreateSignedStorno(baseRepository, GetStorno(artikelbuchung));
                 }
                 else if (entity is Artikelforecastbuchung)
                 {
-                    var repo2 = GetRepository<Forecastbuchung>();
-                    var entity2 = repo2.AllOfType<Artikelforecastbuchung>().WithId(id)
+                    var baseRepository = GetRepository<Forecastbuchung>();
+                    var artikelbuchung = baseRepository.AllOfType<Artikelforecastbuchung>().WithId(id)
                         .IncludeReferences<Artikelforecastbuchung, ArtikelforecastbuchungDto>().Single();
-                    CreateSignedStorno(repo2, GetStorno(entity2));
+                    CreateSignedStorno(baseRepository, GetStorno(artikelbuchung));
                 }
                 else
                 {

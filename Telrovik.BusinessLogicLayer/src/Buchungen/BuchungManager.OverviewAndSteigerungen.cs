@@ -42,16 +42,16 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 // Each basis gets its own filter on type and year. The results are joined with
                 // Concat rather than one combined predicate. A basis listed twice in the input
                 // returns its comments twice.
-                var tmp = plankommentarRepository.All(DeletedScope.NotDeleted)
+                var basisKommentare = plankommentarRepository.All(DeletedScope.NotDeleted)
                     .Where(b => b.Kostenart != null && (BasisType) basis.Type == b.BasisType && basis.Year == b.BasisYear);
 
                 if (plankommentarKostenart == null)
                 {
-                    plankommentarKostenart = tmp;
+                    plankommentarKostenart = basisKommentare;
                 }
                 else
                 {
-                    plankommentarKostenart = plankommentarKostenart.Concat(tmp);
+                    plankommentarKostenart = plankommentarKostenart.Concat(basisKommentare);
                 }
             }
             if (plankommentarKostenart == null)
@@ -175,14 +175,14 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             // that share a year do not load the same year's rows twice.
             foreach (var year in basen.Select(b => b.Year).Distinct())
             {
-                var tmp = steigerungRepository.All(DeletedScope.NotDeleted).Where(s => s.Wirtschaftsjahr == year);
+                var yearSteigerungen = steigerungRepository.All(DeletedScope.NotDeleted).Where(s => s.Wirtschaftsjahr == year);
                 if (steigerungen == null)
                 {
-                    steigerungen = tmp;
+                    steigerungen = yearSteigerungen;
                 }
                 else
                 {
-                    steigerungen = steigerungen.Concat(tmp);
+                    steigerungen = steigerungen.Concat(yearSteigerungen);
                 }
             }
             if (steigerungen == null)

@@ -199,25 +199,25 @@ public class BusinessBaseObjectManager(
                     yield return new ValidationError(nameof(kostenart.AlternativeBilanzposition),
                         "Bilanzposition und alternative Bilanzposition müssen auf verschiedenen Seiten (Soll/Haben) sein.");
                 }
-                var grouppe1 = kostenart.AlternativeBilanzposition.Gruppe;
+                var alternativeGruppe = kostenart.AlternativeBilanzposition.Gruppe;
                 // Aktiva and Passiva must be paired with the opposite group. GuV and Umlage must
                 // pair with the same group. Any other group has no pairing rule.
                 switch (kostenart.Bilanzposition.Gruppe)
                 {
                     case BilanzpositionBase.Bilanzgruppe.Aktiva:
-                        if (grouppe1 != BilanzpositionBase.Bilanzgruppe.Passiva)
+                        if (alternativeGruppe != BilanzpositionBase.Bilanzgruppe.Passiva)
                             yield return new ValidationError(nameof(kostenart.AlternativeBilanzposition), "Die alternative Bilanzposition muss auf Passivaseite sein");
                         break;
                     case BilanzpositionBase.Bilanzgruppe.Passiva:
-                        if (grouppe1 != BilanzpositionBase.Bilanzgruppe.Aktiva)
+                        if (alternativeGruppe != BilanzpositionBase.Bilanzgruppe.Aktiva)
                             yield return new ValidationError(nameof(kostenart.AlternativeBilanzposition), "Die alternative Bilanzposition muss auf Aktivaseite sein");
                         break;
                     case BilanzpositionBase.Bilanzgruppe.GuV:
-                        if (grouppe1 != BilanzpositionBase.Bilanzgruppe.GuV)
+                        if (alternativeGruppe != BilanzpositionBase.Bilanzgruppe.GuV)
                             yield return new ValidationError(nameof(kostenart.AlternativeBilanzposition), "Die alternative Bilanzposition muss auch in der GuV sein.");
                         break;
                     case BilanzpositionBase.Bilanzgruppe.Umlage:
-                        if (grouppe1 != BilanzpositionBase.Bilanzgruppe.Umlage)
+                        if (alternativeGruppe != BilanzpositionBase.Bilanzgruppe.Umlage)
                             yield return new ValidationError(nameof(kostenart.AlternativeBilanzposition), "Die alternative Bilanzposition muss sich auch im Umlagenbereich befinden.");
                         break;
                 }

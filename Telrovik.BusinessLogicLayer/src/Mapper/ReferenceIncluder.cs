@@ -82,12 +82,12 @@ namespace Telrovik.BusinessLogicLayer.Mapper
         private IEnumerable<string> GetIncludePaths(Type sourceType, Type destinationType, HashSet<(Type, Type)> visited)
         {
             // Automatic support for collections (eg, IEnumerable)
-            if (TryGetEnumerableType(sourceType, out Type temp) &&
-                TryGetEnumerableType(destinationType, out Type temp2))
+            if (TryGetEnumerableType(sourceType, out Type sourceElementType) &&
+                TryGetEnumerableType(destinationType, out Type destinationElementType))
             {
                 // Use element types for inner search
-                sourceType = temp;
-                destinationType = temp2;
+                sourceType = sourceElementType;
+                destinationType = destinationElementType;
             }
 
             // Determine the configured mapping for source/destination types

@@ -66,7 +66,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             var uOuter = expression as UnaryExpression;
             if (uOuter?.Operand is ConditionalExpression condition)
             {
-              var member2 =
+              var rückstellungDatumHasValue =
                 Expression.PropertyOrField(
                   Expression.Convert(
                     Expression.Property(propertyResolver.Parameter, "Item",
@@ -74,7 +74,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                     typeof(DateTime?)),
                   "HasValue");
 
-              var conditionNew = condition.Update(member2, condition.IfTrue, condition.IfFalse);
+              var conditionNew = condition.Update(rückstellungDatumHasValue, condition.IfTrue, condition.IfFalse);
               expression = uOuter.Update(conditionNew);
             }
           }

@@ -36,13 +36,13 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // The country code and check digits are moved to the end as the IBAN check digit
             // scheme requires; lowercasing lets the range checks below accept either case.
             string ibanNew = iban.Substring(4).ToLower() + iban.Substring(0, 4).ToLower();
-            int num = 0;
+            int remainder = 0;
 
             foreach (char c in ibanNew)
             {
                 // Letters map to 10..35 ('a' = 10, 'z' = 35), digits to 0..9; any other character,
                 // including spaces or hyphens left from an uncleaned IBAN, throws.
-                int num2 = c >= 'a' && c <= 'z'
+                int charValue = c >= 'a' && c <= 'z'
                     ? c + 10 - 97
                     : c >= '0' && c <= '9'
                         ? c - 48
@@ -50,16 +50,16 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 
                 // Two-digit values shift the running number by two decimal places and single
                 // digits by one, matching their written length.
-                int num3 = num2 >= 10 ? 100 : 10;
+                int shift = charValue >= 10 ? 100 : 10;
 
-                // Taking the remainder after each step keeps num below 97, so the long number
-                // never has to be built and cannot overflow. For example num = 5 and a 'b' (11)
+                // Taking the remainder after each step keeps remainder below 97, so the long number
+                // never has to be built and cannot overflow. For example remainder = 5 and a 'b' (11)
                 // gives (5 * 100 + 11) % 97 = 26.
-                num = (num * num3 + num2) % 97;
+                remainder = (remainder * shift + charValue) % 97;
             }
 
             // A valid IBAN leaves remainder 1 modulo 97.
-            return num == 1;
+            return remainder == 1;
         }
     }
 }

@@ -231,18 +231,18 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             var hasManualPermission = info.HasDynamicPermission;
             var rechnung = rechnungRepository.All().WithId(rechnungId).Include(r => r.Aufteilungen).SingleOrDefault() ?? throw new EntityNotFoundException(typeof(DataModels.Rechnung.Rechnung), rechnungId);
 
-            DataModels.Rechnung.Prüfungsergebnis result2;
+            DataModels.Rechnung.Prüfungsergebnis prüfungsergebnis;
             // The review type decides whether a split id is required: invoice reviews forbid it
             // and split reviews demand it.
             if (info.Prüfung is Rechnungsprüfung)
             {
                 if (aufteilungId != null) throw new ArgumentException("Eine Aufteilung wurde angegeben, obwohl es sich bei der Prüfung um eine Rechnungsprüfung handelt.", nameof(aufteilungId));
-                result2 = CreatePrüfungsergebnis((Rechnungsprüfung)info.Prüfung, hasManualPermission, rechnung, dbResult, comment);
+                prüfungsergebnis = CreatePrüfungsergebnis((Rechnungsprüfung)info.Prüfung, hasManualPermission, rechnung, dbResult, comment);
             }
             else if (info.Prüfung is Aufteilungsprüfung)
             {
                 if (aufteilungId == null) throw new ArgumentException("Es wurde keine Aufteilung angegeben, obwohl es sich bei der Prüfung um eine Aufteilungsprüfung handelt.", nameof(aufteilungId));
-                result2 = CreatePrüfungsergebnis((Aufteilungsprüfung)info.Prüfung, hasManualPermission, rechnung, aufteilungId.Value, dbResult, comment);
+                prüfungsergebnis = CreatePrüfungsergebnis((Aufteilungsprüfung)info.Prüfung, hasManualPermission, rechnung, aufteilungId.Value, dbResult, comment);
             }
             else throw new NotSupportedException();
 
@@ -250,7 +250,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // workflow, if at all.
             if (result == BusinessObjects.Rechnung.PrüfungsergebnisResult.Falsch)
             {
-                notificationManager.AddEventFalsch(rechnung.Id, PersonProvider.CurrentPerson.Id, result2);
+                notificationManager.AddEventFalsch(rechnung.Id, PersonProvider.CurrentPerson.Id, prüfungsergebnis);
             }
         }
 

@@ -34,7 +34,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         {
             // Only cost types marked for incoming invoices and not used for article planning are
             // offered.
-            IQueryable<Kostenart> kostenarts = kostenartRepository.All().Where(non_rechnungseingang => non_rechnungseingang.Rechnungseingang && !non_rechnungseingang.Artikelplanung);
+            IQueryable<Kostenart> kostenarts = kostenartRepository.All().Where(k => k.Rechnungseingang && !k.Artikelplanung);
             IQueryable<Kostenstelle> kostenstellen = kostenstelleRepository.All();
             IQueryable<Kostenträger> kostenträger = kostenträgerRepository.All();
             IQueryable<Projekt> projekts = projektRepository.All();

@@ -287,7 +287,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 
             // Each preview gets its current results, its audit rights and its escalation, decided
             // as in GetRechnung.
-            var rech2 = rech.Select(e =>
+            var previews = rech.Select(e =>
             {
                 var rechnung = e.Rechnung;
                 rechnung.HasFullAccessToAbteilung = e.HasFullAccessToAbteilung;
@@ -344,14 +344,14 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // are not part of the database query.
             if (rechnungListQuery.WithEskalationOnly)
             {
-                rech2 = rech2.Where(r => r.Eskalation != null);
+                previews = previews.Where(r => r.Eskalation != null);
             }
 
             // The earlier PrüfungId.HasValue filter only narrows the database load; the actual
             // audit right is decided here, per invoice or per split.
             if (rechnungListQuery.CanAudit)
             {
-                rech2 = rech2.Where(r => r.CanAudit || r.Aufteilungen.Any(a => a.CanAudit));
+                previews = previews.Where(r => r.CanAudit || r.Aufteilungen.Any(a => a.CanAudit));
             }
 
             IEnumerable<PrüfungInfo> prüfungen = new PrüfungInfo[0];
@@ -368,7 +368,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 
             var dto = new RechnungListDto()
             {
-                Objects = rech2.ToArray(),
+                Objects = previews.ToArray(),
                 Prüfungen = prüfungen
             };
 

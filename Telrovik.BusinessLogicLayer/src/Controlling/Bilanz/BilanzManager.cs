@@ -306,13 +306,13 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
         {
             // An entity with Id 0 is new and compared against all rows; a saved entity is not
             // compared with itself.
-            var x = query
+            var match = query
                 .Where(k => k.Nummer == entity.Nummer && (entity.Id == 0 || k.Id != entity.Id))
                 .Select(k => new { k.Name, k.Nummer }).FirstOrDefault();
-            existing = x != null 
-                ? (x.Nummer, x.Name)
+            existing = match != null 
+                ? (match.Nummer, match.Name)
                 : default;
-            return x != null;
+            return match != null;
         }
 
         private static ListDto<TDto> GetListDto<TEntity, TDto>(PermissiveRepository<TEntity> repository, bool showDeletedItems)

@@ -55,13 +55,13 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
             // The query is run here because the monthly spread below builds DateTime values that
             // cannot be translated into SQL.
-            var tmp = overalls.ToArray();
+            var loadedOveralls = overalls.ToArray();
 
             // Amounts booked for the whole year have no month, so each is spread evenly over the
             // twelve months of BasisYear; e.g. 1200 becomes 100 per month. Each result is then
             // summed per target and month, so month-booked and spread amounts for the same month
             // add up.
-            return tmp.Where(e => e.Periode != null).Concat(tmp.Where(e => e.Periode == null).SelectMany(e => Enumerable.Range(1, 12).Select(month => new { e.KostenstelleId, Periode = (DateTime?)new DateTime(umlage.BasisYear, month, 1), Betrag = e.Betrag / 12 })))
+            return loadedOveralls.Where(e => e.Periode != null).Concat(loadedOveralls.Where(e => e.Periode == null).SelectMany(e => Enumerable.Range(1, 12).Select(month => new { e.KostenstelleId, Periode = (DateTime?)new DateTime(umlage.BasisYear, month, 1), Betrag = e.Betrag / 12 })))
                 .ToArray()
                 .Where(e => !excludedTargets.Contains(e.KostenstelleId))
                 .GroupBy(e => new { e.KostenstelleId, e.Periode.Value })

@@ -37,24 +37,24 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
       var editorDto = new UmlageEditorDto();
 
-      var a = new GetTargetsVariables { umlage = umlage, editorDto = editorDto, allKostenstelles = allKostenstelles };
-      TDto GetUmlageDto<TUmlage, TDto>(out TUmlage dbUmlage) where TUmlage : Umlage, new() where TDto : UmlageDto, new() => GetTargets<TUmlage, TDto>(out dbUmlage, ref a);
-      void FillTargets<TDto>(IDictionary<int, decimal> targets, IQueryable<TDto> objects) where TDto : BusinessBaseObjectListDto => SetEditorTargets(targets, objects, ref a);
+      var variables = new GetTargetsVariables { umlage = umlage, editorDto = editorDto, allKostenstelles = allKostenstelles };
+      TDto GetUmlageDto<TUmlage, TDto>(out TUmlage dbUmlage) where TUmlage : Umlage, new() where TDto : UmlageDto, new() => GetTargets<TUmlage, TDto>(out dbUmlage, ref variables);
+      void FillTargets<TDto>(IDictionary<int, decimal> targets, IQueryable<TDto> objects) where TDto : BusinessBaseObjectListDto => SetEditorTargets(targets, objects, ref variables);
       void FillVariableTargets<T>(UmlageEditorDto dto, VariableKStKStUmlage variableUmlage) where T : Buchung, new()
       {
-        var b = new GetTargetsUmlagenVariables { variableKStKStUmlage = variableUmlage };
-        SetVariableKStKStTargets<T>(ref a, ref b);
+        var umlagenVariables = new GetTargetsUmlagenVariables { variableKStKStUmlage = variableUmlage };
+        SetVariableKStKStTargets<T>(ref variables, ref umlagenVariables);
       }
-      void FillDisplayBaseDto() => SetKostenstellen(ref a);
-      void FillDisplayKostenart() => SetKostenarten(ref a);
-      void FillDisplayBasisSpalte() => SetKostenartenBases(ref a);
-      void FillPercentageAndPersonalkapazität(bool kostenträger) => SetVerteilungsschlüssel(kostenträger, ref a);
-      void FillDisplayQuelleKostenträger() => SetKostenträger(ref a);
-      void FillDisplayZielKostenträger() => SetKostenträgerBases(ref a);
-      void FillDisplayAnzuwenden() => SetKostenstellenBases(ref a);
-      void FillDisplayQuelleProjekt() => SetProjekte(ref a);
-      void FillDisplayZielProjekt() => SetProjektBases(ref a);
-      void FillDisplayGehaltsumlage() => SetKostenartenVorStufe3(ref a);
+      void FillDisplayBaseDto() => SetKostenstellen(ref variables);
+      void FillDisplayKostenart() => SetKostenarten(ref variables);
+      void FillDisplayBasisSpalte() => SetKostenartenBases(ref variables);
+      void FillPercentageAndPersonalkapazität(bool kostenträger) => SetVerteilungsschlüssel(kostenträger, ref variables);
+      void FillDisplayQuelleKostenträger() => SetKostenträger(ref variables);
+      void FillDisplayZielKostenträger() => SetKostenträgerBases(ref variables);
+      void FillDisplayAnzuwenden() => SetKostenstellenBases(ref variables);
+      void FillDisplayQuelleProjekt() => SetProjekte(ref variables);
+      void FillDisplayZielProjekt() => SetProjektBases(ref variables);
+      void FillDisplayGehaltsumlage() => SetKostenartenVorStufe3(ref variables);
 
       switch (umlage.Art)
       {

@@ -168,22 +168,22 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             }
         }
 
-        private TDto GetTargets<TUmlage, TDto>(out TUmlage dbUmlage, ref GetTargetsVariables a) 
+        private TDto GetTargets<TUmlage, TDto>(out TUmlage dbUmlage, ref GetTargetsVariables variables) 
             where TUmlage : Umlage, new()
             where TDto : UmlageDto, new()
         {
             // Id 0 marks a new allocation. A new editor DTO needs a Basis, and no entity is
             // loaded, so dbUmlage comes back as default.
-            if (a.umlage.Id == 0)
+            if (variables.umlage.Id == 0)
             {
-                if (a.umlage.Basis is null)
+                if (variables.umlage.Basis is null)
                 {
                     throw new ArgumentNullException("umlage", "Für eine neue Umlage muss die Basis angegeben werden.");
                 }
 
                 var result = new TDto
                 {
-                    Basis = a.umlage.Basis,
+                    Basis = variables.umlage.Basis,
                     IsWritable = true
                 };
 
@@ -197,86 +197,86 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 return result;
             }
 
-            var emailDetailRepository = umlagenRepositoryProvider.GetDataRepository<TUmlage>();
-            var entityQuery = emailDetailRepository.AllNoTracking().WithId(a.umlage.Id).IncludeReferences<TUmlage, TDto>();
+            var umlageRepository = umlagenRepositoryProvider.GetDataRepository<TUmlage>();
+            var entityQuery = umlageRepository.AllNoTracking().WithId(variables.umlage.Id).IncludeReferences<TUmlage, TDto>();
             // SingleOrDefault throws if more than one row has the same Id, and returns null if
             // there is none, which is handled below.
             dbUmlage = entityQuery.SingleOrDefault();
 
             if (dbUmlage is null)
             {
-                throw new EntityNotFoundException(typeof(Umlage), a.umlage.Id);
+                throw new EntityNotFoundException(typeof(Umlage), variables.umlage.Id);
             }
 
             var dto = this.Mapper.Map<TDto>(dbUmlage);
             // Whether the entity can be written is decided by the repository for the loaded
             // entity, not taken from the mapped DTO.
-            dto.IsWritable = emailDetailRepository.IsWritable(dbUmlage);
+            dto.IsWritable = umlageRepository.IsWritable(dbUmlage);
 
             return dto;
         }
 
-        private void SetVariableKStKStTargets<T>(ref GetTargetsVariables a, ref GetTargetsUmlagenVariables b)
+        private void SetVariableKStKStTargets<T>(ref GetTargetsVariables variables, ref GetTargetsUmlagenVariables umlagenVariables)
             where T : Buchung, new()
         {
             // Sums the allocated amounts for each cost centre Id for the basis year, then turns
             // them into normalised editor targets.
             SetEditorTargets(
-                UmlageCalculator.GetTargets<T>(b.variableKStKStUmlage, buchungRepositoryProvider.GetPermissiveRepository<T>().All().ForYear(b.variableKStKStUmlage.BasisYear), GetPreviousTargetIds(b.variableKStKStUmlage))
+                UmlageCalculator.GetTargets<T>(umlagenVariables.variableKStKStUmlage, buchungRepositoryProvider.GetPermissiveRepository<T>().All().ForYear(umlagenVariables.variableKStKStUmlage.BasisYear), GetPreviousTargetIds(umlagenVariables.variableKStKStUmlage))
                     .GroupBy(k => k.KostenstelleId)
                     .ToDictionary(g => g.Key, g => g.Sum(x => x.Betrag)),
-                a.allKostenstelles, ref a);
+                variables.allKostenstelles, ref variables);
         }
 
-        private void SetKostenartenVorStufe3(ref GetTargetsVariables a)
+        private void SetKostenartenVorStufe3(ref GetTargetsVariables variables)
         {
             // Only cost types whose balance sheet item group is 3 are offered.
-            a.editorDto.Kostenarts = businessBaseObjectManager.GetKostenartList(k => (int)k.Bilanzposition.Gruppe == 3, true);
+            variables.editorDto.Kostenarts = businessBaseObjectManager.GetKostenartList(k => (int)k.Bilanzposition.Gruppe == 3, true);
         }
 
-        private void SetKostenarten(ref GetTargetsVariables a)
+        private void SetKostenarten(ref GetTargetsVariables variables)
         {
-            a.editorDto.Kostenarts = businessBaseObjectManager.GetKostenartList(null, true).ToArray();
+            variables.editorDto.Kostenarts = businessBaseObjectManager.GetKostenartList(null, true).ToArray();
         }
 
-        private void SetKostenartenBases(ref GetTargetsVariables a)
+        private void SetKostenartenBases(ref GetTargetsVariables variables)
         {
-            a.editorDto.KostenartBases = businessBaseObjectManager.GetKostenartBaseList(true).ToArray();
+            variables.editorDto.KostenartBases = businessBaseObjectManager.GetKostenartBaseList(true).ToArray();
         }
 
-        private void SetKostenstellen(ref GetTargetsVariables a)
+        private void SetKostenstellen(ref GetTargetsVariables variables)
         {
-            a.editorDto.Kostenstelles = businessBaseObjectManager.GetKostenstelleList(null, true).ToArray();
+            variables.editorDto.Kostenstelles = businessBaseObjectManager.GetKostenstelleList(null, true).ToArray();
         }
 
-        private void SetKostenträger(ref GetTargetsVariables a)
+        private void SetKostenträger(ref GetTargetsVariables variables)
         {
-            a.editorDto.Kostenträgers = businessBaseObjectManager.GetKostenträgerList(null, true).ToArray();
+            variables.editorDto.Kostenträgers = businessBaseObjectManager.GetKostenträgerList(null, true).ToArray();
         }
 
-        private void SetKostenstellenBases(ref GetTargetsVariables a)
+        private void SetKostenstellenBases(ref GetTargetsVariables variables)
         {
-            a.editorDto.KostenstelleBases = businessBaseObjectManager.GetKostenstelleBaseList(true).ToArray();
+            variables.editorDto.KostenstelleBases = businessBaseObjectManager.GetKostenstelleBaseList(true).ToArray();
         }
 
-        private void SetKostenträgerBases(ref GetTargetsVariables a)
+        private void SetKostenträgerBases(ref GetTargetsVariables variables)
         {
-            a.editorDto.KostenträgerBases = businessBaseObjectManager.GetKostenträgerBaseList(true).ToArray();
+            variables.editorDto.KostenträgerBases = businessBaseObjectManager.GetKostenträgerBaseList(true).ToArray();
         }
 
-        private void SetProjekte(ref GetTargetsVariables a)
+        private void SetProjekte(ref GetTargetsVariables variables)
         {
-            a.editorDto.Projekts = businessBaseObjectManager.GetProjektList(null, true).ToArray();
+            variables.editorDto.Projekts = businessBaseObjectManager.GetProjektList(null, true).ToArray();
         }
 
-        private void SetProjektBases(ref GetTargetsVariables a)
+        private void SetProjektBases(ref GetTargetsVariables variables)
         {
-            a.editorDto.ProjektBases = businessBaseObjectManager.GetProjektBaseList(true).ToArray();
+            variables.editorDto.ProjektBases = businessBaseObjectManager.GetProjektBaseList(true).ToArray();
         }
 
-        private void SetVerteilungsschlüssel(bool kostenträger, ref GetTargetsVariables a)
+        private void SetVerteilungsschlüssel(bool kostenträger, ref GetTargetsVariables variables)
         {
-            var basis = a.editorDto.Dto.Basis;
+            var basis = variables.editorDto.Dto.Basis;
             var type = basis.Type;
             // The basis year is cast to short to match the BasisYear column used in the filters
             // below.
@@ -286,14 +286,14 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             // loaded. Both lists are filtered to the same basis type and year.
             if (kostenträger)
             {
-                a.editorDto.Verteilungsschlüssel = kostenträgerschlüsselRepository.All()
+                variables.editorDto.Verteilungsschlüssel = kostenträgerschlüsselRepository.All()
                     .Where(v => v.BasisType == (BasisType)type && v.BasisYear == year)
                     .ToList<VerteilungsschlüsselListDto>()
                     .ToArray();
             }
             else
             {
-                a.editorDto.Verteilungsschlüssel = kostenstellenschlüsselRepository.All()
+                variables.editorDto.Verteilungsschlüssel = kostenstellenschlüsselRepository.All()
                     .Where(v => v.BasisType == (BasisType)type && v.BasisYear == year)
                     .ToList<VerteilungsschlüsselListDto>()
                     .ToArray();
@@ -303,7 +303,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
         /// <summary>
         /// An empty targets dictionary and a zero total both give an empty target array.
         /// </summary>
-        private void SetEditorTargets<TDto>(IDictionary<int, decimal> targets, IQueryable<TDto> objects, ref GetTargetsVariables a) where TDto : BusinessBaseObjectListDto
+        private void SetEditorTargets<TDto>(IDictionary<int, decimal> targets, IQueryable<TDto> objects, ref GetTargetsVariables variables) where TDto : BusinessBaseObjectListDto
         {
             if (targets.Any())
             {
@@ -313,7 +313,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 // instead.
                 if (sum == 0)
                 {
-                    a.editorDto.Dto.Targets = new UmlageTarget[] { };
+                    variables.editorDto.Dto.Targets = new UmlageTarget[] { };
                     return;
                 }
 
@@ -324,11 +324,11 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                 // throws KeyNotFoundException.
                 var dict = objects.ToDictionary(o => o.Id);
 
-                a.editorDto.Dto.Targets = targets.Select(t => new UmlageTarget { Percentage = t.Value, Target = dict[t.Key] }).ToArray();
+                variables.editorDto.Dto.Targets = targets.Select(t => new UmlageTarget { Percentage = t.Value, Target = dict[t.Key] }).ToArray();
             }
             else
             {
-                a.editorDto.Dto.Targets = new UmlageTarget[] { };
+                variables.editorDto.Dto.Targets = new UmlageTarget[] { };
             }
         }
     }
