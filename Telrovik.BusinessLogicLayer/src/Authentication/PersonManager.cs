@@ -161,10 +161,10 @@ namespace Telrovik.BusinessLogicLayer.Authentication
 			                                                     && !(i is LoginAndPasswordInformation));
 		}
 
-		[RequiredFunction(12u)]
+		[RequiredFunction(FunctionConstants.Personalverwaltung)]
 		public PersonListDto UserExists(string username)
 		{
-			new RequiredFunctionAttribute(12u).OnMethodEntry();
+			new RequiredFunctionAttribute(FunctionConstants.Personalverwaltung).OnMethodEntry();
 
 			var needle = username.ToLower();
 

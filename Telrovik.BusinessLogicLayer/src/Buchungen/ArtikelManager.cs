@@ -35,7 +35,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             this.businessBaseObjectManager = businessBaseObjectManager;
         }
 
-        [RequiredFunction(519)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.ZentralePlanung)]
         public ArtikelstammListDto GetList(int? kostenartId = null, int? kostenstelleId = null, int? kostenträgerId = null, bool showDeleted = false)
         {
             // A null filter id disables that filter; otherwise an article matches when its own
@@ -57,7 +57,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             return list.With<ArtikelstammListDto, ArtikelDto, Artikel>(items);
         }
 
-        [RequiredFunction(514)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.Finanzcontrolling)]
         public IEnumerable<ArtikelListDto> GetArtikel(ExpressionNode expression = null)
         {
             // Only articles whose cost type is enabled for article planning, whose cost centre is
@@ -76,7 +76,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             return items.Where(filter).ToList<ArtikelListDto>().ToArray();
         }
 
-        [RequiredFunction(519)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.ZentralePlanung)]
         public int Save(ArtikelDto dto)
         {
             // The number must be unique across all articles except the one being saved, so
@@ -97,7 +97,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 yield return new ValidationError(nameof(entity.Kostenart), $"Die ausgewählte Kostenart ist nicht für die Artikelplanung aktiviert.");
         }
 
-        [RequiredFunction(519)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.ZentralePlanung)]
         public void Delete(int id)
             => this.DeleteEntity(id, artikelRepository);
     }

@@ -131,7 +131,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
       }
     }
 
-    [RequiredFunction(new uint[] { 131595u })]
+    [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Plankommentare })]
     public Dictionary<BasisDto, IEnumerable<PlankommentarDto>> GetKommentare(IEnumerable<BasisDto> basen, bool includeBilanzpositionskommentare) {
       // Duplicate bases are removed first so that each basis loads its comments only once.
       basen = basen.Distinct();

@@ -164,13 +164,13 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
 
         }
 
-        [RequiredFunction(new uint[] { 131585u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Plan })]
         public void DeletePlanbuchung(int id, string description = "")
         {
             DeleteOrCancelPlanung<Planbuchung>(id, null, description);
         }
 
-        [RequiredFunction(new uint[] { 131586u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Forecast })]
         public void DeleteForecastbuchung(int id, string description = "")
         {
             DeleteOrCancelPlanung<Forecastbuchung>(id, null, description);
@@ -228,7 +228,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             }
         }
 
-        [RequiredFunction(new uint[] { 131591u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Ist })]
         public void DeleteIstbuchung(int id)
         {
             AssertValidIdForDelete(id);

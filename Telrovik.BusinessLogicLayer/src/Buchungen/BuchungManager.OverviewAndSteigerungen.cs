@@ -162,13 +162,13 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             }
         }
 
-        [RequiredFunction(new uint[] { 514u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.Finanzcontrolling })]
         public Dictionary<BasisDto, IEnumerable<ControllingColumnValue>> GetSteigerungColumnValues(IEnumerable<BasisDto> basen)
         {
-            // The controlling module licence and function 514 are checked at entry. This mirrors
+            // The controlling module licence and function Finanzcontrolling are checked at entry. This mirrors
             // the attribute on the method.
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Controlling));
-            new RequiredFunctionAttribute(new uint[] { 514u }).OnMethodEntry();
+            new RequiredFunctionAttribute(new uint[] { FunctionConstants.ControllingFunctions.Finanzcontrolling }).OnMethodEntry();
 
             IQueryable<Steigerung> steigerungen = null;
             // Distinct drops repeated years before the year filters are concatenated, so bases

@@ -82,7 +82,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             });
       }
 
-      [RequiredFunction(131588)]
+      [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.PlanstandSetzen)]
       public int SavePlanstand(PlanstandDto dto)
       {
          // Only the name changes. Date and forecast flag stay as created, and deleted snapshots
@@ -94,7 +94,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
          return planstand.Id;
       }
 
-      [RequiredFunction(514)]
+      [RequiredFunction(FunctionConstants.ControllingFunctions.Finanzcontrolling)]
       public void SaveSteigerung(SteigerungDto steigerungDto)
       {
          // Deleted cost types are included so that the check below can report them with a clear
@@ -140,7 +140,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
          return Mapper.Map<SteigerungDto>(steigerung);
       }
 
-      [RequiredFunction(131593)]
+      [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Anfangsbestände)]
       public void ApplyAnfangsbestände(BasisDto target)
       {
          // Prüfung des Wirtschaftsjahres

@@ -37,7 +37,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         /// <param name="fromMonth">Von welchem Monat aus werden die Daten entnommen</param>
         /// <param name="untilMonth">Bis zu welchem Monat einschließend die Daten entnommen werden</param>
         /// <returns>Die erstellte Summenliste</returns>
-        [RequiredFunction(514u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.Finanzcontrolling)]
         public ControllingValueCollection GetSums(BasisDto basis,
             BusinessBaseControllingGroupType aGroupType,
             BusinessBaseControllingGroupType bGroupType = BusinessBaseControllingGroupType.None,

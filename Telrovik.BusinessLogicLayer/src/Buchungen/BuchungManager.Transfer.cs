@@ -18,6 +18,7 @@ using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.Repository;
 using Telrovik.Utils.Settings;
+using Telrovik.Shared;
 
 namespace Telrovik.BusinessLogicLayer.Buchungen
 {
@@ -29,7 +30,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
     {
         #region Übernahme
 
-        [RequiredFunction(131585u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Plan)]
         public void ApplyPlanbuchungenOfPreviousYear(int targetYear, KostenstelleListBaseDto kostenstelle, KostenträgerListBaseDto kostenträger, KostenartListDto kostenart, ProjektListBaseDto projekt, bool withKTrProj, bool setKTrToNullWhenForbidden)
         {
             Transfer<Planbuchung, TransferPlanbuchung>(GetPlanbuchungenOfPreviousYear(targetYear, kostenart, kostenstelle, kostenträger, projekt), false, 1, withKTrProj, setKTrToNullWhenForbidden);
@@ -88,7 +89,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         /// <summary>
         /// Copies a whole basis into another; the periods move by the difference of the years.
         /// </summary>
-        [RequiredFunction(131592u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Übernahme)]
         public void CopyBuchungen(BasisDto from, BasisDto to, bool setKTrToNullWhenForbidden)
         {
             if (IsForecast(from))
@@ -227,7 +228,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
 
         #region Planstand
 
-        [RequiredFunction(131588u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.PlanstandSetzen)]
         public ListDto<PlanstandDto> GetPlanstandList()
         {
             var listDto = new ListDto<PlanstandDto>().With(permissivePlanstandRepository.All());
@@ -248,7 +249,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         /// <summary>
         /// Freezes the bookings of the basis year that are not yet in a Planstand into a new one.
         /// </summary>
-        [RequiredFunction(131588u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.PlanstandSetzen)]
         public void SetPlanstand(PlanstandDto planstandDto)
         {
             if (IsForecast(planstandDto.Basis))
@@ -261,7 +262,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         /// Plan and forecast years from the system year on that have bookings not yet in a
         /// Planstand.
         /// </summary>
-        [RequiredFunction(131588u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.PlanstandSetzen)]
         public IEnumerable<BasisDto> GetPlanstandTargets()
         {
             var von = new DateTime(SettingsProvider<DataModels.Controlling.Settings>.Default.SystemYear, 1, 1);
@@ -280,7 +281,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         /// <summary>
         /// A Kostenart or Bilanzposition has one comment per basis; an existing one is overwritten.
         /// </summary>
-        [RequiredFunction(33688321u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.PlankommentareFunctions.PlankommentareBearbeiten)]
         public void SavePlankommentar(PlankommentarDto plankommentarDto)
         {
             var plankommentar = GetPlankommentare(plankommentarDto.Basis, plankommentarDto.Kostenart?.Id, plankommentarDto.Bilanzposition?.Id).FirstOrDefault()
@@ -289,7 +290,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             plankommentarRepository.Save(plankommentar);
         }
 
-        [RequiredFunction(33688321u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.PlankommentareFunctions.PlankommentareBearbeiten)]
         public void DeletePlankommentar(BusinessBaseObjectListDto businessBaseObjectListDto, BasisDto basisDto)
         {
             var plankommentare = businessBaseObjectListDto is BilanzpositionListBaseDto

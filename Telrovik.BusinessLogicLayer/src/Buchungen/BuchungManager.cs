@@ -187,7 +187,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             return buchung.Id;
         }
 
-        [Telrovik.BusinessLogicLayer.Permissions.RequiredFunction(new uint[] { 131585 })]
+        [Telrovik.BusinessLogicLayer.Permissions.RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Plan })]
         private DataModels.Controlling.Finanzcontrolling.Buchung SavePlanbuchung(PlanbuchungDto plan, int? deleteId, RepositoryTransaction transaction)
         {
             var repository = transaction.GetDataRepository<Planbuchung>();
@@ -223,7 +223,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             }
         }
 
-        [Telrovik.BusinessLogicLayer.Permissions.RequiredFunction(new uint[] { 131586 })]
+        [Telrovik.BusinessLogicLayer.Permissions.RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Forecast })]
         private DataModels.Controlling.Finanzcontrolling.Buchung SaveForecastbuchung(ForecastbuchungDto forecast, int? deleteId, RepositoryTransaction transaction)
         {
             var repository = transaction.GetDataRepository<Forecastbuchung>();
@@ -266,7 +266,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
 
         }
 
-        [Telrovik.BusinessLogicLayer.Permissions.RequiredFunction(new uint[] { 131591 })]
+        [Telrovik.BusinessLogicLayer.Permissions.RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Ist })]
         private int SaveIstbuchung(IstbuchungDto ist)
         {
             // A new actual booking (Id 0) is only allowed when the full-edit setting is on.

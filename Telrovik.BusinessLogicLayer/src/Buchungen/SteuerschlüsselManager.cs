@@ -41,20 +41,20 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             }
         }
 
-        [RequiredFunction(new uint[] { 3u })]
+        [RequiredFunction(new uint[] { FunctionConstants.StammdatenBearbeiten })]
         public IQueryable<SteuerschlüsselDto> GetAllSteuerschlüssels()
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
-            new RequiredFunctionAttribute(new uint[] { 3u }).OnMethodEntry();
+            new RequiredFunctionAttribute(new uint[] { FunctionConstants.StammdatenBearbeiten }).OnMethodEntry();
             return permissiveSteuerschlüsselRepository.All().ToList<SteuerschlüsselDto>();
         }
 
 
-        [RequiredFunction(new uint[] { 3u })]
+        [RequiredFunction(new uint[] { FunctionConstants.StammdatenBearbeiten })]
         public void SaveSteuerschlüssels(IEnumerable<SteuerschlüsselDto> steuerschlüssels)
         {
             LicenseManager.OnMethodEntry(new RequiredModuleAttribute(LicenseModule.Rechnung));
-            new RequiredFunctionAttribute(new uint[] { 3u }).OnMethodEntry();
+            new RequiredFunctionAttribute(new uint[] { FunctionConstants.StammdatenBearbeiten }).OnMethodEntry();
             using (var repositoryTransaction = repositoryTransactionFactory.CreateRepositoryTransaction())
             {
                 var steuerschlüsselrepo = repositoryTransaction.GetPermissiveRepository<Steuerschlüssel>();

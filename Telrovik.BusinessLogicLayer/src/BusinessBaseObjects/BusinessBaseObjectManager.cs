@@ -150,7 +150,7 @@ public class BusinessBaseObjectManager(
         return dto;
     }
 
-    [RequiredFunction(3u)]
+    [RequiredFunction(FunctionConstants.StammdatenBearbeiten)]
     public KostenartEditorDto GetNewKostenart(KontengruppeListDto parent, bool isConcrete)
     {
         var entity = isConcrete
@@ -304,7 +304,7 @@ public class BusinessBaseObjectManager(
         return dto;
     }
 
-    [RequiredFunction(3u)]
+    [RequiredFunction(FunctionConstants.StammdatenBearbeiten)]
     public KostenstelleEditorDto GetNewKostenstelle(GeschäftsbereichListDto parent, bool isConcrete)
     {
         var entity = isConcrete
@@ -447,7 +447,7 @@ public class BusinessBaseObjectManager(
         return dto;
     }
 
-    [RequiredFunction(3u)]
+    [RequiredFunction(FunctionConstants.StammdatenBearbeiten)]
     public KostenträgerEditorDto GetNewKostenträger(GeschäftsfeldListDto parent, bool isConcrete)
     {
         var entity = isConcrete
@@ -559,7 +559,7 @@ public class BusinessBaseObjectManager(
         return dto;
     }
 
-    [RequiredFunction(3u)]
+    [RequiredFunction(FunctionConstants.StammdatenBearbeiten)]
     public ProjektEditorDto GetNewProjekt(ClusterListDto parent, bool isConcrete)
     {
         var entity = isConcrete
@@ -762,7 +762,7 @@ public class BusinessBaseObjectManager(
         repository.Save(entity);
     }
 
-    [RequiredFunction(3u)]
+    [RequiredFunction(FunctionConstants.StammdatenBearbeiten)]
     public void ChangeParentId<T>(T dto) where T : Dto
     {
         // Only DTOs that carry a ParentId can be re-parented. Any other DTO is rejected before any

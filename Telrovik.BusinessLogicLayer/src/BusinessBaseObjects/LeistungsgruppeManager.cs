@@ -14,7 +14,7 @@ using Telrovik.Shared;
 namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
 {
     /// <summary>
-    /// Both save and delete need function 3 on top of the Buchen licence module; listing needs only
+    /// Both save and delete need function StammdatenBearbeiten on top of the Buchen licence module; listing needs only
     /// the module.
     /// </summary>
     [RequiredModule(LicenseModule.Controlling)]
@@ -37,7 +37,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
         /// <summary>Saves or inserts a Leistungsgruppe</summary>
         /// <param name="dto"></param>
         /// <returns>the id of the saved or inserted entity</returns>
-        [RequiredFunction(3)]
+        [RequiredFunction(FunctionConstants.StammdatenBearbeiten)]
         public int Save(LeistungsgruppeDto dto)
         {
             return SaveEntity(dto, leistungsgruppeRepository, OnCheckLeistungsgruppe).Id;
@@ -54,7 +54,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
 
         /// <summary>Deletes a Leistungsgruppe</summary>
         /// <param name="id">The id of the Leistungsgruppe</param>
-        [RequiredFunction(3)]
+        [RequiredFunction(FunctionConstants.StammdatenBearbeiten)]
         public void Delete(int id)
         {
             // Passing null means no validation or in-use check runs before the delete.

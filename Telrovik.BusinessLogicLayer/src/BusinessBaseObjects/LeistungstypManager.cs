@@ -10,6 +10,7 @@ using Telrovik.BusinessObjects.Business;
 using Telrovik.BusinessObjects.Common;
 using Telrovik.DataModels.Business;
 using Telrovik.Repository;
+using Telrovik.Shared;
 
 #endregion
 
@@ -35,7 +36,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
 
         /// <summary>Updates the leistungstyps</summary>
         /// <param name="leistungstyps">The leistungstyps</param>
-        [RequiredFunction(1)]
+        [RequiredFunction(FunctionConstants.Administration)]
         public void SaveLeistungstyps(IEnumerable<LeistungstypDto> leistungstyps)
         {
             // Validation runs before the transaction opens, so a duplicate or invalid entry throws

@@ -54,7 +54,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
         }
 
 
-        [RequiredFunction(new uint[] { 3 })]
+        [RequiredFunction(new uint[] { FunctionConstants.StammdatenBearbeiten })]
         public int Save(SaisonkurveDto dto)
         {
             Saisonkurve saisonkurve;
@@ -94,7 +94,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
         }
 
 
-        [RequiredFunction(new uint[] { 3 })]
+        [RequiredFunction(new uint[] { FunctionConstants.StammdatenBearbeiten })]
         public void Delete(int id)
         {
             // The usage check runs before the lookup, so a curve still referenced by a cost type

@@ -12,6 +12,7 @@ using Telrovik.Repository;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Telrovik.Shared;
 
 namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
 {
@@ -58,7 +59,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
         /// </summary>
         /// <returns>An enumerable collection of tag objects representing all available tags. The collection will be empty if no
         /// tags are found.</returns>
-        [RequiredFunction(new uint[] { 3u })]
+        [RequiredFunction(new uint[] { FunctionConstants.StammdatenBearbeiten })]
         public IEnumerable<TagDto> GetAllTags()
         {
             return Mapper.Map<IEnumerable<TagDto>>(permissiveTagRepository.All());
@@ -72,7 +73,7 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
         /// tag data.</remarks>
         /// <param name="tags">A collection of tag objects to be saved. Each tag is either updated if it already exists in the
         /// repository or created as a new entry. Cannot be null.</param>
-        [RequiredFunction(new uint[] { 3u })]
+        [RequiredFunction(new uint[] { FunctionConstants.StammdatenBearbeiten })]
         public void SaveTags(IEnumerable<TagDto> tags)
         {
             // Validation runs before the transaction opens, so invalid input throws without

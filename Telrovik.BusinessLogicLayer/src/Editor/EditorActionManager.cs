@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
 using System.Data.Entity;
+using Telrovik.Shared;
 
 namespace Telrovik.BusinessLogicLayer.Editor
 {
@@ -68,7 +69,7 @@ namespace Telrovik.BusinessLogicLayer.Editor
 			return this.Mapper.Map<IEnumerable<EditorActionDto>>(editorActions);
 		}
 
-		[RequiredFunction(14u)]
+		[RequiredFunction(FunctionConstants.BenutzerdefinierteAktionenBearbeiten)]
 		public void SaveEditorActions(Dto dto, IEnumerable<EditorActionDto> editorActionDtos)
 		{
 			// The cache is cleared before validation and commit, so a failed save also forces a

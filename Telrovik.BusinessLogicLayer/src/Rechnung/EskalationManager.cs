@@ -11,6 +11,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Telrovik.Shared;
 
 namespace Telrovik.BusinessLogicLayer.Rechnung
 {
@@ -33,7 +34,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             eskalationCache = new Lazy<IEnumerable<EskalationDto>>(() => eskalationRepository.All().ToArray().MapTo<EskalationDto>());
         }
 
-        [RequiredFunction(3331)]
+        [RequiredFunction(FunctionConstants.RechnungseingangFunctions.WorkflowBearbeiten)]
         public IEnumerable<EskalationWithNotificationsDto> GetAll()
         {
             return Eskalationen;
@@ -45,7 +46,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                 .ToArray()
                 .MapTo<EskalationWithNotificationsDto>();
 
-        [RequiredFunction(3331)]
+        [RequiredFunction(FunctionConstants.RechnungseingangFunctions.WorkflowBearbeiten)]
         public int Save(EskalationWithNotificationsDto dto)
         {
             Validate(dto);
@@ -111,7 +112,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             }
         }
 
-        [RequiredFunction(3331)]
+        [RequiredFunction(FunctionConstants.RechnungseingangFunctions.WorkflowBearbeiten)]
         public void Delete(int id)
         {
             eskalationRepository.Delete(eskalationRepository.Get(id) ?? throw new EntityNotFoundException(typeof(Eskalation), id));

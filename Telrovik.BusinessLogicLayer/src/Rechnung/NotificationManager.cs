@@ -37,7 +37,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             this.workflowDefinitionCache = new WorkflowDefinitionCache(workflowDefinitionRepository);
         }
 
-        [RequiredFunction(new uint[] { 13 })]
+        [RequiredFunction(new uint[] { FunctionConstants.Rechnungseingang })]
         public NotificationConfiguration GetNotificationConfiguration()
         {
             // Reloads the person through the repository, so the flags come from the database and
@@ -50,7 +50,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             };
         }
 
-        [RequiredFunction(new uint[] { 13 })]
+        [RequiredFunction(new uint[] { FunctionConstants.Rechnungseingang })]
         public void SaveNotificationConfiguration(NotificationEvents immediateNotifications, NotificationEvents dailyNotifications)
         {
             var person = personRepository.Get(personRepository.CurrentPerson.Id);

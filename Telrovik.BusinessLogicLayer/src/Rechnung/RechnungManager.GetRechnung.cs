@@ -24,7 +24,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 {
     public partial class RechnungManager : ObjectManager<RechnungManager>
     {
-        [RequiredFunction(new uint[] { 13u })]
+        [RequiredFunction(new uint[] { FunctionConstants.Rechnungseingang })]
         public RechnungEditorDto GetRechnung(int id)
         {
             Person person = PersonProvider.CurrentPerson;

@@ -19,9 +19,9 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
     public partial class RechnungManager : ObjectManager<RechnungManager>, IDisposable
     {
         /// <summary>
-        /// Callers need licensed function 13 to use this lookup.
+        /// Callers need licensed function Rechnungseingang to use this lookup.
         /// </summary>
-        [RequiredFunction(new uint[] { 13u })]
+        [RequiredFunction(new uint[] { FunctionConstants.Rechnungseingang })]
         public PrüfungInfo GetNextPrüfung(int rechnungId, int? prüfungId)
         {
             // Deleted invoices are still found here, so a deleted invoice does not raise

@@ -32,7 +32,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 {
 	public partial class RechnungManager : ObjectManager<RechnungManager>, IDisposable
 	{
-		[RequiredFunction(new uint[] { 13 })]
+		[RequiredFunction(new uint[] { FunctionConstants.Rechnungseingang })]
 		public int SaveRechnung(RechnungDto dto)
 		{
 			var rechnung = rechnungRepository.All(Repository.DeletedScope.Exclude)

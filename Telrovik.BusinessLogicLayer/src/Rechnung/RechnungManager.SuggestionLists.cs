@@ -64,7 +64,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             editorDto.Projekte = projekts.Where(k => !k.Abgeschlossen).ToList<ProjektWithPeriodListDto>().ToArray();
         }
 
-        [Permissions.RequiredFunction(new uint[] { 13u })]
+        [Permissions.RequiredFunction(new uint[] { FunctionConstants.Rechnungseingang })]
         public IEnumerable<KontoDto> GetKontoSuggestionList(int? identNr)
         {
             var result = new List<KontoDto>();

@@ -32,7 +32,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
         /// <param name="minDate">Optional minimum value for the creation date of the returned rechnungen.</param>
         /// <param name="maxDate">Optional maximum value for the creation date of the returned rechnungen.</param>
         /// </summary>
-        [RequiredFunction(13u)]
+        [RequiredFunction(FunctionConstants.Rechnungseingang)]
         public RechnungListDto GetRechnungen(RechnungListQuery rechnungListQuery, string sortPropertyName = null, bool ascending = true, int? maxCount = null, DateTime? minDate = null, DateTime? maxDate = null)
         {
             StartImportRechnungen();

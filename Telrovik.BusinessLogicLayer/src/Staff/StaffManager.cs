@@ -55,10 +55,10 @@ namespace Telrovik.BusinessLogicLayer.Staff
         /// The list is the complete set: stored categories missing from it are deleted, unless a
         /// part-time block still uses one.
         /// </summary>
-        [Permissions.RequiredFunction(12u)]
+        [Permissions.RequiredFunction(FunctionConstants.Personalverwaltung)]
         public void SavePersonalkategories(IEnumerable<PersonalkategorieDto> personalkategorien)
         {
-            new Permissions.RequiredFunctionAttribute(12u).OnMethodEntry();
+            new Permissions.RequiredFunctionAttribute(FunctionConstants.Personalverwaltung).OnMethodEntry();
             using (var transaction = new RepositoryTransaction())
             {
                 var repository = transaction.GetPermissiveRepository<Personalkategorie>();

@@ -19,6 +19,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Reflection;
+using Telrovik.Shared;
 
 
 namespace Telrovik.BusinessLogicLayer.SystemSettings
@@ -70,7 +71,7 @@ namespace Telrovik.BusinessLogicLayer.SystemSettings
 		/// <summary>
 		/// Reading is open, while saving requires the permission checked by RequiredFunction.
 		/// </summary>
-		[RequiredFunction(1)]
+		[RequiredFunction(FunctionConstants.Administration)]
 		public void SaveSettings(SystemSettingsDto settings)
 		{
 			// Validation runs before any value is assigned, so a rejected DTO leaves the stored

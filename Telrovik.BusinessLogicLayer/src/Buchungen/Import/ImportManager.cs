@@ -73,7 +73,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
             }
         }
 
-        [RequiredFunction(131589u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.BuchungsImport)]
         public ImportbuchungListDto GetList(bool showErrorsOnly)
         {
             var listDto = new ImportbuchungListDto
@@ -90,7 +90,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
         /// Saves a corrected booking of the list; base objects it names take the place of the
         /// numbers from the file.
         /// </summary>
-        [RequiredFunction(131589u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.BuchungsImport)]
         public int Save(ImportbuchungDto dto)
         {
             var importbuchung = (TImportbuchungDto)dto;
@@ -109,7 +109,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
         /// <summary>
         /// Adds imported bookings to the list after the import rules have been applied to them.
         /// </summary>
-        [RequiredFunction(131589u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.BuchungsImport)]
         public void Add(IEnumerable<ImportbuchungDto> importbuchungen)
         {
             var buchungen = importbuchungen.Cast<TImportbuchungDto>().Where(ApplyRules).ToArray();
@@ -122,7 +122,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
             }
         }
 
-        [RequiredFunction(131589u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.BuchungsImport)]
         public void Delete(IEnumerable<int> ids)
         {
             var idSet = new HashSet<int>(ids);
@@ -130,7 +130,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
                 importbuchungen.RemoveAll(b => idSet.Contains(b.Id));
         }
 
-        [RequiredFunction(131589u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.BuchungsImport)]
         public void ClearImportList()
         {
             lock (importbuchungen)
@@ -140,7 +140,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
         /// <summary>
         /// Writes the list into the bookings in the background; the written bookings leave the list.
         /// </summary>
-        [RequiredFunction(131589u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.BuchungsImport)]
         public Task WriteImportAsync()
         {
             return WriteTask = RunInBackground(WriteImport);

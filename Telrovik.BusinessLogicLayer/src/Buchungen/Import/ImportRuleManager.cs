@@ -29,12 +29,12 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
         /// Reading and saving both require the same function permission, in addition to the Finance
         /// licence module.
         /// </summary>
-        [RequiredFunction(new uint[] { 131590u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.ImportregelnVerwalten })]
         public IEnumerable<ImportRule> GetRules() {
             return this.importRules;
         }
 
-        [RequiredFunction(new uint[] { 131590u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.ImportregelnVerwalten })]
         public void SaveRules(IEnumerable<ImportRule> rules)
         {
             // Null rules are allowed and clear the stored rules; every non-null rule must pass

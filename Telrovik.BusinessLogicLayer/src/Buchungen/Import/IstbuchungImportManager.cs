@@ -7,6 +7,7 @@ using Telrovik.BusinessLogicLayer.Permissions;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
 using Telrovik.Utils;
+using Telrovik.Shared;
 
 namespace Telrovik.BusinessLogicLayer.Buchungen.Import
 {
@@ -36,7 +37,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Import
         /// Reads the upload and parses it in the background with the parser named parserName; its
         /// bookings go into the import list.
         /// </summary>
-        [RequiredFunction(131589u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.BuchungsImport)]
         public void ReadImport(string parserName, Stream data)
         {
             var parser = GetParsers().FirstOrDefault(p => p.Source == parserName)

@@ -17,6 +17,7 @@ using Telrovik.BusinessObjects.Business.Kostenart;
 using Telrovik.BusinessLogicLayer.Base;
 using Telrovik.DataModels;
 using Telrovik.Utils;
+using Telrovik.Shared;
 
 namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
 {
@@ -66,7 +67,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
             return entity;
         }
 
-        [RequiredFunction(515u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.Bilanz)]
         public ListDto<BilanzpositionPreviewBaseDto> GetBilanzpositionPreviewList(bool showDeletedItems)
         {
             return GetListDto<BilanzpositionBase, BilanzpositionPreviewBaseDto>(bilanzpositionBaseRepository, showDeletedItems);
@@ -87,7 +88,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
             return dto;
         }
 
-        [RequiredFunction(515u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.Bilanz)]
         public int SaveBilanzposition(BilanzpositionBaseDto dto)
         {
             return (dto switch
@@ -170,7 +171,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
             return entity;
         }
 
-        [RequiredFunction(515u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.Bilanz)]
         public ListDto<FinanzpositionPreviewBaseDto> GetFinanzpositionPreviewList(bool showDeletedItems)
         {
             return GetListDto<FinanzpositionBase, FinanzpositionPreviewBaseDto>(finanzpositionBaseRepository, showDeletedItems);
@@ -191,7 +192,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Bilanz
             return dto;
         }
 
-        [RequiredFunction(515u)]
+        [RequiredFunction(FunctionConstants.ControllingFunctions.Bilanz)]
         public int SaveFinanzposition(FinanzpositionBaseDto dto)
         {
             // Only concrete positions carry cost type assignments, so only they get the merge step

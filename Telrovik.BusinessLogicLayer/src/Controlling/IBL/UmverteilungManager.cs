@@ -49,7 +49,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         /// <summary>
         /// Gets all Umverteilungen.
         /// </summary>
-        [RequiredFunction(new uint[] { 514 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.Finanzcontrolling })]
         public ListDto<UmverteilungPreviewDto> GetUmverteilungList(VerteilungsartListDto verteilungsart, DateTime from, DateTime until)
         {
             // Falls der Mitarbeiter nicht Admin ist, prüfen, ob er Vollzugriff für mindestens
@@ -83,7 +83,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         /// Gets an Umverteilung.
         /// </summary>
         /// <param name="id">The id of the Umverteilung</param>
-        [RequiredFunction(new uint[] { 514 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.Finanzcontrolling })]
         public UmverteilungEditorDto GetUmverteilung(int id, VerteilungsartListDto verteilungsart = null)
         {
             UmverteilungDto dto;
@@ -146,7 +146,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         /// Stores or Updates an Umverteilung.
         /// </summary>
         /// <param name="dto">An Umverteilung Dto</param>
-        [RequiredFunction(new uint[] { 514 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.Finanzcontrolling })]
         public int Save(UmverteilungDto dto)
         {
             dto.ExpectValid();
@@ -295,7 +295,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             return entlastungsbuchung.Id;
         }
 
-        [RequiredFunction(new uint[] { 514 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.Finanzcontrolling })]
         public void DeleteUmverteilung(int id)
         {
             // Only a relief booking with source IBL and a distribution type is accepted as an
@@ -313,7 +313,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         /// <summary>
         /// Gets all Verteilungsarten.
         /// </summary>
-        [RequiredFunction(new uint[] { 518 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.IBL })]
         public VerteilungsartList GetVerteilungsartList(bool showDeletedItems = false)
         {
             return new VerteilungsartList
@@ -333,7 +333,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         /// Stores or Updates a Verteilungsart
         /// </summary>
         /// <param name="verteilungsart">A Verteilungsart Dto</param>
-        [RequiredFunction(new uint[] { 518 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.IBL })]
         public int Save(VerteilungsartDto verteilungsart)
             => SaveEntity(verteilungsart, artRepository).Id;
 
@@ -341,7 +341,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         /// Deletes a Verteilungsart
         /// </summary>
         /// <param name="id">The id belonging to the verteilungsart</param>
-        [RequiredFunction(new uint[] { 518 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.IBL })]
         public void DeleteVerteilungsart(int id)
         {
             DeleteEntity<Verteilungsart>(id, artRepository);

@@ -29,7 +29,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
 {
     public partial class PersonalkapazitätManager : Manager<PersonalkapazitätManager>
     {
-        [RequiredFunction(new uint[] { 523 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.Kapazitätscontrolling })]
         public ControllingValueCollection GetSums(BusinessBaseControllingGroupType groupType,
             BasisDto basis, Serialize.Linq.Nodes.ExpressionNode filter = null, int? monthFrom = null,
             int? monthUntil = null, bool includeKategorieVerteilung = false)
@@ -165,11 +165,11 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
         /// The rows that GetSums totals: each capacity distribution and the undistributed rest of
         /// each cost centre capacity, with its value weighted like GetSums and its hours per week.
         /// </summary>
-        [RequiredFunction(new uint[] { 523 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.Kapazitätscontrolling })]
         public IEnumerable<KapazitätDto> GetKapazitäten(BasisDto basis, Serialize.Linq.Nodes.ExpressionNode filter = null, int? monthFrom = null,
             int? monthUntil = null, bool includeKategorieVerteilung = false)
         {
-            new RequiredFunctionAttribute(523).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.ControllingFunctions.Kapazitätscontrolling).OnMethodEntry();
             AssertUmlagenFunctionSatisfied(includeKategorieVerteilung);
 
             var (query, querySchichten, startDate, endDate, totalMonths) = GetBaseQuery(basis, filter, monthFrom, monthUntil);

@@ -13,6 +13,7 @@ using Telrovik.DataModels.Controlling;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
 using Telrovik.Utils.Settings;
+using Telrovik.Shared;
 
 namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
 {
@@ -70,10 +71,10 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
         /// of it given to cost centres outside the cost centre's subtree, ForeignValueInScope the
         /// part given to other cost centres of the subtree than the block's department.
         /// </summary>
-        [RequiredFunction(new uint[] { 523 })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.Kapazitätscontrolling })]
         public IEnumerable<PersonWithZeiträumeListDto> GetPeopleWithZeiträume(BasisDto basis, int? kostenstelleBaseId, int? from, int? until, bool includeKategorieVerteilung = false)
         {
-            new RequiredFunctionAttribute(523).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.ControllingFunctions.Kapazitätscontrolling).OnMethodEntry();
             AssertUmlagenFunctionSatisfied(includeKategorieVerteilung);
 
             var startDate = new DateTime(basis.Year, from ?? 1, 1);

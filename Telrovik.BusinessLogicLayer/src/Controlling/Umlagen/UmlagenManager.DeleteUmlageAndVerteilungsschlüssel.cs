@@ -24,7 +24,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
     {
         #region Crud
 
-        [RequiredFunction(new uint[] { 131594u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen })]
         public void DeleteUmlage(UmlagePreviewDto umlage)
         {
             // Each allocation kind lives in its own entity set, so the kind picks the repository
@@ -157,7 +157,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
         /// Gibt die für eine bestimmte Verteilungsschlüsselart vorhandenen Basen zurück.
         /// </summary>
         /// <param name="type">Die Verteilungsschlüsselart.</param>
-        [RequiredFunction(new uint[] { 131594u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen })]
         public BasisDto[] GetAvailableBasis(VerteilungsschlüsselType type)
         {
             switch (type)
@@ -175,7 +175,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
         #region Verteilungsschlüssel
 
-        [RequiredFunction(new uint[] { 131594u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen })]
         public VerteilungsschlüsselEditorDto GetSingleVerteilungsschlüssel(int schlüsselId, VerteilungsschlüsselType type)
         {
             // neuer Schlüssel
@@ -210,10 +210,10 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
         /// <summary>
         /// The distribution keys of the basis, each with the allocations of the basis that use it.
         /// </summary>
-        [RequiredFunction(new uint[] { 131594u })]
+        [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen })]
         public VerteilungsschlüsselPreviewListDto GetVerteilungsschlüssel(BasisDto basis)
         {
-            new RequiredFunctionAttribute(131594u).OnMethodEntry();
+            new RequiredFunctionAttribute(FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen).OnMethodEntry();
             var kStKStUmlagen = GetMappedListById<KStKStUmlage, UmlagePreviewDto>(basis).ToArray();
             var kTrUmlagen = GetMappedListById<KStKTrUmlage, UmlagePreviewDto>(basis).ToArray().OfType<Umlage>()
                 .Concat(GetMappedListById<KTrKTrUmlage, UmlagePreviewDto>(basis).ToArray()).ToArray();

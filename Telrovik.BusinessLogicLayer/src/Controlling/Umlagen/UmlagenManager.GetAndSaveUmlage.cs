@@ -26,7 +26,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 {
   public partial class UmlagenManager : ObjectManager<UmlagenManager>
   {
-    [RequiredFunction(new uint[] { 131594u })]
+    [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen })]
     public UmlageEditorDto GetUmlage(UmlagePreviewDto umlage)
     {
       // All cost centres and cost objects are loaded once up front so that the target IDs from the
@@ -179,7 +179,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
       return _quellIdsVorUmlage<KStKStUmlage>(umlage).Union(_quellIdsVorUmlage<VariableKStKStUmlage>(umlage)).Distinct();
     }
 
-    [RequiredFunction(new uint[] { 131594u })]
+    [RequiredFunction(new uint[] { FunctionConstants.ControllingFunctions.FinanzcontrollingFunctions.Umlagen })]
     public int SaveUmlage(UmlageDto umlage)
     {
       Umlage result;

@@ -230,8 +230,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
         private void SetKostenartenVorStufe3(ref GetTargetsVariables variables)
         {
-            // Only cost types whose balance sheet item group is 3 are offered.
-            variables.editorDto.Kostenarts = businessBaseObjectManager.GetKostenartList(k => (int)k.Bilanzposition.Gruppe == 3, true);
+            // Only cost types whose balance sheet item group is Umlage are offered.
+            variables.editorDto.Kostenarts = businessBaseObjectManager.GetKostenartList(k => k.Bilanzposition.Gruppe == BilanzpositionBase.Bilanzgruppe.Umlage, true);
         }
 
         private void SetKostenarten(ref GetTargetsVariables variables)

@@ -24,6 +24,7 @@ using System.Linq;
 using System.Security;
 using ExtendedPermission = Telrovik.BusinessObjects.Permissions.ExtendedPermission;
 using PermissionAccess = Telrovik.BusinessObjects.Staff.PermissionAccess;
+using Telrovik.Shared;
 
 namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
 {
@@ -362,9 +363,9 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
         }
 
         /// <summary>
-        /// All listing and saving of a principal's rights requires function 3074.
+        /// All listing and saving of a principal's rights requires function BerechtigungenVerwalten.
         /// </summary>
-        [RequiredFunction(new uint[] { 3074u })]
+        [RequiredFunction(new uint[] { FunctionConstants.PersonalverwaltungFunctions.BerechtigungenVerwalten })]
         public PermissionedObjectsDto GetPermissionedObjectsForPerson(int personId)
         {
             // Kostenart is not included in the responsibility part; only the other three types are
@@ -442,7 +443,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
                 .Concat(GetGroupPermissionEntries<Projekt, BusinessObjects.Business.Projekt.ProjektListDto>(groupId));
         }
 
-        [RequiredFunction(new uint[] { 3074u })]
+        [RequiredFunction(new uint[] { FunctionConstants.PersonalverwaltungFunctions.BerechtigungenVerwalten })]
         public PermissionedObjectsDto GetPermissionedObjectsForGroup(int groupId)
         {
             var all = GetPermissionedObjectsForGroup<Kostenart, BusinessObjects.Business.Kostenart.KostenartListDto>(groupId)
@@ -554,7 +555,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
 
         #region save
 
-        [RequiredFunction(new uint[] { 3074u })]
+        [RequiredFunction(new uint[] { FunctionConstants.PersonalverwaltungFunctions.BerechtigungenVerwalten })]
         public void SavePermissionedObjectsForPerson(IEnumerable<PersonPermissionDto> permissions, int personId)
         {
             // All deletions, updates and inserts below run in one transaction and only take effect
@@ -630,7 +631,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
             PermissionsChangedEvent?.Invoke(null, new EventArgs());
         }
 
-        [RequiredFunction(new uint[] { 3074u })]
+        [RequiredFunction(new uint[] { FunctionConstants.PersonalverwaltungFunctions.BerechtigungenVerwalten })]
         public void SavePermissionedObjectsForGroup(IEnumerable<GroupPermissionDto> permissions, int groupId)
         {
             // Fails early for an unknown group before any transaction is opened.
@@ -790,7 +791,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
             public ExtendedPermission ExtendedPermission { get; set; }
         }
 
-        [RequiredFunction(new uint[] { 3074u })]
+        [RequiredFunction(new uint[] { FunctionConstants.PersonalverwaltungFunctions.BerechtigungenVerwalten })]
         public IEnumerable<ObjectWithHistorizedPermissions> GetHistorizedPermissions(int personId, DateTime? from = null, DateTime? until = null)
         {
             // Kostenart is included for responsibilities but not for ACL permission history.
