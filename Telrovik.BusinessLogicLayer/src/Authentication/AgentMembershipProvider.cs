@@ -290,8 +290,7 @@ namespace Telrovik.BusinessLogicLayer.Authentication
 			{
 				var passwordBuffer = System.Text.Encoding.UTF8.GetBytes(password);
 				var dataToHash = salt.Concat(passwordBuffer).ToArray();
-				var hash = algo.ComputeHash(dataToHash);
-				return hash;
+				return algo.ComputeHash(dataToHash);
 			}
 		}
 

@@ -250,8 +250,8 @@ namespace Telrovik.BusinessLogicLayer.Base
 
 			foreach (var element in toUndelete)
 			{
-				((Telrovik.DataModels.Interfaces.INotDeletable)element).DeletedAt = null;
-				((Telrovik.DataModels.Interfaces.INotDeletable)element).DeletedById = null;
+				element.DeletedAt = null;
+				element.DeletedById = null;
 			}
 
 			repository.Save(toUndelete);

@@ -98,7 +98,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 if (where != null)
                     query = query.Where(e => where(e));
 
-                result = query.GroupBy(e => groupBy((IBuchungCacheItem) e))
+                result = query.GroupBy(e => groupBy(e))
                               .Select(g => selector(g.Key, g.Sum(b => b.Betrag)))
                               .ToArray();
             }

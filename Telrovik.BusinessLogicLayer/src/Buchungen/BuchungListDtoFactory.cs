@@ -42,13 +42,12 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                     dto.IsDeletable = !dto.Flags.HasFlag(BuchungFlags.Plandeckung) && deletableFunc(dict[dto.Id]);
                 }
             });
-            var listDto = new PlanungsbuchungListDto<TDto>
+            return new PlanungsbuchungListDto<TDto>
             {
                 List = new List<MinimalDto>(dtoList),
                 Reports = Manager<ReportManager>.Instance.GetAvailableReports(typeof(TRepo), true).ToList(),
                 CanCreate = dr.CanCreate(typeof(TRepo))
             };
-            return listDto;
         }
     }
 }

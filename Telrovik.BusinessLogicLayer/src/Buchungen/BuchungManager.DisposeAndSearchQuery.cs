@@ -191,8 +191,8 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 throw new ArgumentException("Für die Suchkriterien konnten nicht innerhalb einer bestimmten Zeit alle Suchergebnisse abgefragt werden. Bitte schränken Sie die Kritierien stärker ein.");
             }
 
-            var isWritable = PermissionHelper.GetReadableDtoIsWritableFunc<TTarget>(((PermissiveRepository)repo).CurrentPerson);
-            var isDeletable = PermissionHelper.GetReadableDtoIsDeletableFunc<TTarget>(((PermissiveRepository)repo).CurrentPerson);
+            var isWritable = PermissionHelper.GetReadableDtoIsWritableFunc<TTarget>(repo.CurrentPerson);
+            var isDeletable = PermissionHelper.GetReadableDtoIsDeletableFunc<TTarget>(repo.CurrentPerson);
             Parallel.ForEach(list, buchungDto =>
             {
                 if (!buchungDto.Flags.HasFlag(BuchungFlags.Jahresergebnis))
@@ -215,7 +215,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                 return NonEmptyId;
 
             var obj = input as MinimalDto;
-            return obj != null ? obj.Id : (int?)null;
+            return obj != null ? obj.Id : null;
         }
 
         internal static void CheckMonth(int month, string paramName)

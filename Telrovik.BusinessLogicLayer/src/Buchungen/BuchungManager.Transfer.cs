@@ -83,7 +83,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
         {
             return IsForecast(from)
                 ? GetNonTransferable<Forecastbuchung, TransferForecastbuchung, ForecastbuchungDto>(GetBasisBuchungen<Forecastbuchung>(from), to.Year - from.Year, true)
-                : (IEnumerable<PlanungsbuchungDto>)GetNonTransferable<Planbuchung, TransferPlanbuchung, PlanbuchungDto>(GetBasisBuchungen<Planbuchung>(from), to.Year - from.Year, true);
+                : GetNonTransferable<Planbuchung, TransferPlanbuchung, PlanbuchungDto>(GetBasisBuchungen<Planbuchung>(from), to.Year - from.Year, true);
         }
 
         /// <summary>

@@ -206,18 +206,15 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             // which stops them from overwriting a stored item booking.
             if (isArtikelbuchung)
             {
-                // The cast assumes that transaction.GetDataRepository returns a
-                // PermissiveRepository. If it returns any other repository type, the cast throws
-                // InvalidCastException.
                 return SaveEntity<PlanbuchungDto, Planbuchung>(plan,
-                    (PermissiveRepository<Planbuchung>)repository,
+                    repository,
                     SetReferencesByArtikel,
                     SaveBuchung_Check<Planbuchung>);
             }
             else
             {
                 return SaveEntity<PlanbuchungDto, Planbuchung>(plan,
-                    (PermissiveRepository<Planbuchung>)repository,
+                    repository,
                     additionalChecks: SaveBuchung_Check<Planbuchung>,
                     beforeMap: CheckForArtikelbuchung);
             }
@@ -237,14 +234,14 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             if (isArtikelbuchung)
             {
                 return SaveEntity<ForecastbuchungDto, Forecastbuchung>(forecast,
-                    (PermissiveRepository<Forecastbuchung>)repository,
+                    repository,
                     SetReferencesByArtikel,
                     SaveBuchung_Check<Forecastbuchung>);
             }
             else
             {
                 return SaveEntity<ForecastbuchungDto, Forecastbuchung>(forecast,
-                    (PermissiveRepository<Forecastbuchung>)repository,
+                    repository,
                     additionalChecks: SaveBuchung_Check<Forecastbuchung>,
                     beforeMap: CheckForArtikelbuchung);
             }

@@ -109,14 +109,13 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
                     m => m.Kostenart,
                     o =>
                         {
-                            // The DTO is cast to the base BuchungDto to read Kostenart. The
-                            // Istbuchung property info is passed so that the error reporting can
+                            // The Istbuchung property info is passed so that the error reporting can
                             // name it.
                             o.MapFrom(
                                 (v,
                                  _) =>
                                 GetReference<Kostenart>(
-                                    ((BuchungDto)v).Kostenart,
+                                    v.Kostenart,
                                     true,
                                     DeletedScope.Exclude,
                                     typeof(IstbuchungDto).GetProperty("Kostenart")));

@@ -126,12 +126,11 @@ namespace Telrovik.BusinessLogicLayer.BusinessBaseObjects
                 
             );
             var anyMethod = AssemblyUtils.GetGenericMethod(typeDummyExpression, kostenstelleType);
-            var allParentsContains = Expression.Call(
+            return Expression.Call(
                 null,
                 anyMethod,
                 allParentsProperty,
                 equalityComparisonLambda);
-            return allParentsContains;
         }
 
 

@@ -87,12 +87,11 @@ namespace Telrovik.BusinessLogicLayer.Mapper
             var repository = new DataRepository<TEntity>();
 
             // Id selection is deferred, so the list is enumerated when the query runs, not here.
-            var idList = list.Select(d => ((MinimalDto)d).Id);
+            var idList = list.Select(d => d.Id);
             // The result is an unexecuted query; the filter runs only when the caller enumerates
             // it, and ids with no matching row are silently dropped.
-            var entities = repository.All()
-                                     .Where(e => idList.Contains(e.Id));
-            return entities;
+            return repository.All()
+                             .Where(e => idList.Contains(e.Id));
         }
 
         /// <remarks>Preliminary implementation</remarks>
@@ -107,10 +106,9 @@ namespace Telrovik.BusinessLogicLayer.Mapper
             var repository = new PermissiveRepository<TMinimal>();
 
             // Same as GetMany but through a PermissiveRepository for Minimal types.
-            var idList = list.Select(d => ((MinimalDto)d).Id);
-            var entities = repository.All()
-                                     .Where(e => idList.Contains(e.Id));
-            return entities;
+            var idList = list.Select(d => d.Id);
+            return repository.All()
+                             .Where(e => idList.Contains(e.Id));
         }
 
         [ContractAnnotation("dto:null => halt | canbenull")]

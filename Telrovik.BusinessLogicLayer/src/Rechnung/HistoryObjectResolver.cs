@@ -81,7 +81,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             // List properties go to ResolveValues with the raw value; scalar ones need the
             // companion "...Id" entry, so they receive the whole record.
             bool isList = historyObjectRechnungListProperties.Contains(propertyName);
-            return isList ? (object)ResolveValues(propertyName, value) : ResolveSingleValue(propertyName, recordValues);
+            return isList ? ResolveValues(propertyName, value) : ResolveSingleValue(propertyName, recordValues);
         }
 
         /// <summary>

@@ -480,7 +480,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
                             .Distinct()
                             .Where(p => p.Id != e.TriggeredByPersonId && (~(NotificationEvents)people[p.Id].NotificationImmediateExcluded).HasFlag(type))
                             .ToArray();
-                        ev.TriggeredBy = (PersonListDto)people[e.TriggeredByPersonId].Dto;
+                        ev.TriggeredBy = people[e.TriggeredByPersonId].Dto;
 
                         return ev;
                     }).ToArray()

@@ -198,7 +198,7 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
 			var isValidMethod = typeof(RequiredForWorkflowAttribute).GetMethod(nameof(RequiredForWorkflowAttribute.IsValidWhenInWorkflow));
 			// The generic Enumerable.All definition is fetched here and closed over Aufteilung
 			// only at the call below.
-			var enumerableAllMethod = AssemblyUtils.GetGenericMethod(((Expression<Action>) (() => Enumerable.All<bool>(default(IEnumerable<bool>), default(Func<bool, bool>)))), typeof(bool));
+			var enumerableAllMethod = AssemblyUtils.GetGenericMethod(() => Enumerable.All<bool>(default(IEnumerable<bool>), default(Func<bool, bool>)), typeof(bool));
 			var rechnungParam = Expression.Parameter(typeof(DataModels.Rechnung.Rechnung));
 			var rechnungBody = typeof(DataModels.Rechnung.Rechnung).GetProperties()
 				.Where(p => Attribute.IsDefined(p, typeof(RequiredForWorkflowAttribute)))

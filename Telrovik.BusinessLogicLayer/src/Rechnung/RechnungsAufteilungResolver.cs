@@ -21,9 +21,8 @@ public class RechnungsAufteilungResolver : IValueResolver<RechnungDto, DataModel
         //Bestehende Aufteilungen update
         foreach (var existing in destMember ?? [])
         {
-            // Throws when two edited splits share an Id. The source must be a RechnungPreviewDto,
-            // or the cast throws.
-            var newAufteilung = ((RechnungPreviewDto)source).Aufteilungen?.SingleOrDefault(e => e.Id == existing.Id);
+            // Throws when two edited splits share an Id.
+            var newAufteilung = source.Aufteilungen?.SingleOrDefault(e => e.Id == existing.Id);
             if (newAufteilung == null)
             {
                 existing.IsDeleted = true;
@@ -38,7 +37,7 @@ public class RechnungsAufteilungResolver : IValueResolver<RechnungDto, DataModel
         }
 
         //Neue Aufteilungen erstellen
-        foreach (var newAufteilung in ((RechnungPreviewDto)source).Aufteilungen?.Where(e => e.Id == 0) ?? [])
+        foreach (var newAufteilung in source.Aufteilungen?.Where(e => e.Id == 0) ?? [])
         {
             // Only Id 0 marks a new split; an unknown nonzero Id is dropped.
             newAufteilungen.Add(mapper.Map<Aufteilung>(newAufteilung));

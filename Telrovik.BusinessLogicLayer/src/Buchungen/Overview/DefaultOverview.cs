@@ -47,7 +47,7 @@ namespace Telrovik.BusinessLogicLayer.Buchungen.Overview {
       public virtual IEnumerable<ControllingColumnValue> GetSums<T>(IQueryable<T> buchungen) where T : Buchung, new() {
          var param = Expression.Parameter(typeof(T));
          Expression Selector(Expression<Func<Buchung, int?>> selector) => selector == null
-            ? (Expression)Expression.Constant(null, typeof(int?))
+            ? Expression.Constant(null, typeof(int?))
             : new ParameterReplacerVisitor(selector.Parameters.Single(), param).Visit(selector.Body);
          var keyExpression = Expression.Lambda<Func<T, IntermediateKey>>(
             Expression.MemberInit(Expression.New(typeof(IntermediateKey)),

@@ -221,10 +221,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         {
             var currentPerson = auftragRepository.CurrentPerson;
             var currentPersonTz = staffManager.People.WithId(currentPerson.Id).Select(p => p.CurrentTeilzeitblock);
-            var isAuftragnehmer = currentPersonTz.Where(p => p != null).Select(p => p.AbteilungId).DecompileOnce().FirstOrDefault() ==
-                                  auftragsart.KostenstelleId
-                                  && PermissionChecker.HasKostenartVollzugriff(auftragsart, currentPerson);
-            return isAuftragnehmer;
+            return currentPersonTz.Where(p => p != null).Select(p => p.AbteilungId).DecompileOnce().FirstOrDefault() ==
+                   auftragsart.KostenstelleId
+                   && PermissionChecker.HasKostenartVollzugriff(auftragsart, currentPerson);
         }
 
 
@@ -345,7 +344,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             var materialsumme = (auftrag.Leistungen?.Sum(l => (l.Los * l.Menge) * l.Preis) ?? 0).AsRoundedCurrency();
             // Arbeitszeit is divided by 60 before applying the rate, so the rate is per hour and
             // the time is in minutes. Example: 90 minutes at a rate of 40 gives 1.5 * 40 = 60.00.
-            var arbeitszeitsumme = (auftrag.Arbeitszeit / (decimal)60 * auftragsart.Verrechnungssatz).AsRoundedCurrency();
+            var arbeitszeitsumme = (auftrag.Arbeitszeit / 60 * auftragsart.Verrechnungssatz).AsRoundedCurrency();
             var kostenart = auftragsart.Kostenart;
             var kostenstelle = auftrag.Kostenstelle;
             var kostenträger = auftrag.Kostenträger;

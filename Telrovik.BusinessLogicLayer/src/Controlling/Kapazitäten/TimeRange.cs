@@ -153,7 +153,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten {
 			var endPeriod = GetRelevantEnd(endDate);
 			// Returns null when the period covers the whole span unchanged, so only restricted
 			// periods carry a date.
-			return startPeriod == startDate && endPeriod == endDate ? null : (DateTime?) startPeriod;
+			return startPeriod == startDate && endPeriod == endDate ? null : startPeriod;
 		}
 
 
@@ -167,7 +167,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten {
 		public DateTime? GetEndeForDto(DateTime startDate, DateTime endDate) {
 			var startPeriod = GetRelevantStart(startDate);
 			var endPeriod = GetRelevantEnd(endDate);
-			return startPeriod == startDate && endPeriod == endDate ? null : (DateTime?) endPeriod;
+			return startPeriod == startDate && endPeriod == endDate ? null : endPeriod;
 		}
 
 

@@ -80,7 +80,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             {
                 // A group without a period (a whole-year plan booking) is dated to 1 January of
                 // the basis year and flagged as entire-year below.
-                var period = buchung.Periode ?? new DateTime((int)umlage.BasisYear, 1, 1);
+                var period = buchung.Periode ?? new DateTime(umlage.BasisYear, 1, 1);
                 var bookingSum = buchung.Sum; // sum of original-bookings, regarding to the source of umlage (kostenstelle)
 
                 decimal unterdeckung = default;
@@ -93,7 +93,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                     // across the targets of one group, so it is reset for every group.
                     result.Add(new T() // add "target-bookings"
                     {
-                        Betrag = Round((decimal)target.Value / (decimal)sumTargets * bookingSum, ref unterdeckung),
+                        Betrag = Round(target.Value / sumTargets * bookingSum, ref unterdeckung),
                         KostenartId = umlage.Umlagenkostenart.Id,
                         KostenstelleId = umlage.Quelle.Id,
                         KostenträgerId = target.Key,

@@ -79,7 +79,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
           {
             // The basis type picks which booking kind (Forecast, Ist or Plan) the variable targets
             // are taken from. Any other value leaves the targets unset.
-            switch ((variableKStKStUmlage as DataModels.Controlling.Umlage.Umlage).BasisType)
+            switch (variableKStKStUmlage.BasisType)
             {
               case BasisType.Forecast:
                 FillVariableTargets<Forecastbuchung>(editorDto, variableKStKStUmlage);
@@ -148,7 +148,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
           {
             // Project targets depend on the allocation's own basis type and year, so the same
             // projects can give different targets in another base year.
-            FillTargets<ProjektListDto>(UmlageCalculator.GetTargets(projektProjektUmlage, umlagenRepositoryProvider.GetDataRepository<ProjektProjektUmlage>().AllWithoutPermissions(), personalkapazitätManager.KostenstellenKapazitäten, (projektProjektUmlage as DataModels.Controlling.Umlage.Umlage).BasisType, (projektProjektUmlage as DataModels.Controlling.Umlage.Umlage).BasisYear), businessBaseObjectManager.GetProjekts().ToList<ProjektListDto>());
+            FillTargets<ProjektListDto>(UmlageCalculator.GetTargets(projektProjektUmlage, umlagenRepositoryProvider.GetDataRepository<ProjektProjektUmlage>().AllWithoutPermissions(), personalkapazitätManager.KostenstellenKapazitäten, projektProjektUmlage.BasisType, projektProjektUmlage.BasisYear), businessBaseObjectManager.GetProjekts().ToList<ProjektListDto>());
           }
           FillDisplayAnzuwenden();
           FillDisplayQuelleProjekt();

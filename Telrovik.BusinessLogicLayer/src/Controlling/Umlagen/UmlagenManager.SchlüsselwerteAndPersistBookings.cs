@@ -123,7 +123,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
             WriteUmlagenbuchungen<T>(
                 basis,
                 kapazitätenBasis,
-                basis.Type == BasisDto.BasisType.Ist ? from.Month : (int?)null,
+                basis.Type == BasisDto.BasisType.Ist ? from.Month : null,
                 kapazitätMonthFrom, kapazitätMonthUntil,
                 progress, token);
         }

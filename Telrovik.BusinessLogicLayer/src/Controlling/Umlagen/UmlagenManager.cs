@@ -191,7 +191,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
                     Basis = this.calculationBasis,
                     Error = ErrorInfo.Factory(this.calculationTask.Exception?.InnerException,
                         new Dictionary<string, object>{{ "Basis", this.calculationBasis?.ToString()}}),
-                    Progress = this.calculationTask.IsCompleted ? null : (double?)this.calculationStatus,
+                    Progress = this.calculationTask.IsCompleted ? null : this.calculationStatus,
                 };
             }
 

@@ -541,7 +541,7 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
         /// </summary>
         private PermissionedObjectsDto WrapPermissionedObjects(IEnumerable<StaffPermissionDto> staffPermissions)
         {
-            var result = new PermissionedObjectsDto
+            return new PermissionedObjectsDto
             {
                 StaffPermissions = staffPermissions,
                 Kostenarten = permissiveKostenartRepository.All().ToList<BusinessObjects.Business.Kostenart.KostenartListDto>().ToArray(),
@@ -549,7 +549,6 @@ namespace Telrovik.BusinessLogicLayer.Permissions.AccessControlLists
                 Kostenträger = permissiveKostenträgerRepository.All().ToList<BusinessObjects.Business.Kostenträger.KostenträgerListDto>().ToArray(),
                 Projekte = permissiveProjektRepository.All().ToList<BusinessObjects.Business.Projekt.ProjektListDto>().ToArray(),
             };
-            return result;
         }
         #endregion
 
