@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("http://schemas.xceed.com/wpf/xaml/toolkit", "Xceed.Wpf.Toolkit")]
-[assembly: XmlnsDefinition("http://schemas.xceed.com/wpf/xaml/datepicker", "Xceed.Wpf.Toolkit")]
 
 namespace Xceed.Wpf.Toolkit
 {
