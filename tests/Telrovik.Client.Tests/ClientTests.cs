@@ -3,7 +3,7 @@
 //   ProjectReference Telrovik.Client/Telrovik.Client.csproj (internals: InternalsVisibleTo Telrovik.Tests),
 //   Telrovik.BusinessObjects, Telrovik.Utils; System.ServiceModel, System.Runtime.Serialization
 //   (both in Directory.Build.props); packages xunit 2.9.3, xunit.runner.visualstudio, Microsoft.NET.Test.Sdk.
-//   No WPF type is touched, so they run under Mono too (dotnet test: 8 passed).
+//   No WPF type is touched, so they run under Mono too.
 using System;
 using System.Globalization;
 using System.Net;
