@@ -314,13 +314,14 @@ namespace Telrovik.Tests
 				AusgeschlosseneKostenträger = new List<Kostenträger> { ausgeschlossen },
 				AusgeschlosseneProjekte = new List<Projekt>(),
 			};
-			var kapazitäten = new[] { Kapazität(KSt(2), ausgeschlossen), Kapazität(KSt(3), KTr(21)) }.AsQueryable();
-			var source = new[] { Ist(quelle, 100m, kostenträger: KTr(10)), Ist(quelle, 50m, kostenträger: KTr(11)), Ist(quelle, -50m, kostenträger: KTr(11)) }.AsQueryable();
+			var kapazitäten = new[] { Kapazität(KSt(2), ausgeschlossen), Kapazität(KSt(3), KTr(21, "[intern]")) }.AsQueryable();
+			var source = new[] { Ist(quelle, 100m, kostenträger: KTr(10)), Ist(quelle, 50m, kostenträger: KTr(11)), Ist(quelle, -50m, kostenträger: KTr(11)), Ist(quelle, 60m) }.AsQueryable();
 
 			var result = UmlageCalculator<Istbuchung>.GetBuchungen(umlage, source, kapazitäten, 3).ToList();
 
 			Assert.Equal(100m, Sum(result, b => b.KostenstelleId == 3 && b.KostenträgerId == 10));
 			Assert.Equal(-100m, Sum(result, b => b.KostenstelleId == 1 && b.KostenträgerId == 10));
+			Assert.Equal(60m, Sum(result, b => b.KostenstelleId == 3 && b.KostenträgerId == 21));
 			Assert.DoesNotContain(result, b => b.KostenstelleId == 2 || b.KostenträgerId == 11);
 		}
 	}
