@@ -65,9 +65,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 		private IQueryable<TUmlage> GetUmlagenQueryBase<TUmlage>(BasisDto basis)
 			where TUmlage : DataModels.Controlling.Umlage.Umlage
 		{
-			// Unlike the other helpers, this uses DeletedScope.Deleted and compares after casting
-			// the stored type to BasisDto.BasisType, so the scope differs from withFilter and
-			// defaultQuery.
+			// Unlike the other helpers, this uses DeletedScope.All, so deleted allocations count
+			// too, and compares after casting the stored type to BasisDto.BasisType; the scope
+			// differs from GetMappedListById and defaultQuery.
 			return umlagenRepositoryProvider.GetDataRepository<TUmlage>()
 				.All(DeletedScope.All)
 				.Where(u => (BasisDto.BasisType)u.BasisType == basis.Type && u.BasisYear == basis.Year);
