@@ -194,9 +194,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Umlagen
 
                 decimal abberationMinus = 0;
 
-                // Every share carries umlage.Kostenart, so this produces one booking on the source
-                // cost centre. Its amount is all remaining shares / anteilTotal × the group sum,
-                // which equals the full group sum.
+                // One booking on the source cost centre per cost type of the shares. Its amount is
+                // that type's shares / anteilTotal × the group sum; together they equal the full
+                // group sum.
                 ergebnis.AddRange(from b in anteile.GroupBy(t => t.KostenartId)
                                   select new T
                                          {
