@@ -104,7 +104,7 @@ namespace Telrovik.Tests
 			File.WriteAllText(config, "<FiBuConfiguration xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xsi:type=\"VarialConfiguration\">" +
 				$"<OracleConnectionString>{ConnectionString}</OracleConnectionString><WebserviceURL>http://127.0.0.1:{port}/</WebserviceURL>" +
 				"<WebserviceUser>telrovik</WebserviceUser><WebservicePassword>geheim</WebservicePassword><CompanyId>100</CompanyId>" +
-				"<DocumentType>ER</DocumentType><GutschriftDocumentType>GS</GutschriftDocumentType><VarialNamespace>VARIAL</VarialNamespace></FiBuConfiguration>");
+				"<DocumentType>ER</DocumentType><GutschriftDocumentType>GS</GutschriftDocumentType><BankNamespace>BANK</BankNamespace><VarialNamespace>VARIAL</VarialNamespace></FiBuConfiguration>");
 			Rechnung Rechnung(string nummer, decimal betrag) => new Rechnung
 			{
 				Sequenznummer = "2024-" + nummer, IdentNr = 4711, Name = "Muster GmbH", Betrag = betrag, Währung = "EUR", Rechnungsnummer = nummer,
@@ -128,6 +128,8 @@ namespace Telrovik.Tests
 				});
 				Assert.Equal(new[] { ("RE-1", InvoiceHeaderTypeInvoiceType.TTE_INVOICE, "ER", 119m), ("GS-1", InvoiceHeaderTypeInvoiceType.TTE_CREDIT_NOTE, "GS", 23.8m) },
 					headers.Select(h => (h.ReferenceNumber, h.InvoiceType, h.DocumentType, h.AmountForeignCurrency)));
+				// The payee's town is the supplier's (4711 of company 100).
+				Assert.All(headers, h => Assert.Equal("Berlin", h.CompanyData.Town));
 			}
 			finally
 			{

@@ -186,12 +186,16 @@ namespace Telrovik.Finance.Varial
                     .Where(e => !e.Value)
                     .Select(e => e.Key);
             }
+            // The payee's town is the supplier's town in the supplier data; without an ident
+            // number or the supplier namespace it is left out.
+            var town = rechnung.IdentNr == null || string.IsNullOrEmpty(Configuration.BankNamespace) ? null : GetKreditor(rechnung.IdentNr.Value)?.Ort;
             var rechnungConverter = new VarialRechnungGenerator(rechnung,
                 exchangeRate,
                 Configuration,
                 ignoredNumbers,
                 RechnungsnummerMaxLength.Value,
-                BuchungstextMaxLength.Value);
+                BuchungstextMaxLength.Value,
+                town);
             var varialRechnung = rechnungConverter.GenerateRechnung();
 
             try

@@ -18,6 +18,7 @@ namespace Telrovik.Finance.Varial
 
 		private readonly int rechnungsnummerMaxLength;
 		private readonly int buchungstextMaxLength;
+		private readonly string town;
 
 		public VarialRechnungGenerator(
 			Rechnung rechnung,
@@ -25,7 +26,8 @@ namespace Telrovik.Finance.Varial
 			VarialConfiguration varialConfiguration,
 			IEnumerable<string> kArtsWithoutKoReInfo,
 			int rechnungsnummerMaxLength,
-			int buchungstextMaxLength)
+			int buchungstextMaxLength,
+			string town)
 		{
 			this.rechnung = rechnung;
 			this.exchangeRate = exchangeRate;
@@ -33,6 +35,7 @@ namespace Telrovik.Finance.Varial
 			this.kArtsWithoutKoReInfo = kArtsWithoutKoReInfo;
 			this.rechnungsnummerMaxLength = rechnungsnummerMaxLength;
 			this.buchungstextMaxLength = buchungstextMaxLength;
+			this.town = town;
 		}
 
 		public InvoiceDataType GenerateRechnung()
@@ -87,7 +90,7 @@ namespace Telrovik.Finance.Varial
 					Name1 = rechnung.Name,
 					IBAN = rechnung.IBAN,
 					BIC = rechnung.BIC,
-					Town = "Flavortown"
+					Town = town
 				},
 				PersonalAccountId = rechnung.IdentNr?.AsPaddedIdentNr(),
 				Type = InvoiceHeaderTypeType.TTE_SUPPLIERINVOICE,
