@@ -124,13 +124,14 @@ namespace Telrovik.Client.Reporting
                 int val = 100;
                 try
                 {
-                    // Text that does not parse, such as "120%", leaves val at 100, so the zoom
-                    // resets to 100 after the text box is refreshed.
+                    // Text that does not parse, such as "120%", keeps the current zoom: the box
+                    // shows it again and no zoom is applied.
                     val = Convert.ToInt32(textBox.Text);
                 }
                 catch (Exception)
                 {
                     textBox.Text = ReportHost.ViewerCore.ZoomFactor + "%";
+                    return;
                 }
 
                 // Out-of-range input is clamped, for example 500 becomes 400 and 10 becomes 25,
