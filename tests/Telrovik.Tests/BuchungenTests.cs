@@ -8,9 +8,12 @@ using System.Text;
 using Telrovik.BusinessLogicLayer.Buchungen;
 using Telrovik.BusinessLogicLayer.Buchungen.Import;
 using Telrovik.BusinessLogicLayer.License;
+using Telrovik.BusinessObjects.Controlling.Finanzcontrolling;
 using Telrovik.BusinessObjects.Controlling.Finanzcontrolling.Buchungen;
 using Telrovik.BusinessObjects.Import;
+using Telrovik.DataModels.Controlling.Bilanz;
 using Telrovik.DataModels.Controlling.Finanzcontrolling;
+using Telrovik.Repository;
 using Telrovik.ServiceLayer;
 using Telrovik.Shared;
 using Xunit;
@@ -18,7 +21,8 @@ using Xunit;
 namespace Telrovik.Tests
 {
 	/// <summary>
-	/// Rules of the booking import and of the reversal of planned bookings; no database needed.
+	/// Rules of the booking import and of the reversal of planned bookings, with no database; and the sums
+	/// through the server, which CoreContextTests runs on its database.
 	/// </summary>
 	public class BuchungenTests
 	{
@@ -110,6 +114,28 @@ namespace Telrovik.Tests
 		{
 			var refusal = Assert.Throws<LicenseException>(() => new TelrovikService().ReadImport(new ImportUpload("Diamant", new MemoryStream(Encoding.UTF8.GetBytes(DiamantWorkbook)))));
 			Assert.Contains("\"Controlling\" ist nicht lizensiert", refusal.Message);
+		}
+
+		/// <summary>
+		/// The sums by Finanzposition on axis A and Kostenart on axis B through the server: the A objects are the
+		/// Finanzpositionen whose ids the values carry on A. Run by CoreContextTests on its fresh database, with
+		/// the module Controlling licensed for the call.
+		/// </summary>
+		internal static void TelrovikService_SumsByFinanzpositionOnAxisA()
+		{
+			var jahresergebnis = new Finanzposition { Nummer = "10", Name = "Jahresergebnis", SystemType = FinanzpositionBase.Type.Jahresergebnis };
+			new PermissiveRepository<FinanzpositionBase>().Save(jahresergebnis, new Finanzpositionsebene { Nummer = "95", Name = "Anfangsbestand", SystemType = FinanzpositionBase.Type.Finanzmittelbestandanfangperiode });
+			LicenseManager.ManipulateLicensedModules(LicenseModule.Controlling);
+			try
+			{
+				var sums = new TelrovikService().GetSums(new BasisDto { Type = BasisDto.BasisType.Plan, Year = 2024 }, BusinessBaseControllingGroupType.Finanzposition, BusinessBaseControllingGroupType.Kostenart, 1, 12, null);
+				Assert.Contains(sums.Values, v => v.AGroupId == jahresergebnis.Id);
+				Assert.Contains(sums.AGroupObjects, o => o.Id == jahresergebnis.Id && o.Name == "Jahresergebnis");
+			}
+			finally
+			{
+				LicenseManager.CheckLicense();
+			}
 		}
 	}
 }

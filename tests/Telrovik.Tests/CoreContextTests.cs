@@ -86,6 +86,7 @@ namespace Telrovik.Tests
 			ServerTests.TelrovikService_RefusesGroupWithoutName(Thread.CurrentPrincipal.Identity.Name);
 			PersonLoginTests.TelrovikService_SavesPersonLoginForTheLoginCheck(Thread.CurrentPrincipal.Identity.Name);
 			ReportingTests.ReportManager_ListsAndRunsReportWithSqlTable();
+			BuchungenTests.TelrovikService_SumsByFinanzpositionOnAxisA();
 			AttachmentsTests.TelrovikService_GetOwnTasksReturnsTaskWithBuchung();
 			Repository_SavedStillReachesTheRemainingHandler();
 		}

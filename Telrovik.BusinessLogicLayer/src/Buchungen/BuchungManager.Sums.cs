@@ -123,8 +123,11 @@ namespace Telrovik.BusinessLogicLayer.Buchungen
             {
                 // Overwrites any earlier switch. The checks above only allow Finanzposition
                 // together with Kostenart, so a Gesamtsumme switch cannot reach this branch. With
-                // Finanzposition in A, the ids are swapped back afterwards in the same way.
+                // Finanzposition in A, the group types are swapped here as above, and the ids are
+                // swapped back afterwards in the same way.
                 switched = aGroupType == BusinessBaseControllingGroupType.Finanzposition;
+                if (switched)
+                    (aGroupType, bGroupType) = (bGroupType, aGroupType);
 
                 // Loads last year's bookings, because the Finanzposition overview compares against
                 // the previous year's data. Planung is compared with forecasts, and every other
