@@ -158,9 +158,10 @@ namespace Telrovik.BusinessLogicLayer.Rechnung
             var resultsSql = FilterPermissions(GetLevel2(query), currentPerson, sortPropertyName, ascending, maxCount).Decompile();
             // ToArray materialises the query on the calling thread, so the database work finishes
             // before the parallel mapping starts. The parallel Select stays lazy and runs each
-            // time the result is enumerated.
+            // time the result is enumerated; it keeps the query's order.
             var resultsList = resultsSql.ToArray()
                 .AsParallel()
+                .AsOrdered()
                 .Select(e =>
                 {
                     //Threads are not part of ASP.net Pipeline by default, but called by ASP.net.
