@@ -6,11 +6,15 @@ using System.Linq;
 using System.Security.Principal;
 using System.Threading;
 using System.Xml;
+using Telrovik.BusinessLogicLayer.Controlling.Kapazitäten;
 using Telrovik.DataAccessLayer;
 using Telrovik.DataModels.Business;
+using Telrovik.DataModels.Controlling;
+using Telrovik.DataModels.Controlling.Kapazitäten;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
 using Telrovik.Repository.Events;
+using Telrovik.Shared;
 using Xunit;
 
 namespace Telrovik.Tests
@@ -89,6 +93,41 @@ namespace Telrovik.Tests
 			BuchungenTests.TelrovikService_SumsByFinanzpositionOnAxisA();
 			AttachmentsTests.TelrovikService_GetOwnTasksReturnsTaskWithBuchung();
 			Repository_SavedStillReachesTheRemainingHandler();
+			KapazitätMover_DuplicateGivesEachCopiedShareItsOwnDistributions();
+		}
+
+		private static Teilzeitblock Block(BasisType basisType, DateTime beginn, decimal teilzeit, params Kostenstellenkapazität[] kapazitäten) => new Teilzeitblock
+		{
+			BasisType = basisType, Beginn = beginn, Teilzeit = teilzeit, Kapazitäten = kapazitäten.ToList(),
+			Kategorie = new PermissiveRepository<Personalkategorie>().All().First(),
+			Abteilung = new PermissiveRepository<KostenstelleBase>().All().OfType<Kostenstelle>().First(k => k.Nummer == "100"),
+		};
+
+		/// <summary>
+		/// A share of 2024 in the Kostenstelle "100", given away in full to one distribution with the comment.
+		/// </summary>
+		private static Kostenstellenkapazität Kapazität(byte? quartal, Fraction anteil, string kommentar) => new Kostenstellenkapazität
+		{
+			Year = 2024, Quartal = quartal, Anteil = anteil,
+			Kostenstelle = new PermissiveRepository<KostenstelleBase>().All().OfType<Kostenstelle>().First(k => k.Nummer == "100"),
+			Verteilungen = new List<Kapazitätsverteilung> { new Kapazitätsverteilung { Anteil = new Fraction(1, 1), Kommentar = kommentar } },
+		};
+
+		/// <summary>
+		/// A block's yearly and first-quarter share of one Kostenstelle, copied to a block beginning in February: each
+		/// copy gets the distribution of its own source share, once.
+		/// </summary>
+		private static void KapazitätMover_DuplicateGivesEachCopiedShareItsOwnDistributions()
+		{
+			var source = Block(BasisType.Ist, new DateTime(2024, 1, 1), 1m, Kapazität(null, new Fraction(1, 2), "Jahr"), Kapazität(1, new Fraction(1, 2), "Q1"));
+			var target = Block(BasisType.Ist, new DateTime(2024, 2, 1), 1m);
+			new PermissiveRepository<Person> { WriteChangeData = false }.Save(new Person { Vorname = "Kai", Nachname = "Kopie", PN = "K1", Zeiträume = new List<TeilzeitblockBase> { source, target } });
+
+			new KapazitätMover().DuplicateKapazitäten(source, target);
+
+			using (var context = new CoreContext())
+				Assert.Equal(new[] { " Jahr", "1 Q1" }, context.Set<Kapazitätsverteilung>().Where(v => v.Kostenstellenverteilung.TeilzeitblockId == target.Id)
+					.Select(v => new { v.Kostenstellenverteilung.Quartal, v.Kommentar }).ToList().OrderBy(v => v.Kommentar).Select(v => $"{v.Quartal} {v.Kommentar}"));
 		}
 
 		/// <summary>

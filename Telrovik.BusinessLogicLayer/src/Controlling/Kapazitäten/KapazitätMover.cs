@@ -68,15 +68,14 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                             (e.Kostenstellenverteilung.Quartal == null ||
                              e.Kostenstellenverteilung.Quartal == (target.Beginn.Month + 2) / 3));
             // The copied shares are found again by the target id. Distributions are then attached
-            // through a matching cost center, so this step relies on the insert above. A cost
-            // center with several shares in the set multiplies the distributions.
+            // through a matching cost center and quarter, so this step relies on the insert above.
             var queryKapazitäten = kapazitätenOfYear.Where(e => e.TeilzeitblockId == target.Id);
 
             var jointQuery = queryVerteilungen
                 .Join(
                     queryKapazitäten,
-                    v => v.Kostenstellenverteilung.KostenstelleId,
-                    k => k.KostenstelleId,
+                    v => new { v.Kostenstellenverteilung.KostenstelleId, v.Kostenstellenverteilung.Quartal },
+                    k => new { k.KostenstelleId, k.Quartal },
                     (v, k) => new
                     {
                         Verteilung = v,
