@@ -94,6 +94,7 @@ namespace Telrovik.Tests
 			AttachmentsTests.TelrovikService_GetOwnTasksReturnsTaskWithBuchung();
 			Repository_SavedStillReachesTheRemainingHandler();
 			KapazitätMover_DuplicateGivesEachCopiedShareItsOwnDistributions();
+			KapazitätMover_MergeKeepsTheDistributionWhole();
 		}
 
 		private static Teilzeitblock Block(BasisType basisType, DateTime beginn, decimal teilzeit, params Kostenstellenkapazität[] kapazitäten) => new Teilzeitblock
@@ -128,6 +129,22 @@ namespace Telrovik.Tests
 			using (var context = new CoreContext())
 				Assert.Equal(new[] { " Jahr", "1 Q1" }, context.Set<Kapazitätsverteilung>().Where(v => v.Kostenstellenverteilung.TeilzeitblockId == target.Id)
 					.Select(v => new { v.Kostenstellenverteilung.Quartal, v.Kommentar }).ToList().OrderBy(v => v.Kommentar).Select(v => $"{v.Quartal} {v.Kommentar}"));
+		}
+
+		/// <summary>
+		/// A full-time half year and a half-time half year, each giving its share in full to the same distribution, merged:
+		/// the merged share still gives all of it to that distribution.
+		/// </summary>
+		private static void KapazitätMover_MergeKeepsTheDistributionWhole()
+		{
+			var first = Block(BasisType.Ist, new DateTime(2024, 1, 1), 1m, Kapazität(null, new Fraction(1, 1), "Lehre"));
+			var second = Block(BasisType.Ist, new DateTime(2024, 7, 1), 0.5m, Kapazität(null, new Fraction(1, 1), "Lehre"));
+			new PermissiveRepository<Person> { WriteChangeData = false }.Save(new Person { Vorname = "Mia", Nachname = "Merge", PN = "K2", Zeiträume = new List<TeilzeitblockBase> { first, second } });
+
+			new KapazitätMover().MergeKapazitäten(first, first, second);
+
+			using (var context = new CoreContext())
+				Assert.Equal(1m, (decimal)context.Set<Kapazitätsverteilung>().Single(v => v.Kostenstellenverteilung.TeilzeitblockId == first.Id).Anteil);
 		}
 
 		/// <summary>

@@ -148,7 +148,6 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                     return new {Id = e.Id, Teilzeit = e.Teilzeit, Factor = GetMergeFactor(e, blockUntil, from, until)};
                 })
                 .ToArray();
-            var total = mergeFactors.Sum(e => e.Factor);
 
             // The time factor is weighted by the block's part-time value. Example: factors 1/2 and
             // 1/2 with Teilzeit 1 and 1/2 give weights 1/2 and 1/4, for a total of 3/4.
@@ -177,7 +176,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                         .Select(g => new
                         {
                             Verteilung = g.First().Verteilung,
-                            Anteil = g.Sum(v => v.Verteilung.Anteil * (mergeFactorsDict[v.Verteilung.Kostenstellenverteilung.TeilzeitblockId] / total) * v.Verteilung.Kostenstellenverteilung.Anteil) / e.Anteil
+                            Anteil = g.Sum(v => v.Verteilung.Anteil * (mergeFactorsDict[v.Verteilung.Kostenstellenverteilung.TeilzeitblockId] / totalFactorWithTeilzeit) * v.Verteilung.Kostenstellenverteilung.Anteil) / e.Anteil
                         })
                 }).Select(e => new Kostenstellenkapazität
                 {
