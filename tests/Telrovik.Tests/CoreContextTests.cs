@@ -95,6 +95,7 @@ namespace Telrovik.Tests
 			Repository_SavedStillReachesTheRemainingHandler();
 			KapazitätMover_DuplicateGivesEachCopiedShareItsOwnDistributions();
 			KapazitätMover_MergeKeepsTheDistributionWhole();
+			KapazitätMover_ReassignLeavesAShareThatNoBlockTakes();
 		}
 
 		private static Teilzeitblock Block(BasisType basisType, DateTime beginn, decimal teilzeit, params Kostenstellenkapazität[] kapazitäten) => new Teilzeitblock
@@ -145,6 +146,25 @@ namespace Telrovik.Tests
 
 			using (var context = new CoreContext())
 				Assert.Equal(1m, (decimal)context.Set<Kapazitätsverteilung>().Single(v => v.Kostenstellenverteilung.TeilzeitblockId == first.Id).Anteil);
+		}
+
+		/// <summary>
+		/// The shares of a left-out Ist block and a left-out Plan block reassigned: the Ist share moves to the later Ist
+		/// block, the Plan share, with no other Plan block to take it, stays where it is.
+		/// </summary>
+		private static void KapazitätMover_ReassignLeavesAShareThatNoBlockTakes()
+		{
+			var ist = Block(BasisType.Ist, new DateTime(2024, 1, 1), 1m, Kapazität(null, new Fraction(1, 1), "Ist"));
+			var later = Block(BasisType.Ist, new DateTime(2024, 4, 1), 1m);
+			var plan = Block(BasisType.Plan, new DateTime(2024, 1, 1), 1m, Kapazität(null, new Fraction(1, 1), "Plan"));
+			var person = new Person { Vorname = "Rea", Nachname = "Reassign", PN = "K3", Zeiträume = new List<TeilzeitblockBase> { ist, later, plan } };
+			new PermissiveRepository<Person> { WriteChangeData = false }.Save(person);
+
+			new KapazitätMover().ReassignKapazitäten(person.Id, new[] { ist.Id, plan.Id });
+
+			using (var context = new CoreContext())
+				Assert.Equal(new[] { later.Id, plan.Id }, context.Set<Kostenstellenkapazität>().Where(k => k.TeilzeitblockPersonId == person.Id)
+					.OrderBy(k => k.Teilzeitblock.BasisType).Select(k => k.TeilzeitblockId).ToList());
 		}
 
 		/// <summary>

@@ -215,8 +215,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
         {
             // A share is moved when its block is excluded, when its block begins at or after the
             // end of the share's quarter or year, or when a later same-basis block already began
-            // by the start of that period. Example: Q2 of a year spans 1 April up to, but not
-            // including, 1 July.
+            // by the start of that period, and stays where it is when no other block takes it.
+            // Example: Q2 of a year spans 1 April up to, but not including, 1 July.
             var changes = personRepository.All().WithId(personId)
                 .SelectMany(p => p.Teilzeitblöcke
                     .SelectMany(t => t.Kapazitäten
@@ -258,7 +258,7 @@ namespace Telrovik.BusinessLogicLayer.Controlling.Kapazitäten
                                 .FirstOrDefault()
                         })));
 
-            var filteredChanges = changes.Where(e => e.OldTeilzeitblockId != e.NewTeilzeitblockId).DecompileOnce().AsDbQuery();
+            var filteredChanges = changes.Where(e => e.NewTeilzeitblockId != 0 && e.OldTeilzeitblockId != e.NewTeilzeitblockId).DecompileOnce().AsDbQuery();
 
             // The update is restricted to rows of this person, so ids from the joined query cannot
             // touch other people's shares.
