@@ -18,7 +18,7 @@ namespace Telrovik.Agents.D3RechnungAgent
 
 		public static void ApplyQuery(DbCommand command, D3RechnungConfigurationData configuration, DateTime maxCreationDate)
 		{
-			ApplyQuery(command, configuration, "d.datum_einbring > @MaxCreationDate", "d.datum_einbring",
+			ApplyQuery(command, configuration, "d.datum_einbring >= @MaxCreationDate", "d.datum_einbring",
 				new SqlParameter("@MaxCreationDate", maxCreationDate));
 		}
 

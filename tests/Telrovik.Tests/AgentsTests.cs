@@ -134,6 +134,52 @@ namespace Telrovik.Tests
 		}
 
 		/// <summary>
+		/// Two invoices filed at the same moment, the second refused by the server: the next transfer, which starts
+		/// from the moment the first one left as progress, still sends the second.
+		/// </summary>
+		[Fact]
+		public void D3Agent_SendsInvoiceFiledWithTheLastSentOne_AfterAFailedTransfer()
+		{
+			const string server = "Host=127.0.0.1;Port=5432;Username=telrovik;Password=telrovik;";
+			using (var connection = new NpgsqlConnection(server + "Database=postgres"))
+			{
+				connection.Open();
+				new NpgsqlCommand("DROP DATABASE IF EXISTS telrovik_d3_progress_test", connection).ExecuteNonQuery();
+				new NpgsqlCommand("CREATE DATABASE telrovik_d3_progress_test", connection).ExecuteNonQuery();
+			}
+			using (var connection = new NpgsqlConnection(server + "Database=telrovik_d3_progress_test"))
+			{
+				connection.Open();
+				new NpgsqlCommand(@"CREATE TABLE firmen_spezifisch (doku_id varchar(10), kue_dokuart varchar(4), dok_dat_feld_1 varchar(35), dok_dat_feld_2 varchar(35));
+					CREATE TABLE phys_datei (doku_id varchar(10), datum_einbring timestamp);
+					INSERT INTO firmen_spezifisch VALUES ('P000001', 'ERE', 'Alt GmbH', 'R-1'), ('P000002', 'ERE', 'Neu GmbH', '" + AgentsService.Refused + @"');
+					INSERT INTO phys_datei VALUES ('P000001', '2024-03-01 10:00'), ('P000002', '2024-03-01 10:00');", connection).ExecuteNonQuery();
+
+				var agentsService = new AgentsService(null);
+				var configuration = new D3RechnungConfigurationData
+				{
+					DocTypeShort = "ERE",
+					PropertyDictionary = new Dictionary<string, int> { ["Name"] = 1, ["Rechnungsnummer"] = 2 },
+				};
+				var connectionFactory = new D3.SqlDbConnectionFactory(server + "Database=telrovik_d3_progress_test");
+				var progress = new DateTime(2024, 1, 1);
+				using (Host(agentsService, out var serverUrl))
+				using (var channelFactory = CommunicationUtils.CreateAgentsServiceChannelFactory(serverUrl, ""))
+				{
+					var collector = new D3.RechnungCollector(connectionFactory, channelFactory, configuration, null, progress);
+					collector.MaxCreationDateChanged += (sender, date) => progress = date;
+					Assert.ThrowsAny<FaultException>(() => collector.Transfer());
+					Assert.Equal(new DateTime(2024, 3, 1, 10, 0, 0), progress);
+
+					new NpgsqlCommand("UPDATE firmen_spezifisch SET dok_dat_feld_2 = 'R-2' WHERE doku_id = 'P000002'", connection).ExecuteNonQuery();
+					new D3.RechnungCollector(connectionFactory, channelFactory, configuration, null, progress).Transfer();
+				}
+
+				Assert.Contains("R-2", agentsService.Rechnungen.Select(r => r.Rechnungsnummer));
+			}
+		}
+
+		/// <summary>
 		/// The notification agent asks for the events since its last run and mails them to the receiver through an
 		/// SMTP server on this machine, over STARTTLS as it always asks for (the test trusts the receiver's
 		/// certificate).
