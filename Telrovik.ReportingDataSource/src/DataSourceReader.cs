@@ -66,13 +66,12 @@ namespace Telrovik.ReportingDataSource
             {
                 Type baseType = AssemblyUtils.GetLoadedTypesDerived<EntityBase>().SingleOrDefault(t => t.FullName.Equals(Metadata["BaseType"]));
 
-                // The configured type itself is skipped; the search starts with its direct base
-                // class and climbs toward EntityBase.
+                // The search starts with the configured type itself and climbs toward EntityBase.
                 while (baseType != null && baseType != typeof(EntityBase))
                 {
-                    baseType = baseType.BaseType;
                     if (DataSet.Tables.Contains(baseType.Name))
                         return new[] { DataSet.Tables[baseType.Name] };
+                    baseType = baseType.BaseType;
                 }
             }
 

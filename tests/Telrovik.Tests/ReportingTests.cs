@@ -126,8 +126,9 @@ namespace Telrovik.Tests
 		/// <summary>
 		/// The client's report menu through ReportManager on PostgreSQL: a template below bin/Reports/_TreeMenu is listed
 		/// under its dotted name, and that name runs it; the table of the data source definition beside it (.xsd) is read
-		/// by SQL with the report's parameter. Run by CoreContextTests on its fresh database, where the admin person and
-		/// the tags "Bau 2", "Büro", "Büro 2", "Reise", "Werkstatt" exist.
+		/// by SQL with the report's parameter; a definition that names only the entity type of its data set fills that
+		/// type's table. Run by CoreContextTests on its fresh database, where the admin person, the
+		/// groups "Einkauf", "Vertrieb" and the tags "Bau 2", "Büro", "Büro 2", "Reise", "Werkstatt" exist.
 		/// </summary>
 		internal static void ReportManager_ListsAndRunsReportWithSqlTable()
 		{
@@ -141,6 +142,15 @@ namespace Telrovik.Tests
 				+ "<xs:element name=\"Tags\" msprop:SqlQuery=\"SELECT &quot;Id&quot;, &quot;Name&quot; FROM &quot;Tags&quot; WHERE &quot;Name&quot; LIKE @Muster ORDER BY &quot;Name&quot;\">"
 				+ "<xs:complexType><xs:sequence><xs:element name=\"Id\" type=\"xs:int\"/><xs:element name=\"Name\" type=\"xs:string\" minOccurs=\"0\"/></xs:sequence></xs:complexType></xs:element>"
 				+ "</xs:choice></xs:complexType><xs:unique name=\"Key1\" msdata:PrimaryKey=\"true\"><xs:selector xpath=\".//Tags\"/><xs:field xpath=\"Id\"/></xs:unique></xs:element></xs:schema>");
+			// The data set names the entity type of its base table; the table of that type comes after the metadata.
+			File.WriteAllText(Path.Combine(treeMenu, "Gruppen.rpt"), "<report title=\"Gruppen\"><table name=\"Group\"/></report>");
+			File.WriteAllText(Path.Combine(treeMenu, "Gruppen.xsd"),
+				"<xs:schema id=\"Gruppen\" xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" xmlns:msdata=\"urn:schemas-microsoft-com:xml-msdata\" xmlns:msprop=\"urn:schemas-microsoft-com:xml-msprop\">"
+				+ "<xs:element name=\"Gruppen\" msdata:IsDataSet=\"true\" msprop:BaseType=\"Telrovik.DataModels.Staff.Group\"><xs:complexType><xs:choice minOccurs=\"0\" maxOccurs=\"unbounded\">"
+				+ "<xs:element name=\"Metadaten\"><xs:complexType><xs:sequence><xs:element name=\"PersonId\" type=\"xs:int\" minOccurs=\"0\"/><xs:element name=\"Persongroup\" type=\"xs:string\" minOccurs=\"0\"/>"
+				+ "<xs:element name=\"Kammername\" type=\"xs:string\" minOccurs=\"0\"/><xs:element name=\"Logo\" type=\"xs:base64Binary\" minOccurs=\"0\"/></xs:sequence></xs:complexType></xs:element>"
+				+ "<xs:element name=\"Group\"><xs:complexType><xs:sequence><xs:element name=\"Id\" type=\"xs:int\"/><xs:element name=\"Name\" type=\"xs:string\" minOccurs=\"0\"/></xs:sequence></xs:complexType></xs:element>"
+				+ "</xs:choice></xs:complexType><xs:unique name=\"Key1\" msdata:PrimaryKey=\"true\"><xs:selector xpath=\".//Group\"/><xs:field xpath=\"Id\"/></xs:unique></xs:element></xs:schema>");
 			try
 			{
 				ReportDto report = ReportManager.Instance.GetStandaloneReports().Single(r => r.Title == "Tags");
@@ -153,6 +163,8 @@ namespace Telrovik.Tests
 					Assert.Contains("Parameter Muster = B%", text);
 					Assert.Matches("Table Tags \\(3 rows\\)\nId\tName\n\\d+\tBau 2\n\\d+\tBüro\n\\d+\tBüro 2\n", text.Replace("\r", ""));
 				}
+				using (var reader = new StreamReader(ReportManager.Instance.GetReportWithParameters("_TreeMenu.Gruppen", ReportExportFormatType.PortableDocFormat, new ReportParameterDto[0])))
+					Assert.Matches("Table Group \\(\\d+ rows\\)\nId\tName\n(\\d+\t.*\n)*\\d+\tVertrieb\n", reader.ReadToEnd().Replace("\r", ""));
 			}
 			finally
 			{
