@@ -115,6 +115,11 @@ namespace Telrovik.Tests
 			var field = (D3OneDocTypeField)category.Fields.Single();
 			field.Field = Archives.Common.Field.Rechnungsnummer;
 			field.Id = "11";
+			category.AddFieldCommand.Execute(nameof(AddObject.Filter));
+			var filter = category.Fields.OfType<D3OneDocTypeFilter>().Single();
+			filter.Field = "12";
+			filter.DataType = DataType.Integer;
+			filter.StringValue = "7";
 			Assert.True(node.IsChanged);
 
 			node.AcceptChanges();
@@ -127,6 +132,8 @@ namespace Telrovik.Tests
 			Assert.Equal("ER", loadedCategory.Prefix);
 			Assert.Equal("11", loadedCategory.Fields[Archives.Common.Field.Rechnungsnummer]);
 			Assert.False(loaded.IsChanged);
+			// Saved again as loaded, the number filter stays a number.
+			Assert.Equal(7, ((D3OneDocType)loaded.Children.Single()).Category.Filters["12"]);
 		}
 
 		/// <summary>

@@ -36,7 +36,7 @@ namespace Telrovik.Umberto.Archive
 
             // Fields and filters share one list; they are split again by type in Category.
             Fields = new ObservableCollection<D3OneDocTypeItem>(category.Fields.Select(f => new D3OneDocTypeField { Field = f.Key, Id = f.Value }).Cast<D3OneDocTypeItem>()
-                                                                         .Concat<D3OneDocTypeItem>(category.Filters.Select(f => new D3OneDocTypeFilter { Field = f.Key, StringValue = f.Value?.ToString() })));
+                                                                         .Concat<D3OneDocTypeItem>(category.Filters.Select(f => new D3OneDocTypeFilter { Field = f.Key, DataType = f.Value is int ? DataType.Integer : DataType.String, StringValue = f.Value?.ToString() })));
             // Setting Id and Prefix above marked the node as changed, so the flags are cleared
             // after loading.
             ResetIsChanged();
