@@ -67,8 +67,9 @@ namespace Telrovik.Agents.WindreamRechnungAgent
 			WMSearch search = session.CreateWMSearch(WMEntity.WMEntityDocument);
 
 			search.AddSearchTerm("dwObjectTypeID", documentTypeId, WMSearchOperator.WMSearchOperatorEqual, WMSearchRelation.WMSearchRelationUndefined);
-			// Strictly greater, so a document created exactly at lastDate is not returned again.
-			search.AddSearchTerm("decCreationTime", lastDate, WMSearchOperator.WMSearchOperatorGreater, WMSearchRelation.WMSearchRelationAnd);
+			// Greater or equal, so a document created in the same moment as the last one sent is
+			// still returned; one already sent is refused by the server as existing.
+			search.AddSearchTerm("decCreationTime", lastDate, WMSearchOperator.WMSearchOperatorGreaterEqual, WMSearchRelation.WMSearchRelationAnd);
 			if (fixedValues != null)
 				foreach (var prop in fixedValues)
 					search.AddSearchTerm(prop.Key, prop.Value, WMSearchOperator.WMSearchOperatorEqual, WMSearchRelation.WMSearchRelationAnd);

@@ -314,6 +314,8 @@ namespace Telrovik.Tests
 				var rechnung = collector.GetRechnungen(session, DateTime.MinValue).Single().Rechnung;
 				Assert.Equal("R-1", rechnung.Rechnungsnummer);
 				Assert.Equal(120.50m, rechnung.Betrag);
+				// Still found when a transfer left its moment of creation as progress.
+				Assert.Single(collector.GetRechnungen(session, new DateTime(2024, 3, 15, 10, 0, 0)));
 			}
 			finally
 			{
