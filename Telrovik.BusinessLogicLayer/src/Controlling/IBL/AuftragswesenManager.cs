@@ -165,9 +165,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public AuftragEditorDto GetAuftrag(int id, AuftragsartListDto auftragsartListDto)
         {
-            // With an order type given, the lookup uses DeletedScope.Deleted; otherwise the type
+            // A new order takes the given order type, deleted ones included; otherwise the type
             // comes from the stored order and Single throws if the id does not exist.
-            var auftragsart = auftragsartListDto != null
+            var auftragsart = auftragsartListDto != null && id == 0
                 ? auftragsartRepository.AllWithoutPermissions(DeletedScope.All).WithId(auftragsartListDto.Id).FirstOrDefault()
                 : auftragRepository.AllWithoutPermissions().WithId(id).Select(a => a.Auftragsart).Single();
 
@@ -230,7 +230,9 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         [RequiredFunction(FunctionConstants.ControllingFunctions.IBL)]
         public int SaveAuftrag(AuftragDto dto)
         {
-            var auftragsart = auftragsartRepository.Get(dto.Auftragsart.Id, DeletedScope.All);
+            var auftragsart = dto.Id == 0
+                ? auftragsartRepository.Get(dto.Auftragsart.Id, DeletedScope.All)
+                : auftragRepository.AllWithoutPermissions().WithId(dto.Id).Select(a => a.Auftragsart).Single();
             var isAuftragnehmer = GetIsAuftragnehmer(auftragsart);
 
             Auftrag auftrag;
