@@ -7,10 +7,14 @@ using System.Security.Principal;
 using System.Threading;
 using System.Xml;
 using Telrovik.BusinessLogicLayer.Controlling.Kapazitäten;
+using Telrovik.BusinessLogicLayer.License;
+using Telrovik.BusinessObjects.Controlling.IBL;
 using Telrovik.DataAccessLayer;
 using Telrovik.DataModels.Business;
 using Telrovik.DataModels.Controlling;
+using Telrovik.DataModels.Controlling.IBL;
 using Telrovik.DataModels.Controlling.Kapazitäten;
+using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Staff;
 using Telrovik.Repository;
 using Telrovik.Repository.Events;
@@ -96,6 +100,7 @@ namespace Telrovik.Tests
 			KapazitätMover_DuplicateGivesEachCopiedShareItsOwnDistributions();
 			KapazitätMover_MergeKeepsTheDistributionWhole();
 			KapazitätMover_ReassignLeavesAShareThatNoBlockTakes();
+			Auftragswesen_ContractorSavesRemarkAndOpensOnlyOrdersOfTheirType();
 		}
 
 		private static Teilzeitblock Block(BasisType basisType, DateTime beginn, decimal teilzeit, params Kostenstellenkapazität[] kapazitäten) => new Teilzeitblock
@@ -165,6 +170,56 @@ namespace Telrovik.Tests
 			using (var context = new CoreContext())
 				Assert.Equal(new[] { later.Id, plan.Id }, context.Set<Kostenstellenkapazität>().Where(k => k.TeilzeitblockPersonId == person.Id)
 					.OrderBy(k => k.Teilzeitblock.BasisType).Select(k => k.TeilzeitblockId).ToList());
+		}
+
+		/// <summary>
+		/// Paula (no admin), whose department is Ada's Kostenstelle 100, the one of the order type Werkstatt, and who
+		/// has Vollzugriff on its Kostenart, is its contractor: her remark and working time on Nora's open order are
+		/// saved. An order of the type Fuhrpark, on Nora's Kostenstelle, stays closed to her even when she names
+		/// Werkstatt.
+		/// </summary>
+		private static void Auftragswesen_ContractorSavesRemarkAndOpensOnlyOrdersOfTheirType()
+		{
+			var paula = new PermissiveRepository<Person>().All().Single(p => p.PN == "4");
+			var nora = new PermissiveRepository<Person>().All().Single(p => p.PN == "2");
+			var kostenstellen = new PermissiveRepository<KostenstelleBase>();
+			var kst100 = kostenstellen.All().OfType<Kostenstelle>().Single(k => k.Name == "Abteilung 100");
+			var kst200 = new Kostenstelle { Nummer = "200", Name = "Fuhrpark", Verantwortlicher = nora };
+			kostenstellen.Save(kst200);
+			new PermissiveRepository<TeilzeitblockBase>().Save(new Teilzeitblock { Person = paula, BasisType = Telrovik.DataModels.Controlling.BasisType.Ist, Beginn = new DateTime(2024, 1, 1), Teilzeit = 1m, Abteilung = kst100, Kategorie = new PermissiveRepository<Personalkategorie>().All().First() });
+			var kostenart = new Kostenart { Nummer = "4800", Name = "Instandhaltung", AccessControlList = new AccessControlList() };
+			new PermissiveRepository<KostenartBase>().Save(kostenart);
+			// Written by hand: saving an access list's persons rebuilds its intermediates with a batch delete that
+			// PostgreSQL refuses.
+			using (var context = new CoreContext())
+				context.Database.ExecuteSqlCommand("INSERT INTO dbo.\"AccessListPersons\" (\"AccessControlListId\", \"PrincipalId\", \"Permission\", \"ExtendedPermissions\", \"DeniedExtendedPermissions\") VALUES ({0}, {1}, 0, {2}, 0)",
+					kostenart.AccessControlList.Id, paula.Id, (int)ExtendedPermission.Vollzugriff);
+			var werkstatt = new Auftragsart { Name = "Werkstatt", Kostenart = kostenart, Kostenstelle = kst100 };
+			var fuhrpark = new Auftragsart { Name = "Fuhrpark", Kostenart = kostenart, Kostenstelle = kst200 };
+			new PermissiveRepository<Auftragsart>().Save(werkstatt, fuhrpark);
+			var regal = new Auftrag { Auftragsart = werkstatt, Bezeichnung = "Regal", Auftraggeber = nora, Kostenstelle = kst100 };
+			var reifen = new Auftrag { Auftragsart = fuhrpark, Bezeichnung = "Reifen", Auftraggeber = nora, Kostenstelle = kst200 };
+			new PermissiveRepository<Auftrag>().Save(regal, reifen);
+
+			LicenseManager.ManipulateLicensedModules(Telrovik.Shared.LicenseModule.Controlling);
+			try
+			{
+				ServerTests.OnTelrovikService("personal", channel =>
+				{
+					var dto = channel.GetAuftrag(regal.Id, null).Dto;
+					(dto.Bemerkung, dto.Arbeitszeit) = ("Regal steht", 90m);
+					channel.SaveAuftrag(dto);
+					using (var context = new CoreContext())
+						Assert.Equal(("Regal steht", 90m), context.Set<Auftrag>().Where(a => a.Id == regal.Id).AsEnumerable().Select(a => (a.Bemerkung, a.Arbeitszeit)).Single());
+
+					var fault = Assert.ThrowsAny<System.ServiceModel.FaultException>(() => channel.GetAuftrag(reifen.Id, new AuftragsartListDto { Id = werkstatt.Id }));
+					Assert.Contains("nicht berechtigt diesen Auftrag zu öffnen", fault.Message);
+				});
+			}
+			finally
+			{
+				LicenseManager.CheckLicense();
+			}
 		}
 
 		/// <summary>

@@ -476,8 +476,8 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
         }
 
         /// <summary>
-        /// Copies completion date and working time onto the entity. Only when a completion date is
-        /// present are the bookings posted and the order saved. Entity validation failures from
+        /// Copies completion date and working time onto the entity and saves the order. Only when
+        /// a completion date is present are the bookings posted. Entity validation failures from
         /// that save are rethrown as DtoValidationException.
         /// </summary>
         private void SaveChangesOnAuftrag(ref AuftragDto dto, ref Auftrag auftrag)
@@ -486,19 +486,17 @@ namespace Telrovik.BusinessLogicLayer.Controlling.IBL
             // contractor path this method is the only place they are written.
             auftrag.Abschlussdatum = dto.Abschlussdatum;
             auftrag.Arbeitszeit = dto.Arbeitszeit;
-            if (auftrag.Abschlussdatum != null)
+            try
             {
-                try
-                {
-                    // Bookings are saved before the order itself, so a failure in
-                    // SaveBuchungenForAuftrag leaves the order unsaved.
+                // Bookings are saved before the order itself, so a failure in
+                // SaveBuchungenForAuftrag leaves the order unsaved.
+                if (auftrag.Abschlussdatum != null)
                     SaveBuchungenForAuftrag(auftrag);
-                    auftragRepository.Save(auftrag);
-                }
-                catch (System.Data.Entity.Validation.DbEntityValidationException e)
-                {
-                    throw new DtoValidationException(e);
-                }
+                auftragRepository.Save(auftrag);
+            }
+            catch (System.Data.Entity.Validation.DbEntityValidationException e)
+            {
+                throw new DtoValidationException(e);
             }
         }
     }
