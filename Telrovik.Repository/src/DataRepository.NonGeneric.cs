@@ -208,7 +208,7 @@ namespace Telrovik.Repository
 			return type.GetCustomAttribute<PermissionHandlerAttribute>();
 		}
 
-		private static bool IsAlwaysChecked(Type type)
+		internal static bool IsAlwaysChecked(Type type)
 		{
 			var permissionHandler = GetPermissionHandlerAttribute(type);
 			return permissionHandler != null &&

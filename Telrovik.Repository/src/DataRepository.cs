@@ -69,12 +69,12 @@ namespace Telrovik.Repository
 
 
         /// <summary>
-        /// Admins skip the check; otherwise all non-writable entities are collected so the
-        /// exception lists each of them.
+        /// Admins skip the check unless an entity's type has an always-checked handler; otherwise
+        /// all non-writable entities are collected so the exception lists each of them.
         /// </summary>
         protected override void CheckWritePermissions(IEnumerable<T> entities)
         {
-            if (CurrentPerson.IsAdmin)
+            if (CurrentPerson.IsAdmin && !entities.Any(e => DataRepository.IsAlwaysChecked(e.GetType())))
                 return;
 
             var notWritable = entities.Where(e => !IsWritable(e)).ToList();
