@@ -8,6 +8,7 @@ using Telrovik.DataModels.Editor;
 using Telrovik.Repository;
 using Telrovik.Utils;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
@@ -31,7 +32,7 @@ namespace Telrovik.BusinessLogicLayer.Editor
 			this.repositoryTransactionFactory = repositoryTransactionFactory;
 		}
 
-		private readonly Dictionary<string, IEnumerable<EditorAction>> cache = new Dictionary<string, IEnumerable<EditorAction>>();
+		private readonly ConcurrentDictionary<string, IEnumerable<EditorAction>> cache = new ConcurrentDictionary<string, IEnumerable<EditorAction>>();
 		private readonly object lockObject = new object();
 
 		public IEnumerable<EditorActionDto> GetEditorActions(Type entityType)
@@ -47,9 +48,9 @@ namespace Telrovik.BusinessLogicLayer.Editor
 		private IEnumerable<EditorActionDto> GetEditorActions(string entityTypeString)
 		{
 			IEnumerable<EditorAction> editorActions;
-			// Double-checked lookup: the first read runs without the lock, and the second check
-			// inside the lock keeps two threads from both querying and then failing on a duplicate
-			// Add.
+			// Double-checked lookup: the first read runs without the lock, which the concurrent
+			// dictionary allows, and the second check inside the lock keeps two threads from both
+			// querying.
 			if (!this.cache.TryGetValue(entityTypeString, out editorActions))
 				lock (this.lockObject)
 					if (!this.cache.TryGetValue(entityTypeString, out editorActions))
@@ -63,7 +64,7 @@ namespace Telrovik.BusinessLogicLayer.Editor
 							.ToArray();
 						// An empty array is cached too, so a record type with no actions is not
 						// queried again.
-						this.cache.Add(entityTypeString, editorActions);
+						this.cache.TryAdd(entityTypeString, editorActions);
 					}	
 
 			return this.Mapper.Map<IEnumerable<EditorActionDto>>(editorActions);
