@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Telrovik.BusinessLogicLayer.Rechnung;
+using Telrovik.DataModels.Business;
+using Telrovik.DataModels.Permission;
 using Telrovik.DataModels.Rechnung;
 using Telrovik.DataModels.Staff;
 using Telrovik.Shared;
@@ -237,6 +239,39 @@ namespace Telrovik.Tests
 
             Assert.Throws<ArgumentException>(() => navigator.ValidatePath(transmitted));
             Assert.Throws<ArgumentException>(() => navigator.ValidatePath(rejected));
+        }
+    }
+
+    /// <summary>
+    /// The permission filter of the invoice list, as RechnungManager.GetRechnungen calls it, on invoices in memory
+    /// with the workflow definition put into the cache directly.
+    /// </summary>
+    public class RechnungFilterTests
+    {
+        /// <summary>
+        /// A person of a split audit that split owners may not audit sees the invoice whose split is on a Kostenart
+        /// the person has Vollzugriff on, not the one whose only split the person owns without permission.
+        /// </summary>
+        [Fact]
+        public void SplitAuditShowsOnlyInvoicesWithAPermittedSplit()
+        {
+            var prüfer = new Person { Id = 7 };
+            var prüfung = new Aufteilungsprüfung { Id = 3, Name = "Sachlich", RequireObjectPermissions = true, ActualPersons = new List<Person> { prüfer } };
+            var cache = new WorkflowDefinitionCache(null);
+            ((Dictionary<int, WorkflowDefinition>)typeof(WorkflowDefinitionCache).GetField("cache", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cache))
+                .Add(1, new WorkflowDefinition { Id = 1, Prüfungen = new List<Prüfung> { prüfung } });
+            AccessControlList Acl(params AccessListPerson[] persons) => new AccessControlList { Persons = persons, Groups = new List<AccessListGroup>() };
+            var abteilung = new Kostenstelle { AccessControlList = Acl() };
+            Rechnung Rechnung(int id, AccessControlList kostenartAcl, Person verantwortlicher) => new Rechnung
+            {
+                Id = id, Rechnungsnummer = $"R-{id}", Abteilung = abteilung, Prüfung = prüfung, PastPrüfungen = new List<Prüfung>(), Skontogrenzen = new List<Skontogrenze>(), Tags = new HashSet<Tag>(),
+                Aufteilungen = new List<Aufteilung> { new Aufteilung { Kostenart = new Kostenart { AccessControlList = kostenartAcl }, Kostenstelle = abteilung, Verantwortlicher = verantwortlicher, Tags = new HashSet<Tag>() } },
+            };
+            var rechnungen = new[] { Rechnung(1, Acl(new AccessListPerson { PrincipalId = prüfer.Id, ExtendedPermissions = ExtendedPermission.Vollzugriff }), null), Rechnung(2, Acl(), prüfer) };
+
+            var shown = new RechnungFilter(cache, null).GetRechnungPreviewDtos(rechnungen.AsQueryable(), prüfer, null, true, null);
+
+            Assert.Equal(new[] { "R-1" }, shown.Select(e => e.Rechnung.Rechnungsnummer));
         }
     }
 }
