@@ -80,6 +80,24 @@ namespace Telrovik.Tests
 			Directory.Delete(root, true);
 		}
 
+		private const string D3Server = "Host=127.0.0.1;Port=5432;Username=telrovik;Password=telrovik;";
+
+		/// <summary>
+		/// A new, empty PostgreSQL database for a d.3 agent's tables, opened.
+		/// </summary>
+		private static NpgsqlConnection NewD3Database(string name)
+		{
+			using (var connection = new NpgsqlConnection(D3Server + "Database=postgres"))
+			{
+				connection.Open();
+				new NpgsqlCommand($"DROP DATABASE IF EXISTS {name}", connection).ExecuteNonQuery();
+				new NpgsqlCommand($"CREATE DATABASE {name}", connection).ExecuteNonQuery();
+			}
+			var database = new NpgsqlConnection(D3Server + "Database=" + name);
+			database.Open();
+			return database;
+		}
+
 		/// <summary>
 		/// The d.3 agent reads its d.3 tables in PostgreSQL (.ci/run starts it) through the provider its config names:
 		/// a document filed after its start is sent; the one there before is not. Its SQL Server statements run as
@@ -88,16 +106,8 @@ namespace Telrovik.Tests
 		[Fact]
 		public void D3Agent_SendsInvoiceFiledAfterItsStart()
 		{
-			const string server = "Host=127.0.0.1;Port=5432;Username=telrovik;Password=telrovik;";
-			using (var connection = new NpgsqlConnection(server + "Database=postgres"))
+			using (var connection = NewD3Database("telrovik_d3_test"))
 			{
-				connection.Open();
-				new NpgsqlCommand("DROP DATABASE IF EXISTS telrovik_d3_test", connection).ExecuteNonQuery();
-				new NpgsqlCommand("CREATE DATABASE telrovik_d3_test", connection).ExecuteNonQuery();
-			}
-			using (var connection = new NpgsqlConnection(server + "Database=telrovik_d3_test"))
-			{
-				connection.Open();
 				new NpgsqlCommand(@"CREATE TABLE firmen_spezifisch (doku_id varchar(10), kue_dokuart varchar(4), dok_dat_feld_1 varchar(35), dok_dat_feld_2 varchar(35), dok_dat_feld_3 numeric(12,2), dok_dat_feld_4 varchar(5));
 					CREATE TABLE phys_datei (doku_id varchar(10), datum_einbring timestamp);
 					INSERT INTO firmen_spezifisch VALUES ('P000001', 'ERE', 'Alt GmbH', 'R-0', 10, 'N'), ('P000003', 'LIE', 'Lieferschein', 'L-1', 1, 'N');
@@ -112,7 +122,7 @@ namespace Telrovik.Tests
 				using (var host = Host(agentsService, out var serverUrl))
 				{
 					var agent = new D3.D3RechnungService();
-					Start(agent, D3.D3RechnungService.ConfigurationMapName, "u:" + serverUrl, "i:1", "c:" + server + "Database=telrovik_d3_test");
+					Start(agent, D3.D3RechnungService.ConfigurationMapName, "u:" + serverUrl, "i:1", "c:" + D3Server + "Database=telrovik_d3_test");
 					// The second cycle has begun: the first has taken the archive's state at the start.
 					WaitFor(() => agentsService.ConfigurationCalls >= 2);
 					filed = DateTime.Now.AddSeconds(-1);
@@ -140,16 +150,8 @@ namespace Telrovik.Tests
 		[Fact]
 		public void D3Agent_SendsInvoiceFiledWithTheLastSentOne_AfterAFailedTransfer()
 		{
-			const string server = "Host=127.0.0.1;Port=5432;Username=telrovik;Password=telrovik;";
-			using (var connection = new NpgsqlConnection(server + "Database=postgres"))
+			using (var connection = NewD3Database("telrovik_d3_progress_test"))
 			{
-				connection.Open();
-				new NpgsqlCommand("DROP DATABASE IF EXISTS telrovik_d3_progress_test", connection).ExecuteNonQuery();
-				new NpgsqlCommand("CREATE DATABASE telrovik_d3_progress_test", connection).ExecuteNonQuery();
-			}
-			using (var connection = new NpgsqlConnection(server + "Database=telrovik_d3_progress_test"))
-			{
-				connection.Open();
 				new NpgsqlCommand(@"CREATE TABLE firmen_spezifisch (doku_id varchar(10), kue_dokuart varchar(4), dok_dat_feld_1 varchar(35), dok_dat_feld_2 varchar(35));
 					CREATE TABLE phys_datei (doku_id varchar(10), datum_einbring timestamp);
 					INSERT INTO firmen_spezifisch VALUES ('P000001', 'ERE', 'Alt GmbH', 'R-1'), ('P000002', 'ERE', 'Neu GmbH', '" + AgentsService.Refused + @"');
@@ -161,7 +163,7 @@ namespace Telrovik.Tests
 					DocTypeShort = "ERE",
 					PropertyDictionary = new Dictionary<string, int> { ["Name"] = 1, ["Rechnungsnummer"] = 2 },
 				};
-				var connectionFactory = new D3.SqlDbConnectionFactory(server + "Database=telrovik_d3_progress_test");
+				var connectionFactory = new D3.SqlDbConnectionFactory(D3Server + "Database=telrovik_d3_progress_test");
 				var progress = new DateTime(2024, 1, 1);
 				using (Host(agentsService, out var serverUrl))
 				using (var channelFactory = CommunicationUtils.CreateAgentsServiceChannelFactory(serverUrl, ""))
