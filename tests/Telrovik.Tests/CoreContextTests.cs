@@ -186,7 +186,7 @@ namespace Telrovik.Tests
 			var kst100 = kostenstellen.All().OfType<Kostenstelle>().Single(k => k.Name == "Abteilung 100");
 			var kst200 = new Kostenstelle { Nummer = "200", Name = "Fuhrpark", Verantwortlicher = nora };
 			kostenstellen.Save(kst200);
-			new PermissiveRepository<TeilzeitblockBase>().Save(new Teilzeitblock { Person = paula, BasisType = Telrovik.DataModels.Controlling.BasisType.Ist, Beginn = new DateTime(2024, 1, 1), Teilzeit = 1m, Abteilung = kst100, Kategorie = new PermissiveRepository<Personalkategorie>().All().First() });
+			new PermissiveRepository<TeilzeitblockBase>().Save(new Teilzeitblock { Person = paula, BasisType = BasisType.Ist, Beginn = new DateTime(2024, 1, 1), Teilzeit = 1m, Abteilung = kst100, Kategorie = new PermissiveRepository<Personalkategorie>().All().First() });
 			var kostenart = new Kostenart { Nummer = "4800", Name = "Instandhaltung", AccessControlList = new AccessControlList() };
 			new PermissiveRepository<KostenartBase>().Save(kostenart);
 			// Written by hand: saving an access list's persons rebuilds its intermediates with a batch delete that
@@ -201,7 +201,7 @@ namespace Telrovik.Tests
 			var reifen = new Auftrag { Auftragsart = fuhrpark, Bezeichnung = "Reifen", Auftraggeber = nora, Kostenstelle = kst200 };
 			new PermissiveRepository<Auftrag>().Save(regal, reifen);
 
-			LicenseManager.ManipulateLicensedModules(Telrovik.Shared.LicenseModule.Controlling);
+			LicenseManager.ManipulateLicensedModules(LicenseModule.Controlling);
 			try
 			{
 				ServerTests.OnTelrovikService("personal", channel =>
